@@ -1,0 +1,8 @@
+using UnityEngine;
+public class AnimationEnd : MonoBehaviour
+{
+    private void OnEnd()
+    {
+        transform.localScale = Vector3.zero;
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class UIRule_Rank : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+
+}

@@ -1,0 +1,5 @@
+public enum ActivityRootType
+{
+    Welfare,        //福利
+    Activity,       //活动
+}

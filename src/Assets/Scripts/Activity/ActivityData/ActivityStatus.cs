@@ -1,0 +1,7 @@
+public enum ActivityStatus
+{
+    None,
+    Uncompleted,
+    Completed,
+    Already,
+}

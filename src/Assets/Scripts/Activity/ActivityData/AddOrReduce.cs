@@ -1,0 +1,4 @@
+public enum AddOrReduce {
+	Add,
+	Reduce
+}

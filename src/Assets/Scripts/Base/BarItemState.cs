@@ -1,0 +1,5 @@
+public enum BarItemState {
+    Normal,
+    Gain,
+    Already
+}

@@ -1,0 +1,6 @@
+public enum HeartDropType
+{
+    Right,
+    Left,
+    Full,
+}

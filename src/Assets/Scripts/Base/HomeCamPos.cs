@@ -1,0 +1,10 @@
+using DG.Tweening;
+
+public enum HomeCamPos
+{
+    None = 0,
+    Center ,
+    Left ,
+    Right,
+    Up
+}

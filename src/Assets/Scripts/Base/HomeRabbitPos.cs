@@ -1,0 +1,10 @@
+using DG.Tweening;
+
+public enum HomeRabbitPos
+{
+    None = 0,
+    Center,
+    Left,
+    Right,
+    Up
+}

@@ -1,0 +1,5 @@
+public enum CancelWordType
+{
+   Cancel,
+   Ignore
+}

@@ -1,0 +1,7 @@
+using UnityEngine.Events;
+
+public struct CharCallBackInfo
+{
+    public UnityAction<int> action;
+    public RabbitInfo allInfo;
+}

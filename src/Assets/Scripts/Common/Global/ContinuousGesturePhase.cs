@@ -1,0 +1,7 @@
+public enum ContinuousGesturePhase
+{
+    None,
+    Started,
+    Updated,
+    Ended
+}

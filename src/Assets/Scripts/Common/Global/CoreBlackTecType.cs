@@ -1,0 +1,10 @@
+public enum CoreBlackTecType
+{
+    LevelId,
+    LevelPropertry,
+    LevelMaxPropertry,
+
+    StarId,
+    StarPropertry,
+    StarMaxPropertry
+}

@@ -1,0 +1,5 @@
+public enum CoreListClickType {
+	None,
+	Choosen,
+	Confirm
+}

@@ -1,0 +1,7 @@
+public enum CoreTreeType
+{
+    Base,
+    Survival,
+    Resource,
+    Speed
+}

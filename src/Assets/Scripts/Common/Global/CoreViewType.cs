@@ -1,0 +1,5 @@
+public enum CoreViewType
+{
+    OnUpgrade,
+    OnUpstar
+}

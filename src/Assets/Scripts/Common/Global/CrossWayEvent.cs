@@ -1,0 +1,6 @@
+public enum CurveDirection
+{
+    None,
+    Left,
+    Right
+}

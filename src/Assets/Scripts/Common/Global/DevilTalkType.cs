@@ -1,0 +1,7 @@
+public enum DevilTalkType
+{
+    DefaultRandom = 1,
+    FlyRandom,
+    Level,
+    SingleRandom
+}

@@ -1,0 +1,6 @@
+public enum Direction
+{
+    X,
+    Y,
+    Z
+}

@@ -1,0 +1,6 @@
+public enum DistanceUnit
+{
+    Pixels,
+    Inches,
+    Centimeters
+}

@@ -1,0 +1,16 @@
+public enum FingerPosType
+{
+    Free,
+    Start,
+    Jump,
+    Nitro,
+    Left,
+    Right
+}
+
+public enum FingerTouchType
+{
+    TAP,
+    LONG_TAP,
+    RELEASE
+}

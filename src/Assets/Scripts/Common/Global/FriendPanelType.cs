@@ -1,0 +1,6 @@
+public enum FriendPanelType
+{
+    Normal,
+    Delete,
+    Add,
+}

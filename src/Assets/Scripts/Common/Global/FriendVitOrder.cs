@@ -1,0 +1,6 @@
+public enum FriendVitOrder
+{
+    None,
+    AskHe,
+    GiveHe
+}

@@ -1,0 +1,6 @@
+public enum FriendVitTypa
+{
+    NotGive,
+    AlreadyGive,
+    GiveByAskMe,
+}

@@ -1,0 +1,5 @@
+public enum GameBuildingState
+{
+    Normal,
+    Upgrade
+}

@@ -1,0 +1,6 @@
+public enum GlobalQuestPanelType
+{
+    Normal,
+    Pause,
+    Race,
+}

@@ -1,0 +1,9 @@
+public enum GuideShowType
+{
+    Dialog = 0,
+    ShowArrow,
+    UnlockEffect,
+    ShowReward,
+    CreatePlayer,
+    BackgroundAni
+}

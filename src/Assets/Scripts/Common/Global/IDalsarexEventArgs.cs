@@ -1,0 +1,4 @@
+public interface IDalsarexEventArgs {
+		
+    bool ArgsEquals(IDalsarexEventArgs args);
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum KeyOrder {
+	None,
+	StartKey,
+	JumpKey,
+	NitroKey,
+	LeftKey,
+	RightKey,
+	Count
+}

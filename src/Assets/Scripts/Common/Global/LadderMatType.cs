@@ -1,0 +1,7 @@
+public enum LadderMatType
+{
+    Bronze=1,
+    Silver,
+    Gold,
+    None
+}

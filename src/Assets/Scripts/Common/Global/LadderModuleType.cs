@@ -1,0 +1,8 @@
+public enum LadderModuleType
+{
+    LadderList = 0,
+    LadderShop,
+    FightLoading,
+    LadderRule,
+    Count
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class BoxingTrigger : MonoBehaviour
+{
+    public BoxingModel boxingModel;
+
+    public BoxingTrigger()
+    {
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        boxingModel.DoTrigger(other);
+    }
+}

@@ -1,0 +1,6 @@
+public enum GuideTaskStatusType
+{
+    Init,
+    Process,
+    WaitForEnd
+}

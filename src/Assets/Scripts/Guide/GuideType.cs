@@ -1,0 +1,7 @@
+public enum GuideType
+{
+    WinLink,
+    RewardPop,
+    Count
+
+}

@@ -1,0 +1,30 @@
+public enum BuffRuleType
+{
+    None = 0,
+    Hp = 10010,
+    Speed = 10060,
+    MotorSpeed = 10062,
+    Nitro = 10080,
+    JumpHeight = 10121,
+    Gravity = 10131,
+    AirSlideGravity = 10141,
+    QTEAddNitro = 10151,
+    ItemAddNitro = 10161,
+
+    NitroConsumeSpeed = 10211,
+    NitroSpeed = 10233,
+    MaxSpeed = 10040,
+    Accelerate = 10033,
+
+    AddRacePack = 5,
+    VecForce = 6,
+    Shield = 7,
+    AddScore = 9,
+    AddGold = 10,
+    AddEnergy = 10090,
+    ScoreTimes = 11,
+    GoldTimes = 12,
+    Magnet = 13,
+    Mario = 14,
+    UFO = 15,
+}

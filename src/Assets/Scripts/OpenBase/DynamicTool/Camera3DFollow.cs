@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Camera3DFollow : MonoBehaviour {
+
+    Camera cmr2d;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIPopLevelExcute : UIScriptBase
+{
+    protected override void ImplentOnRender()
+    {
+        base.ImplentOnRender();
+        OnModuleToggle(0);
+    }
+}

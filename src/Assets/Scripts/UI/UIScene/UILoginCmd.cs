@@ -1,0 +1,7 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class UILoginCmd: CavansTweenBase
+{
+
+}

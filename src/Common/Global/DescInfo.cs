@@ -1,0 +1,5 @@
+public struct Descinfo
+{
+    public string name; 
+    public string desc; 
+}

@@ -1,0 +1,10 @@
+public enum LastLoginState
+{
+    OnLine,
+    Hours,
+    OneDay,
+    TwoDay,
+    ThreeDay,
+    FourDay,
+    FiveDay,
+}

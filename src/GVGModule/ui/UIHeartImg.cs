@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class UIHeartImg : MonoBehaviour 
+{
+
+	void FinishAnimation()
+	{
+		this.gameObject.SetActive(false);
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class uGUITextrue : MonoBehaviour
+{
+    public void TextruePacker()
+    {
+
+    }
+
+    public void TextrueHomeland()
+    {
+
+    }
+}

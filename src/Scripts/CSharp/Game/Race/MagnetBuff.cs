@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class MagnetBuff : BuffTask {
+    private bool mWaitForEnd;
+    public MagnetBuff(PlayerBuffController playerBuffController, DataBuff obBuff, int obstacleType, GameObject go)
+        : base(playerBuffController, obBuff, obstacleType, go) {
+
+        mbuffProcessMach = new TimeMachine(0, mDurationTime);
+    }
+
+    public MagnetBuff(PlayerBuffController playerBuffController, DataBuff obBuff, RacePlayerSkillInfo skillInfo)
+        : base(playerBuffController, obBuff) {
+        mbuffProcessMach = new TimeMachine(0, mDurationTime);
+        this.skillInfo = skillInfo;
+    }
+
+    public override void Execute() {
+        base.Execute();
+        if (!mFitTriggerCondition) {
+            return;
+        }
+
+        // 开始执行
+        if (!mWaitForEnd) {
+            mWaitForEnd = true;
+            mPlayerBuffController.DoMagnetBegin(mBuffValue);
+        } else if(mbuffProcessMach.IsTimeArrive) {
+            // 到达结束时间
+            mIsDone = true;
+        }
+        mbuffProcessMach.ManualClick();
+    }
+
+    public override void EndAction()
+    {
+        mPlayerBuffController.DoMagnetEnd();
+    }
+}

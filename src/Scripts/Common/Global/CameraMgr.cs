@@ -1,0 +1,16 @@
+using UnityEngine;
+using DG.Tweening;
+
+public enum CamOwner
+{
+    WayPoint,
+    BalanceBeam,
+    Curve,
+    FixedWP,
+    FinishLine,
+    StartLine,
+    Lookback,
+    SceneShow,
+    SceneFall,
+    BossAttack,
+}

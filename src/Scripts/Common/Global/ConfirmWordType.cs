@@ -1,0 +1,6 @@
+public enum ConfirmWordType
+{
+    Confirm,
+    Origin,
+    Fix
+}

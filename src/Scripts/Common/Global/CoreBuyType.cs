@@ -1,0 +1,5 @@
+public enum CoreBuyType
+{
+    Gold,
+    Diamond,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+public enum EffectOpType
+{
+    Play = 0,
+    Stop = 1,
+}

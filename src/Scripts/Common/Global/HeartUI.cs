@@ -1,0 +1,6 @@
+public enum HeartStatus
+{
+    Empty,
+    Half,
+    Full
+}

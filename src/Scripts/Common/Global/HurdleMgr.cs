@@ -1,0 +1,12 @@
+public enum HurdleCrossAction
+{
+    BlockAction,
+    ClimbAction,
+    StumbleAction,
+}
+
+public enum HurdleHeightType
+{
+    BlockPart,
+    PassPart,
+}

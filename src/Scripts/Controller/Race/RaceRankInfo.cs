@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RaceRankInfo {
+	public int wpLoop;
+	public int currentWpIndex;
+	public float distanceToPrevWp;
+}

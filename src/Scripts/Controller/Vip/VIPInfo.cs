@@ -1,0 +1,10 @@
+namespace DalsarexGame
+{
+    public class VIPInfo
+    {
+		/// <summary>
+		/// Vip数据系统
+		/// </summary>
+        public DataVip Data;
+    }
+}

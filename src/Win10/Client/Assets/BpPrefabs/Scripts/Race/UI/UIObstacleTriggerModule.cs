@@ -1,0 +1,9 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class UIObstacleTriggerModule : MonoBehaviour {
+
+    public void BeginObstacleTrigger() {
+        
+    }
+}

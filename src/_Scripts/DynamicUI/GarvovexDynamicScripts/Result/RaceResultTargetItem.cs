@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class RaceResultTargetItem : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

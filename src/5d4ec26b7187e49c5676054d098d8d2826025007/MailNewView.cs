@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameHomeland;
 using UnityEngine.UI;
 
 /// <summary>

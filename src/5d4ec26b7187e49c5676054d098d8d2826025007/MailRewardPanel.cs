@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameHomeland;
 using AppCallGameEnum;
 
 public class MailRewardPanel : UIScriptBase {

@@ -1,19 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 
-public enum InfoPopType
-{
-    Rabbit,
-    Avatar,
-    Gift,
-    CoreDetail,
-    CheckIn,
-    SkilLDetail,
-    RewardDetail,
-    RaceItemDesc,
-    EquipDetail,
-}
-
 public struct MessageArgsFactory
 {
     public static MeesageResLinkArg CreateResErrorArg(ResType res, LanguageConstantType constant)

@@ -1,13 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum KeyOrder
-{
-    LeftKey,
-    RightKey,
-    None
-}
-
 public class UIRaceBtn : MonoBehaviour
 {
     public KeyOrder keyOrder;

@@ -1,0 +1,170 @@
+// Stand-in for the Unity engine: colliders, CharacterController and Physics queries (part of stubs/UnityEngine).
+using System;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
+    // No simulation runs. A collider is the world-space axis-aligned box around its shape, which is what
+    // Physics.Raycast tests against.
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+
+        // The shape's box in the collider's own space.
+        internal virtual void LocalBox(out Vector3 center, out Vector3 size)
+        {
+            center = Vector3.zero;
+            size = Vector3.one;
+        }
+
+        internal void WorldBox(out float[] min, out float[] max)
+        {
+            LocalBox(out Vector3 c, out Vector3 s);
+            min = new[] { float.MaxValue, float.MaxValue, float.MaxValue };
+            max = new[] { float.MinValue, float.MinValue, float.MinValue };
+            Transform t = transform;
+            for (int i = 0; i < 8; i++)
+            {
+                var corner = new Vector3(c.x + s.x * ((i & 1) == 0 ? -0.5f : 0.5f),
+                    c.y + s.y * ((i & 2) == 0 ? -0.5f : 0.5f), c.z + s.z * ((i & 4) == 0 ? -0.5f : 0.5f));
+                Vector3 w = t.TransformPoint(corner);
+                float[] p = { w.x, w.y, w.z };
+                for (int a = 0; a < 3; a++) { min[a] = Math.Min(min[a], p[a]); max[a] = Math.Max(max[a], p[a]); }
+            }
+        }
+
+        // Distance along the (unit) direction to where the ray enters the box. As in Unity, a ray that
+        // starts inside the collider does not hit it.
+        internal bool RayHit(Vector3 origin, Vector3 dir, float maxDistance, out float distance)
+        {
+            distance = 0f;
+            WorldBox(out float[] min, out float[] max);
+            float[] o = { origin.x, origin.y, origin.z }, d = { dir.x, dir.y, dir.z };
+            float near = float.NegativeInfinity, far = float.PositiveInfinity;
+            for (int a = 0; a < 3; a++)
+            {
+                if (MathF.Abs(d[a]) < 1e-9f)
+                {
+                    if (o[a] < min[a] || o[a] > max[a]) return false;
+                    continue;
+                }
+                float t1 = (min[a] - o[a]) / d[a], t2 = (max[a] - o[a]) / d[a];
+                near = Math.Max(near, Math.Min(t1, t2));
+                far = Math.Min(far, Math.Max(t1, t2));
+            }
+            if (near > far || near < 0f || near > maxDistance) return false;
+            distance = near;
+            return true;
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        // Not called by the game; set by scene and prefab data so that raycasts see the right box.
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+
+        internal override void LocalBox(out Vector3 c, out Vector3 s) { c = center; s = size; }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public float radius { get; set; } = 0.5f;
+
+        internal override void LocalBox(out Vector3 c, out Vector3 s) { c = Vector3.zero; s = Vector3.one * (2f * radius); }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        public int direction { get; set; } = 1;   // 0 = x, 1 = y, 2 = z
+
+        internal override void LocalBox(out Vector3 c, out Vector3 s)
+        {
+            c = center;
+            s = CapsuleBox(radius, height, direction);
+        }
+
+        internal static Vector3 CapsuleBox(float radius, float height, int direction)
+        {
+            float across = 2f * radius, along = Math.Max(height, across);
+            return new Vector3(direction == 0 ? along : across, direction == 1 ? along : across, direction == 2 ? along : across);
+        }
+    }
+
+    // A vertical capsule. Nothing in the stand-in moves it, so collisionFlags stays None.
+    public class CharacterController : Collider
+    {
+        public Vector3 center { get; set; }
+        public float height { get; set; } = 2f;
+        public float radius { get; set; } = 0.5f;
+        public CollisionFlags collisionFlags { get; internal set; }
+
+        internal override void LocalBox(out Vector3 c, out Vector3 s)
+        {
+            c = center;
+            s = CapsuleCollider.CapsuleBox(radius, height, 1);
+        }
+    }
+
+    public class ControllerColliderHit
+    {
+        public CharacterController controller { get; internal set; }
+        public Collider collider { get; internal set; }
+        public Vector3 point { get; internal set; }
+    }
+
+    // For Component's legacy `rigidbody` property; the game sets nothing on it.
+    public class Rigidbody : Component { }
+
+    public struct RaycastHit
+    {
+        public float distance { get; internal set; }
+    }
+
+    public class Physics
+    {
+        static readonly bool[] ignored = new bool[32 * 32];
+
+        public static void IgnoreLayerCollision(int layer1, int layer2) => IgnoreLayerCollision(layer1, layer2, true);
+
+        // Kept as the layer collision matrix; no simulation reads it.
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+        {
+            if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31)
+            {
+                Debug.LogError("IgnoreLayerCollision: layer numbers must be between 0 and 31");
+                return;
+            }
+            ignored[layer1 * 32 + layer2] = ignored[layer2 * 32 + layer1] = ignore;
+        }
+
+        // The nearest enabled collider (triggers included, as Unity's default) on an active object whose
+        // layer is in layerMask.
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = default;
+            Vector3 dir = direction.normalized;
+            if (dir == Vector3.zero) return false;
+            bool any = false;
+            float best = maxDistance;
+            foreach (Object o in Object.FindObjectsOfType(typeof(Collider)))
+            {
+                var c = (Collider)o;
+                if (!c.enabled || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (c.RayHit(origin, dir, best, out float d))
+                {
+                    best = d;
+                    hitInfo = new RaycastHit { distance = d };
+                    any = true;
+                }
+            }
+            return any;
+        }
+    }
+}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW and WWWForm (part of stubs/UnityEngine). Real HTTP with .NET's HttpClient, done synchronously in the constructor.
+// Stand-in for the Unity engine: WWW and WWWForm (part of stubs/UnityEngine). Real HTTP with .NET's HttpClient, done synchronously in the constructor; the result shows from the next frame on, as an asynchronous download would.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,14 +27,17 @@ namespace UnityEngine
 
         byte[] data = Array.Empty<byte>();
         Texture2D tex;
+        string fetchError;
+        bool fetched;
+        readonly int readyFrame = Time.frameCount + 1;
 
         public WWW(string url) => Fetch(url, null, null);
         public WWW(string url, WWWForm form) => Fetch(url, form.data, form.contentType);
         public WWW(string url, byte[] postData) => Fetch(url, postData, "application/x-www-form-urlencoded");
 
         // null on success; on an HTTP failure "<code> <reason>" (e.g. "500 Internal Server Error"), as Unity reports it.
-        public string error { get; private set; }
-        public bool isDone { get; private set; }
+        public string error => isDone ? fetchError : null;
+        public bool isDone => fetched && Time.frameCount >= readyFrame;
         public float progress => isDone ? 1f : 0f;
         public byte[] bytes => data;
         public string text => Encoding.UTF8.GetString(StripBom(data));
@@ -73,14 +76,14 @@ namespace UnityEngine
                     data = ms.ToArray();
                 }
                 if (!response.IsSuccessStatusCode)
-                    error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                    fetchError = (int)response.StatusCode + " " + response.ReasonPhrase;
             }
             catch (Exception e)
             {
                 data = Array.Empty<byte>();
-                error = e is TaskCanceledException || e is TimeoutException ? "Request timeout" : e.Message;
+                fetchError = e is TaskCanceledException || e is TimeoutException ? "Request timeout" : e.Message;
             }
-            isDone = true;
+            fetched = true;
         }
 
         static byte[] StripBom(byte[] b) =>

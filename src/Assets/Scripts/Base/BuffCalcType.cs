@@ -1,5 +1,6 @@
 public enum BuffCalcType
 {
     Value,//数值
+    None = Value,
     Percent//万分比
 }

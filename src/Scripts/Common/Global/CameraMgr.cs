@@ -4,6 +4,7 @@ using DG.Tweening;
 public enum CamOwner
 {
     WayPoint,
+    Default = WayPoint,
     BalanceBeam,
     Curve,
     FixedWP,

@@ -1,6 +1,7 @@
 public enum FingerPosType
 {
     Free,
+    None = Free,
     Start,
     Jump,
     Nitro,

@@ -57,7 +57,7 @@ public class FinishGo : MonoBehaviour
         {
             yield return new WaitForSeconds(3f);
 
-            PlayerController selfPlayer = SingletonBase<RaceManager>.getInstance().yourRacePlayerInfo;
+            RacePlayerInfo selfPlayer = SingletonBase<RaceManager>.getInstance().yourRacePlayerInfo;
 
             if (selfPlayer.IsRacing())
             {

@@ -791,7 +791,7 @@ public class PlayerBuffController : MonoBehaviour
         }
         return false;
     }
-    public bool CheckInShield(bool isSkill)
+    public bool CheckInShield(bool isSkill = false)
     {
         if (!_buffDict.ContainsKey(BuffRuleType.Shield))
         {

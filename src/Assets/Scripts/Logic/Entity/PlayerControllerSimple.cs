@@ -294,7 +294,7 @@ public class PlayerControllerSimple : MonoBehaviour
         BpUtil.DoAction(doneAct);
     }
 
-    public void Teleport(bool isSmall, float delay)
+    public void Teleport(bool isSmall, float delay = 0f)
     {
         if (isSmall)
         {

@@ -15,7 +15,7 @@ public static class DalsarexEventController
 
 	public static void AddPlan( GuideType type, object para ) 
     {
-        if (type == GuideType.WndLink)
+        if (type == GuideType.WinLink)
         {
             LinkWndPara linkForwardPara = (LinkWndPara)para;
             GameManager.isOpenTargetUI = true;

@@ -677,7 +677,7 @@ public abstract class ObstacleModelBase : MonoBehaviour {
   	/// <summary>
   	/// 播放攻击特效
   	/// </summary>
-  	public void PlayAttackEffect(float delay)
+  	public void PlayAttackEffect(float delay = 0f)
   	{
   		attackEffect.gameObject.SetActive(true);
   		attackEffect.PlayEffectDelay(delay);

@@ -208,7 +208,7 @@ public class uGUIPlayTool : MonoBehaviour
     /// <param name="prefab"></param>
     /// <param name="parent"></param>
     /// <param name="restScale"></param>
-    public static void SyncDynamicScrList<TItem, TInfo>(List<TItem> items, List<TInfo> infos, GameObject prefab, Transform parent, bool restScale, params object[] obj) where TItem : Component, IItems<TInfo>
+    public static void SyncDynamicScrList<TItem, TInfo>(List<TItem> items, List<TInfo> infos, GameObject prefab, Transform parent = null, bool restScale = true, params object[] obj) where TItem : Component, IItems<TInfo>
     {
         for (var i = 0; i < infos.Count; i++)
         {

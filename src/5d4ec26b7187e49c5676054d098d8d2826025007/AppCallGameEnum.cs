@@ -1,0 +1,4 @@
+// Imported by MailRewardPanel and MultiplayerDivisionItem, which use nothing from it.
+namespace AppCallGameEnum
+{
+}

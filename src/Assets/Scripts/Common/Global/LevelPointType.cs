@@ -1,0 +1,6 @@
+public enum LevelPointType
+{
+    Normal,
+    Start,
+    Bridge
+}

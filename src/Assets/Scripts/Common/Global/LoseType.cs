@@ -1,0 +1,6 @@
+public enum LoseType
+{
+    None,
+    Hp,
+    RemainTime
+}

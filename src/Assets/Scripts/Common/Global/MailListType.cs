@@ -1,0 +1,7 @@
+public enum MailListType
+{
+    Apply = 1,
+    Gift,
+    System,
+    Unlock
+}

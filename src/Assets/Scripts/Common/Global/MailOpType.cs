@@ -1,0 +1,7 @@
+public enum MailOpType
+{
+    Agree,
+    Ignore,
+    AllAgree,
+    AllIgnore
+}

@@ -1,0 +1,5 @@
+public enum MultiplayerSecondType
+{
+    Record,
+    Friend
+}

@@ -1,0 +1,6 @@
+public enum MultiplayerStageType
+{
+    Matches,
+    Result,
+    Record
+}

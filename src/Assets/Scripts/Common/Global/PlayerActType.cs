@@ -1,0 +1,27 @@
+public enum PlayerActType
+{
+    BtnStartDown,
+    BtnJumpDown,
+    BtnJumpUp,
+    BtnLeftDown,
+    BtnLeftUp,
+    BtnRightDown,
+    BtnRightUp,
+    NitroStart,
+    NitroEnd,
+    MagnetStart,
+    MagnetEnd,
+    ShieldStart,
+    ShieldEnd,
+    JumpShoesStart,
+    JumpShoesEnd,
+    MarioStart,
+    MarioEnd,
+    UFO,
+    RunTime,
+    ForceSyncPos,
+    DestroyGo,
+    PVPUpdate,
+    PVPDead,
+    PVPFinish
+}

@@ -1,0 +1,7 @@
+public enum QTEInfoType
+{
+    StartRun,
+    SlideDash,
+    Obstacle,
+    Curve
+}

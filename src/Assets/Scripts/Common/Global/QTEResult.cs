@@ -1,0 +1,8 @@
+public enum QTEResult
+{
+    None,
+    Perfect,
+    Good,
+    Bad,
+    Miss
+}

@@ -1,0 +1,8 @@
+public enum QuestState
+{
+    None,
+    Cannot,
+    Waiting,
+    Gain,
+    Already
+}

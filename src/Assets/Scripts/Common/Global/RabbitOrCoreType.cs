@@ -1,0 +1,6 @@
+public enum RabbitOrCoreType
+{
+    None,
+    Rabbit,
+    Core
+}

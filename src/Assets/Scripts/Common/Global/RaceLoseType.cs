@@ -1,0 +1,6 @@
+public enum RaceLoseType
+{
+    HpLimit,
+    TimeLimit,
+    TargetNotReach
+}

@@ -1,0 +1,15 @@
+public enum RaceResultWndType
+{
+    RaceWin,
+    RaceLose,
+    TimeRaceWin,
+    TimeRaceLose,
+    SpeedRaceWin,
+    SpeedRaceLose,
+    EndLessRaceWin,
+    LadderRaceWin,
+    LadderRaceLose,
+    PvpRaceWin,
+    PvpRaceLose,
+    GVG
+}

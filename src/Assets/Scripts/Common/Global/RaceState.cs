@@ -1,0 +1,11 @@
+public enum RaceState
+{
+    None,
+    SceneShow,
+    ReadyMove,
+    ReadyShow,
+    ReadyPose,
+    ReadyCountDown,
+    Racing,
+    RaceEnd
+}

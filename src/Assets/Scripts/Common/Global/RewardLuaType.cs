@@ -1,0 +1,6 @@
+public enum RewardLuaType
+{
+    Other,
+    Core,
+    Equip
+}

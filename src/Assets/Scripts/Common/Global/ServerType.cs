@@ -1,0 +1,5 @@
+public enum ServerType
+{
+    Normal = 0,
+    AppReview = 1
+}

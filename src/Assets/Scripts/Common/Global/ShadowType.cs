@@ -1,0 +1,5 @@
+public enum ShadowType
+{
+    None,
+    Project
+}

@@ -1,0 +1,11 @@
+public enum SkillTriggerType
+{
+    StartRun,
+    Time,
+    TimeSec,
+    HpPercent,
+    TopSpeed,
+    InAir,
+    Nitro,
+    Perfect
+}

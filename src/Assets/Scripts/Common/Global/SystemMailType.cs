@@ -1,0 +1,5 @@
+public enum SystemMailType
+{
+    Notice,
+    Reward
+}

@@ -1,0 +1,5 @@
+public enum TalkType
+{
+    Start,
+    End
+}

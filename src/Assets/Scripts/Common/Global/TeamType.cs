@@ -1,0 +1,5 @@
+public enum TeamType
+{
+    Blue,
+    Red
+}

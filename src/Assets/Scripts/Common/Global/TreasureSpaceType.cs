@@ -1,0 +1,7 @@
+public enum TreasureSpaceType
+{
+    None,
+    Gold,
+    Energy,
+    Box
+}

@@ -1,0 +1,5 @@
+public enum UICamera3DType
+{
+    HomeUI,
+    PopUI
+}

@@ -1,0 +1,19 @@
+public enum UISystemLinkType
+{
+    Level,
+    Portal,
+    Travel,
+    LadderShop,
+    Endless,
+    StarTreasure,
+    Mall,
+    DalsarexPieces,
+    XiaoHuaPieces,
+    SiCongPieces,
+    GoldTreasure,
+    EnergyTreasure,
+    BoxTreasure,
+    Url,
+    Welfare,
+    Activity
+}

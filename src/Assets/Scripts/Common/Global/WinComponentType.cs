@@ -1,0 +1,5 @@
+public enum WinComponentType
+{
+    CSharp,
+    Lua
+}

@@ -1,0 +1,7 @@
+public enum WinType
+{
+    Normal,
+    Normal_Translucence,
+    Pop,
+    Aid
+}

@@ -1,0 +1,5 @@
+public enum WorldOrFriend
+{
+    World = 0,
+    Friend = 1
+}

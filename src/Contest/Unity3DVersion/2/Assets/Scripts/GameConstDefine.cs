@@ -1,0 +1,7 @@
+namespace GameConstDefine
+{
+    // Kinds of red-point state NewStatusManager keeps (its lists are indexed by the number).
+    public enum NewStatusDataType
+    {
+    }
+}

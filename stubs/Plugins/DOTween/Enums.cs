@@ -23,6 +23,6 @@ namespace DG.Tweening
     public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
 }
 
-// Imported by the game without naming anything in them.
-namespace DG.Tweening.Plugins { }
-namespace DG.Tweening.Plugins.Options { }
+// Imported by the game without naming anything in them; a namespace reaches another assembly only through a type in it.
+namespace DG.Tweening.Plugins { internal static class NamespacePlaceholder { } }
+namespace DG.Tweening.Plugins.Options { internal static class NamespacePlaceholder { } }

@@ -47,6 +47,9 @@ public class CmdConstant
 	public const short SystemNoticeGet				= 9996;	//系统公告;
 
 	//邀请
+	public const short GetInviteBox					= 6300;	//邀请列表（Message_InvitationFriend用的名字）
+	public const short UseInviteBox					= 6301;	//领取邀请宝箱
+	public const short InviteKey						= 6302;	//提交邀请码
 	public const short GetInviteFrd					= 6300;	//邀请列表;
 	public const short InviteGetReward				= 6301;	//领取邀请奖励
 	public const short InviteRepay					= 6302;	//提交邀请码

@@ -21,6 +21,7 @@ public class CmdMessage
 			short value = (short)field.GetValue(null);
 			CMD_TABLE[value] = "do" + name;
 		}
+		MessageDispatcher.Init();
 	}
 	
 	public static string getCmd(short cmd) 

@@ -501,7 +501,7 @@ public class Message_Multiplayer : MonoBehaviour
         string friendName = string.Empty;
         if (result == 0)
         {
-            mg.ShowAskTip(MultiplayerAskFriendResult.Ok);
+            mg.ShowAskTip(MultiplayerAskFriendResult.Ok, friendName);
         }
         else
         {

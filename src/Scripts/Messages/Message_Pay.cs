@@ -78,7 +78,7 @@ public class Message_Pay
                     DoRMBPay(dataRmb, payMoneyCode, rmb, diamond1, diamond2, packageId);
                 }
                 LuaCavManager.PopCavNode(UIRootType.TipMessage);
-            }));
+            }, null));
             return;
            
         }

@@ -81,6 +81,7 @@ namespace DalsarexGame
 		/// 核心选择.
 		/// </summary>
 		CoreSelect = 18,
+		CreatePlayerDone = 19,	//创建角色完成（Message_Login改名成功后发出）
 
     }
 

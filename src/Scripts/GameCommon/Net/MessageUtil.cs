@@ -90,7 +90,7 @@ public static class MessageUtil
 		return returnValue;
 	}
 
-    public static void Post(short cmd, Hashtable hash, object param = null)
+    public static void Post(short cmd, Hashtable hash = null, object param = null)
     {
         if (hash == null)
         {

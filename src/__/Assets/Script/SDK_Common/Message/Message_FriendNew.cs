@@ -101,7 +101,7 @@ public class Message_FriendNew
 
     public static void SendVitOrder(FriendVitOrder operate, List<string> idList)
     {
-        if (operate == FriendVitOrder.Null || idList == null || idList.Count == 0)
+        if (operate == FriendVitOrder.None || idList == null || idList.Count == 0)
             return;
 
         Hashtable hashtable = new Hashtable();

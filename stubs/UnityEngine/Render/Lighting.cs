@@ -55,5 +55,10 @@ namespace UnityEngine
         {
             foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>()) ps.playing = true;
         }
+
+        public void Pause()
+        {
+            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>()) ps.playing = false;
+        }
     }
 }

@@ -388,7 +388,7 @@ public class AudioManager : SingletonBase<AudioManager>
     /// <summary>
     /// 播放音效
     /// </summary>
-    public AudioSource PlayEffect(string effectName, Transform parent, float volumn)
+    public AudioSource PlayEffect(string effectName, Transform parent, float volumn = 1f)
     {
         return PlayEffect(effectName, parent, volumn, false);
     }

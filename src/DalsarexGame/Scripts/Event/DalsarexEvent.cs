@@ -24,7 +24,7 @@ namespace DalsarexGame
         /// <summary>
         /// 兔子选择
         /// </summary>
-        RabbitSelect = 4,
+        RabbitSelected = 4,
         /// <summary>
         /// 兔子选择和升级.
         /// </summary>
@@ -32,11 +32,11 @@ namespace DalsarexGame
         /// <summary>
         /// 关闭UI.
         /// </summary>
-        CloseUI = 6,
+        CloseCanvas = 6,
         /// <summary>
         /// 打开UI.
         /// </summary>
-        ShowUI = 7,
+        ShowCanvas = 7,
         /// <summary>
         /// Rabbit profile更改头像.
         /// </summary>
@@ -64,7 +64,7 @@ namespace DalsarexGame
 		/// <summary>
 		/// boutique detaile
 		/// </summary>
-		RaceItemDetail = 14,
+		RaceItemBuffDetail = 14,
 		/// <summary>
 		/// 穿装备.
 		/// </summary>
@@ -82,6 +82,21 @@ namespace DalsarexGame
 		/// </summary>
 		CoreSelect = 18,
 		CreatePlayerDone = 19,	//创建角色完成（Message_Login改名成功后发出）
+		CoreUpgrade = 20,
+		CoreWear = 21,
+		CoreTabSelect = 22,
+		EquipTabSelect = 23,
+		GuideSpriteClose = 24,
+		RabbitSelectedOpen = 25,
+		GoLadder = 26,
+		GoEndless = 27,
+		RabbitAvatarOpen = 28,
+		AcheiveOpen = 29,
+		EquipForgeConfirm = 30,
+		GetReward = 31,
+		EquipUpgradeOpen = 32,
+		RabbitInfoTabOpen = 33,
+		BossFly = 34,
 
     }
 

@@ -2,4 +2,5 @@ public enum CoreBuyType
 {
     Gold,
     Diamond,
+    Origin,
 }

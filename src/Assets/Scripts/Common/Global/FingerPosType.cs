@@ -11,7 +11,7 @@ public enum FingerPosType
 
 public enum FingerTouchType
 {
-    TAP,
+    SINGLE_TAP,
     LONG_TAP,
     RELEASE
 }

@@ -6,7 +6,7 @@ using System.Linq;
 public class RacePrepareManager
 {
     private static RacePrepareManager instance;
-    public enum PrepareItemType
+    public enum RaceItemBoughtType
     {
         Effect,
         Item,

@@ -1,0 +1,11 @@
+// Game class missing from the first commit: the item tooltip's event kinds, which CoreTreeItem and CoreTreeView
+// name in a using alias.
+public class MessageInfoPopManager
+{
+    public class ItemTooltipMessage
+    {
+        public enum EventType
+        {
+        }
+    }
+}

@@ -1,0 +1,32 @@
+// Game class missing from the first commit: an effect object that plays, delays or pauses its particle systems.
+using System.Collections;
+using UnityEngine;
+
+public class EffectLife : MonoBehaviour
+{
+    public void PlayEffect()
+    {
+        StopAllCoroutines();
+        foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
+            ps.Play();
+    }
+
+    public void PlayEffectDelay(float delay)
+    {
+        StopAllCoroutines();
+        StartCoroutine(DoPlayDelay(delay));
+    }
+
+    IEnumerator DoPlayDelay(float delay)
+    {
+        yield return new WaitForSeconds(delay);
+        PlayEffect();
+    }
+
+    public void PauseEffect()
+    {
+        StopAllCoroutines();
+        foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
+            ps.Pause();
+    }
+}

@@ -1,0 +1,7 @@
+// The stage of the nitro store in a race (RaceNitroManager).
+public enum NitroStageType
+{
+    Inactvie,
+    Normal,
+    Max
+}

@@ -1,0 +1,6 @@
+// Game class missing from the first commit: the game's text shadow, Unity's Shadow under the game's name.
+using UnityEngine.UI;
+
+public class ShadowBP : Shadow
+{
+}

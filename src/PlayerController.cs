@@ -3173,7 +3173,7 @@ public class PlayerController : MonoBehaviour
         {
 
             var data = SingletonBase<ConfigDataModel>.getInstance().GetObstacleEle(11, 1);
-            var model = SingletonBase<ObstacleManager>.getInstance().GenObstacleGo(data);
+            var model = SingletonBase<ObstacleManager>.getInstance().GenObstacleGo(data, null);
             if (model != null)
             {
                 var endPos = transform.position + 0.5f * transform.forward;

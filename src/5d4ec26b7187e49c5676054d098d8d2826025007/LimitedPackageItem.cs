@@ -17,7 +17,7 @@ public class LimitedPackageItem : MonoBehaviour {
             if (GameManager._Player.LimitedPackage.HasPackage())
             {
                 var info = SingletonBase<ConfigDataModel>.getInstance().GetPackage(GameManager._Player.LimitedPackage.packageId);
-                Ghl.OnRecommendPackageEnter(info);
+                GameHomeland.Ghl.OnRecommendPackageEnter(info);
             }
         }, UnityEngine.EventSystems.EventTriggerType.PointerClick);
 	}

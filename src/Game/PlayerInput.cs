@@ -112,7 +112,7 @@ public class PlayerInput : MonoBehaviour
 
 	public void DoBtnStartDown()
 	{
-		_playerController.StartRun();
+		_playerController.StartRun(false);
 	}
 
 	public void OnBtnItemDown()
@@ -244,7 +244,7 @@ public class PlayerInput : MonoBehaviour
 				GuideManager.getInstance().DoGuide(0);
 			}
 		}
-		QTEResult qTEResult = UIRacePlayerController.Instance.curveQTE_Imp.OnQteBtnUp();
+		QTEResult qTEResult = UIRacePlayerController.Instance.curveQTE_Imp.OnQteBtnUp(false);
 		if (qTEResult == QTEResult.None)
 		{
 			return;
@@ -353,7 +353,7 @@ public class PlayerInput : MonoBehaviour
 
 	private void DoCurveResult(QTEResult result)
 	{
-		int score = _playerController.racePlayerInfo.AddFruitCount(result);
+		int score = _playerController.racePlayerInfo.AddFruitCount(result, FruitType.None);
 		_playerController.AddScore(score);
 		if (result == QTEResult.Perfect || result == QTEResult.Good)
 		{

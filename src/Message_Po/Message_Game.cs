@@ -173,7 +173,7 @@ public class Message_Game : MonoBehaviour
     /// <summary>
     ///   请求钻石
     /// </summary>
-    public static void SendDiamondListMsg(object luaFunc)
+    public static void SendDiamondListMsg(object luaFunc = null)
     {
         Hashtable des = MessageUtil.PackHashMessageBase(CmdConstant.DiamondStore);
         SingletonBase<HttpClient>.getInstance().post(des, CmdConstant.DiamondStore, luaFunc);

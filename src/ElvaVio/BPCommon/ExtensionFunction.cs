@@ -68,7 +68,7 @@ public static class ExtensionFunction
     /// </summary>
     /// <param name="mono"></param>
     /// <param name="b"></param>
-    public static void Visible(this Component mono, bool b)
+    public static void Visible(this Component mono, bool b = true)
     {
         if (!mono)
         {
@@ -84,7 +84,7 @@ public static class ExtensionFunction
     /// </summary>
     /// <param name="mono"></param>
     /// <param name="b"></param>
-    public static void Visible(this GameObject go, bool b)
+    public static void Visible(this GameObject go, bool b = true)
     {
         if (!go)
         {
@@ -93,6 +93,20 @@ public static class ExtensionFunction
         if (go.activeSelf != b)
             go.SetActive(b);
     }
+
+    // The call forms of uGUIPlayTool's helpers that the scripts use on a receiver (x.Toggle…(…), this.Visible(child, b)).
+    public static void Visible(this MonoBehaviour mono, Component com, bool b) { com.Visible(b); }
+    public static void Visible(this MonoBehaviour mono, GameObject go, bool b) { go.Visible(b); }
+    public static void ToggleVisible(this Component com, bool vis) { uGUIPlayTool.ToggleVisible(com, vis); }
+    public static void ToggleVisible(this GameObject go, bool vis) { uGUIPlayTool.ToggleVisible(go, vis); }
+    public static void ToggleVisible(this MonoBehaviour mono, Component com, bool vis) { uGUIPlayTool.ToggleVisible(com, vis); }
+    public static void ToggleVisible(this MonoBehaviour mono, GameObject go, bool vis) { uGUIPlayTool.ToggleVisible(go, vis); }
+    public static void ToggleUnityComponent(this Component[] monos, int startIndex, int length) { uGUIPlayTool.ToggleUnityComponent(monos, startIndex, length); }
+    public static void ToggleUnityComponent(this GameObject[] goList, int startIndex, int length) { uGUIPlayTool.ToggleUnityComponent(goList, startIndex, length); }
+    public static void ToggleUnityComponent(this MonoBehaviour mono, GameObject[] goList, int index) { uGUIPlayTool.ToggleUnityComponent(goList, index); }
+    public static void LoadTextruePrefab(this MonoBehaviour mono, string path, Image targetImage) { uGUIPlayTool.LoadTextruePrefab(path, targetImage); }
+    public static string GetLanguage(this MonoBehaviour mono, string langid) { return langid.GetLanguage(); }
+    public static void SyncDynamicScrList(this List<GameObject> origin, GameObject temp, Transform parent, int realLth) { uGUIPlayTool.SyncDynamicScrList(origin, temp, parent, realLth); }
 
 
     public static Color SetFade(this Color color, float value)

@@ -28,6 +28,6 @@ public class UIDynamicMsg_InfoPop : UGUIBase
 
 	public void Close()
 	{
-		uGUIPlayTool.ToggleUnityComponent(popWnds);
+		uGUIPlayTool.ToggleUnityComponent(popWnds, -1);
 	}
 }

@@ -31,6 +31,6 @@ public struct ItemOriginArgInfo {
     }
   }
 
-  public ItemOriginArgInfo(UISystemLinkType linkType,int arg1,int arg2) : this(((int)linkType)+"_"+arg1+"_"+arg2) {
+  public ItemOriginArgInfo(UISystemLinkType linkType,int arg1,int arg2 = 0) : this(((int)linkType)+"_"+arg1+"_"+arg2) {
   }
 }

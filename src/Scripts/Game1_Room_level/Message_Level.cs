@@ -904,7 +904,7 @@ public class Message_Level {
 		}
 	}
 
-	public static void SendLevelPVERespawnMessage(int levelId, int respawnType, int respawnClass, string adId){
+	public static void SendLevelPVERespawnMessage(int levelId, int respawnType, int respawnClass, string adId = null){
         RaceInfo raceInfo = SingletonBase<RaceManager>.getInstance().raceInfo;
         int rabbitId = 0;
 

@@ -15,7 +15,7 @@ public class ItemRewardExpand : RewardLocalBase
 
     public override void AddOwnNoCheck()
     {
-        RacePrepareManager.Instance.AddItemFromCollection((uint)rewardId, needNum);
+        RacePrepareManager.Instance.AddItemFromCollection(rewardId, needNum);
     }
 }
 

@@ -6,7 +6,7 @@ public static class Message_Rabbit
 {
     private static System.Action onLuaCallback;
 
-    public static void SendRabbitUpgradeMessage(int rabbitId, byte isOneKey, object ugrComplete)
+    public static void SendRabbitUpgradeMessage(int rabbitId, byte isOneKey = 0, object ugrComplete = null)
     {
         Hashtable _hashtable = new Hashtable();
         _hashtable.Add("actId", CmdConstant.RabbitUpgrade.ToString());
@@ -80,7 +80,7 @@ public static class Message_Rabbit
         }
     }
 
-    public static void SendRabbitPurchaseMessage(int rabbitId, SpawnBase purchaseItem, object luaFunc)
+    public static void SendRabbitPurchaseMessage(int rabbitId, SpawnBase purchaseItem, object luaFunc = null)
     {
         Hashtable _hashtable = new Hashtable();
         _hashtable.Add("actId", CmdConstant.RabbutSummon.ToString());
@@ -200,7 +200,7 @@ public static class Message_Rabbit
         }
     }
 
-    public static void SendRabbitAvPurchaseMessage(int rId, int aId, double buyType)
+    public static void SendRabbitAvPurchaseMessage(int rId, int aId, double buyType = 0)
     {
         Hashtable _hashtable = new Hashtable();
         _hashtable.Add("actId", CmdConstant.RabbitAvPurchase.ToString());

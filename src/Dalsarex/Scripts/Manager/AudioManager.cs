@@ -393,7 +393,7 @@ public class AudioManager : SingletonBase<AudioManager>
         return PlayEffect(effectName, parent, volumn, false);
     }
 
-    public AudioSource PlayEffect(AudioClip clip, Transform parent, float volumn)
+    public AudioSource PlayEffect(AudioClip clip, Transform parent, float volumn = 1f)
     {
         return PlayEffect(clip, parent, volumn, false);
     }

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public class RaceTargetInfo {
 	public int targetId;
 	public string targetInfoDetail;

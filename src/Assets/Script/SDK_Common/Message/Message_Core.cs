@@ -18,7 +18,7 @@ public static class Message_Core
     }
 
     #region 飞行器升级
-    public static void SendNitroUpgradeMessage(int coreId, byte isOneKey, object luaFunc)
+    public static void SendNitroUpgradeMessage(int coreId, byte isOneKey = 0, object luaFunc = null)
     {
         Hashtable hashtable = new Hashtable();
         hashtable.Add("actId", CmdConstant.CoreUpgrade.ToString());

@@ -46,7 +46,7 @@ public class BombModel : ObstacleModelBase
     {
         base.Update();
 
-        if (obPrefabData != null && obPrefabData.moveType != ObstacleMoveType.None && obPrefabData.moveLoop == 0)
+        if (obPrefabData != null && obPrefabData.moveType != (int)ObstacleMoveType.None && obPrefabData.moveLoop == 0)
         {
             //玩家和障碍物最小的距离
             float minx = RaceScene.getInstance().DistMinToPlayer(transform.position);

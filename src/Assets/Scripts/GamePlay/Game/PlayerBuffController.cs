@@ -122,7 +122,7 @@ public class PlayerBuffController : MonoBehaviour
         BuffTask task = null;
         if (onlyHp)
         {
-            if (buffRule.buffType == (int)BuffTaskType.Hp)
+            if (buffRule.buffType == (int)BuffRuleType.Hp)
             {
                 task = new HpChangedBuff(this, buffRule, obstacleType, obGo, _playerController.racePlayerInfo.totalHp.GetValue());
             }

@@ -49,7 +49,7 @@ public class RaceNitroManager {
 		isRelease = false;
 	}
 
-    public void StopNitro(PlayerController plr)
+    public void StopNitro(PlayerController plr = null)
     {
         UpdateNitroStage();
         if (plr == null)

@@ -78,7 +78,7 @@ public class UIToggleSelect : MonoBehaviour
         fgText.text = text;
     }
 
-    public void HandClick(bool open, bool doAct = true)
+    public void HandClick(bool open = true, bool doAct = true)
     {
         Debug.Log("HandClick : " + name);
         isHandle = open;

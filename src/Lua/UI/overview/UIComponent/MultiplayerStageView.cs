@@ -343,7 +343,7 @@ public class MultiplayerStageView : UIScriptBase
         {   
             if (RenderView)
             {
-                displayOkAction.DoAction();
+                BpUtil.DoAction(displayOkAction);
                 yield break;
             }
             yield return new WaitForSeconds(0.1f);

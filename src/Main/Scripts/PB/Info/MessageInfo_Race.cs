@@ -224,7 +224,7 @@ public class PlayerActionInfo
 		return true;
 	}
 	
-	public ByteMessage MakeUpdateBm(short cmd, PlayerController playerController, PlayerActType syncAction, QTEResult result, string genId)
+	public ByteMessage MakeUpdateBm(short cmd, PlayerController playerController, PlayerActType syncAction, QTEResult result = QTEResult.None, string genId = null)
 	{
 		RacePlayerInfo playerInfo = playerController.racePlayerInfo;
 		Animator anim = playerController.playerAnimator;

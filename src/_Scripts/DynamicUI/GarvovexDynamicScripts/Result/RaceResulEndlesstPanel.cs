@@ -153,7 +153,7 @@ public class RaceResultEndlessPanel : UIScriptModule
 
     void OnBackBtn()
     {
-        DalsarexEventController.AddPlan(GuideType.WinLink, new LinkWndPara(UIRootType.CakeReady));
+        DalsarexEventController.AddPlan(GuideType.WinLink, new LinkWndPara(UIRootType.CakeReady, null));
         Message_Cake.SendCakeInit(SingletonBase<CakeReadyManager>.getInstance().GetMatchType, () =>
         {
             GameManager.ChangeScene(GameStateType.Game_Homeland);

@@ -20,7 +20,7 @@ public class RaceResultFirstTargetItem : MonoBehaviour
     [SerializeField]
     private int numberTweenSpeed = 1;
 
-    public void ShowNormal(int num, bool showEfx, bool ani) // 显示普通未完成的目标
+    public void ShowNormal(int num, bool showEfx, bool ani = false) // 显示普通未完成的目标
     {
         this.showEfx = showEfx;
         if (ani)

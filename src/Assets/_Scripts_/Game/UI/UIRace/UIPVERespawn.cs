@@ -34,7 +34,7 @@ public class UIPVERespawn : MonoBehaviour
         bool haveEnoughDiamond = ResourceManager.HaveEnoughRes(ResType.Diamond, raceInfo.pveRespawnDiamond1);
         if (haveEnoughDiamond)
         {
-            if (raceInfo.treasureType == TreasureType.None)
+            if (raceInfo.treasureType == TreasureSpaceType.None)
             {
                 Message_Level.SendLevelPVERespawnMessage(raceInfo.dataLevel.levelId, (int)_loseType, 0);
             }
@@ -55,7 +55,7 @@ public class UIPVERespawn : MonoBehaviour
             {
                 Message_Level.SendGVGRespawnMessage(raceInfo.dataLevel.levelId);
             }
-            else if (raceInfo.treasureType == TreasureType.None)
+            else if (raceInfo.treasureType == TreasureSpaceType.None)
             {
                 Message_Level.SendLevelPVERespawnMessage(raceInfo.dataLevel.levelId, (int)_loseType, 1);
             }
@@ -69,7 +69,7 @@ public class UIPVERespawn : MonoBehaviour
     void OnBtnRespwanAdClick()
     {
         RaceInfo raceInfo = SingletonBase<RaceManager>.getInstance().raceInfo;
-        if (raceInfo.treasureType == TreasureType.None)
+        if (raceInfo.treasureType == TreasureSpaceType.None)
         {
             Message_Level.SendLevelPVERespawnMessage(raceInfo.dataLevel.levelId, (int)raceInfo.loseType, 1, "MC44NTE5MDQwMCAxNDgxNzk-dW5kZWZp");
         }

@@ -100,7 +100,7 @@ public class UIPlayerIconItem : MonoBehaviour
         }
     }
 
-    public void ShowMyIcon(string url, int vipLv)
+    public void ShowMyIcon(string url, int vipLv = 0)
     {
         this.SetContent(url, null, vipLv, null);
     }
@@ -115,7 +115,7 @@ public class UIPlayerIconItem : MonoBehaviour
         this.SetContent(info.iconUrl, info.uid, 0, null);
     }
 
-    public void SetContent(string srvUrl, string playerId, int vipId, System.Action<string> callback = null)
+    public void SetContent(string srvUrl, string playerId, int vipId = 0, System.Action<string> callback = null)
     {
         if (!string.IsNullOrEmpty(srvUrl))
         {

@@ -66,9 +66,9 @@ public class FriendViewNew : UIScriptBase
     }
     private void InitBtn()
     {
-        listBtn.ResetClickEvent(delegate { mg.ChangePanel(FriendPanelType.Normal); });
+        listBtn.ResetClickEvent(delegate() { mg.ChangePanel(FriendPanelType.Normal); });
         addListBtn.ResetClickEvent(b => { if (b) mg.ChangePanel(FriendPanelType.Add); });
-        deleteBtn.ResetClickEvent(delegate { mg.ChangePanel(FriendPanelType.Delete); });
+        deleteBtn.ResetClickEvent(delegate() { mg.ChangePanel(FriendPanelType.Delete); });
 
 
         addBtn.ResetEvent(delegate

@@ -1,0 +1,5 @@
+// The ad kinds BpBridge.isAdReady takes.
+public enum VideoType
+{
+    AD_TYPE_REWARDVIDEO = 1
+}

@@ -11,7 +11,7 @@ public class CoreTests
         Engine.Reset();
         CmdMessage.init();
         var center = SingletonBase<NotificationDelegateCenter>.getInstance();
-        short id = CmdConstant.PlayerInfo;
+        short id = CmdConstant.SystemNoticeGet; // a reply no handler of the game takes
         string name = CmdMessage.getCmd(id);
         var got = new List<string>();
         Action<Notification> byName = n => got.Add("name " + n.name);
@@ -21,7 +21,7 @@ public class CoreTests
 
         center.PostNotification(id, name, new Notification(this, name, null)); // HTTP: id and name
         center.PostNotification(name, new Notification(this, name, null));     // socket and UDP: name only
-        Assert.Equal(new[] { "id doPlayerInfo", "name doPlayerInfo", "id doPlayerInfo", "name doPlayerInfo" }, got);
+        Assert.Equal(new[] { "id doSystemNoticeGet", "name doSystemNoticeGet", "id doSystemNoticeGet", "name doSystemNoticeGet" }, got);
 
         center.RemoveObserver(name, byName);
         center.RemoveObserver(id, byId);

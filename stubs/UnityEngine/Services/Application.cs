@@ -13,7 +13,7 @@ namespace UnityEngine
         // Raised by Quit(); the player (and the frame loop) stop on it. Quit never ends the process itself.
         public static event UnityEngine.Events.UnityAction quitting;
 
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform => RuntimePlatform.Android; // the game is built for Android (BpBridge reaches its SDK through AndroidJavaObject)
 
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 

@@ -1,0 +1,135 @@
+using System;
+using System.IO;
+using Player;
+using UnityEngine;
+using Xunit;
+
+// The start as a user plays it: the player program's scenes (stubs/Player) and commands, against the server stand-in
+// started in-process on a free loopback port.
+public class StartTests : IDisposable
+{
+    readonly GameServer.Server server;
+    readonly StringWriter output = new StringWriter();
+    readonly Action<string> oldSceneBuilder = Engine.SceneBuilder;
+    readonly string oldServer = GlobalConstant.SERVER_LOCAL;
+    PlayerHost host;
+
+    public StartTests()
+    {
+        server = new GameServer.Server();
+        server.Start(GameServer.Server.FreePort());
+    }
+
+    public void Dispose()
+    {
+        host?.Dispose();
+        Engine.SceneBuilder = oldSceneBuilder;
+        GlobalConstant.SERVER_LOCAL = oldServer;
+        server.Stop();
+    }
+
+    // A fresh start of the program: what a new process would hold, then the first scene.
+    void Launch()
+    {
+        host?.Dispose();
+        Engine.Reset();
+        GameManager._Player = new PlayerManager();
+        GameManager.SetCurrState(GameStateType.Game_Login);
+        GameManager.ResetClient();
+        LuaCavManager.Clear();
+        host = new PlayerHost(output);
+        host.Launch(server.BaseUrl, null, false);
+    }
+
+    void Run(params string[] commands)
+    {
+        foreach (string c in commands)
+            Assert.True(host.Execute(c), c);
+    }
+
+    // Runs frames until the condition holds (at most `frames`).
+    bool RunUntil(Func<bool> condition, int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            if (condition()) return true;
+            host.Frames(1);
+        }
+        return condition();
+    }
+
+    static bool InHomeland() => GameManager.CurrState == GameStateType.Game_Homeland && Application.loadedLevelName == "GameHomeland";
+
+    // Logs in with the account id typed into the login view, as a user does.
+    void LogIn(string account)
+    {
+        Assert.True(RunUntil(() => GameObject.Find("Cav_Login/devGo/btnLogin") != null, 120), "the login view did not appear");
+        Run("type inputFieldLoginId " + account, "click btnLogin");
+    }
+
+    void AssertTopBarShowsThePlayer()
+    {
+        string screen = host.Show();
+        PlayerManager p = GameManager._Player;
+        Assert.Contains("Cav_TopBar/topBarGo/btnGold/lbGold: " + p.GetGold(), screen);
+        Assert.Contains("Cav_TopBar/topBarGo/btnDiamond/lbDiamond: " + p.GetDiamond(), screen);
+        Assert.Contains("Cav_TopBar/topBarGo/btnActionPoint/lbActionPoint: " + p.GetStamina().NowPoint, screen);
+    }
+
+    [Fact]
+    public void LaunchShowsTheServerAndTheLoginView()
+    {
+        Engine.Reset();
+        Launch();
+        Run("frames 60");
+
+        string screen = host.Show();
+        Assert.Equal("GameLogin", Application.loadedLevelName);
+        // The prewarm reply's server list: the chosen server is shown, the list holds the server's entries.
+        Assert.Contains("Canvas/Server/CurServer/txtServerName: ", screen);
+        Assert.Contains("Offset/Cav_Login/devGo/inputFieldLoginId", screen);
+        Assert.Contains("Offset/Cav_Login/devGo/btnLogin", screen);
+
+        Run("click CurServer");
+        Assert.Contains("Canvas/ServerList/Grid/ServerItem(Clone)", host.Show());
+    }
+
+    [Fact]
+    public void NewPlayerGoesThroughCreatePlayerToTheHomeland()
+    {
+        Engine.Reset();
+        Launch();
+        LogIn("start-new");
+
+        Assert.True(RunUntil(() => Application.loadedLevelName == "CreatePlayer", 200), "no create-player scene");
+        Assert.True(RunUntil(InHomeland, 1200), "no homeland after the create-player scene");
+        Run("frames 60");
+
+        lock (server.World)
+            Assert.NotNull(server.World.FindByLogin((int)Publisher.NoSDK, "start-new"));
+        AssertTopBarShowsThePlayer();
+    }
+
+    [Fact]
+    public void KnownPlayerGoesStraightToTheHomeland()
+    {
+        Engine.Reset();
+        Launch();
+        LogIn("start-known");
+        Assert.True(RunUntil(InHomeland, 1500), "the new player did not reach the homeland");
+
+        // A second start of the program with the same account.
+        Engine.Reset();
+        Launch();
+        LogIn("start-known");
+        bool sawCreatePlayer = false;
+        Assert.True(RunUntil(() =>
+        {
+            sawCreatePlayer |= Application.loadedLevelName == "CreatePlayer";
+            return InHomeland();
+        }, 300), "the known player did not reach the homeland");
+        Assert.False(sawCreatePlayer);
+        Run("frames 60");
+        AssertTopBarShowsThePlayer();
+    }
+}

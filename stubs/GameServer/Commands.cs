@@ -41,6 +41,8 @@ namespace GameServer
 
         public const byte LOGIN_OK = 1;
         public const byte LOGIN_NEW_PLAYER = 2;
+        // The rookieGuideData group whose first step opens the name dialog (GuideShowType.CreatePlayer).
+        public const int ROOKIE_GUIDE_STAGE = 1;
 
         private readonly World world;
         private readonly Dictionary<short, Func<Request, List<Packet>>> handlers = new Dictionary<short, Func<Request, List<Packet>>>();
@@ -167,6 +169,7 @@ namespace GameServer
             if (world.FindByLogin(loginType, loginId) != null || !ValidName(name))
                 return One(1001, new PacketWriter().Byte(0));
             Player p = world.CreatePlayer(loginType, loginId, name);
+            p.NamePending = true;
             return One(1001, new PacketWriter().Byte(1).Str(p.Nation));
         }
 
@@ -182,6 +185,7 @@ namespace GameServer
             if (name != p.Name && !ValidName(name))
                 return One(1014, new PacketWriter().Byte(0));
             p.Name = name;
+            p.NamePending = false;
             return One(1014, new PacketWriter().Byte(1));
         }
 
@@ -230,7 +234,11 @@ namespace GameServer
                 .Int(p.VipLevel);
             if (p.VipLevel > 0)
                 w.Int(p.VipExp);
-            w.Byte(0);                              // rookie guide off
+            // Rookie guide (RookieGuideManager): stage ROOKIE_GUIDE_STAGE, not completed, while the name is pending.
+            if (p.NamePending)
+                w.Byte(1).Int(ROOKIE_GUIDE_STAGE).Byte(0);
+            else
+                w.Byte(0);
             w.Short(0);                             // unread mail counts by type
             w.Byte(0).Byte(0).Byte(0).Byte(0);      // blue VIP reward, invite box, shared, shared today
             w.Int(world.Asset(p, 1016)).Byte(0);    // endless key, endless double-score event

@@ -21,6 +21,7 @@ namespace GameServer
 
         public World World { get; private set; }
         public Commands Commands { get; private set; }
+        public Patch Patch { get; } = new Patch();
         public int Port { get; private set; }
         public int TcpPort { get { return Port + 1; } }
         public int UdpPort { get { return Port + 2; } }
@@ -142,6 +143,8 @@ namespace GameServer
 
         private void Serve(HttpListenerContext ctx)
         {
+            if (Patch.Serve(ctx, BaseUrl))
+                return;
             byte[] body;
             using (MemoryStream ms = new MemoryStream())
             {

@@ -139,6 +139,8 @@ namespace GameServer
         public string EncKey;
         public string EncIV;
         public DateTime LastLoginDay = DateTime.MinValue;
+        // In the rookie guide's create-player step: a role made by 1001 until it takes its name (1014).
+        public bool NamePending;
     }
 
     // Everything the server holds. Callers lock on it.

@@ -38,13 +38,16 @@ namespace Player
         public bool QuitRequested => _quitRequested;
 
         // server: the base address the login scene's setting points at (GlobalConstant.SERVER_LOCAL, read with isLocal);
-        // account: what the sign-in stand-ins hand back (env GAME_ACCOUNT); patch: LoginScene.isPatch.
+        // account: what the sign-in stand-ins hand back (env GAME_ACCOUNT); patch: LoginScene.isPatch, with the update XML
+        // (GlobalConstant.PATCH_UPDATE_URL) on that server.
         public void Launch(string server, string account, bool patch)
         {
             if (!string.IsNullOrEmpty(server))
                 GlobalConstant.SERVER_LOCAL = server.TrimEnd('/');
             Environment.SetEnvironmentVariable("GAME_ACCOUNT", string.IsNullOrEmpty(account) ? null : account);
             Scenes.Patch = patch;
+            if (patch)
+                GlobalConstant.PATCH_UPDATE_URL = GlobalConstant.SERVER_LOCAL + "/patch/update.xml";
             Scenes.Install();
             Application.LoadLevel(Scenes.First);
         }
@@ -110,12 +113,13 @@ namespace Player
             }
         }
 
-        // Unity sends OnApplicationQuit to every object before the player stops.
+        // Unity sends OnApplicationQuit to every object before the player stops, and then writes PlayerPrefs to disk.
         public void Quit()
         {
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
                 if (t && t.parent == null)
                     t.BroadcastMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
+            PlayerPrefs.Save();
             _quitRequested = true;
         }
 
@@ -281,7 +285,11 @@ namespace Player
             lock (_log) _log.Add(OneLine(line));
         }
 
-        private void OnQuitting() => _quitRequested = true;
+        private void OnQuitting()
+        {
+            PlayerPrefs.Save();
+            _quitRequested = true;
+        }
 
         public void Dispose()
         {

@@ -25,7 +25,7 @@ namespace Player
                         Console.WriteLine("usage: Player [--server http://127.0.0.1:PORT] [--account NAME] [--patch]");
                         Console.WriteLine("  --server   the game server's base address (default: the game's own GlobalConstant.SERVER_LOCAL)");
                         Console.WriteLine("  --account  the identity the sign-in stand-ins (ShareSDK, QQ) hand back");
-                        Console.WriteLine("  --patch    run the login scene's patch step (LoginScene.isPatch)");
+                        Console.WriteLine("  --patch    run the login scene's patch step (LoginScene.isPatch) against the server's /patch/update.xml");
                         Console.WriteLine("Reads commands from standard input; with none it runs " + UnattendedFrames + " frames and shows the screen.");
                         Console.WriteLine(PlayerHost.Help);
                         return 0;

@@ -76,6 +76,24 @@ public class StartTests : IDisposable
         Assert.Contains("Cav_TopBar/topBarGo/btnActionPoint/lbActionPoint: " + p.GetStamina().NowPoint, screen);
     }
 
+    string NameInput() => UICreatePlayer.getInstance().playerNameInput.text;
+
+    // The rookie guide's first step opens the name dialog in the homeland: another random name, then create.
+    string ChooseName()
+    {
+        Assert.True(RunUntil(() => UICreatePlayer.getInstance() != null, 120), "the guide opened no name dialog");
+        string offered = NameInput();
+        Assert.Contains("playerNameInput/Text: " + offered, host.Show());
+        Run("click btnRandom");
+        Assert.True(RunUntil(() => NameInput() != offered, 30), "btnRandom brought no new name");
+        string chosen = NameInput();
+        Run("click btnCreate");
+        Assert.True(RunUntil(() => UICreatePlayer.getInstance() == null && !RookieGuideManager.Instance.IsInGuideState, 60),
+            "the name dialog or the guide stayed open");
+        Assert.Equal(chosen, GameManager._Player.PlayerName);
+        return chosen;
+    }
+
     [Fact]
     public void LaunchShowsTheServerAndTheLoginView()
     {
@@ -103,11 +121,10 @@ public class StartTests : IDisposable
 
         Assert.True(RunUntil(() => Application.loadedLevelName == "CreatePlayer", 200), "no create-player scene");
         Assert.True(RunUntil(InHomeland, 1200), "no homeland after the create-player scene");
-        Run("frames 60");
+        string chosen = ChooseName();
 
         lock (server.World)
-            Assert.NotNull(server.World.FindByLogin((int)Publisher.NoSDK, "start-new"));
-        AssertTopBarShowsThePlayer();
+            Assert.Equal(chosen, server.World.FindByLogin((int)Publisher.NoSDK, "start-new").Name);
     }
 
     [Fact]
@@ -117,6 +134,7 @@ public class StartTests : IDisposable
         Launch();
         LogIn("start-known");
         Assert.True(RunUntil(InHomeland, 1500), "the new player did not reach the homeland");
+        string chosen = ChooseName();
 
         // A second start of the program with the same account.
         Engine.Reset();
@@ -130,6 +148,8 @@ public class StartTests : IDisposable
         }, 300), "the known player did not reach the homeland");
         Assert.False(sawCreatePlayer);
         Run("frames 60");
+        Assert.Null(UICreatePlayer.getInstance());
+        Assert.Contains("Cav_Background/bgMainPanel/playerIcon/nameTxt: " + chosen + "\n", host.Show().Replace("\r", ""));
         AssertTopBarShowsThePlayer();
     }
 }

@@ -11,6 +11,8 @@ public class GlobalConstant
 	public static string SERVER_DEFAULT_QQ = "http://127.0.0.1:8080";
 	public static string SERVER_DEFAULT_TMGP = "http://127.0.0.1:8080";
 	public static float SERVER_TIMEOUT = 15f;
+	// The patch step's update XML (LoginScene.StartPatch); the player's --patch points it at the server stand-in.
+	public static string PATCH_UPDATE_URL = "https://updates.example/games/ltkp/android/update_0081.xml";
 
 	// Pictures the game downloads, from the same host as the default server.
 	public static string IMG_URL_9S { get { return SERVER_DEFAULT + "/img/flags/{0}.png"; } }

@@ -251,7 +251,7 @@ public class LoginScene : MonoBehaviour
                 _oldPatchInfo = null;
                 txtVersion.text = GlobalConstant.CLIENT_VER + ".0";
             }
-            string url = "https://updates.example/games/ltkp/android/update_0081.xml";
+            string url = GlobalConstant.PATCH_UPDATE_URL;
             url += "?" + GameManager.patchRandom;
             HttpClient.getInstance().DownloadXml(url, OnUpdateInfo);
         }

@@ -33,7 +33,8 @@ namespace GameServer
         }
     }
 
-    public class Commands
+    // One file a game area (Commands.<Area>.cs) fills its Register<Area> hook with that area's handlers.
+    public partial class Commands
     {
         // Alert ids (GameAlert 9000, words of the client's language table) for requests the server cannot serve.
         public const string ALERT_UNKNOWN_CMD = "10000";
@@ -71,7 +72,16 @@ namespace GameServer
             handlers[10002] = r => One(10002, new PacketWriter());
             handlers[10003] = r => One(10003, new PacketWriter());
             handlers[10007] = r => One(10007, new PacketWriter());
+            RegisterHomeland(); RegisterMail(); RegisterRank(); RegisterStore(); RegisterFriends(); RegisterMultiplayer();
+            RegisterPvp(); RegisterEndless(); RegisterLevel(); RegisterRace(); RegisterRabbits(); RegisterCores();
+            RegisterTreasure(); RegisterActivities(); RegisterQQ(); RegisterGuide(); RegisterTips();
         }
+
+        partial void RegisterHomeland(); partial void RegisterMail(); partial void RegisterRank(); partial void RegisterStore();
+        partial void RegisterFriends(); partial void RegisterMultiplayer(); partial void RegisterPvp(); partial void RegisterEndless();
+        partial void RegisterLevel(); partial void RegisterRace(); partial void RegisterRabbits(); partial void RegisterCores();
+        partial void RegisterTreasure(); partial void RegisterActivities(); partial void RegisterQQ(); partial void RegisterGuide();
+        partial void RegisterTips();
 
         public bool Knows(short cmdId)
         {

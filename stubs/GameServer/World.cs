@@ -7,7 +7,7 @@ using System.Text.Json.Serialization;
 
 namespace GameServer
 {
-    public class Seed
+    public partial class Seed
     {
         public class RabbitSeed
         {
@@ -108,7 +108,7 @@ namespace GameServer
         public int ChallengesUsed;
     }
 
-    public class Player
+    public partial class Player
     {
         public string PlayerId;
         public string ShortId;
@@ -144,7 +144,7 @@ namespace GameServer
     }
 
     // Everything the server holds. Callers lock on it.
-    public class World
+    public partial class World
     {
         public readonly Seed Seed;
         public readonly Dictionary<string, Player> PlayersById = new Dictionary<string, Player>();

@@ -1,72 +1,9 @@
-using System;
-using System.IO;
-using Player;
 using UnityEngine;
 using Xunit;
 
-// The start as a user plays it: the player program's scenes (stubs/Player) and commands, against the server stand-in
-// started in-process on a free loopback port.
-public class StartTests : IDisposable
+// The start as a user plays it (GameSession).
+public class StartTests : GameSession
 {
-    readonly GameServer.Server server;
-    readonly StringWriter output = new StringWriter();
-    readonly Action<string> oldSceneBuilder = Engine.SceneBuilder;
-    readonly string oldServer = GlobalConstant.SERVER_LOCAL;
-    PlayerHost host;
-
-    public StartTests()
-    {
-        server = new GameServer.Server();
-        server.Start(GameServer.Server.FreePort());
-    }
-
-    public void Dispose()
-    {
-        host?.Dispose();
-        Engine.SceneBuilder = oldSceneBuilder;
-        GlobalConstant.SERVER_LOCAL = oldServer;
-        server.Stop();
-    }
-
-    // A fresh start of the program: what a new process would hold, then the first scene.
-    void Launch()
-    {
-        host?.Dispose();
-        Engine.Reset();
-        GameManager._Player = new PlayerManager();
-        GameManager.SetCurrState(GameStateType.Game_Login);
-        GameManager.ResetClient();
-        LuaCavManager.Clear();
-        host = new PlayerHost(output);
-        host.Launch(server.BaseUrl, null, false);
-    }
-
-    void Run(params string[] commands)
-    {
-        foreach (string c in commands)
-            Assert.True(host.Execute(c), c);
-    }
-
-    // Runs frames until the condition holds (at most `frames`).
-    bool RunUntil(Func<bool> condition, int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            if (condition()) return true;
-            host.Frames(1);
-        }
-        return condition();
-    }
-
-    static bool InHomeland() => GameManager.CurrState == GameStateType.Game_Homeland && Application.loadedLevelName == "GameHomeland";
-
-    // Logs in with the account id typed into the login view, as a user does.
-    void LogIn(string account)
-    {
-        Assert.True(RunUntil(() => GameObject.Find("Cav_Login/devGo/btnLogin") != null, 120), "the login view did not appear");
-        Run("type inputFieldLoginId " + account, "click btnLogin");
-    }
-
     void AssertTopBarShowsThePlayer()
     {
         string screen = host.Show();

@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using Player;
+using UnityEngine;
+using Xunit;
+
+// A run of the program as a user plays it: the player program's scenes (stubs/Player) and commands, against the server
+// stand-in started in-process on a free loopback port. Area tests derive from it.
+public abstract class GameSession : IDisposable
+{
+    protected readonly GameServer.Server server;
+    protected readonly StringWriter output = new StringWriter();
+    readonly Action<string> oldSceneBuilder = Engine.SceneBuilder;
+    readonly string oldServer = GlobalConstant.SERVER_LOCAL;
+    protected PlayerHost host;
+
+    protected GameSession()
+    {
+        server = new GameServer.Server();
+        server.Start(GameServer.Server.FreePort());
+    }
+
+    public virtual void Dispose()
+    {
+        host?.Dispose();
+        Engine.SceneBuilder = oldSceneBuilder;
+        GlobalConstant.SERVER_LOCAL = oldServer;
+        server.Stop();
+    }
+
+    // A fresh start of the program: what a new process would hold, then the first scene.
+    protected void Launch()
+    {
+        host?.Dispose();
+        Engine.Reset();
+        GameManager._Player = new PlayerManager();
+        GameManager.SetCurrState(GameStateType.Game_Login);
+        GameManager.ResetClient();
+        LuaCavManager.Clear();
+        host = new PlayerHost(output);
+        host.Launch(server.BaseUrl, null, false);
+    }
+
+    protected void Run(params string[] commands)
+    {
+        foreach (string c in commands)
+            Assert.True(host.Execute(c), c);
+    }
+
+    // Runs frames until the condition holds (at most `frames`).
+    protected bool RunUntil(Func<bool> condition, int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            if (condition()) return true;
+            host.Frames(1);
+        }
+        return condition();
+    }
+
+    protected string Show() => host.Show().Replace("\r", "");
+
+    protected static bool InHomeland() => GameManager.CurrState == GameStateType.Game_Homeland && Application.loadedLevelName == "GameHomeland";
+
+    // Logs in with the account id typed into the login view, as a user does.
+    protected void LogIn(string account)
+    {
+        Assert.True(RunUntil(() => GameObject.Find("Cav_Login/devGo/btnLogin") != null, 120), "the login view did not appear");
+        Run("type inputFieldLoginId " + account, "click btnLogin");
+    }
+
+    // Starts the program and logs in with a player of the server's seed (named, past the rookie guide) to the homeland.
+    protected void EnterHomeland(string account = "demo")
+    {
+        Engine.Reset();
+        Launch();
+        LogIn(account);
+        Assert.True(RunUntil(InHomeland, 600), "the player did not reach the homeland");
+        Run("frames 30");
+    }
+
+    protected GameServer.Player ServerPlayer(string account = "demo")
+    {
+        lock (server.World)
+            return server.World.FindByLogin((int)Publisher.NoSDK, account);
+    }
+}

@@ -545,7 +545,10 @@ public class GameManager : SingletonBase<GameManager>
         if (language >= 1 && language <= languageShortNames.Length)
             languageShortName = languageShortNames[language - 1];
         else
+        {
             languageShortName = languageShortNames[0];
+            PlayerPrefs.SetInt(GlobalConstant.PLAY_PREF_LANGUAGE, 1);      // the settings screen shows the language in use
+        }
         SingletonBase<ConfigDataModel>.getInstance().InitLanguage();
     }
 

@@ -2,6 +2,7 @@
 // the rookie guide): the player's icon and name, the free diamond and free stamina ad buttons, the forum mark, the
 // flying home boss and the home buttons with their red points.
 using UnityEngine;
+using UnityEngine.Events;
 
 public class BgMainPanel : UIScriptModule
 {
@@ -13,11 +14,52 @@ public class BgMainPanel : UIScriptModule
     public SystemOpenEventType[] redPointSystems;
     public GameObject[] redPoints;              // one per entry of redPointSystems
 
+    // The home buttons (their click events in Unity's prefab): each opens its area through GameHomeland.
+    public SingleUIResponse btnRabbit, btnCore, btnTreasure, btnRank, btnPvp, btnFriend, btnActivity, btnWelfare, btnMall,
+        btnVip, btnFirstRecharge, btnWeekCard, btnInvite, btnInvtCode, btnTraval, btnQQCheckIn, btnQQGift, btnSetKey,
+        btnAddPoint, btnSurvey, btnForum, btnConfig, btnEnergy, btnCustomerService, btnChangeName;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        On(btnRabbit, () => GameHomeland.Ghl.OnRabbitEnter());
+        On(btnCore, () => GameHomeland.Ghl.OnCoreEnter());
+        On(btnTreasure, () => GameHomeland.Ghl.OnTreasureMainEnter());
+        On(btnRank, () => GameHomeland.Ghl.OnRankEnter());
+        On(btnPvp, () => GameHomeland.Ghl.OnPvpEnter());
+        On(btnFriend, () => GameHomeland.Ghl.OnFriendEnter());
+        On(btnActivity, () => GameHomeland.Ghl.OnActivityEnter());
+        On(btnWelfare, () => GameHomeland.Ghl.OnWelfareEnter());
+        On(btnMall, () => GameHomeland.Ghl.OnMallEnter());
+        On(btnVip, () => GameHomeland.Ghl.OnVipEnter());
+        On(btnFirstRecharge, () => GameHomeland.Ghl.OnFirstRecharge());
+        On(btnWeekCard, () => GameHomeland.Ghl.OnHomeWeekCard());
+        On(btnInvite, () => GameHomeland.Ghl.OnInviteEnter());
+        On(btnInvtCode, () => GameHomeland.Ghl.OnInvtCodeEnter());
+        On(btnTraval, () => GameHomeland.Ghl.OnTravalEnter());
+        On(btnQQCheckIn, () => GameHomeland.Ghl.OnQQCheckInEnter());
+        On(btnQQGift, () => GameHomeland.Ghl.OnQQGiftEnter());
+        On(btnSetKey, () => GameHomeland.Ghl.OnSetKeyEnter());
+        On(btnAddPoint, () => GameHomeland.Ghl.OnAddPoint());
+        On(btnSurvey, () => GameHomeland.Ghl.OnSurveyEnter());
+        On(btnForum, () => GameHomeland.Ghl.OnForumEnter());
+        On(btnConfig, () => GameHomeland.Ghl.OnConfigEnter());
+        On(btnEnergy, () => GameHomeland.Ghl.OnEnergyEnter());
+        On(btnCustomerService, () => GameHomeland.Ghl.OnCustomerService());
+        On(btnChangeName, () => LuaCavManager.BG.ChangeName());
+        SingleUIResponse.Get(bigDiamond).AddEvent(() => GameHomeland.Ghl.OnHomeFreeDiamondEnter(), UIEventType.Click);
+        SingleUIResponse.Get(freeAp).AddEvent(() => GameHomeland.Ghl.OnHomeFreeApEnter(), UIEventType.Click);
+    }
+
+    static void On(SingleUIResponse btn, UnityAction action)
+    {
+        btn.AddEvent(action, UIEventType.Click);
+    }
+
     public override void OnImplent(UIScriptBase script)
     {
         base.OnImplent(script);
-        UpdatePlayerName();
-        UpdatePlayerIcon();
+        playerIcon.FirstInit();                 // the icon and the name; a click on the icon opens the profile
         CheckFreeDiamond();
         CheckFreeAp();
         RefreshBgRedPoint();

@@ -15,8 +15,8 @@ public class BgMainPanel : UIScriptModule
     public GameObject[] redPoints;              // one per entry of redPointSystems
 
     // The home buttons (their click events in Unity's prefab): each opens its area through GameHomeland.
-    public SingleUIResponse btnRabbit, btnCore, btnTreasure, btnRank, btnPvp, btnFriend, btnActivity, btnWelfare, btnMall,
-        btnVip, btnFirstRecharge, btnWeekCard, btnInvite, btnInvtCode, btnTraval, btnQQCheckIn, btnQQGift, btnSetKey,
+    public SingleUIResponse btnRabbit, btnCore, btnTreasure, btnRank, btnPvp, btnFriend, activityBtn, welfareBtn, btnMall,
+        btnVip, btnFirstRecharge, weekCardBtn, btnInvite, btnInvtCode, btnTraval, btnQQCheckIn, btnQQGift, btnSetKey,
         btnAddPoint, btnSurvey, btnForum, btnConfig, btnEnergy, btnCustomerService, btnChangeName;
 
     protected override void Awake()
@@ -28,12 +28,12 @@ public class BgMainPanel : UIScriptModule
         On(btnRank, () => GameHomeland.Ghl.OnRankEnter());
         On(btnPvp, () => GameHomeland.Ghl.OnPvpEnter());
         On(btnFriend, () => GameHomeland.Ghl.OnFriendEnter());
-        On(btnActivity, () => GameHomeland.Ghl.OnActivityEnter());
-        On(btnWelfare, () => GameHomeland.Ghl.OnWelfareEnter());
+        On(activityBtn, () => GameHomeland.Ghl.OnActivityEnter());
+        On(welfareBtn, () => GameHomeland.Ghl.OnWelfareEnter());
         On(btnMall, () => GameHomeland.Ghl.OnMallEnter());
         On(btnVip, () => GameHomeland.Ghl.OnVipEnter());
         On(btnFirstRecharge, () => GameHomeland.Ghl.OnFirstRecharge());
-        On(btnWeekCard, () => GameHomeland.Ghl.OnHomeWeekCard());
+        On(weekCardBtn, () => GameHomeland.Ghl.OnHomeWeekCard());
         On(btnInvite, () => GameHomeland.Ghl.OnInviteEnter());
         On(btnInvtCode, () => GameHomeland.Ghl.OnInvtCodeEnter());
         On(btnTraval, () => GameHomeland.Ghl.OnTravalEnter());

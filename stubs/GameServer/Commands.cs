@@ -249,7 +249,7 @@ namespace GameServer
                 w.Byte(1).Int(ROOKIE_GUIDE_STAGE).Byte(0);
             else
                 w.Byte(0);
-            w.Short(0);                             // unread mail counts by type
+            WriteMailCounts(w, p);                  // unread mail counts by type
             w.Byte(0).Byte(0).Byte(0).Byte(0);      // blue VIP reward, invite box, shared, shared today
             w.Int(world.Asset(p, 1016)).Byte(0);    // endless key, endless double-score event
             // System constants, then the final property list.

@@ -14,7 +14,8 @@ public class ItemInfosBase<T>
 
     public T this[int index]
     {
-        get { return infos[index]; }
+        // A cell past the end (a list shortened under its view) gets nothing: MailItemNew.Init hides itself then.
+        get { return index >= 0 && index < infos.Count ? infos[index] : default(T); }
     }
 
     public void Add(T info)

@@ -144,6 +144,7 @@ public class MailManagerNew : SingletonBase<MailManagerNew>
                     ItemInfosBase<MailInfoBase> list = GetList(type);
                     list.Clear();
 					SingletonBase<GameManager>.getInstance().ShowUITip("tip_friendmail_ok");
+                    ResetUI();
                 }
                 break;
         }

@@ -19,4 +19,10 @@ public class UIItemsBase : MonoBehaviour,IItems
     public virtual void Init(int index)
     {
     }
+
+    // LoopScrollRect tells each cell its index by SendMessage("ScrollCellIndex").
+    void ScrollCellIndex(int index)
+    {
+        Init(index);
+    }
 }

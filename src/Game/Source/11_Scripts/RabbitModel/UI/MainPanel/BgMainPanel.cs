@@ -12,6 +12,13 @@ public class BgMainPanel : UIScriptModule
     public GameObject homeBossAni;
     public SystemOpenEventType[] redPointSystems;
     public GameObject[] redPoints;              // one per entry of redPointSystems
+    public SingleUIResponse btnMail;            // the mailbox, as the 3D home's btn_home_mail (MainScene.OnHomeObjClick)
+
+    protected override void Awake()
+    {
+        base.Awake();
+        btnMail.ResetEvent(() => GameHomeland.Ghl.OnMailEnter());
+    }
 
     public override void OnImplent(UIScriptBase script)
     {

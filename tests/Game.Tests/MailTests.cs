@@ -73,12 +73,14 @@ public class MailTests : GameSession
 
         // Take all: one take is left today, so one of the two is taken and the other stays.
         Run("click allAgreeBtn", "frames 10");
+        Assert.Contains(Cell + "title: Clover", Screen());
+        Assert.DoesNotContain(Cell + "title#2", Screen());
         Assert.Single(Server("demo").Mails, m => m.Type == GameServer.MailState.GIFT);
         Assert.Equal(34, Server("demo").StaminaAt);
 
         // The harmless mistake: no takes left today; the server says so and the gift stays.
-        Run("click tabApply", "frames 5", "click tabGift", "frames 10", "click " + Cell + "agreeBtn#1", "frames 5");
-        Assert.Contains("今日领取次数已用完", Screen());
+        Run("click " + Cell + "agreeBtn#1", "frames 5");
+        Assert.Contains("DynamicWin/tipsModule/_FadeTips/Tips: 今日领取次数已用完", Screen());
         Assert.Single(Server("demo").Mails, m => m.Type == GameServer.MailState.GIFT);
     }
 

@@ -198,6 +198,7 @@ public class MailManagerNew : SingletonBase<MailManagerNew>
 			}
 		}
 		SingletonBase<GameManager>.getInstance().ShowUITip("tip_friendmail_ok");
+		ResetUI();
 	}
 
     private void MailAllOk(MailListType type)

@@ -13,6 +13,13 @@ public class BgMainPanel : UIScriptModule
     public GameObject homeBossAni;
     public SystemOpenEventType[] redPointSystems;
     public GameObject[] redPoints;              // one per entry of redPointSystems
+    public SingleUIResponse btnMail;            // the mailbox, as the 3D home's btn_home_mail (MainScene.OnHomeObjClick)
+
+    protected override void Awake()
+    {
+        base.Awake();
+        btnMail.ResetEvent(() => GameHomeland.Ghl.OnMailEnter());
+    }
 
     // The home buttons (their click events in Unity's prefab): each opens its area through GameHomeland.
     public SingleUIResponse btnRabbit, btnCore, btnTreasure, btnRank, btnPvp, btnFriend, activityBtn, welfareBtn, btnMall,

@@ -19,4 +19,10 @@ public class UIItemsBase : MonoBehaviour,IItems
     public virtual void Init(int index)
     {
     }
+
+    // LoopScrollRect tells a cell its index with this message.
+    void ScrollCellIndex(int index)
+    {
+        Init(index);
+    }
 }

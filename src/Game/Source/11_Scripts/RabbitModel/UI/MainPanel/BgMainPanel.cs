@@ -12,10 +12,12 @@ public class BgMainPanel : UIScriptModule
     public GameObject homeBossAni;
     public SystemOpenEventType[] redPointSystems;
     public GameObject[] redPoints;              // one per entry of redPointSystems
+    public SingleUIResponse btnRank;            // GameHomeland.OnRankEnter
 
     public override void OnImplent(UIScriptBase script)
     {
         base.OnImplent(script);
+        btnRank.ResetEvent(GameHomeland.Ghl.OnRankEnter);
         UpdatePlayerName();
         UpdatePlayerIcon();
         CheckFreeDiamond();

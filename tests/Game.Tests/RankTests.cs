@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// The rank screen as a user plays it (GameSession): seeded players ranked by the server stand-in's scores.
+public class RankTests : GameSession
+{
+    const string Rows = "Cav_RankNew/Items/content/";
+
+    void OpenRank()
+    {
+        EnterHomeland("demo");
+        Assert.True(RunUntil(() => GameManager.CurrEvent.enabled, 600), "the homeland takes no input");
+        Run("click btnRank");
+        Assert.True(RunUntil(() => Show().Contains(Rows + "RankItem(Clone)"), 60), "no rank list");
+    }
+
+    void Click(string path)
+    {
+        Run("click " + path);
+        Assert.True(RunUntil(() => !Message_Rank.waitRcv, 60), "no rank reply");
+        Run("frames 2");
+    }
+
+    // The names of the rows in view, top to bottom.
+    List<string> RowNames()
+    {
+        List<string> names = new List<string>();
+        foreach (Match m in Regex.Matches(Show(), @"RankItem\(Clone\)/name(?:Self|Other)Go/nameTxt(?:#\d+)?: (.*)"))
+            names.Add(m.Groups[1].Value);
+        return names;
+    }
+
+    [Fact]
+    public void TheTabsShowEachRankingInOrderWithTheOwnRow()
+    {
+        OpenRank();
+        Assert.Equal(new[] { "Bolt Bunny", "Hop Star", "Dash Ears", "Clover Run" }, RowNames().GetRange(0, 4));
+        Assert.Contains("classicPoint/score: 9800", Show());
+
+        // Combo: the player has none, so the own row comes last with the code's "no rank yet" words.
+        Click("tabRight/tab1");
+        Assert.Contains("tabRight/active1/txt: 平时-最高连击榜", Show());
+        Assert.Contains("comboPerfect/pointBg/point: 88", Show());
+        Click("me");
+        List<string> names = RowNames();
+        Assert.Equal("Demo", names[names.Count - 1]);
+        Assert.Contains("noRank/tip/txt: 远方的兔子们", Show());
+
+        // Friends: no friends here, the player alone.
+        Click("tabTop/tab1");
+        Assert.Equal(new[] { "Demo" }, RowNames());
+        Assert.Contains("tabTop/active1/txt: 好友榜", Show());
+    }
+
+    [Fact]
+    public void MeScrollsToTheOwnRow()
+    {
+        OpenRank();
+        Assert.DoesNotContain("Demo", RowNames());
+        Click("me");
+        Assert.Contains("Demo", RowNames());
+        Assert.DoesNotContain("Bolt Bunny", RowNames());
+        Assert.Matches(@"RankItem\(Clone\)/rankOtherTxt(#\d+)?: 6\n", Show());
+    }
+
+    [Fact]
+    public void ABetterScoreMovesThePlayerUp()
+    {
+        lock (server.World)
+        {
+            server.World.RankScores(ServerPlayer());
+            ServerPlayer().EndlessScore = 8000;
+        }
+        OpenRank();
+        Assert.Equal(new[] { "Bolt Bunny", "Demo", "Hop Star" }, RowNames().GetRange(0, 3));
+        Assert.Contains("nameSelfGo/nameTxt: Demo", Show());
+    }
+}

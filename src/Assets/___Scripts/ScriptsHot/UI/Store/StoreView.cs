@@ -71,6 +71,7 @@ public class StoreView : UIScriptBase {
 
     void ShowStoreByType(StorePageType storePageType) {
         _storePageType = storePageType;
+        SingletonBase<GameManager>.getInstance().currentStorePageType = storePageType;  // the page the list reply refreshes
         uGUIPlayTool.SyncDynamicScrList(mList, template, gridTrans, 0);
         if (storePageType == StorePageType.Diamond) {//点击钻石按钮
             if (GameManager._Player.DiamondStoreList == null || GameManager._Player.DiamondStoreList.Count <= 0) {

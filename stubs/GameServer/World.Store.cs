@@ -1,0 +1,66 @@
+// Stands in for the game's server: the store area's seed (the store, the real-money price list, the mall, the packages)
+// and how a purchase spends and grants.
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public partial class Seed
+    {
+        // A store entry (storeData.xml): price and goods as [asset code, amount].
+        public class StoreSeed
+        {
+            public int id { get; set; }
+            public List<int> price { get; set; } = new List<int>();
+            public List<int> goods { get; set; } = new List<int>();
+        }
+
+        // A real-money entry of the diamond and badge pages (DataRMBStore); never paid here.
+        public class RmbSeed
+        {
+            public int id { get; set; }
+            public int diamonds { get; set; }
+            public int diamondsFree { get; set; }
+            public int badges { get; set; }
+            public int badgesFree { get; set; }
+            public float rmb { get; set; }
+            public string code { get; set; }
+            public string name { get; set; }
+            public string icon { get; set; }
+            public int package { get; set; }
+        }
+
+        public List<StoreSeed> store { get; set; } = new List<StoreSeed>();
+        public List<RmbSeed> rmbStore { get; set; } = new List<RmbSeed>();
+    }
+
+    public partial class World
+    {
+        // Asset codes that are not kept in Player.Assets: stamina and core energy.
+        public const int STAMINA = 1003, CORE_ENERGY = 1013;
+
+        public bool CanPay(Player p, int code, int amount)
+        {
+            return Asset(p, code) >= amount;
+        }
+
+        public void Pay(Player p, int code, int amount)
+        {
+            p.Assets[code] = Asset(p, code) - amount;
+        }
+
+        // Adds goods; stamina first catches up with the time that passed.
+        public void Grant(Player p, int code, int amount)
+        {
+            if (code == STAMINA)
+            {
+                long now = NowMs(), remain;
+                p.StaminaAt = Stamina(p, now, out remain) + amount;
+                p.StaminaStampMs = now;
+            }
+            else if (code == CORE_ENERGY)
+                p.Energy += amount;
+            else
+                p.Assets[code] = Asset(p, code) + amount;
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+using Xunit;
+
+// The store, the mall, first recharge and packages as a user plays them (GameSession). Real money never pays.
+public class StoreTests : GameSession
+{
+    const string TopBar = "Cav_TopBar/topBarGo/";
+    const string Store = "Pop_upWin/hang/Cav_Store/";
+
+    void Home(int diamonds = -1)
+    {
+        if (diamonds >= 0)
+            lock (server.World)
+                ServerPlayer().Assets[1002] = diamonds;
+        EnterHomeland("demo");
+        Assert.True(RunUntil(() => GameManager.CurrEvent.enabled, 600), "the homeland takes no input");
+    }
+
+    void Click(string path, string until)
+    {
+        Run("click " + path);
+        Assert.True(RunUntil(() => Show().Contains(until), 60), "after " + path + " no " + until + "\n" + Show());
+    }
+
+    int ServerAsset(int code)
+    {
+        lock (server.World)
+            return server.World.Asset(ServerPlayer(), code);
+    }
+
+    [Fact]
+    public void GoldPageBuysGoldWithDiamonds()
+    {
+        Home();
+        Click("btnGold", Store + "tabs/active2/txt: 金币");
+        Assert.Contains(Store + "grid/child1000/buyNum: x1000", Show());
+        Assert.Contains(Store + "grid/child1000/btnBuy/buyCountTxt: 10", Show());
+
+        Click("child1000/btnBuy", TopBar + "btnGold/lbGold: 6000");
+        Assert.Contains(TopBar + "btnDiamond/lbDiamond: 90", Show());
+        Assert.Equal(6000, ServerAsset(1001));
+        Assert.Equal(90, ServerAsset(1002));
+    }
+
+    [Fact]
+    public void StaminaPageBuysStamina()
+    {
+        Home();
+        Click("btnActionPoint", Store + "tabs/active3/txt: 体力");
+        Click("child1000/btnBuy", TopBar + "btnActionPoint/lbActionPoint: 50");
+        Assert.Contains(TopBar + "btnDiamond/lbDiamond: 80", Show());
+    }
+
+    [Fact]
+    public void TooFewDiamondsShowTheCodesMessageAndBuyNothing()
+    {
+        Home(diamonds: 5);
+        Click("btnGold", Store + "grid/child1000");
+        Click("child1000/btnBuy", "Cav_TipMessage/mainTxt: 钻石不足");
+        Assert.Contains(TopBar + "btnGold/lbGold: 5000", Show());
+        Assert.Equal(5, ServerAsset(1002));
+    }
+
+    [Fact]
+    public void DiamondAndBadgePagesListTheServersOffersAndRealMoneyEndsUnpaid()
+    {
+        Home();
+        Click("btnDiamond", Store + "grid/child1001/buyNum: x300");
+        Assert.Contains(Store + "grid/child1001/btnBuy/buyCountTxt: 30.00", Show());
+        Assert.Contains(Store + "grid/child1001/bonus/bonusCountTxt: 30", Show());
+
+        // The order is made; no payment ever comes, the waiting layer stays and nothing is granted.
+        Click("child1000/btnBuy", "DynamicWin/loadingModule/secondLayer");
+        Run("frames 30");
+        Assert.Contains(TopBar + "btnDiamond/lbDiamond: 100", Show());
+        Assert.Equal(100, ServerAsset(1002));
+
+        Click("tabs/tab1", Store + "grid/child1000/buyNum: x10");
+        Assert.Contains(Store + "tabs/active1/txt: 徽章", Show());
+    }
+}

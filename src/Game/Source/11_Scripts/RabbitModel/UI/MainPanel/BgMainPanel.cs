@@ -15,12 +15,6 @@ public class BgMainPanel : UIScriptModule
     public GameObject[] redPoints;              // one per entry of redPointSystems
     public SingleUIResponse btnMail;            // the mailbox, as the 3D home's btn_home_mail (MainScene.OnHomeObjClick)
 
-    protected override void Awake()
-    {
-        base.Awake();
-        btnMail.ResetEvent(() => GameHomeland.Ghl.OnMailEnter());
-    }
-
     // The home buttons (their click events in Unity's prefab): each opens its area through GameHomeland.
     public SingleUIResponse btnRabbit, btnCore, btnTreasure, btnRank, btnPvp, btnFriend, activityBtn, welfareBtn, btnMall,
         btnVip, btnFirstRecharge, weekCardBtn, btnInvite, btnInvtCode, btnTraval, btnQQCheckIn, btnQQGift, btnSetKey,
@@ -29,6 +23,7 @@ public class BgMainPanel : UIScriptModule
     protected override void Awake()
     {
         base.Awake();
+        On(btnMail, () => GameHomeland.Ghl.OnMailEnter());
         On(btnRabbit, () => GameHomeland.Ghl.OnRabbitEnter());
         On(btnCore, () => GameHomeland.Ghl.OnCoreEnter());
         On(btnTreasure, () => GameHomeland.Ghl.OnTreasureMainEnter());

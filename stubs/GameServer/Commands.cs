@@ -400,10 +400,12 @@ namespace GameServer
         {
             Seed s = world.Seed;
             PacketWriter w = new PacketWriter();
-            w.Short(s.chapters.Count);
-            foreach (Seed.ChapterSeed c in s.chapters)
+            // The chapters the player has opened; the client takes the last one as its current chapter.
+            List<Seed.ChapterSeed> open = s.chapters.FindAll(c => p.OpenChapters.Contains(c.id));
+            w.Short(open.Count);
+            foreach (Seed.ChapterSeed c in open)
             {
-                w.Int(c.id).Bool(p.OpenChapters.Contains(c.id)).Byte(0).Int(c.regionLevelStar).Int(c.regionFriendStar);
+                w.Int(c.id).Bool(p.OpenChapters.Contains(c.id)).Bool(p.ChapterTreasures.Contains(c.id)).Int(c.regionLevelStar).Int(c.regionFriendStar);
                 w.Short(c.levels.Count);
                 foreach (int levelId in c.levels)
                 {

@@ -153,6 +153,10 @@ namespace Player
                 if (pressed == ExecuteEvents.GetEventHandler<IPointerClickHandler>(go))
                     ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerClickHandler);
             }
+            else if (TapRecognizer.Tap(go))
+            {
+                return true;                                // a tap on the 3D world (FingerGestures)
+            }
             else
             {
                 _out.WriteLine("click: nothing at " + PathOf(go) + " or above it takes a click");

@@ -19,4 +19,10 @@ public class UIItemsBase : MonoBehaviour,IItems
     public virtual void Init(int index)
     {
     }
+
+    // The loop scroll list tells a cell its index by this message.
+    void ScrollCellIndex(int index)
+    {
+        Init(index);
+    }
 }

@@ -8,6 +8,7 @@ public class LevelTests : GameSession
     void OpenMap(string account = "demo")
     {
         EnterHomeland(account);
+        Assert.True(RunUntil(() => UnityEngine.EventSystems.EventSystem.current != null, 300), "the homeland takes no input");
         Run("click btn_home_level");
         Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.Level, 150), "the level map did not open");
         Run("frames 60");

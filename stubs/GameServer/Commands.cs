@@ -452,9 +452,9 @@ namespace GameServer
         // Message_SystemActivity.RcvRedPointList: ok, then 16 state bytes.
         private List<Packet> RedPointList(Request r)
         {
-            NeedPlayer(r);
+            Player p = NeedPlayer(r);
             PacketWriter w = new PacketWriter().Byte(1);
-            w.Byte(1);                              // today's check-in taken (check-in is not served yet)
+            w.Byte(CheckInState(p));                // today's check-in (Commands.Activities)
             for (int i = 0; i < 15; i++)
                 w.Byte(0);
             return One(1507, w);

@@ -12,10 +12,16 @@ public class BgMainPanel : UIScriptModule
     public GameObject homeBossAni;
     public SystemOpenEventType[] redPointSystems;
     public GameObject[] redPoints;              // one per entry of redPointSystems
+    public SingleUIResponse welfareBtn;         // GameHomeland.OnWelfareEnter
+    public SingleUIResponse activityBtn;        // GameHomeland.OnActivityEnter
+    public SingleUIResponse weekCardBtn;        // GameHomeland.OnHomeWeekCard
 
     public override void OnImplent(UIScriptBase script)
     {
         base.OnImplent(script);
+        welfareBtn.ResetEvent(GameHomeland.Ghl.OnWelfareEnter);
+        activityBtn.ResetEvent(GameHomeland.Ghl.OnActivityEnter);
+        weekCardBtn.ResetEvent(GameHomeland.Ghl.OnHomeWeekCard);
         UpdatePlayerName();
         UpdatePlayerIcon();
         CheckFreeDiamond();

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -42,5 +43,46 @@ public class ActivityTests : GameSession
         Run("frames 30");
         Assert.Equal(1, ServerPlayer().CheckInDays);
         Assert.Equal(5500, ServerPlayer().Assets[1001]);
+    }
+
+    int Stamina() => GameManager._Player.GetStamina().NowPoint;
+
+    // Daily stamina: the meal of this hour is taken once; the check-in's daily quest gives its reward.
+    [Fact]
+    public void DailyStaminaAndTheCheckInQuestAreTaken()
+    {
+        OpenWelfare();
+        Run("click checkInBtn", "frames 30", "click tab(Clone)#3");
+        Assert.True(RunUntil(() => Shows(Act + "vitPanel/vit3/itemText: 夜宵体力"), 60), "no daily stamina");
+        int before = Stamina();
+        Run("click vitPanel/vit" + (ServerVitSlot() + 1) + "/gain/gainBtn");
+        Assert.True(RunUntil(() => Stamina() == before + 50, 60), "the meal's stamina was not given");
+        Assert.True(RunUntil(() => Shows(Act + "vitPanel/vit" + (ServerVitSlot() + 1) + "/already"), 60), "the meal is not shown taken");
+
+        Run("click tab(Clone)#2");
+        Assert.True(RunUntil(() => Shows("questItems/ItmeParent/quest(Clone)/iconName#2: 每日签到"), 60), "no daily quests");
+        Run("click questItems/ItmeParent/quest(Clone)/gain/gainBtn");
+        Assert.True(RunUntil(() => Shows("quest(Clone)/already/doneTime"), 60), "the quest reward was not taken");
+        Assert.Equal(before + 60, Stamina());
+    }
+
+    // The meal whose end hour is the first still ahead (seed dailyVitEndHours 14, 20, 24).
+    static int ServerVitSlot()
+    {
+        int h = DateTime.UtcNow.Hour;
+        return h < 14 ? 0 : h < 20 ? 1 : 2;
+    }
+
+    // The week card's buy makes an order that is never paid: no card, no diamonds.
+    [Fact]
+    public void WeekCardBuyEndsUnpaid()
+    {
+        OpenWelfare();
+        Run("click tab(Clone)#5");
+        Assert.True(RunUntil(() => Shows(Act + "packagePanel/priceGo/price: 现价：¥30"), 60), "no week card");
+        Run("click packagePanel/buyBtn", "frames 60");
+        Assert.Empty(ServerPlayer().VipDays);
+        Assert.Equal(100, ServerPlayer().Assets[1002]);
+        Assert.Contains("lbDiamond: 100", Show());
     }
 }

@@ -85,4 +85,51 @@ public class ActivityTests : GameSession
         Assert.Equal(100, ServerPlayer().Assets[1002]);
         Assert.Contains("lbDiamond: 100", Show());
     }
+
+    void OpenActivities()
+    {
+        Run("click activityBtn");
+        Assert.True(RunUntil(() => Shows(Act + "title: 公告") && Shows("notice(Clone)/goBtn"), 120), "no notices");
+    }
+
+    // A notice's link opens the screen it names: the welfare screen on its daily stamina.
+    [Fact]
+    public void NoticeLinkOpensWelfareStamina()
+    {
+        Home();
+        OpenActivities();
+        Run("click goBtn");
+        Assert.True(RunUntil(() => Shows(Act + "title: 体力") && Shows(Act + "vitPanel/vit1"), 60), "the notice's link opened nothing");
+    }
+
+    // A target reached by checking in is gained once; the list then shows it taken.
+    [Fact]
+    public void TargetReachedByCheckInIsGained()
+    {
+        OpenWelfare();
+        Run("click checkInBtn", "frames 30");
+        OpenActivities();
+        Run("click tab(Clone)#2");
+        Assert.True(RunUntil(() => Shows("target(Clone)/rate: 1/1") && Shows("target(Clone)/gain"), 60), "no target to gain");
+        Run("click target(Clone)/gain/gainBtn");
+        Assert.True(RunUntil(() => Shows("target(Clone)/already"), 60), "the target was not gained");
+        Assert.Contains("lbGold: 5800", Show());
+        Assert.Contains(101, ServerPlayer().TargetsGained);
+    }
+
+    // A gold package costs 50 diamonds: bought twice, the third buy is refused and nothing changes.
+    [Fact]
+    public void GoldPackageIsBoughtWithDiamondsWhileTheyLast()
+    {
+        Home();
+        OpenActivities();
+        Run("click tab(Clone)#3");
+        Assert.True(RunUntil(() => Shows(Act + "packagePanel/des: 大量金币"), 60), "no gold package");
+        Run("click packagePanel/buyBtn");
+        Assert.True(RunUntil(() => Shows("lbGold: 10000") && Shows("lbDiamond: 50"), 60), "the package was not bought");
+        Run("click packagePanel/buyBtn", "frames 30", "click packagePanel/buyBtn", "frames 30");
+        Assert.Equal(0, ServerPlayer().Assets[1002]);
+        Assert.Equal(15000, ServerPlayer().Assets[1001]);
+        Assert.Contains("lbGold: 15000", Show());
+    }
 }

@@ -31,7 +31,7 @@ public class QQCheckInView : UIScriptBase
 
     void Init()
     {
-        dailyGrid.NoInfoCreate(7);
+        dailyGrid.NoInfoCreate(7, true);
 
         DataVipTencentReward onece_luxe = SingletonBase<ConfigDataModel>.getInstance().GetTencentDataByType(DataVipTencentReward.TencentRwdType.Luxe);
         DataVipTencentReward onece_year = SingletonBase<ConfigDataModel>.getInstance().GetTencentDataByType(DataVipTencentReward.TencentRwdType.Annual);

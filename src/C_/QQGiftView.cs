@@ -89,7 +89,7 @@ public class QQGiftView : UIScriptBase
     void RefreshGrowUpItem()
     {
         List<DataTencentPrivilege> growUpList = SingletonBase<ConfigDataModel>.getInstance().GetTencentPrivilegeGrowUpList();
-        GrowItemsGrid.NoInfoCreate(growUpList.Count);
+        GrowItemsGrid.NoInfoCreate(growUpList.Count, true);
     }
 
     void SetBtnState(bool b)

@@ -222,7 +222,7 @@ namespace GameServer
             list.Add(new Packet(9998, new PacketWriter().Long(now)));
             list.Add(new Packet(3000, LevelList(p)));
             list.Add(new Packet(4000, QuestList(p)));
-            list.Add(new Packet(1017, LoginExtend(loginType)));
+            list.Add(new Packet(1017, LoginExtend(p, loginType)));
             list.Add(new Packet(6201, SystemUnlock(p)));
             return list;
         }
@@ -429,12 +429,9 @@ namespace GameServer
         }
 
         // Message_Login.RcvLoginExtend: the QQ hall's gift states; other publishers read nothing.
-        private static PacketWriter LoginExtend(int loginType)
+        private PacketWriter LoginExtend(Player p, int loginType)
         {
-            PacketWriter w = new PacketWriter();
-            if (loginType == 3)                     // Publisher.QQClient
-                w.Byte(0).Byte(0).Short(0).Short(0);
-            return w;
+            return loginType == 3 ? QQGiftStates(p) : new PacketWriter();   // Publisher.QQClient
         }
 
         // Message_Game.OnSystemUnlockRcv: unlocked systems, daily sign ids.

@@ -20,12 +20,15 @@ namespace Player
                     case "--server" when i + 1 < args.Length: server = args[++i]; break;
                     case "--account" when i + 1 < args.Length: account = args[++i]; break;
                     case "--patch": patch = true; break;
+                    case "--publisher" when i + 1 < args.Length: Scenes.Publisher = args[++i]; break;
                     case "-h":
                     case "--help":
-                        Console.WriteLine("usage: Player [--server http://127.0.0.1:PORT] [--account NAME] [--patch]");
+                        Console.WriteLine("usage: Player [--server http://127.0.0.1:PORT] [--account NAME] [--patch] [--publisher NAME]");
                         Console.WriteLine("  --server   the game server's base address (default: the game's own GlobalConstant.SERVER_LOCAL)");
                         Console.WriteLine("  --account  the identity the sign-in stand-ins (ShareSDK, QQ) hand back");
                         Console.WriteLine("  --patch    run the login scene's patch step (LoginScene.isPatch) against the server's /patch/update.xml");
+                        Console.WriteLine("  --publisher  the login scene's publisher (LoginScene.publisher, e.g. QQClient: the QQ hall starts the game");
+                        Console.WriteLine("             with the --account as its signed-in open id)");
                         Console.WriteLine("Reads commands from standard input; with none it runs " + UnattendedFrames + " frames and shows the screen.");
                         Console.WriteLine(PlayerHost.Help);
                         return 0;

@@ -21,8 +21,10 @@ namespace Player
             ["GameDemo"] = "Scenes/GameDemo",           // RaceScene and its PlayMaker chart
         };
 
-        // Per-run Inspector values that the player's options change: LoginScene.isPatch (--patch).
+        // Per-run Inspector values that the player's options change: LoginScene.isPatch (--patch), LoginScene.publisher
+        // (--publisher; for the QQ hall, its start arguments ID=openId,Key=openKey carry the --account it signed in).
         public static bool Patch;
+        public static string Publisher;
 
         public static void Install()
         {
@@ -53,7 +55,14 @@ namespace Player
             if (name == First)
                 foreach (Transform root in roots)
                     foreach (LoginScene login in root.GetComponentsInChildren<LoginScene>(true))
+                    {
                         login.isPatch = Patch;
+                        if (string.IsNullOrEmpty(Publisher)) continue;
+                        login.publisher = (global::Publisher)Enum.Parse(typeof(global::Publisher), Publisher, true);
+                        string account = Environment.GetEnvironmentVariable("GAME_ACCOUNT");
+                        login.isTestArgs = !string.IsNullOrEmpty(account);
+                        login.TestArgs = "ID=" + account + ",Key=hall-" + account;
+                    }
         }
     }
 }

@@ -53,7 +53,7 @@ namespace UnityEngine
     }
 
     // Order of one frame: Start of new components, FixedUpdate steps, Update, scene loads and coroutines,
-    // Invoke timers, LateUpdate, WaitForEndOfFrame coroutines, the destroy queue, then Input.EndFrame().
+    // Invoke timers, LateUpdate, OnGUI, WaitForEndOfFrame coroutines, the destroy queue, then Input.EndFrame().
     public static class Engine
     {
         public static Action<string> SceneBuilder;
@@ -122,6 +122,7 @@ namespace UnityEngine
                 Invoker.Run();
                 s_Phase = Phase.LateUpdate;
                 RunMessage(MessageKind.LateUpdate);
+                RunMessage(MessageKind.OnGUI);
                 s_Phase = Phase.EndOfFrame;
                 Coroutines.ResumeEndOfFrame();
                 s_Phase = Phase.Destroy;
@@ -515,11 +516,11 @@ namespace UnityEngine
         }
     }
 
-    internal enum MessageKind { Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy }
+    internal enum MessageKind { Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnGUI }
 
     internal sealed class MessageTable
     {
-        internal readonly MethodInfo[] Lifecycle = new MethodInfo[8];
+        internal readonly MethodInfo[] Lifecycle = new MethodInfo[9];
         internal bool HasFrameMessage;
     }
 
@@ -538,7 +539,7 @@ namespace UnityEngine
                 foreach (MethodInfo m in Find(type, ((MessageKind)i).ToString()))
                     if (m.GetParameters().Length == 0) { t.Lifecycle[i] = m; break; }
             t.HasFrameMessage = t.Lifecycle[(int)MessageKind.Update] != null || t.Lifecycle[(int)MessageKind.LateUpdate] != null
-                || t.Lifecycle[(int)MessageKind.FixedUpdate] != null;
+                || t.Lifecycle[(int)MessageKind.FixedUpdate] != null || t.Lifecycle[(int)MessageKind.OnGUI] != null;
             return t;
         }
 

@@ -12,6 +12,9 @@ public class BgMainPanel : UIScriptModule
     public GameObject homeBossAni;
     public SystemOpenEventType[] redPointSystems;
     public GameObject[] redPoints;              // one per entry of redPointSystems
+    public SingleUIResponse btnQQCheckIn;       // the QQ hall's buttons: GameHomeland.OnQQCheckInEnter,
+    public SingleUIResponse btnQQGift;          // OnQQGiftEnter,
+    public SingleUIResponse btnSetKey;          // OnSetKeyEnter
 
     public override void OnImplent(UIScriptBase script)
     {
@@ -21,6 +24,18 @@ public class BgMainPanel : UIScriptModule
         CheckFreeDiamond();
         CheckFreeAp();
         RefreshBgRedPoint();
+        InitQQButtons();
+    }
+
+    void InitQQButtons()
+    {
+        bool qq = GameManager.publisher == Publisher.QQClient;
+        btnQQCheckIn.Visible(qq);
+        btnQQGift.Visible(qq);
+        btnSetKey.Visible(qq);
+        btnQQCheckIn.ResetEvent(GameHomeland.Ghl.OnQQCheckInEnter);
+        btnQQGift.ResetEvent(GameHomeland.Ghl.OnQQGiftEnter);
+        btnSetKey.ResetEvent(GameHomeland.Ghl.OnSetKeyEnter);
     }
 
     public void UpdatePlayerName()

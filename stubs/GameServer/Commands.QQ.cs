@@ -1,0 +1,164 @@
+// Stands in for the game's server: the QQ hall's commands (user info, on-line state, Blue VIP check-in, privilege
+// gifts, the anti-addiction alert). The hall's user info is the account the hall signed in.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public partial class Commands
+    {
+        const int QQ_DAILY = 1, QQ_LUXE = 2, QQ_ANNUAL = 3, QQ_ONCE = 4;                 // vipTencentRewardData types
+        const int QQ_GIFT_REGIS = 0, QQ_GIFT_GROW = 1, QQ_GIFT_DAILY = 2;               // tencentPrivilegeData types
+
+        partial void RegisterQQ()
+        {
+            handlers[1012] = QQUserInfo;
+            handlers[1013] = QQIsLogin;
+            handlers[1015] = QQCheckIn;
+            handlers[1016] = QQCheckInReward;
+            handlers[1018] = QQGift;
+        }
+
+        // QQBP.OnQQUserInfoRcv: nickname, figure url, Blue VIP flag and QQBlueVipInfo.
+        private List<Packet> QQUserInfo(Request r)
+        {
+            string openId = Need(r, "OPENID");
+            Need(r, "OPENKEY");
+            PacketWriter w = new PacketWriter().Byte(1).Str(openId).Str(string.Empty);
+            Seed.QQBlueVipSeed vip = world.Seed.qqBlueVip;
+            w.Bool(vip.level > 0);
+            BlueVipInfo(w);
+            return One(1012, w);
+        }
+
+        private void BlueVipInfo(PacketWriter w)
+        {
+            Seed.QQBlueVipSeed vip = world.Seed.qqBlueVip;
+            w.Bool(vip.level > 0);
+            if (vip.level > 0)
+                w.Bool(vip.year).Bool(vip.luxe).Int(vip.level);
+        }
+
+        // The hall's on-line state, sent with each server time: the play time since the first one, and the
+        // anti-addiction alert (Message_QQError.OnQQErrorTip) once each alert time is passed.
+        private List<Packet> QQIsLogin(Request r)
+        {
+            Player p = NeedPlayer(r);
+            long now = World.NowMs();
+            if (p.QQOnlineSinceMs == 0)
+                p.QQOnlineSinceMs = now;
+            long minutes = (now - p.QQOnlineSinceMs) / 60000;
+            List<int> alerts = world.Seed.qqAlertMinutes;
+            List<Packet> list = new List<Packet>();
+            if (p.QQAlertsSent < alerts.Count && minutes >= alerts[p.QQAlertsSent])
+            {
+                while (p.QQAlertsSent < alerts.Count && minutes >= alerts[p.QQAlertsSent])
+                    p.QQAlertsSent++;
+                list.Add(new Packet(1030, new PacketWriter().Byte(p.QQAlertsSent).Short(0).Short(0)));
+            }
+            return list;
+        }
+
+        private Seed.QQRewardSeed QQRow(List<Seed.QQRewardSeed> rows, int id)
+        {
+            foreach (Seed.QQRewardSeed row in rows)
+                if (row.id == id)
+                    return row;
+            throw new BadRequest();
+        }
+
+        // Message_QQCheckIn.RcvSendQQCheckIn: what a Blue VIP has taken (first, annual, luxe, today's daily).
+        private List<Packet> QQCheckIn(Request r)
+        {
+            Player p = NeedPlayer(r);
+            Seed.QQBlueVipSeed vip = world.Seed.qqBlueVip;
+            PacketWriter w = new PacketWriter().Byte(1).Bool(vip.level > 0);
+            if (vip.level > 0)
+            {
+                w.Bool(TakenOnce(p, QQ_ONCE));
+                w.Bool(vip.year);
+                if (vip.year)
+                    w.Bool(TakenOnce(p, QQ_ANNUAL));
+                w.Bool(vip.luxe);
+                if (vip.luxe)
+                    w.Bool(TakenOnce(p, QQ_LUXE));
+                w.Int(vip.level).Bool(p.QQVipDailyDay == DateTime.UtcNow.Date);
+            }
+            return One(1015, w);
+        }
+
+        private bool TakenOnce(Player p, int type)
+        {
+            foreach (Seed.QQRewardSeed row in world.Seed.qqVipRewards)
+                if (row.type == type)
+                    return p.QQVipTaken.Contains(row.id);
+            return false;
+        }
+
+        // Message_QQCheckIn.RcvPullRwd: a check-in reward the player's Blue VIP status allows and that is not taken.
+        private List<Packet> QQCheckInReward(Request r)
+        {
+            Player p = NeedPlayer(r);
+            Seed.QQRewardSeed row = QQRow(world.Seed.qqVipRewards, r.Int("id"));
+            Seed.QQBlueVipSeed vip = world.Seed.qqBlueVip;
+            bool allowed;
+            if (row.type == QQ_DAILY)
+                allowed = row.level == vip.level && p.QQVipDailyDay != DateTime.UtcNow.Date;
+            else
+                allowed = vip.level > 0 && !p.QQVipTaken.Contains(row.id)
+                    && (row.type == QQ_ONCE || (row.type == QQ_ANNUAL && vip.year) || (row.type == QQ_LUXE && vip.luxe));
+            if (!allowed)
+                return One(1016, new PacketWriter().Byte(0));
+            if (row.type == QQ_DAILY)
+                p.QQVipDailyDay = DateTime.UtcNow.Date;
+            else
+                p.QQVipTaken.Add(row.id);
+            List<Packet> list = One(1016, new PacketWriter().Byte(1).Int(row.id));
+            list.AddRange(GiveRewards(p, row.reward));
+            return list;
+        }
+
+        // Message_QQGift.RcvSendGetGift: the register gift once, the daily gift once a day, a grow-up gift once the
+        // player's level reaches it.
+        private List<Packet> QQGift(Request r)
+        {
+            Player p = NeedPlayer(r);
+            Seed.QQRewardSeed row = QQRow(world.Seed.qqPrivileges, r.Int("id"));
+            bool allowed = row.type == QQ_GIFT_DAILY ? p.QQGiftDailyDay != DateTime.UtcNow.Date
+                : !p.QQGiftTaken.Contains(row.id) && (row.type == QQ_GIFT_REGIS || p.Level >= row.level);
+            if (!allowed)
+                return One(1018, new PacketWriter().Byte(0));
+            if (row.type == QQ_GIFT_DAILY)
+                p.QQGiftDailyDay = DateTime.UtcNow.Date;
+            else
+                p.QQGiftTaken.Add(row.id);
+            List<Packet> list = One(1018, new PacketWriter().Byte(1).Int(row.id));
+            list.AddRange(GiveRewards(p, row.reward));
+            return list;
+        }
+
+        // Message_Login.RcvLoginExtend for the QQ hall: register and daily gifts taken, the grow-up gifts that can be
+        // taken now, the ones taken.
+        private PacketWriter QQGiftStates(Player p)
+        {
+            PacketWriter w = new PacketWriter();
+            List<int> ready = new List<int>(), taken = new List<int>();
+            bool regisTaken = false;
+            foreach (Seed.QQRewardSeed row in world.Seed.qqPrivileges)
+            {
+                if (row.type == QQ_GIFT_REGIS)
+                    regisTaken = p.QQGiftTaken.Contains(row.id);
+                else if (row.type == QQ_GIFT_GROW && p.QQGiftTaken.Contains(row.id))
+                    taken.Add(row.id);
+                else if (row.type == QQ_GIFT_GROW && p.Level >= row.level)
+                    ready.Add(row.id);
+            }
+            w.Bool(regisTaken).Bool(p.QQGiftDailyDay == DateTime.UtcNow.Date);
+            w.Short(ready.Count);
+            foreach (int id in ready) w.Int(id);
+            w.Short(taken.Count);
+            foreach (int id in taken) w.Int(id);
+            return w;
+        }
+    }
+}

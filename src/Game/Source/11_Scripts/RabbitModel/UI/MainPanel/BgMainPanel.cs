@@ -65,6 +65,18 @@ public class BgMainPanel : UIScriptModule
         CheckFreeDiamond();
         CheckFreeAp();
         RefreshBgRedPoint();
+        InitQQButtons();
+    }
+
+    void InitQQButtons()
+    {
+        bool qq = GameManager.publisher == Publisher.QQClient;
+        btnQQCheckIn.Visible(qq);
+        btnQQGift.Visible(qq);
+        btnSetKey.Visible(qq);
+        btnQQCheckIn.ResetEvent(GameHomeland.Ghl.OnQQCheckInEnter);
+        btnQQGift.ResetEvent(GameHomeland.Ghl.OnQQGiftEnter);
+        btnSetKey.ResetEvent(GameHomeland.Ghl.OnSetKeyEnter);
     }
 
     public void UpdatePlayerName()

@@ -9,7 +9,6 @@ namespace GameServer
     public partial class Commands
     {
         public const byte UNLOCK_LEVEL = 3;         // UnlockServerType.Level
-        public const byte REWARD_GOLD = 1;          // BpRewardType.Gold
         public const int EVA_S = 4;                 // ChapterInfo.EVA_S, a level's best grade
 
         partial void RegisterLevel()
@@ -261,7 +260,7 @@ namespace GameServer
                 return One(3008, new PacketWriter().Byte(0));
             SpendStamina(p, stamina - times * world.Seed.levelStamina, now);
             ls.ChallengesUsed += times;
-            List<List<int>> once = new List<List<int>> { new List<int> { REWARD_GOLD, 1001, 20 * ls.Star } };
+            List<List<int>> once = new List<List<int>> { new List<int> { RWD_GOLD, 1001, 20 * ls.Star } };
             once.AddRange(world.Seed.sweepRewards);
             PacketWriter w = new PacketWriter().Byte(1).Short(times);
             List<List<int>> all = new List<List<int>>();

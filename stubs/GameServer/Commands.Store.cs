@@ -7,7 +7,6 @@ namespace GameServer
     public partial class Commands
     {
         // BpRewardType of a reward list (5000): Gold, Diamond, ActionPoint (stamina), Item.
-        const int REWARD_GOLD = 1, REWARD_DIAMOND = 2, REWARD_STAMINA = 4, REWARD_ITEM = 5;
 
         partial void RegisterStore()
         {
@@ -35,7 +34,7 @@ namespace GameServer
         // Message_Item.OnRewardListRcv -> ResourceManager.HanlderRewardContentFromSrv: one reward.
         private static PacketWriter Rewards(int code, int amount)
         {
-            int type = code == 1001 ? REWARD_GOLD : code == 1002 ? REWARD_DIAMOND : code == World.STAMINA ? REWARD_STAMINA : REWARD_ITEM;
+            int type = code == 1001 ? RWD_GOLD : code == 1002 ? RWD_DIAMOND : code == World.STAMINA ? RWD_ACTION_POINT : RWD_ITEM;
             return new PacketWriter().Short(1).Byte(type).Int(code).Int(amount);
         }
 

@@ -8,7 +8,6 @@ namespace GameServer
     public partial class Commands
     {
         // BpRewardType numbers of the rewards the server gives here.
-        public const int RWD_GOLD = 1, RWD_DIAMOND = 2, RWD_ACTION_POINT = 4, RWD_ITEM = 5, RWD_CARROT = 9, RWD_STONE = 14;
 
         partial void RegisterTips()
         {

@@ -40,6 +40,9 @@ namespace GameServer
         public const string ALERT_UNKNOWN_CMD = "10000";
         public const string ALERT_BAD_REQUEST = "10001";
 
+        // BpRewardType: the kinds of a reward row (type, id, amount) that the client's reward pop-ups read.
+        public const int RWD_GOLD = 1, RWD_DIAMOND = 2, RWD_ACTION_POINT = 4, RWD_ITEM = 5, RWD_CARROT = 9, RWD_STONE = 14;
+
         public const byte LOGIN_OK = 1;
         public const byte LOGIN_NEW_PLAYER = 2;
         // The rookieGuideData group whose first step opens the name dialog (GuideShowType.CreatePlayer).

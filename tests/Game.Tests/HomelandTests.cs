@@ -69,9 +69,9 @@ public class HomelandTests : GameSession
     public void RenameShowsTheNewNameOnTheHome()
     {
         EnterHome();
-        Run("click " + Home + "btnChangeName", "frames 5", "type playerNameInput Hopper", "click btnCreate", "frames 30");
-        Assert.Contains(Home + "playerIcon/nameTxt: Hopper\n", Show());
-        Assert.Equal("Hopper", ServerPlayer().Name);
+        Run("click " + Home + "btnChangeName", "frames 5", "type playerNameInput Thumper", "click btnCreate", "frames 30");
+        Assert.Contains(Home + "playerIcon/nameTxt: Thumper\n", Show());
+        Assert.Equal("Thumper", ServerPlayer().Name);
     }
 
     [Fact]

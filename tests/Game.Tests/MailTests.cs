@@ -104,8 +104,8 @@ public class MailTests : GameSession
         Assert.Contains(TopBar + "btnDiamond/lbDiamond: 120", s);
         Assert.Equal(5500, Server("demo").Assets[1001]);
 
-        // Closing the mailbox reports the read notice.
-        Run("click black", "frames 10");
+        // The reward pop-up closes; closing the mailbox reports the read notice.
+        Run("click Cav_PopReward/black", "frames 5", "click Cav_MailNew/black", "frames 10");
         Assert.True(RunUntil(() => Server("demo").Mails.Single(m => m.Title == "gm_notice").Read, 30));
     }
 

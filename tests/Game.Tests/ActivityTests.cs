@@ -132,4 +132,27 @@ public class ActivityTests : GameSession
         Assert.Equal(15000, ServerPlayer().Assets[1001]);
         Assert.Contains("lbGold: 15000", Show());
     }
+
+    const string Vip = "Pop_upWin/hang/Cav_VipFirstView";
+
+    bool VipShown() => Shows(Vip + "/card2/price2: 现价：¥30") && !Shows(Vip + "  (off-screen)");
+
+    // The first VIP view opens from the home card button and closes; its week card buy ends unpaid and closes it.
+    [Fact]
+    public void VipFirstViewOpensClosesAndItsBuyEndsUnpaid()
+    {
+        Home();
+        Run("click weekCardBtn");
+        Assert.True(RunUntil(() => VipShown() && Shows(Vip + "/card1/price1: 现价：¥98"), 60), "no first VIP view");
+        Run("click CloseBtn");
+        Assert.True(RunUntil(() => !VipShown(), 30), "the view did not close");
+
+        Run("click weekCardBtn");
+        Assert.True(RunUntil(VipShown, 60), "the view did not open again");
+        Run("click buyBtn2");
+        Assert.True(RunUntil(() => !VipShown(), 30), "the buy did not close the view");
+        Run("frames 30");
+        Assert.Empty(ServerPlayer().VipDays);
+        Assert.Contains("lbDiamond: 100", Show());
+    }
 }

@@ -155,4 +155,24 @@ public class ActivityTests : GameSession
         Assert.Empty(ServerPlayer().VipDays);
         Assert.Contains("lbDiamond: 100", Show());
     }
+
+    const string Quest = "Pop_upWin/hang/Cav_Quest/";
+
+    // Global quests: the quests in progress with the player's count of check-ins; a finished one raises the level.
+    // (The home opens them from the 3D "btn_home_quest", MainScene.OnHomeObjClick -> GameHomeland.OnQuestEnter.)
+    [Fact]
+    public void GlobalQuestsShowProgressAndClose()
+    {
+        OpenWelfare();
+        Run("click checkInBtn", "frames 30");
+        GameHomeland.Ghl.OnQuestEnter();
+        Assert.True(RunUntil(() => Shows(Quest + "main/lvText"), 60), "no global quests" + Show());
+        string screen = Show();
+        Assert.Contains(Quest + "main/lvText: 等级:2", screen);
+        Assert.Contains(Quest + "main/item1/mainLayout/iconText: 小有名气", screen);
+        Assert.DoesNotContain(Quest + "main/item2", screen);
+        Assert.Equal(1, ServerPlayer().CheckInTotal);
+        Run("click back");
+        Assert.True(RunUntil(() => !Shows(Quest + "main/lvText") || Shows("Cav_Quest  (off-screen)"), 30), "the quests did not close");
+    }
 }

@@ -175,4 +175,19 @@ public class ActivityTests : GameSession
         Run("click back");
         Assert.True(RunUntil(() => !Shows(Quest + "main/lvText") || Shows("Cav_Quest  (off-screen)"), 30), "the quests did not close");
     }
+
+    // A chapter gift (QuestChapterPackageGain, the chapter-gift item's gain) is given once, and only for an open chapter.
+    [Fact]
+    public void ChapterGiftIsGivenOnceForAnOpenChapter()
+    {
+        Home();
+        Message_SystemActivity.SendChapterPackageGain(2);
+        Run("frames 20");
+        Assert.Equal(100, ServerPlayer().Assets[1002]);
+        Message_SystemActivity.SendChapterPackageGain(1);
+        Assert.True(RunUntil(() => Shows("lbGold: 5500"), 30), "the open chapter's gift was not given");
+        Message_SystemActivity.SendChapterPackageGain(1);
+        Run("frames 20");
+        Assert.Equal(5500, ServerPlayer().Assets[1001]);
+    }
 }

@@ -144,6 +144,7 @@ public static class MessageDispatcher
         bind(CmdConstant.ActivityVipGain, Message_SystemActivity.RcvVipGain);
         bind(CmdConstant.QuestCheckIn, Message_SystemActivity.RcvQuestCheckIn);
         bind(CmdConstant.QuestCheckInGain, Message_SystemActivity.RcvCheckInGain);
+        bind(CmdConstant.QuestChapterPackageGain, Message_SystemActivity.RcvChapterPackageGain);
         bind(CmdConstant.QuestDailyVit, Message_SystemActivity.RcvQuestDailyVit);
         bind(CmdConstant.QuestDailyVitGain, Message_SystemActivity.RcvQuestDailyVitGain);
         bind(CmdConstant.AchieveReceive, Message_SystemActivity.OnQuestReceiveRcvMessage);

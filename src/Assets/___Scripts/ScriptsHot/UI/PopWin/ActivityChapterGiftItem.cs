@@ -18,6 +18,7 @@ public class ActivityChapterGiftItem : BarItemBase
         SelectItemPanel((BarItemState)info.state);
         gainBtn.ResetEvent(delegate () {
             int id = info.id;
+            Message_SystemActivity.SendChapterPackageGain(id);
         });
     }
 }

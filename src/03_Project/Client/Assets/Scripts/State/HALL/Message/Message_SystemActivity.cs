@@ -366,6 +366,25 @@ public static class Message_SystemActivity
 
     #endregion
 
+    #region 关卡宝绘
+
+    public static void SendChapterPackageGain(int id)
+    {
+        Hashtable hs = MessageUtil.PackHashMessageBase(CmdConstant.QuestChapterPackageGain);
+        hs.Add("chapterId", id);
+        HttpClient.getInstance().post(hs, CmdConstant.QuestChapterPackageGain, id);
+    }
+
+    public static void RcvChapterPackageGain(Notification notify)
+    {
+        ByteMessage b;
+        if (!MessageUtil.PackNormalMessage(out b, notify)) return;
+
+        GameManager.RegisterRwdPanel(ExtensionFunction.GetLanguage("activity_tip11"));
+    }
+
+    #endregion
+
     #region 每日活力
 
     public static void SendQuestDailyVit()

@@ -319,6 +319,17 @@ namespace GameServer
             return id == world.Seed.checkInQuest && CheckedInToday(p) ? 1 : 0;
         }
 
+        // A quest of the login's quest list: id, status (1 not finished, 2 finished, 3 reward taken [+ i64 when]), progress.
+        void QuestEntry(PacketWriter w, Player p, int id)
+        {
+            List<int> q;
+            int progress = QuestProgress(p, id);
+            bool done = world.Seed.questData.TryGetValue(id.ToString(), out q) && progress >= q[1];
+            w.Int(id).Byte(QuestTaken(p, id) ? 3 : done ? 2 : 1).Int(progress);
+            if (QuestTaken(p, id))
+                w.Long(new DateTimeOffset(p.QuestReceived[id]).ToUnixTimeMilliseconds());
+        }
+
         List<Packet> AchieveReceive(Request r)
         {
             Player p = NeedPlayer(r);

@@ -423,7 +423,7 @@ namespace GameServer
             PacketWriter w = new PacketWriter();
             w.Short(world.Seed.quests.Count);
             foreach (int q in world.Seed.quests)
-                w.Int(q).Byte(1).Int(0);
+                QuestEntry(w, p, q);                // Commands.Activities
             w.Byte(24).Byte(0).Byte(0);
             return w;
         }

@@ -64,6 +64,10 @@ public class ActivityTests : GameSession
         Run("click questItems/ItmeParent/quest(Clone)/gain/gainBtn");
         Assert.True(RunUntil(() => Shows("quest(Clone)/already/doneTime"), 60), "the quest reward was not taken");
         Assert.Equal(before + 60, Stamina());
+
+        // Logged in again, the quest list keeps the reward taken.
+        EnterHomeland();
+        Assert.Equal(QuestInfo.QuestStatus.Received, QuestManager.Instance.GetDaylyQuest().Find(q => q.questId == 5).Status);
     }
 
     // The meal whose end hour is the first still ahead (seed dailyVitEndHours 14, 20, 24).

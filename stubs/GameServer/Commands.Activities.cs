@@ -47,7 +47,6 @@ namespace GameServer
         Packet GiveRewards(Player p, IEnumerable<List<int>> rewards)
         {
             List<List<int>> list = new List<List<int>>(rewards);
-            PacketWriter w = new PacketWriter().Short(list.Count);
             foreach (List<int> r in list)
             {
                 if (r[0] == 4)                      // stamina
@@ -60,9 +59,8 @@ namespace GameServer
                     p.Items[r[1]] = (p.Items.TryGetValue(r[1], out int n) ? n : 0) + r[2];
                 else
                     p.Assets[r[1]] = world.Asset(p, r[1]) + r[2];
-                w.Byte(r[0]).Int(r[1]).Int(r[2]);
             }
-            return new Packet(5000, w);
+            return new Packet(5000, RewardArr(new PacketWriter(), list));
         }
 
         static PacketWriter RewardArr(PacketWriter w, List<List<int>> rewards)
@@ -184,7 +182,7 @@ namespace GameServer
             return One(1540, w);
         }
 
-        // 1507's card state (QuestState): not bought, today's reward to take, or taken.
+        // A card's state (QuestState): not bought, today's reward to take, or taken.
         static byte VipState(Player p, int id)
         {
             if (!p.VipDays.ContainsKey(id))
@@ -325,8 +323,9 @@ namespace GameServer
             List<int> q;
             int progress = QuestProgress(p, id);
             bool done = world.Seed.questData.TryGetValue(id.ToString(), out q) && progress >= q[1];
-            w.Int(id).Byte(QuestTaken(p, id) ? 3 : done ? 2 : 1).Int(progress);
-            if (QuestTaken(p, id))
+            bool taken = QuestTaken(p, id);
+            w.Int(id).Byte(taken ? 3 : done ? 2 : 1).Int(progress);
+            if (taken)
                 w.Long(new DateTimeOffset(p.QuestReceived[id]).ToUnixTimeMilliseconds());
         }
 

@@ -64,6 +64,10 @@ public class ActivityTests : GameSession
         Run("click questItems/ItmeParent/quest(Clone)/gain/gainBtn");
         Assert.True(RunUntil(() => Shows("quest(Clone)/already/doneTime"), 60), "the quest reward was not taken");
         Assert.Equal(before + 60, Stamina());
+
+        // Logged in again, the quest list keeps the reward taken.
+        EnterHomeland();
+        Assert.Equal(QuestInfo.QuestStatus.Received, QuestManager.Instance.GetDaylyQuest().Find(q => q.questId == 5).Status);
     }
 
     // The meal whose end hour is the first still ahead (seed dailyVitEndHours 14, 20, 24).
@@ -131,5 +135,63 @@ public class ActivityTests : GameSession
         Assert.Equal(0, ServerPlayer().Assets[1002]);
         Assert.Equal(15000, ServerPlayer().Assets[1001]);
         Assert.Contains("lbGold: 15000", Show());
+    }
+
+    const string Vip = "Pop_upWin/hang/Cav_VipFirstView";
+
+    bool VipShown() => Shows(Vip + "/card2/price2: 现价：¥30") && !Shows(Vip + "  (off-screen)");
+
+    // The first VIP view opens from the home card button and closes; its week card buy ends unpaid and closes it.
+    [Fact]
+    public void VipFirstViewOpensClosesAndItsBuyEndsUnpaid()
+    {
+        Home();
+        Run("click weekCardBtn");
+        Assert.True(RunUntil(() => VipShown() && Shows(Vip + "/card1/price1: 现价：¥98"), 60), "no first VIP view");
+        Run("click CloseBtn");
+        Assert.True(RunUntil(() => !VipShown(), 30), "the view did not close");
+
+        Run("click weekCardBtn");
+        Assert.True(RunUntil(VipShown, 60), "the view did not open again");
+        Run("click buyBtn2");
+        Assert.True(RunUntil(() => !VipShown(), 30), "the buy did not close the view");
+        Run("frames 30");
+        Assert.Empty(ServerPlayer().VipDays);
+        Assert.Contains("lbDiamond: 100", Show());
+    }
+
+    const string Quest = "Pop_upWin/hang/Cav_Quest/";
+
+    // Global quests: the quests in progress with the player's count of check-ins; a finished one raises the level.
+    // (The home opens them from the 3D "btn_home_quest", MainScene.OnHomeObjClick -> GameHomeland.OnQuestEnter.)
+    [Fact]
+    public void GlobalQuestsShowProgressAndClose()
+    {
+        OpenWelfare();
+        Run("click checkInBtn", "frames 30");
+        GameHomeland.Ghl.OnQuestEnter();
+        Assert.True(RunUntil(() => Shows(Quest + "main/lvText"), 60), "no global quests" + Show());
+        string screen = Show();
+        Assert.Contains(Quest + "main/lvText: 等级:2", screen);
+        Assert.Contains(Quest + "main/item1/mainLayout/iconText: 小有名气", screen);
+        Assert.DoesNotContain(Quest + "main/item2", screen);
+        Assert.Equal(1, ServerPlayer().CheckInTotal);
+        Run("click back");
+        Assert.True(RunUntil(() => !Shows(Quest + "main/lvText") || Shows("Cav_Quest  (off-screen)"), 30), "the quests did not close");
+    }
+
+    // A chapter gift (QuestChapterPackageGain, the chapter-gift item's gain) is given once, and only for an open chapter.
+    [Fact]
+    public void ChapterGiftIsGivenOnceForAnOpenChapter()
+    {
+        Home();
+        Message_SystemActivity.SendChapterPackageGain(2);
+        Run("frames 20");
+        Assert.Equal(100, ServerPlayer().Assets[1002]);
+        Message_SystemActivity.SendChapterPackageGain(1);
+        Assert.True(RunUntil(() => Shows("lbGold: 5500"), 30), "the open chapter's gift was not given");
+        Message_SystemActivity.SendChapterPackageGain(1);
+        Run("frames 20");
+        Assert.Equal(5500, ServerPlayer().Assets[1001]);
     }
 }

@@ -257,9 +257,8 @@ namespace GameServer
              .Float(s.coreFatigueSecPerPoint).Int(s.levelResetCost)
              .PropList(new List<KeyValuePair<int, float>>());
             w.Int(p.OnRaceRabbit);
-            // Rabbit blessing: now level + props, next level + props, max props.
-            w.Int(1).Short(0).Int(2).Short(0).Short(0);
-            w.Short(0);                             // global info
+            WriteBless(w, p);
+            WriteGlobalInfo(w, p);
             w.Long(p.EndlessScore);
             w.Short(s.rabbits.Count);
             foreach (Seed.RabbitSeed rs in s.rabbits)
@@ -304,16 +303,8 @@ namespace GameServer
                 w.Int(-1);                          // days until free: never
                 w.Byte(0);                          // no discount
             }
-            w.Int(level).Int(own != null ? own.NowAvatar : rs.avatars[0]).PropList(RabbitProps(world.Seed.rabbitMaxLevel));
-            w.PropList(RabbitProps(level));
-            bool notMax = level < world.Seed.rabbitMaxLevel;
-            w.Bool(notMax);
-            if (notMax)
-            {
-                List<KeyValuePair<int, int>> mats = new List<KeyValuePair<int, int>> { new KeyValuePair<int, int>(1001, 100 * level) };
-                w.Int(level + 1).PropList(RabbitProps(level + 1)).Pairs(mats).Int(level + 1).Pairs(mats);
-                MoneyPackage(w, 0);
-            }
+            WriteRabbitBase(w, level, own != null ? own.NowAvatar : rs.avatars[0]);
+            WriteRabbitLv(w, level);
             w.Ints(rs.skills);
         }
 

@@ -22,6 +22,11 @@ public class RabbitBestWishItem : MonoBehaviour
 
     bool isRabbitWish = true;
 
+    void Start()
+    {
+        SetBestWish();
+    }
+
     public void SetBestWish()
     {
         uGUIPlayTool.LoadTextruePrefab("UI_TeammateBlessing", IconImage, true);

@@ -13,6 +13,15 @@ public class BgMainPanel : UIScriptModule
     public SystemOpenEventType[] redPointSystems;
     public GameObject[] redPoints;              // one per entry of redPointSystems
 
+    // The home buttons of the rabbits and the cores (their click events in Unity's prefab).
+    public SingleUIResponse btnRabbit, btnCore;
+
+    void Awake()
+    {
+        btnRabbit.AddEvent(() => GameHomeland.Ghl.OnRabbitEnter());
+        btnCore.AddEvent(() => GameHomeland.Ghl.OnCoreEnter());
+    }
+
     public override void OnImplent(UIScriptBase script)
     {
         base.OnImplent(script);

@@ -141,7 +141,8 @@ namespace GameServer
             w.Int(level).Int(avatar).PropList(RabbitProps(world.Seed.rabbitMaxLevel));
         }
 
-        // RabbitLv (MessagePackFactory.SyncRabbitLv): PropList now, b not at max, then the next level and its gold.
+        // RabbitLv (MessagePackFactory.SyncRabbitLv): PropList now, b not at max, then the next level and its gold;
+        // the one-key upgrade is the package of the seed.
         private void WriteRabbitLv(PacketWriter w, int level)
         {
             w.PropList(RabbitProps(level));
@@ -151,7 +152,7 @@ namespace GameServer
             {
                 List<KeyValuePair<int, int>> mats = new List<KeyValuePair<int, int>> { new KeyValuePair<int, int>(1001, RabbitUpgradeCost(level)) };
                 w.Int(level + 1).PropList(RabbitProps(level + 1)).Pairs(mats).Int(level + 1).Pairs(mats);
-                MoneyPackage(w, 0);
+                w.Int(world.Seed.oneKeyMoney).Int(world.Seed.oneKeyPackage).Short(0);   // the one-key upgrade, for real money
             }
         }
 

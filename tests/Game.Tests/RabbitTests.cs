@@ -111,4 +111,17 @@ public class RabbitTests : GameSession
         Run("click Cav_RabbitBestWish/Close", "frames 5");
         See("Cav_RabbitBestWish/LevelText: 1  (off-screen)");
     }
+
+    [Fact]
+    public void OneClickUpgradeForRealMoneyEndsUnpaid()
+    {
+        OpenRabbits();
+        Run("click " + Item("小白兔") + "/cloth/clothBtn", "frames 10");
+        Assert.Contains(Detail + "OneKeyMoneyText: 一键升级：6", Show());
+        // The order is made (10000), the payment never comes: the pay layer stays, the rabbit stays at level 1.
+        Run("click OneClickUpgradeBtn", "frames 30");
+        See("DynamicWin/loadingModule/secondLayer");
+        Assert.Equal(1, ServerPlayer().Rabbits[1].Level);
+        Assert.Equal(5000, ServerPlayer().Assets[1001]);
+    }
 }

@@ -350,7 +350,7 @@ namespace GameServer
         {
             PacketWriter w = new PacketWriter();
             w.Int(p.WornCore);
-            w.Int(1).Short(0).Int(2).Short(0).Short(0);     // black tech: now, next, max
+            WriteBlackTec(w, p);
             w.Short(world.Seed.cores.Count);
             foreach (Seed.CoreSeed cs in world.Seed.cores)
             {
@@ -361,11 +361,8 @@ namespace GameServer
                     MoneyPackage(w, cs.gold);
                     w.Byte(0);                      // bought with gold
                 }
-                w.PropList(CoreProps(10));
-                w.Int(1).PropList(CoreProps(1)).Byte(1);
-                List<KeyValuePair<int, int>> mats = new List<KeyValuePair<int, int>> { new KeyValuePair<int, int>(1001, 100) };
-                w.Int(2).PropList(CoreProps(2)).Pairs(mats).Int(2).Pairs(mats);
-                MoneyPackage(w, 0);
+                w.PropList(CoreProps(world.Seed.coreMaxLevel));
+                WriteCoreLv(w, CoreLevel(p, cs.id));
             }
             return w;
         }

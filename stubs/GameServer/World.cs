@@ -237,6 +237,8 @@ namespace GameServer
                 rs.Avatars.Add(start.avatars[0]);
                 p.Rabbits[rs.Id] = rs;
             }
+            if (Seed.startCore > 0)
+                p.CoreFatigue[p.WornCore = Seed.startCore] = Seed.coreFatigueMax;
             if (Seed.chapters.Count > 0)
             {
                 Seed.ChapterSeed first = Seed.chapters[0];

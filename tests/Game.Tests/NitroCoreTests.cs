@@ -1,0 +1,71 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The nitro cores as a user plays them (GameSession): the list, buy, wear, the detail with upgrade.
+public class NitroCoreTests : GameSession
+{
+    const string Detail = "HomelandWin/hang/Cav_RabbitUpgrade/";
+
+    void OpenCores()
+    {
+        EnterHomeland();
+        Assert.True(RunUntil(() => GameManager.CurrEvent.enabled, 600), "input stays off");
+        Run("click btnCore", "frames 10");
+    }
+
+    void See(string text)
+    {
+        Assert.True(RunUntil(() => Show().Contains(text), 90), "not shown: " + text);
+    }
+
+    // The list item (child10NN) that shows the core with this name.
+    string Item(string name)
+    {
+        string line = Show().Split('\n').First(l => l.Contains("/gridTrans/child") && l.EndsWith("/name: " + name));
+        return line.Substring(0, line.IndexOf("/name"));
+    }
+
+    [Fact]
+    public void BuyACoreThenWearIt()
+    {
+        OpenCores();
+        string core = Item("生存核心");
+        See(core + "/bottomBtn/buyNode/price1: 1000");
+        Run("click " + core + "/bottomBtn", "frames 5");
+        See("Cav_TipMessage/priceTxt: x1000");
+        Run("click rightBtn");
+        See("btnGold/lbGold: 4000");
+        See("Cav_PopReward/items/item1/name: 生存核心");
+        Run("click Cav_PopReward/black", "frames 5");
+        See(core + "/lvText: LV.1");
+        Assert.True(ServerPlayer().CoreFatigue.ContainsKey(2));
+
+        Run("click " + core + "/bigBtn", "frames 5");
+        See(core + "/isUsed");
+        Assert.Equal(2, ServerPlayer().WornCore);
+    }
+
+    [Fact]
+    public void TooLittleGoldShowsTheCodesOwnMessage()
+    {
+        ServerPlayer().Assets[1001] = 500;
+        OpenCores();
+        Run("click " + Item("生存核心") + "/bottomBtn", "frames 5");
+        See("Cav_TipMessage/mainTxt: 金币不足");
+        Assert.False(ServerPlayer().CoreFatigue.ContainsKey(2));
+    }
+
+    [Fact]
+    public void DetailUpgradesTheCore()
+    {
+        OpenCores();
+        Run("click " + Item("基础核心") + "/bigBtn", "frames 10");
+        See(Detail + "NameText: 基础核心");
+        See(Detail + "upgrade/UpgradeText: 100");
+        Run("click UpgradeBtn");
+        See(Detail + "LvText: 2星");
+        See("btnGold/lbGold: 4900");
+        Assert.Equal(2, ServerPlayer().CoreLevels[1]);
+    }
+}

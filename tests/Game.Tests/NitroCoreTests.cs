@@ -68,4 +68,15 @@ public class NitroCoreTests : GameSession
         See("btnGold/lbGold: 4900");
         Assert.Equal(2, ServerPlayer().CoreLevels[1]);
     }
+
+    [Fact]
+    public void BlackTecOpensFromTheCoreDetail()
+    {
+        OpenCores();
+        Run("click " + Item("基础核心") + "/bigBtn", "frames 10");
+        Run("click corePanel/blackTec/BestWishBlackCoreBtn", "frames 5");
+        See("Cav_RabbitBestWish/TitleText: 核心科技\n");
+        See("Cav_RabbitBestWish/LevelText: 1\n");
+        See("Cav_RabbitBestWish/NextLevelText: 2\n");
+    }
 }

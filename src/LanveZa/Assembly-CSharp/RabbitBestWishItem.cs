@@ -24,7 +24,10 @@ public class RabbitBestWishItem : MonoBehaviour
 
     void Start()
     {
-        SetBestWish();
+        if (LuaCavManager.type == RabbitOrCoreType.Core)
+            SetBlackTec();
+        else
+            SetBestWish();
     }
 
     public void SetBestWish()

@@ -58,15 +58,6 @@ public class BgMainPanel : UIScriptModule
         btn.AddEvent(action, UIEventType.Click);
     }
 
-    // The home buttons of the rabbits and the cores (their click events in Unity's prefab).
-    public SingleUIResponse btnRabbit, btnCore;
-
-    void Awake()
-    {
-        btnRabbit.AddEvent(() => GameHomeland.Ghl.OnRabbitEnter());
-        btnCore.AddEvent(() => GameHomeland.Ghl.OnCoreEnter());
-    }
-
     public override void OnImplent(UIScriptBase script)
     {
         base.OnImplent(script);

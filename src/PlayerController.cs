@@ -1616,6 +1616,8 @@ public class PlayerController : MonoBehaviour
         if (isPlayer)
         {
             var raceInfo = SingletonBase<RaceManager>.getInstance().raceInfo;
+            if (!RaceScene.getInstance().isDebug)
+                Message_Level.SendRaceRun(raceInfo);
             if (raceInfo.totalPlayerCount > 1 && raceInfo.raceType != RaceType.ShowLevel && !raceInfo.isResume)
             {
                 SingletonBase<AudioManager>.GetInstance().PlayPreloadBgm();

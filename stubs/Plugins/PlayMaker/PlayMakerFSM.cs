@@ -7,6 +7,8 @@
 //                              or the first SendEvent if that comes earlier).
 //   event EVENT: FROM -> TO    EVENT sent while in state FROM leads to state TO; FROM may be `*` (from any state,
 //                              PlayMaker's global transition). An event with no transition from the current state is ignored.
+//                              FINISHED is PlayMaker's own event: sent as soon as the state's method has run (its actions
+//                              are done), if the machine is still in that state.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -86,5 +88,7 @@ public class PlayMakerFSM : MonoBehaviour
         string method = _stateMethods[state];
         _activeState = state;
         if (!string.IsNullOrEmpty(method)) gameObject.SendMessage(method);
+        if (_activeState == state && _transitions.TryGetValue(state + "\nFINISHED", out string next))
+            EnterState(next);
     }
 }

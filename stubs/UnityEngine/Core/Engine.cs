@@ -86,8 +86,10 @@ namespace UnityEngine
         public static void Reset()
         {
             if (s_InFrame) throw new InvalidOperationException("Engine.Reset called from inside a frame");
-            foreach (GameObject go in s_Roots.ToArray())
-                DestroyNow(go);
+            // What an OnDestroy creates on the way out (a singleton asked for again) goes as well: a fresh start holds nothing.
+            for (int round = 0; round < 8 && s_Roots.Count > 0; round++)
+                foreach (GameObject go in s_Roots.ToArray())
+                    DestroyNow(go);
             s_Roots.Clear();
             s_Updatable.Clear();
             s_PendingStart.Clear();
@@ -167,7 +169,7 @@ namespace UnityEngine
                 }
                 Time.s_FixedTime += step;
                 Time.s_InFixed = true;
-                try { RunMessage(MessageKind.FixedUpdate); }
+                try { RunMessage(MessageKind.FixedUpdate); Physics.ProcessTriggers(); }
                 finally { Time.s_InFixed = false; }
                 Coroutines.ResumeFixed();
             }

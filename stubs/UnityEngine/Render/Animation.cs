@@ -65,8 +65,12 @@ namespace UnityEngine
         static string Short(string path) => path.Substring(path.LastIndexOf('.') + 1);
     }
 
-    // Keeps its parameters and, per layer, the state that Play last entered. There is no state machine:
-    // parameters and triggers change no state, and states change at once (never in transition).
+    // Keeps its parameters and, per layer, the state that Play last entered; states change at once (never in
+    // transition). The controller's state machine, where a job needs it, is a plain chart under Resources named by
+    // chartPath (set by the prefab), one rule a line ('#' comments):
+    //   when PARAM VALUE -> STATE [: SECONDS EVENT]
+    // setting PARAM to VALUE (int, or true/false) enters STATE on the first layer (Mecanim's Any State transition);
+    // SECONDS of animation later (times speed) the clip's animation event EVENT is sent to the Animator's object.
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
@@ -74,10 +78,65 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public string chartPath;
 
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void SetBool(string name, bool value) => parameters[name] = value;
-        public void SetInteger(string name, int value) => parameters[name] = value;
+        List<string[]> rules;
+        string pendingEvent;
+        float eventAt, stateTime;
+
+        public void SetTrigger(string name) => Set(name, true);
+        public void SetBool(string name, bool value) => Set(name, value);
+        public void SetInteger(string name, int value) => Set(name, value);
+
+        void Set(string name, object value)
+        {
+            parameters[name] = value;
+            if (rules == null) rules = ReadChart();
+            string v = value is bool b ? (b ? "true" : "false") : value.ToString();
+            foreach (string[] r in rules)
+                if (r[0] == name && r[1] == v && (!states.TryGetValue(0, out string cur) || cur != r[2]))
+                {
+                    states[0] = r[2];
+                    stateTime = 0f;
+                    pendingEvent = r.Length > 4 ? r[4] : null;
+                    eventAt = r.Length > 4 ? float.Parse(r[3], System.Globalization.CultureInfo.InvariantCulture) : 0f;
+                    break;
+                }
+        }
+
+        List<string[]> ReadChart()
+        {
+            var list = new List<string[]>();
+            if (string.IsNullOrEmpty(chartPath)) return list;
+            if (!(Resources.Load(chartPath) is TextAsset chart))
+            {
+                Debug.LogError("Animator on " + name + ": chart '" + chartPath + "' not found");
+                return list;
+            }
+            foreach (string raw in chart.text.Split('\n'))
+            {
+                string line = raw.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                if (!line.StartsWith("when ")) throw new System.FormatException("Animator chart " + chartPath + ": bad line '" + line + "'");
+                string[] arrow = line.Substring(5).Split(new[] { "->" }, 2, System.StringSplitOptions.None);
+                string[] cond = arrow[0].Trim().Split(' ');
+                string[] target = arrow[1].Split(':');
+                var rule = new List<string> { cond[0], cond[1], target[0].Trim() };
+                if (target.Length > 1) rule.AddRange(target[1].Trim().Split(' '));
+                list.Add(rule.ToArray());
+            }
+            return list;
+        }
+
+        void Update()
+        {
+            if (pendingEvent == null) return;
+            stateTime += Time.deltaTime * speed;
+            if (stateTime < eventAt) return;
+            string e = pendingEvent;
+            pendingEvent = null;
+            Messages.Send(gameObject, e, null, false, SendMessageOptions.RequireReceiver);
+        }
 
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
         public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: colliders, CharacterController and Physics queries (part of stubs/UnityEngine).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -7,9 +8,13 @@ namespace UnityEngine
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
     // No simulation runs. A collider is the world-space axis-aligned box around its shape, which is what
-    // Physics.Raycast tests against.
+    // Physics.Raycast and the trigger messages test against.
     public class Collider : Component
     {
+        internal static readonly List<Collider> s_All = new List<Collider>();
+
+        public Collider() { s_All.Add(this); }
+
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
 
@@ -18,6 +23,15 @@ namespace UnityEngine
         {
             center = Vector3.zero;
             size = Vector3.one;
+        }
+
+        internal bool Overlaps(Collider other)
+        {
+            WorldBox(out float[] min, out float[] max);
+            other.WorldBox(out float[] omin, out float[] omax);
+            for (int a = 0; a < 3; a++)
+                if (max[a] < omin[a] || omax[a] < min[a]) return false;
+            return true;
         }
 
         internal void WorldBox(out float[] min, out float[] max)
@@ -130,6 +144,38 @@ namespace UnityEngine
     public class Physics
     {
         static readonly bool[] ignored = new bool[32 * 32];
+        static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
+
+        // After each fixed step: a CharacterController (the only thing here that moves by itself) whose box comes
+        // to overlap a trigger's box gets OnTriggerEnter, and so does the trigger's object; OnTriggerExit when they part.
+        internal static void ProcessTriggers()
+        {
+            Collider.s_All.RemoveAll(c => c.m_Destroyed);
+            var now = new HashSet<(Collider, Collider)>();
+            foreach (Collider mover in Collider.s_All)
+            {
+                if (!(mover is CharacterController) || !Live(mover)) continue;
+                foreach (Collider t in Collider.s_All)
+                    if (t.isTrigger && t != mover && Live(t) && t.gameObject != mover.gameObject
+                        && !ignored[mover.gameObject.layer * 32 + t.gameObject.layer] && mover.Overlaps(t))
+                        now.Add((mover, t));
+            }
+            var before = s_Touching;
+            s_Touching = now;
+            foreach (var p in now)
+                if (!before.Contains(p)) Touch(p, "OnTriggerEnter");
+            foreach (var p in before)
+                if (!now.Contains(p) && !p.Item1.m_Destroyed && !p.Item2.m_Destroyed) Touch(p, "OnTriggerExit");
+        }
+
+        static bool Live(Collider c) => c.enabled && c.gameObject.activeInHierarchy;
+
+        static void Touch((Collider mover, Collider trigger) p, string message)
+        {
+            Messages.Send(p.trigger.gameObject, message, p.mover, true, SendMessageOptions.DontRequireReceiver);
+            if (!p.mover.m_Destroyed && !p.trigger.m_Destroyed)
+                Messages.Send(p.mover.gameObject, message, p.trigger, true, SendMessageOptions.DontRequireReceiver);
+        }
 
         public static void IgnoreLayerCollision(int layer1, int layer2) => IgnoreLayerCollision(layer1, layer2, true);
 

@@ -23,6 +23,11 @@ public class EffectLife : MonoBehaviour
         PlayEffect();
     }
 
+    // Runs the particle systems ahead so that they show at once; blank art has nothing to run.
+    public void PrewarmEffect()
+    {
+    }
+
     public void PauseEffect()
     {
         StopAllCoroutines();

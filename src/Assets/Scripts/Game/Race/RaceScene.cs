@@ -1191,6 +1191,9 @@ public class RaceScene : MonoBehaviour
 
 	public void FinishRaceReadyCountDown(){
 		SetRaceState(RaceState.Racing);
+        if(!isDebug){
+            Message_Level.SendRaceStart(this.raceInfo);
+        }
         if (raceInfo.raceType != RaceType.PVP && raceInfo.raceType != RaceType.Ladder && raceInfo.raceType != RaceType.GVG)
         {
             UIRacePlayerController.Instance.ShowPauseBtn();

@@ -1,0 +1,34 @@
+using UnityEngine;
+using Xunit;
+
+// The race (GameDemo) as a user plays it: a level entered from its detail, run, finished (GameSession).
+public class RaceTests : GameSession
+{
+    RaceInfo race;
+
+    // The level detail's sender (Message_Level.SendLevelEnterMessage), then the race scene's load.
+    void EnterLevel(int levelId)
+    {
+        EnterHomeland();
+        Message_Level.SendLevelEnterMessage(levelId, RaceType.PVE);
+        Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone, 900), "the race scene did not load");
+        race = RaceScene.getInstance().raceInfo;
+    }
+
+    [Fact]
+    public void LevelRaceRunsFromStartToFinish()
+    {
+        EnterLevel(1001);
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start: " + race.raceState);
+        string screen = Show();
+        Assert.Contains("Canvas/raceTarget/target1/lbTargetInfo: 限时到达终点", screen);
+        Assert.Contains("player_1/PlayerModel", screen);
+        Assert.True(RunUntil(() => race.isGotRaceResult, 1200), "no result");
+        Assert.True(race.isWin);
+        GameServer.Player p = ServerPlayer();
+        Assert.Equal(1, p.RaceStarts);
+        Assert.Equal(1, p.RaceRuns);
+        Assert.Equal(1, p.Levels[1001].Star);
+        Assert.True(p.Levels[1002].Unlocked);
+    }
+}

@@ -19,12 +19,17 @@ public class RaceTests : GameSession
     public void LevelRaceRunsFromStartToFinish()
     {
         EnterLevel(1001);
+        // The racers walk to the start line and pose, the countdown runs, then the player presses start.
         Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start: " + race.raceState);
         string screen = Show();
         Assert.Contains("Canvas/raceTarget/target1/lbTargetInfo: 限时到达终点", screen);
         Assert.Contains("player_1/PlayerModel", screen);
-        Assert.True(RunUntil(() => race.isGotRaceResult, 1200), "no result");
+        Assert.Contains("player_2/PlayerModel", screen);
+        Run("click btnStart");
+        Assert.True(RunUntil(() => race.isGotRaceResult, 1200), "the race gave no result");
         Assert.True(race.isWin);
+        // The AI opponent replays its recorded start and runs the track to the finish line too.
+        Assert.True(RaceScene.getInstance().GetPlayerControllerByTrackId(2).racePlayerInfo.isFinish);
         GameServer.Player p = ServerPlayer();
         Assert.Equal(1, p.RaceStarts);
         Assert.Equal(1, p.RaceRuns);

@@ -70,7 +70,8 @@ namespace UnityEngine
     // chartPath (set by the prefab), one rule a line ('#' comments):
     //   when PARAM VALUE -> STATE [: SECONDS EVENT]
     // setting PARAM to VALUE (int, or true/false) enters STATE on the first layer (Mecanim's Any State transition);
-    // SECONDS of animation later (times speed) the clip's animation event EVENT is sent to the Animator's object.
+    // SECONDS of animation later (times speed) the clip's animation event EVENT is sent to the Animator's object;
+    //   when play STATE -> STATE [: SECONDS EVENT]     the same for a state entered by Play.
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
@@ -94,7 +95,7 @@ namespace UnityEngine
             if (rules == null) rules = ReadChart();
             string v = value is bool b ? (b ? "true" : "false") : value.ToString();
             foreach (string[] r in rules)
-                if (r[0] == name && r[1] == v && (!states.TryGetValue(0, out string cur) || cur != r[2]))
+                if (r[0] == name && r[1] == v && !GetCurrentAnimatorStateInfo(0).IsName(r[2]))
                 {
                     states[0] = r[2];
                     stateTime = 0f;
@@ -145,7 +146,16 @@ namespace UnityEngine
         public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
 
         // Layer -1 means the first layer.
-        public void Play(string stateName, int layer, float normalizedTime) => states[layer < 0 ? 0 : layer] = stateName;
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            states[layer < 0 ? 0 : layer] = stateName;
+            if (layer > 0) return;
+            if (rules == null) rules = ReadChart();
+            string[] r = rules.Find(x => x[0] == "play" && x[1] == stateName);
+            pendingEvent = r != null && r.Length > 4 ? r[4] : null;
+            eventAt = pendingEvent != null ? float.Parse(r[3], System.Globalization.CultureInfo.InvariantCulture) : 0f;
+            stateTime = 0f;
+        }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
             new AnimatorStateInfo(states.TryGetValue(layerIndex, out string s) ? s : null);

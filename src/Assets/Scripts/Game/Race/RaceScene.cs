@@ -1118,6 +1118,12 @@ public class RaceScene : MonoBehaviour
 
 	public void DoRaceReadyMove(){
 		SetRaceState(RaceState.ReadyMove);
+        // 多人：走到起跑线（单人是落地）
+        if(raceInfo.totalPlayerCount > 1){
+            foreach(var playerController in _playerControllerDict.Values){
+                playerController.PlayReadyMove();
+            }
+        }
 
         if(raceInfo.raceType == RaceType.Level &&
             this.sceneSpecialGo != null)

@@ -31,6 +31,15 @@ public class AnimationEventReceiver : MonoBehaviour
 
     #region run
 
+    //走到起跑线完毕
+    void FinishReadyMove()
+    {
+        if (playerController != null)
+        {
+            playerController.FinishReadyMove(false);
+        }
+    }
+
     //引擎启动完毕
     void FinishReadyShow()
     {

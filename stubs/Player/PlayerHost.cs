@@ -39,8 +39,8 @@ namespace Player
 
         // server: the base address the login scene's setting points at (GlobalConstant.SERVER_LOCAL, read with isLocal);
         // account: what the sign-in stand-ins hand back (env GAME_ACCOUNT); patch: LoginScene.isPatch, with the update XML
-        // (GlobalConstant.PATCH_UPDATE_URL) on that server.
-        public void Launch(string server, string account, bool patch)
+        // (GlobalConstant.PATCH_UPDATE_URL) on that server; debugRace: the race scene first, with RaceScene.isDebug.
+        public void Launch(string server, string account, bool patch, bool debugRace = false)
         {
             if (!string.IsNullOrEmpty(server))
                 GlobalConstant.SERVER_LOCAL = server.TrimEnd('/');
@@ -48,8 +48,9 @@ namespace Player
             Scenes.Patch = patch;
             if (patch)
                 GlobalConstant.PATCH_UPDATE_URL = GlobalConstant.SERVER_LOCAL + "/patch/update.xml";
+            Scenes.DebugRace = debugRace;
             Scenes.Install();
-            Application.LoadLevel(Scenes.First);
+            Application.LoadLevel(debugRace ? "GameDemo" : Scenes.First);
         }
 
         // Runs one command line; false when the player should stop.

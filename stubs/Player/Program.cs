@@ -12,7 +12,7 @@ namespace Player
         public static int Main(string[] args)
         {
             string server = null, account = null;
-            bool patch = false;
+            bool patch = false, debugRace = false;
             for (int i = 0; i < args.Length; i++)
             {
                 switch (args[i])
@@ -20,12 +20,14 @@ namespace Player
                     case "--server" when i + 1 < args.Length: server = args[++i]; break;
                     case "--account" when i + 1 < args.Length: account = args[++i]; break;
                     case "--patch": patch = true; break;
+                    case "--debug-race": debugRace = true; break;
                     case "-h":
                     case "--help":
-                        Console.WriteLine("usage: Player [--server http://127.0.0.1:PORT] [--account NAME] [--patch]");
+                        Console.WriteLine("usage: Player [--server http://127.0.0.1:PORT] [--account NAME] [--patch] [--debug-race]");
                         Console.WriteLine("  --server   the game server's base address (default: the game's own GlobalConstant.SERVER_LOCAL)");
                         Console.WriteLine("  --account  the identity the sign-in stand-ins (ShareSDK, QQ) hand back");
                         Console.WriteLine("  --patch    run the login scene's patch step (LoginScene.isPatch) against the server's /patch/update.xml");
+                        Console.WriteLine("  --debug-race  open the race scene GameDemo with its debug flag (RaceScene.isDebug, RaceSceneDebug): no login");
                         Console.WriteLine("Reads commands from standard input; with none it runs " + UnattendedFrames + " frames and shows the screen.");
                         Console.WriteLine(PlayerHost.Help);
                         return 0;
@@ -37,7 +39,7 @@ namespace Player
 
             using (var host = new PlayerHost(Console.Out))
             {
-                host.Launch(server, account, patch);
+                host.Launch(server, account, patch, debugRace);
                 bool echo = Console.IsInputRedirected;
                 if (echo && Console.In.Peek() < 0)
                 {

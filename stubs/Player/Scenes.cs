@@ -21,8 +21,9 @@ namespace Player
             ["GameDemo"] = "Scenes/GameDemo",           // RaceScene and its PlayMaker chart
         };
 
-        // Per-run Inspector values that the player's options change: LoginScene.isPatch (--patch).
-        public static bool Patch;
+        // Per-run Inspector values that the player's options change: LoginScene.isPatch (--patch), RaceScene.isDebug
+        // (--debug-race, the race scene opened on its own as in the editor).
+        public static bool Patch, DebugRace;
 
         public static void Install()
         {
@@ -54,6 +55,9 @@ namespace Player
                 foreach (Transform root in roots)
                     foreach (LoginScene login in root.GetComponentsInChildren<LoginScene>(true))
                         login.isPatch = Patch;
+            foreach (Transform root in roots)
+                foreach (RaceScene race in root.GetComponentsInChildren<RaceScene>(true))
+                    race.isDebug = DebugRace;
         }
     }
 }

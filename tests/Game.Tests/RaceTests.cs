@@ -36,4 +36,21 @@ public class RaceTests : GameSession
         Assert.Equal(1, p.Levels[1001].Star);
         Assert.True(p.Levels[1002].Unlocked);
     }
+
+    // The race scene opened on its own with its debug flag (the player's --debug-race): no login, no server; the same
+    // track, one rabbit from RaceSceneDebug, the result screen at the end.
+    [Fact]
+    public void DebugRaceRunsWithoutLogin()
+    {
+        Engine.Reset();
+        GameManager.SetCurrState(GameStateType.Game_Login);
+        host = new Player.PlayerHost(output);
+        host.Launch(null, null, false, true);
+        Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone, 300), "the debug race did not load");
+        race = RaceScene.getInstance().raceInfo;
+        Assert.Equal("track_1", race.waypointName);
+        Assert.True(RunUntil(() => Show().Contains("RaceScene/resultUITrans/Cav_RaceResultBuffer"), 900), "no result screen");
+        Assert.True(RaceScene.getInstance().GetYourPlayerController().racePlayerInfo.isCompleteLoop);
+        Assert.Equal(0, ServerPlayer().RaceStarts);
+    }
 }

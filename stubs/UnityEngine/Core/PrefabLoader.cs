@@ -14,7 +14,7 @@
 //     SomeComp.prefab = res:2D/ItemPrefab           an asset loaded with Resources.Load
 //     SomeComp.target = null                        stays null (and is not auto-wired)
 //     GameObject.tag = Player                       "GameObject" names the object itself; Transform/RectTransform work too
-// Type.a.b = v sets a member inside a [Serializable] field. Component types are found by simple or full name in every
+// Type.a.b = v sets a member inside a [Serializable] field; Type.a.2.b = v inside the third item of an array a. Component types are found by simple or full name in every
 // loaded assembly (the game's included). The component of a field line is looked up on the object above it, then on
 // its children, then on its parents. Objects under a RectTransform, or with uGUI/Canvas components, get a RectTransform.
 // Auto-wiring, after the listed values: every serialized field (public or [SerializeField], not [NonSerialized], not
@@ -210,6 +210,22 @@ namespace UnityEngine
             Type mt = m is FieldInfo f ? f.FieldType : ((PropertyInfo)m).PropertyType;
             object v;
             if (i == parts.Length - 1) v = Parse(ctx, value, mt);
+            else if (mt.IsArray && int.TryParse(parts[i + 1], out int n))
+            {
+                // Type.array.N.member = v: the N-th item of an array of [Serializable] objects, the array grown to hold it.
+                var a = (Array)Get(m, target);
+                if (a == null || a.Length <= n)
+                {
+                    Array b = Array.CreateInstance(mt.GetElementType(), n + 1);
+                    if (a != null) Array.Copy(a, b, a.Length);
+                    a = b;
+                }
+                object item = a.GetValue(n) ?? Cloner.CreateInstance(mt.GetElementType());
+                if (i + 2 < parts.Length) SetPath(ctx, item, parts, i + 2, value);
+                else item = Parse(ctx, value, mt.GetElementType());
+                a.SetValue(item, n);
+                v = a;
+            }
             else
             {
                 v = Get(m, target) ?? Cloner.CreateInstance(mt);

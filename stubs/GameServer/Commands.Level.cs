@@ -197,7 +197,7 @@ namespace GameServer
         }
 
         // A level of the map (PVE): it costs its stamina and a challenge; Message_Level.OnLevelEnterRcv then FillRaceData:
-        // ok, i32 raceId, arr<RacePlayerInfo> (the player alone), b ad respawn, i32 x2 respawn diamonds, arr<rabbit props>.
+        // ok, i32 raceId, arr<RacePlayerInfo> (StartRace), b ad respawn, i32 x2 respawn diamonds, arr<rabbit props>.
         private List<Packet> LevelEnter(Request r)
         {
             Player p = NeedPlayer(r);
@@ -212,28 +212,11 @@ namespace GameServer
             SpendStamina(p, stamina - world.Seed.levelStamina, now);
             ls.ChallengesUsed++;
             RabbitState rs = p.Rabbits[p.OnRaceRabbit];
-            PacketWriter w = new PacketWriter().Byte(1).Int(++p.LevelRaceId).Short(1);
-            LevelRacePlayer(w, p, rs);
+            PacketWriter w = new PacketWriter();
+            StartRace(p, levelId, w, rs);
             w.Bool(false).Int(10).Int(20);
             w.Short(1).Int(rs.Id).PropList(RabbitProps(rs.Level));
             return One(3001, w);
-        }
-
-        // RacePlayerInfo.InitDataWithBm.
-        private void LevelRacePlayer(PacketWriter w, Player p, RabbitState rs)
-        {
-            Seed.RabbitSeed seed = world.Seed.rabbits.Find(x => x.id == rs.Id);
-            w.Str(p.Name).Str(p.PlayerId).Str(p.Icon).Int(p.VipLevel).Short(0).Int(rs.Id).Int(rs.NowAvatar).Int(p.WornCore).Int(1);
-            float hp = 100 + 10 * rs.Level;
-            w.Float(hp).Float(hp).Float(10 + rs.Level).Float(20 + rs.Level).Float(5).Float(100).Float(2).Float(30).Float(60).Float(0);
-            w.Int(0).Float(10).Int(10).Float(1).Float(0.2f).Float(50).Str("").Short(0);
-            w.Short(seed.skills.Count);
-            foreach (int s in seed.skills)
-                w.Int(s).Int(1);
-            w.Short(10).Short(5).Short(10).Short(20);
-            w.Int(10).Int(20).Int(30).Int(1).Int(2).Int(3);
-            w.Float(5).Float(5).Float(3).Float(0).Float(0);
-            w.Float(40).Float(60).Float(0).Int(0);
         }
 
         private void SpendStamina(Player p, int left, long now)

@@ -1,5 +1,5 @@
-// Stands in for the game's server: the race's own commands (race start 3017, race run 3018) and, until the level area
-// answers it, the level entry (3001) that starts a race.
+// Stands in for the game's server: the race's own commands (race start 3017, race run 3018, the result 3002) and the
+// racers of a race that the level entry (3001, Commands.Level.cs) starts.
 using System.Collections.Generic;
 
 namespace GameServer
@@ -13,8 +13,6 @@ namespace GameServer
             handlers[3017] = r => { NeedPlayer(r).RaceStarts++; return new List<Packet>(); };
             handlers[3018] = r => { NeedPlayer(r).RaceRuns++; return new List<Packet>(); };
             handlers[3002] = LevelResult;
-            if (!handlers.ContainsKey(3001))
-                handlers[3001] = LevelEnterForRace;
         }
 
         // Message_Level.SendLevelResultMessage's report of the race the player entered; the score comes again encrypted
@@ -120,34 +118,17 @@ namespace GameServer
             }
         }
 
-        // Message_Level.OnLevelEnterRcv: ok, race id, FillRaceData (the racers, then for PVE the respawn offer), the
-        // rabbits' props (none). The level's stamina is spent here as the client spends it on its side.
-        private List<Packet> LevelEnterForRace(Request r)
+        // A new race of the player on a level (LevelResult checks it), and its racers for Message_Level.OnLevelEnterRcv's
+        // FillRaceData: the player on track 1, the seed's AI opponents after it with their recorded runs.
+        private void StartRace(Player p, int levelId, PacketWriter w, RabbitState rs)
         {
-            Player p = NeedPlayer(r);
-            int levelId = r.Int("levelId");
-            LevelState ls;
-            if (!p.Levels.TryGetValue(levelId, out ls) || !ls.Unlocked)
-                return Error(3001, ALERT_BAD_REQUEST);
-            long remain;
-            int stamina = world.Stamina(p, World.NowMs(), out remain);
-            if (stamina < world.Seed.levelStamina)
-                return Error(3001, ALERT_BAD_REQUEST);
-            p.StaminaAt = stamina - world.Seed.levelStamina;
-            p.StaminaStampMs = World.NowMs();
             p.RaceLevel = levelId;
             p.RaceId = nextRaceId++;
-
-            PacketWriter w = new PacketWriter().Byte(1).Int(p.RaceId);
-            RabbitState rs = p.Rabbits[p.OnRaceRabbit];
             List<Seed.OpponentSeed> opps = world.Seed.raceOpponents;
-            w.Short(1 + opps.Count);
+            w.Byte(1).Int(p.RaceId).Short(1 + opps.Count);
             Racer(w, p.Name, p.PlayerId, p.Icon, p.VipLevel, 1, rs.Id, rs.NowAvatar, p.WornCore, "");
             for (int i = 0; i < opps.Count; i++)
                 Racer(w, opps[i].name, "ai_" + (i + 1), world.Seed.startIcon, 0, i + 2, opps[i].rabbit, opps[i].avatar, 0, opps[i].replay);
-            w.Bool(false).Int(-1).Int(-1);      // no ad respawn; no respawn for diamonds
-            w.Short(0);                         // rabbit props
-            return One(3001, w);
         }
 
         // RacePlayerInfo.InitDataWithBm: one racer, its stats from the seed.

@@ -22,7 +22,6 @@ namespace GameServer
         // Friends asked for stars (5016); friends who gave theirs (the unlock by friends' stars).
         public HashSet<string> StarAsked = new HashSet<string>();
         public HashSet<string> StarHelpers = new HashSet<string>();
-        public int LevelRaceId;
         public bool LevelSeeded;
     }
 }

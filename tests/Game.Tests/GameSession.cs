@@ -37,6 +37,9 @@ public abstract class GameSession : IDisposable
         GameManager.SetCurrState(GameStateType.Game_Login);
         GameManager.ResetClient();
         LuaCavManager.Clear();
+        // Static classes that queue pop-ups hold what a new process would not: their initializers run again.
+        foreach (Type t in new[] { typeof(DalsarexEventController), typeof(ResourceManager), typeof(MessageUtil), typeof(RabbitMergeHelper) })
+            t.TypeInitializer?.Invoke(null, null);
         host = new PlayerHost(output);
         host.Launch(server.BaseUrl, null, false);
     }

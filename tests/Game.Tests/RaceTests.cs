@@ -9,7 +9,7 @@ public class RaceTests : GameSession
     // The level detail's sender (Message_Level.SendLevelEnterMessage), then the race scene's load.
     void EnterLevel(int levelId)
     {
-        EnterHomeland();
+        EnterHomeland("racer");           // a seeded player with no level passed yet
         Message_Level.SendLevelEnterMessage(levelId, RaceType.PVE);
         Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone, 900), "the race scene did not load");
         race = RaceScene.getInstance().raceInfo;
@@ -30,7 +30,7 @@ public class RaceTests : GameSession
         Assert.True(race.isWin);
         // The AI opponent replays its recorded start and runs the track to the finish line too.
         Assert.True(RaceScene.getInstance().GetPlayerControllerByTrackId(2).racePlayerInfo.isFinish);
-        GameServer.Player p = ServerPlayer();
+        GameServer.Player p = ServerPlayer("racer");
         Assert.Equal(1, p.RaceStarts);
         Assert.Equal(1, p.RaceRuns);
         Assert.Equal(1, p.Levels[1001].Star);

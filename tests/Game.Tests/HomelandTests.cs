@@ -34,6 +34,15 @@ public class HomelandTests : GameSession
     }
 
     [Fact]
+    public void TapOnTheHomesQuestBoardAsksForTheQuests()
+    {
+        EnterHome();
+        Run("click Home3D/btn_home_quest");
+        // The quest list request (1550) is out; the screen it opens waits for the reply (the activities area).
+        Assert.NotNull(ServerLoadingManager.getInstance().GetParas(1550));
+    }
+
+    [Fact]
     public void OwnProfileSwitchesTabsAndTakesAnotherIcon()
     {
         EnterHome();

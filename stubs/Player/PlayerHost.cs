@@ -15,8 +15,7 @@ namespace Player
 @"commands, one a line; each command is followed by one frame (1/30 s of game time), 'frames N' by N:
   frames N          run N frames
   click PATH        a pointer click (down, up, click) on an active object: its path as 'show' prints it, the end
-                    of that path, or its name, naming one object (PATH#2 for the second of the same path); on a
-                    scene object with a collider (the 3D home's btn_home_*), a tap for the scene's gesture recognizers
+                    of that path, or its name, naming one object (PATH#2 for the second of the same path)
   type PATH TEXT    set the text of the InputField at PATH (or under it)
   key NAME          press a key (a KeyCode name) for one frame
   show              every active object's path, with the text of its Text components (and '(off-screen)' where
@@ -154,11 +153,9 @@ namespace Player
                 if (pressed == ExecuteEvents.GetEventHandler<IPointerClickHandler>(go))
                     ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerClickHandler);
             }
-            else if (go.GetComponent<Collider>() != null)
+            else if (TapRecognizer.Tap(go))
             {
-                // A scene object, not UI: the touch goes to the scene's gesture recognizers (FingerGestures).
-                Input.Tap(go);
-                return true;
+                return true;                                // a tap on the 3D world (FingerGestures)
             }
             else
             {

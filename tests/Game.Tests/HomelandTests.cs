@@ -37,7 +37,7 @@ public class HomelandTests : GameSession
     public void TapOnTheHomesQuestBoardAsksForTheQuests()
     {
         EnterHome();
-        Run("click Home3D/btn_home_quest");
+        Assert.True(host.Click("Home3D/btn_home_quest"));
         // The quest list request (1550) is out; the screen it opens waits for the reply (the activities area).
         Assert.NotNull(ServerLoadingManager.getInstance().GetParas(1550));
     }

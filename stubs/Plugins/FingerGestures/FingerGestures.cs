@@ -1,5 +1,4 @@
-// Stand-in for FingerGestures: the global touch filter, the gesture types the game's OnTap handler takes, the tap
-// recognizer and ScreenRaycaster.
+// Stand-in for FingerGestures: the global touch filter, the gesture types the game's OnTap handler takes, and ScreenRaycaster.
 using UnityEngine;
 
 public class FingerGestures : MonoBehaviour
@@ -23,27 +22,31 @@ public class TapGesture : DiscreteGesture
 {
 }
 
-// A tap that the global touch filter lets through goes to OnTap(TapGesture) on the recognizer's own object, with the
-// object under the finger that its ScreenRaycaster finds.
-public class TapRecognizer : MonoBehaviour
-{
-    void Update()
-    {
-        if (Input.touchCount == 0)
-            return;
-        if (FingerGestures.GlobalTouchFilter != null && !FingerGestures.GlobalTouchFilter(0, Vector2.zero))
-            return;
-        ScreenRaycaster raycaster = GetComponent<ScreenRaycaster>();
-        SendMessage("OnTap", new TapGesture { Selection = raycaster ? raycaster.Raycast() : null }, SendMessageOptions.DontRequireReceiver);
-    }
-}
-
 public class ScreenRaycaster : MonoBehaviour
 {
-    // The collider a ray from the touch hits: the engine stand-in's tap names it.
-    public GameObject Raycast()
+}
+
+// A tap recognizer on the object that takes the taps (with its ScreenRaycaster): a tap whose ray hits a collider sends
+// "OnTap" to the recognizer's object with that collider's object as the Selection. The stand-in draws no screen, so a
+// tap names the object it lands on (the player's click on an object that no UI element takes).
+public class TapRecognizer : MonoBehaviour
+{
+    public string EventMessageName = "OnTap";
+
+    // A tap on the object; false when the tap hits no collider or no recognizer takes it.
+    public static bool Tap(GameObject target)
     {
-        GameObject go = Input.touchedObject;
-        return go != null && go.GetComponent<Collider>() != null ? go : null;
+        Collider hit = target != null ? target.GetComponentInParent<Collider>() : null;
+        if (hit == null || !hit.enabled)
+            return false;
+        bool taken = false;
+        foreach (TapRecognizer r in FindObjectsOfType<TapRecognizer>())
+        {
+            if (!r.isActiveAndEnabled)
+                continue;
+            r.SendMessage(r.EventMessageName, new TapGesture { Selection = hit.gameObject }, SendMessageOptions.DontRequireReceiver);
+            taken = true;
+        }
+        return taken;
     }
 }

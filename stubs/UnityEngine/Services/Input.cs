@@ -16,21 +16,9 @@ namespace UnityEngine
                 down.Add(key);
         }
 
-        static GameObject touched;
-
-        // A finger taps the screen over a scene object for the next frame (touchCount is 1 during it). No screen geometry
-        // here: the object stands for what a ray from the touch hits (FingerGestures' ScreenRaycaster reports it).
-        public static void Tap(GameObject target)
-        {
-            touched = target;
-        }
-
-        public static GameObject touchedObject => touched;
-
         // Called by the frame loop at the end of every frame.
         internal static void EndFrame()
         {
-            touched = null;
             up.Clear();
             up.AddRange(down);
             down.Clear();
@@ -45,7 +33,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition => Vector3.zero;
 
-        public static int touchCount => touched != null ? 1 : 0;
+        public static int touchCount => 0;
 
         public static Touch GetTouch(int index)
         {

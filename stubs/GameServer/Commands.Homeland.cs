@@ -7,8 +7,8 @@ namespace GameServer
     public partial class Commands
     {
         // PlayerInfoType of the client (Message_Player.OnPlayerInfoRcv).
-        public const byte INFO_SELF = 0;
-        public const byte INFO_STRANGER = 2;
+        public const byte PLAYER_INFO_SELF = 0;
+        public const byte PLAYER_INFO_STRANGER = 2;
 
         partial void RegisterHomeland()
         {
@@ -39,7 +39,7 @@ namespace GameServer
                 if (l.Eva >= 3)
                     sGrades++;
             }
-            PacketWriter w = new PacketWriter().Byte(1).Byte(look == p ? INFO_SELF : INFO_STRANGER)
+            PacketWriter w = new PacketWriter().Byte(1).Byte(look == p ? PLAYER_INFO_SELF : PLAYER_INFO_STRANGER)
                 .Str(look.Name).Str(look.Icon).Int(look.VipLevel).Str(look.PlayerId).Str(look.ShortId).Str(look.Nation)
                 .Int(rabbit != null ? rabbit.NowAvatar : 0).Int(look.OnRaceRabbit).Int(rabbit != null ? rabbit.Level : 1)
                 .Int(look.WornCore).Int(1).Int(0)   // core, its level and stars

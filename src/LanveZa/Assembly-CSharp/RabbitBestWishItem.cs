@@ -22,6 +22,14 @@ public class RabbitBestWishItem : MonoBehaviour
 
     bool isRabbitWish = true;
 
+    void Start()
+    {
+        if (LuaCavManager.type == RabbitOrCoreType.Core)
+            SetBlackTec();
+        else
+            SetBestWish();
+    }
+
     public void SetBestWish()
     {
         uGUIPlayTool.LoadTextruePrefab("UI_TeammateBlessing", IconImage, true);

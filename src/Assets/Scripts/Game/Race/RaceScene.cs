@@ -1118,6 +1118,12 @@ public class RaceScene : MonoBehaviour
 
 	public void DoRaceReadyMove(){
 		SetRaceState(RaceState.ReadyMove);
+        // 多人：走到起跑线（单人是落地）
+        if(raceInfo.totalPlayerCount > 1){
+            foreach(var playerController in _playerControllerDict.Values){
+                playerController.PlayReadyMove();
+            }
+        }
 
         if(raceInfo.raceType == RaceType.Level &&
             this.sceneSpecialGo != null)
@@ -1191,6 +1197,9 @@ public class RaceScene : MonoBehaviour
 
 	public void FinishRaceReadyCountDown(){
 		SetRaceState(RaceState.Racing);
+        if(!isDebug){
+            Message_Level.SendRaceStart(this.raceInfo);
+        }
         if (raceInfo.raceType != RaceType.PVP && raceInfo.raceType != RaceType.Ladder && raceInfo.raceType != RaceType.GVG)
         {
             UIRacePlayerController.Instance.ShowPauseBtn();

@@ -13,6 +13,7 @@ public class BgMainPanel : UIScriptModule
     public GameObject homeBossAni;
     public SystemOpenEventType[] redPointSystems;
     public GameObject[] redPoints;              // one per entry of redPointSystems
+    public SingleUIResponse btnMail;            // the mailbox, as the 3D home's btn_home_mail (MainScene.OnHomeObjClick)
 
     // The home buttons (their click events in Unity's prefab): each opens its area through GameHomeland.
     public SingleUIResponse btnRabbit, btnCore, btnTreasure, btnRank, btnPvp, btnFriend, activityBtn, welfareBtn, btnMall,
@@ -22,6 +23,7 @@ public class BgMainPanel : UIScriptModule
     protected override void Awake()
     {
         base.Awake();
+        On(btnMail, () => GameHomeland.Ghl.OnMailEnter());
         On(btnRabbit, () => GameHomeland.Ghl.OnRabbitEnter());
         On(btnCore, () => GameHomeland.Ghl.OnCoreEnter());
         On(btnTreasure, () => GameHomeland.Ghl.OnTreasureMainEnter());
@@ -63,6 +65,18 @@ public class BgMainPanel : UIScriptModule
         CheckFreeDiamond();
         CheckFreeAp();
         RefreshBgRedPoint();
+        InitQQButtons();
+    }
+
+    void InitQQButtons()
+    {
+        bool qq = GameManager.publisher == Publisher.QQClient;
+        btnQQCheckIn.Visible(qq);
+        btnQQGift.Visible(qq);
+        btnSetKey.Visible(qq);
+        btnQQCheckIn.ResetEvent(GameHomeland.Ghl.OnQQCheckInEnter);
+        btnQQGift.ResetEvent(GameHomeland.Ghl.OnQQGiftEnter);
+        btnSetKey.ResetEvent(GameHomeland.Ghl.OnSetKeyEnter);
     }
 
     public void UpdatePlayerName()

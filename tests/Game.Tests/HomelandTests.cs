@@ -40,6 +40,7 @@ public class HomelandTests : GameSession
         Assert.True(host.Click("Home3D/btn_home_quest"));
         // The quest list request (1550) is out; the screen it opens waits for the reply (the activities area).
         Assert.NotNull(ServerLoadingManager.getInstance().GetParas(1550));
+        Run("frames 10");
     }
 
     [Fact]

@@ -8,6 +8,7 @@ namespace GameServer
     {
         // PlayerInfoType of the client (Message_Player.OnPlayerInfoRcv).
         public const byte PLAYER_INFO_SELF = 0;
+        public const byte PLAYER_INFO_FRIEND = 1;
         public const byte PLAYER_INFO_STRANGER = 2;
 
         partial void RegisterHomeland()
@@ -23,7 +24,8 @@ namespace GameServer
             }
         }
 
-        // Message_Player.OnPlayerInfoRcv: the type, then PlayerOtherRaceInfo.UnpackBaseInfo of the player looked at.
+        // Message_Player.OnPlayerInfoRcv: the type, then PlayerOtherRaceInfo.UnpackBaseInfo of the player looked at; for a
+        // friend also its rabbits and 3v3 record (PlayerOtherRaceInfo.Refresh).
         private List<Packet> PlayerInfo(Request r)
         {
             Player p = NeedPlayer(r);
@@ -39,12 +41,21 @@ namespace GameServer
                 if (l.Eva >= 3)
                     sGrades++;
             }
-            PacketWriter w = new PacketWriter().Byte(1).Byte(look == p ? PLAYER_INFO_SELF : PLAYER_INFO_STRANGER)
+            bool friend = look != p && p.Friends.Contains(look.PlayerId);
+            PacketWriter w = new PacketWriter().Byte(1)
+                .Byte(look == p ? PLAYER_INFO_SELF : friend ? PLAYER_INFO_FRIEND : PLAYER_INFO_STRANGER)
                 .Str(look.Name).Str(look.Icon).Int(look.VipLevel).Str(look.PlayerId).Str(look.ShortId).Str(look.Nation)
                 .Int(rabbit != null ? rabbit.NowAvatar : 0).Int(look.OnRaceRabbit).Int(rabbit != null ? rabbit.Level : 1)
                 .Int(look.WornCore).Int(1).Int(0)   // core, its level and stars
                 .Byte(0)                            // no QQ blue VIP
                 .Int(stars).Int(sGrades).Int((int)look.EndlessScore).Int(0).Int(0);   // perfects, best combo: not kept
+            if (friend)
+            {
+                w.Short(look.Rabbits.Count);
+                foreach (RabbitState rs in look.Rabbits.Values)
+                    w.Int(rs.Id).Int(rs.Level);
+                w.Int(0).Int(0).Int(0).Int(0).Int(0);   // division, best division, MVPs, perfects, combos: not kept
+            }
             return One(1008, w);
         }
 

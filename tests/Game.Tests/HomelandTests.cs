@@ -64,7 +64,7 @@ public class HomelandTests : GameSession
     }
 
     [Fact]
-    public void AnotherPlayersProfileOffersToAddThatPlayer()
+    public void AStrangersProfileOffersToAddThePlayerAFriendsShowsItsRabbits()
     {
         EnterHome();
         // What the friend, rank and mail lists send when their player icon is clicked.
@@ -73,6 +73,17 @@ public class HomelandTests : GameSession
         string screen = Show();
         Assert.Contains(Pop + "Cav_PlayerDetail/roleName: Penny\n", screen);
         Assert.Contains(Pop + "Cav_PlayerDetail/addFriend/tip_add_to_friend: ", screen);
+
+        // A friend's profile: no add button; its rabbits.
+        Run("click Cav_PlayerDetail/close", "frames 2");
+        lock (server.World)
+            server.World.MakeFriends(ServerPlayer(), ServerPlayer("homepoor"));
+        Message_Player.SendPlayerInfoMessage(ServerPlayer("homepoor").PlayerId);
+        Run("frames 10", "click rabbitSmall", "frames 2");
+        screen = Show();
+        Assert.Contains(Pop + "Cav_PlayerDetail/roleName: Penny\n", screen);
+        Assert.DoesNotContain("Cav_PlayerDetail/addFriend", screen);
+        Assert.Contains(Pop + "Cav_PlayerDetail/rabbitScr/child1000/text: Lv.1\n", screen);
     }
 
     [Fact]

@@ -8,8 +8,7 @@ namespace GameServer
     {
         // MailOpType, as the client posts operateType.
         private const int MAIL_AGREE = 0, MAIL_IGNORE = 1, MAIL_ALL_AGREE = 2, MAIL_ALL_IGNORE = 3;
-        // BpRewardType: stamina and items; other rewards are currencies (asset codes).
-        private const int RWD_ACTION_POINT = 4, RWD_ITEM = 5;
+        private const int RWD_ACTION_POINT = 4;     // BpRewardType.ActionPoint
         // Word id (languageData) of the status-4 reply when today's gifts are all taken.
         public const int ALERT_MAIL_GIFTS_USED = 10501;
 
@@ -177,21 +176,17 @@ namespace GameServer
                 all.AddRange(m.Rewards);
                 p.Mails.Remove(m);
             }
-            PacketWriter push = new PacketWriter().Short(all.Count);
-            foreach (List<int> rw in all)
-            {
-                if (rw[0] == RWD_ACTION_POINT)
-                    world.AddStamina(p, rw[2]);
-                else
-                {
-                    Dictionary<int, int> bag = rw[0] == RWD_ITEM ? p.Items : p.Assets;
-                    int have;
-                    bag.TryGetValue(rw[1], out have);
-                    bag[rw[1]] = have + rw[2];
-                }
-                push.Byte(rw[0]).Int(rw[1]).Int(rw[2]);
-            }
-            return new List<Packet> { new Packet(cmd, new PacketWriter().Byte(1)), new Packet(5000, push) };
+            world.Give(p, all);
+            return new List<Packet> { new Packet(cmd, new PacketWriter().Byte(1)), RewardPush(all) };
+        }
+
+        // Message_Item.OnRewardListRcv (5000): arr<(b type, i32 id, i32 amount)>, the rewards the client adds and shows.
+        private static Packet RewardPush(List<List<int>> rewards)
+        {
+            PacketWriter w = new PacketWriter().Short(rewards.Count);
+            foreach (List<int> rw in rewards)
+                w.Byte(rw[0]).Int(rw[1]).Int(rw[2]);
+            return new Packet(5000, w);
         }
 
         // 5012: mailNumber, mailId0.. are read.

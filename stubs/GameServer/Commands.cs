@@ -250,7 +250,8 @@ namespace GameServer
             else
                 w.Byte(0);
             WriteMailCounts(w, p);                  // unread mail counts by type
-            w.Byte(0).Byte(0).Byte(0).Byte(0);      // blue VIP reward, invite box, shared, shared today
+            w.Byte(0);                              // blue VIP reward
+            WriteInviteShare(w, p);                 // invite box, shared, shared today
             w.Int(world.Asset(p, 1016)).Byte(0);    // endless key, endless double-score event
             // System constants, then the final property list.
             w.Float(s.staminaSecPerPoint).Int(s.staminaMax).Int(s.endlessStaminaCost).Int(s.wipeOutMax)

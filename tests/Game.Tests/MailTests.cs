@@ -58,7 +58,8 @@ public class MailTests : GameSession
         Assert.DoesNotContain(Cell + "title", Screen());
 
         GameServer.Player demo = Server("demo");
-        Assert.Equal(new[] { Server("bunny").PlayerId }, demo.Friends);
+        Assert.Contains(Server("bunny").PlayerId, demo.Friends);
+        Assert.DoesNotContain(Server("hopper").PlayerId, demo.Friends);
         Assert.Contains(demo.PlayerId, Server("bunny").Friends);
         Assert.Empty(Server("hopper").Friends);
     }

@@ -11,7 +11,8 @@ namespace UnityEngine.EventSystems
         protected virtual void OnDisable() { }
         protected virtual void OnDestroy() { }
 
-        public virtual bool IsActive() { return isActiveAndEnabled; }
+        // As a script in Unity: active once its OnEnable has run (not while a parent's Awake runs first).
+        public virtual bool IsActive() { return isActiveAndEnabled && m_EnableCalled; }
     }
 
     public class EventSystem : UIBehaviour

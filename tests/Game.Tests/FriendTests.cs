@@ -1,0 +1,84 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Friends, invitations and gift codes as a user plays them (GameSession), on the seeded player demo (seed.json: friends
+// Clover and Maple; Maple entered demo's invite code and has won 12 stars).
+public class FriendTests : GameSession
+{
+    const string Win = "Pop_upWin/hang/Cav_FriendNew/";
+    const string Cell = Win + "listPanel/listItems/scroll/content/FriendItemNew(Clone)/";
+    const string AddCell = Win + "addPanel/addListItems/scroll/content/FriendItemNew(Clone)/";
+    const string Tip = "DynamicWin/tipsModule/_FadeTips/Tips: ";
+
+    // The homeland, ready for input; then an entry of GameHomeland as the home's buttons call it.
+    void Home()
+    {
+        EnterHomeland();
+        Assert.True(RunUntil(() => GameManager.CurrEvent.enabled, 300), "the home takes no input");
+    }
+
+    void OpenFriends(string tab = null)
+    {
+        Home();
+        GameHomeland.Ghl.OnFriendEnter();
+        Run("frames 10");
+        if (tab != null) Run("click " + tab, "frames 10");
+    }
+
+    string Screen() => string.Join("\n", Show().Split('\n').Where(l => !l.Contains("(off-screen)")));
+
+    GameServer.Player Server(string account) { lock (server.World) return ServerPlayer(account); }
+
+    // Stamina mails that reached a player from demo: 0 a gift, 1 an ask.
+    int[] VitMails(string account) => Server(account).Mails.Where(m => m.Type == GameServer.MailState.GIFT && m.From == Server("demo").PlayerId).Select(m => m.Give).ToArray();
+
+    [Fact]
+    public void FriendsGetStaminaGivenAndAskedOneAndAll()
+    {
+        OpenFriends();
+        string s = Screen();
+        Assert.Contains(Cell + "playerName: Clover", s);
+        Assert.Contains(Cell + "playerName#2: Maple", s);
+        Assert.Contains(Win + "friendCount: 2/50", s);
+
+        // Give Clover stamina: his button turns to given; then give all reaches only Maple, ask all reaches both.
+        Run("click " + Cell + "vitBtn#1", "frames 10");
+        Assert.Contains(Cell + "canNotBtn", Screen());
+        Assert.Equal(new[] { 0 }, VitMails("clover"));
+        Run("click giveAllBtn", "frames 10", "click askAllBtn", "frames 10");
+        Assert.Equal(new[] { 0, 1 }, VitMails("clover"));
+        Assert.Equal(new[] { 0, 1 }, VitMails("maple"));
+    }
+
+    [Fact]
+    public void AddingAFriendByListOrIdSendsARequestAndAnUnknownIdIsRefused()
+    {
+        OpenFriends("addListBtn");
+        Assert.Contains(AddCell + "playerName: Bunny", Screen());
+        Run("click " + AddCell + "addBtn#1", "frames 10");
+        Assert.Contains(Tip + "申请成功", Screen());
+        Assert.Contains(Server("bunny").Mails, m => m.Type == GameServer.MailState.APPLY && m.From == Server("demo").PlayerId);
+
+        Run("type nameInput " + Server("hopper").ShortId, "click addPanel/addBtn", "frames 10");
+        Assert.Contains(Server("hopper").Mails, m => m.Type == GameServer.MailState.APPLY);
+
+        // The harmless mistake: an id nobody has; the server's word for it shows.
+        Run("type nameInput 99999", "click addPanel/addBtn", "frames 10");
+        Assert.Contains(Tip + "未查询到该玩家", Screen());
+    }
+
+    [Fact]
+    public void AFriendIsDeletedAfterTheConfirmTip()
+    {
+        OpenFriends("deleteBtn");
+        Run("click " + Cell + "deleteBtn#1", "frames 10");
+        Assert.Contains("Cav_TipMessage/mainTxt: 确定删除", Screen());
+        Run("click rightBtn", "frames 10");
+        string s = Screen();
+        Assert.Contains(Cell + "playerName: Maple", s);
+        Assert.Contains(Win + "friendCount: 1/50", s);
+        Assert.DoesNotContain(Server("clover").PlayerId, Server("demo").Friends);
+        Assert.DoesNotContain(Server("demo").PlayerId, Server("clover").Friends);
+    }
+}

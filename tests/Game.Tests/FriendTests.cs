@@ -81,4 +81,62 @@ public class FriendTests : GameSession
         Assert.DoesNotContain(Server("clover").PlayerId, Server("demo").Friends);
         Assert.DoesNotContain(Server("demo").PlayerId, Server("clover").Friends);
     }
+
+    const string Invite = "Pop_upWin/hang/Cav_InviteFrd/";
+    const string TopBar = "Cav_TopBar/topBarGo/";
+
+    [Fact]
+    public void AnInvitedFriendsEarnedBoxGivesItsRewardsOnce()
+    {
+        Home();
+        GameHomeland.Ghl.OnInviteEnter();
+        Run("frames 30");
+        Assert.Contains(Invite + "Gride/friendItem(Clone)/Name: Maple", Screen());
+        // Maple has 12 stars: the first box (10 stars) is earned.
+        Run("click box1/BoxBtn", "frames 10");
+        Assert.Contains(TopBar + "btnDiamond/lbDiamond: 120", Screen());
+        Assert.Contains(Server("maple").PlayerId + ":1", Server("demo").InviteBoxesTaken);
+        Run("click box1/BoxBtn", "frames 10");
+        Assert.Equal(120, Server("demo").Assets[1002]);
+    }
+
+    [Fact]
+    public void AFriendsInviteCodeGivesTheRepayRewardAndTheInviteIsShared()
+    {
+        Home();
+        GameHomeland.Ghl.OnInviteEnter();
+        Run("frames 30", "click RepayBtn", "frames 10");
+        string s = Screen();
+        Assert.Contains(Invite + "RepayPanel/reward1/_rewardTxt: x20", s);
+        Assert.Contains(Invite + "RepayPanel/reward2/_rewardTxt: x500", s);
+        // A code is digits: letters get the code's own message and are not sent.
+        Run("type InputCode abc", "click OkBtn", "frames 5");
+        Assert.Contains(Tip + "请输入好友的名字或ID", Screen());
+        Run("type InputCode " + Server("bunny").ShortId, "click OkBtn", "frames 10");
+        s = Screen();
+        Assert.DoesNotContain(Invite + "RepayBtn", s);
+        Assert.Contains(TopBar + "btnGold/lbGold: 5500", s);
+        Assert.Equal(Server("bunny").PlayerId, Server("demo").InvitedBy);
+
+        // The invite button shares the code through ShareSDK; the first share's reward follows.
+        Run("click InviteBtn", "frames 30");
+        Assert.Contains(Tip + "分享成功", Screen());
+        Assert.True(Server("demo").Shared);
+        Assert.Equal(150, Server("demo").Assets[1002]);
+    }
+
+    [Fact]
+    public void AGiftCodeGivesItsRewardOnceAndAnEmptyOneIsNotSent()
+    {
+        Home();
+        GameHomeland.Ghl.OnInvtCodeEnter();
+        Run("frames 10", "click confirm", "frames 5");
+        Assert.Contains(Tip + "邀请码已使用", Screen());
+        Run("type codeInput RABBIT2026", "click confirm", "frames 10");
+        Assert.Contains(TopBar + "btnGold/lbGold: 5300", Screen());
+        Run("click confirm", "frames 10");
+        Assert.Equal(5300, Server("demo").Assets[1001]);
+        Run("click closeBtn", "frames 5");
+        Assert.DoesNotContain("Cav_PopInvt/codeInput", Screen());
+    }
 }

@@ -11,7 +11,7 @@ public class FriendTests : GameSession
     const string AddCell = Win + "addPanel/addListItems/scroll/content/FriendItemNew(Clone)/";
     const string Tip = "DynamicWin/tipsModule/_FadeTips/Tips: ";
 
-    // The homeland, ready for input; then an entry of GameHomeland as the home's buttons call it.
+    // The homeland, ready for input.
     void Home()
     {
         EnterHomeland();
@@ -21,8 +21,7 @@ public class FriendTests : GameSession
     void OpenFriends(string tab = null)
     {
         Home();
-        GameHomeland.Ghl.OnFriendEnter();
-        Run("frames 10");
+        Run("click btnFriend", "frames 10");
         if (tab != null) Run("click " + tab, "frames 10");
     }
 
@@ -89,8 +88,7 @@ public class FriendTests : GameSession
     public void AnInvitedFriendsEarnedBoxGivesItsRewardsOnce()
     {
         Home();
-        GameHomeland.Ghl.OnInviteEnter();
-        Run("frames 30");
+        Run("click btnInvite", "frames 30");
         Assert.Contains(Invite + "Gride/friendItem(Clone)/Name: Maple", Screen());
         // Maple has 12 stars: the first box (10 stars) is earned.
         Run("click box1/BoxBtn", "frames 10");
@@ -104,8 +102,7 @@ public class FriendTests : GameSession
     public void AFriendsInviteCodeGivesTheRepayRewardAndTheInviteIsShared()
     {
         Home();
-        GameHomeland.Ghl.OnInviteEnter();
-        Run("frames 30", "click RepayBtn", "frames 10");
+        Run("click btnInvite", "frames 30", "click RepayBtn", "frames 10");
         string s = Screen();
         Assert.Contains(Invite + "RepayPanel/reward1/_rewardTxt: x20", s);
         Assert.Contains(Invite + "RepayPanel/reward2/_rewardTxt: x500", s);
@@ -129,8 +126,7 @@ public class FriendTests : GameSession
     public void AGiftCodeGivesItsRewardOnceAndAnEmptyOneIsNotSent()
     {
         Home();
-        GameHomeland.Ghl.OnInvtCodeEnter();
-        Run("frames 10", "click confirm", "frames 5");
+        Run("click btnInvtCode", "frames 10", "click confirm", "frames 5");
         Assert.Contains(Tip + "邀请码已使用", Screen());
         Run("type codeInput RABBIT2026", "click confirm", "frames 10");
         Assert.Contains(TopBar + "btnGold/lbGold: 5300", Screen());
@@ -138,5 +134,29 @@ public class FriendTests : GameSession
         Assert.Equal(5300, Server("demo").Assets[1001]);
         Run("click closeBtn", "frames 5");
         Assert.DoesNotContain("Cav_PopInvt/codeInput", Screen());
+    }
+
+    [Fact]
+    public void TheRaceResultsShareWindowSharesAScreenshotAndTheDailyRewardFollows()
+    {
+        lock (server.World) ServerPlayer().Shared = true;       // shared before, not yet today
+        Home();
+        string oldDefault = GlobalConstant.SERVER_DEFAULT;
+        GlobalConstant.SERVER_DEFAULT = server.BaseUrl;         // the share background's address: this server
+        try
+        {
+            // The result panel's share button, as RaceResultSharePanel.ShowShareWin does it with the player's score.
+            new GameObject("sharePanel").AddComponent<RaceResultSharePanel>().CreateShareWin("Demo", "1234");
+            Run("frames 10");
+            Assert.Contains("Share_Win/RaceShare/Title: Demo\n", Screen());
+            Run("click WechatCmuBtn", "frames 60");
+            Assert.Contains(Tip + "分享失败", Screen());     // the code's word for a daily share (tip_share_display_2)
+            Assert.Contains(TopBar + "btnGold/lbGold: 5100", Screen());
+            Assert.True(System.IO.File.Exists(GlobalConstant.SCREENSHOT_FOLDER + "ScreenShot.png"));
+        }
+        finally
+        {
+            GlobalConstant.SERVER_DEFAULT = oldDefault;
+        }
     }
 }

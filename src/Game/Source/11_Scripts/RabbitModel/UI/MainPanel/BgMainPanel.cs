@@ -13,11 +13,15 @@ public class BgMainPanel : UIScriptModule
     public SystemOpenEventType[] redPointSystems;
     public GameObject[] redPoints;              // one per entry of redPointSystems
     public SingleUIResponse btnMail;            // the mailbox, as the 3D home's btn_home_mail (MainScene.OnHomeObjClick)
+    public SingleUIResponse btnFriend, btnInvite, btnInvtCode;
 
     protected override void Awake()
     {
         base.Awake();
         btnMail.ResetEvent(() => GameHomeland.Ghl.OnMailEnter());
+        btnFriend.ResetEvent(() => GameHomeland.Ghl.OnFriendEnter());
+        btnInvite.ResetEvent(() => GameHomeland.Ghl.OnInviteEnter());
+        btnInvtCode.ResetEvent(() => GameHomeland.Ghl.OnInvtCodeEnter());
     }
 
     public override void OnImplent(UIScriptBase script)

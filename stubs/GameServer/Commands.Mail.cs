@@ -133,7 +133,7 @@ namespace GameServer
             if (stamina > 0)
             {
                 world.AddStamina(p, stamina);
-                list.Add(new Packet(5000, new PacketWriter().Short(1).Byte(RWD_ACTION_POINT).Int(1010).Int(stamina)));
+                list.Add(RewardPush(new List<List<int>> { new List<int> { RWD_ACTION_POINT, 1010, stamina } }));
             }
             PacketWriter w = new PacketWriter();
             if (done.Count == targets.Count)

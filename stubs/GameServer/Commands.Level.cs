@@ -10,6 +10,7 @@ namespace GameServer
     {
         public const byte UNLOCK_LEVEL = 3;         // UnlockServerType.Level
         public const byte REWARD_GOLD = 1;          // BpRewardType.Gold
+        public const int SWEEP_MANY = 5;            // sweepType 2: five sweeps (Cav_PopSweep's five rows)
         public const int EVA_S = 4;                 // ChapterInfo.EVA_S, a level's best grade
 
         partial void RegisterLevel()
@@ -26,20 +27,23 @@ namespace GameServer
             handlers[3013] = LevelChallengeReset;
             // The seed's level progress goes to its players before their first login reply (which lists the levels).
             Func<Request, List<Packet>> login = handlers[1000];
-            handlers[1000] = r => { SeedLevels(world.FindByLogin(r.Int("loginType"), r.Str("loginId"))); return login(r); };
+            handlers[1000] = r => { SeedLevels(); return login(r); };
         }
 
-        private void SeedLevels(Player p)
+        private void SeedLevels()
         {
-            List<List<int>> progress;
-            if (p == null || p.LevelSeeded || !world.Seed.levelProgress.TryGetValue(p.LoginId, out progress))
-                return;
-            p.LevelSeeded = true;
-            foreach (List<int> l in progress)
+            foreach (Player p in world.PlayersById.Values)
             {
-                p.Levels[l[0]] = new LevelState { Unlocked = true, Star = l[1], Eva = l[2] };
-                p.LevelScores[l[0]] = l[3];
-                p.OpenChapters.Add(ChapterOf(l[0]).id);
+                List<List<int>> progress;
+                if (p.LevelSeeded || p.LoginType != 0 || !world.Seed.levelProgress.TryGetValue(p.LoginId, out progress))
+                    continue;
+                p.LevelSeeded = true;
+                foreach (List<int> l in progress)
+                {
+                    p.Levels[l[0]] = new LevelState { Unlocked = true, Star = l[1], Eva = l[2] };
+                    p.LevelScores[l[0]] = l[3];
+                    p.OpenChapters.Add(ChapterOf(l[0]).id);
+                }
             }
         }
 
@@ -230,7 +234,10 @@ namespace GameServer
             w.Int(0).Float(10).Int(10).Float(1).Float(0.2f).Float(50).Str("").Short(0);
             w.Short(seed.skills.Count);
             foreach (int s in seed.skills)
-                w.Int(s).Int(1);
+            {
+                List<int> skill = world.Seed.levelRabbitSkills[s.ToString()];
+                w.Int(skill[0]).Int(skill[1]);
+            }
             w.Short(10).Short(5).Short(10).Short(20);
             w.Int(10).Int(20).Int(30).Int(1).Int(2).Int(3);
             w.Float(5).Float(5).Float(3).Float(0).Float(0);
@@ -246,7 +253,7 @@ namespace GameServer
             p.StaminaAt = left;
         }
 
-        // A passed level done again without a race, once (sweepType 1) or as many times as its sweeps allow (2):
+        // A passed level done again without a race, once (sweepType 1) or five times (2), as its challenges and stamina allow:
         // ok, arr<arr<Reward>> one list a sweep; the rewards go to the player (and come as 5000 RewardList).
         private List<Packet> LevelSweep(Request r)
         {
@@ -255,7 +262,7 @@ namespace GameServer
             LevelState ls = LevelOf(p, levelId);
             long now = World.NowMs(), remain;
             int stamina = world.Stamina(p, now, out remain);
-            int times = r.Int("sweepType") == 2 ? Math.Min(world.Seed.wipeOutMax, world.Seed.levelChallenges - ls.ChallengesUsed) : 1;
+            int times = r.Int("sweepType") == 2 ? Math.Min(SWEEP_MANY, world.Seed.levelChallenges - ls.ChallengesUsed) : 1;
             times = Math.Min(times, stamina / Math.Max(1, world.Seed.levelStamina));
             if (ChapterOf(levelId) == null || ls.Star == 0 || times <= 0 || ls.ChallengesUsed + times > world.Seed.levelChallenges)
                 return One(3008, new PacketWriter().Byte(0));

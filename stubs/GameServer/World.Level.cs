@@ -13,6 +13,8 @@ namespace GameServer
         public Dictionary<string, List<int>> chapterTreasures { get; set; } = new Dictionary<string, List<int>>();
         // What one sweep of a level gives: [reward type, id, amount] (gold per star is added).
         public List<List<int>> sweepRewards { get; set; } = new List<List<int>>();
+        // A rabbit's skill (rabbitSkillData id) -> [skill id, level] of the race's skill table (skillData).
+        public Dictionary<string, List<int>> levelRabbitSkills { get; set; } = new Dictionary<string, List<int>>();
     }
 
     public partial class Player

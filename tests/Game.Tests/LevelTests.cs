@@ -32,4 +32,35 @@ public class LevelTests : GameSession
         Assert.Contains("treasurePoint/lbEvaS: <color=#f2a03d>1</color>/3", screen);
         Assert.Contains("Chapter_1(Clone)/LT_UI_Point_3/star_3", screen);
     }
+
+    // Taps the n-th level point of the map's chapter: the rabbit walks there and the level's detail opens.
+    void OpenLevel(int n)
+    {
+        OpenMap();
+        Run("click LT_UI_Point_" + n);
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.LevelDetail, 150), "the level's detail did not open");
+        Run("frames 30");
+    }
+
+    [Fact]
+    public void LevelDetailShowsTheFriendsRankAndStartsTheLevel()
+    {
+        OpenLevel(1);
+        string screen = Show();
+        Assert.Contains("Cav_LevelDetail/lbLevelName: 森林入口", screen);
+        Assert.Contains("Cav_LevelDetail/lbStar: 3/3", screen);
+        Assert.Contains("Cav_LevelDetail/lbChallenge: 10/10", screen);
+        Assert.Contains("Cav_LevelDetail/btnStart/lbStamina: 5", screen);
+        // The rank (LevelFriendRank): the player first with 5200, the friend second with 4800.
+        Assert.Contains("rank/rankItem(Clone)/infoGo/txtSelfName: Demo\nHomelandWin/hang/Cav_LevelDetail/rank/rankItem(Clone)/infoGo/txtScore: 5200", screen);
+        Assert.Contains("rank/rankItem(Clone)/infoGo/txtFriendName: Hopper\nHomelandWin/hang/Cav_LevelDetail/rank/rankItem(Clone)/infoGo/txtScore#2: 4800", screen);
+
+        Run("click btnStart");
+        Assert.True(RunUntil(() => GameManager.CurrState == GameStateType.GameFight, 150), "the level did not start");
+        RaceInfo race = SingletonBase<RaceManager>.getInstance().raceInfo;
+        Assert.Equal(RaceType.PVE, race.raceType);
+        Assert.Equal(1001, race.dataLevel.levelId);
+        Assert.Equal(25, GameManager._Player.GetStamina().NowPoint);
+        lock (server.World) Assert.Equal(1, ServerPlayer().Levels[1001].ChallengesUsed);
+    }
 }

@@ -86,8 +86,10 @@ namespace UnityEngine
         public static void Reset()
         {
             if (s_InFrame) throw new InvalidOperationException("Engine.Reset called from inside a frame");
-            foreach (GameObject go in s_Roots.ToArray())
-                DestroyNow(go);
+            // What the objects' OnDestroy creates (a singleton asked for again) goes too, as a new process has none of it.
+            for (int pass = 0; pass < 4 && s_Roots.Count > 0; pass++)
+                foreach (GameObject go in s_Roots.ToArray())
+                    DestroyNow(go);
             s_Roots.Clear();
             s_Updatable.Clear();
             s_PendingStart.Clear();

@@ -63,4 +63,50 @@ public class LevelTests : GameSession
         Assert.Equal(25, GameManager._Player.GetStamina().NowPoint);
         lock (server.World) Assert.Equal(1, ServerPlayer().Levels[1001].ChallengesUsed);
     }
+
+    [Fact]
+    public void SweepingAPassedLevelShowsItsRewards()
+    {
+        OpenLevel(1);
+        Run("click btnSweep");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.PopSweep, 90), "no sweep rewards");
+        Run("frames 10");
+        // One sweep of a 3-star level: 60 gold and a core piece; its stamina is spent.
+        string screen = Show();
+        Assert.Contains("Cav_PopSweep/sweepOne/oneSweep/icon1/_rewardTxt: x60\n", screen);
+        Assert.Contains("Cav_PopSweep/sweepOne/oneSweep/icon2/_rewardTxt: x1\n", screen);
+        Assert.Contains("btnActionPoint/lbActionPoint: 25\n", screen);
+        Assert.Contains("btnGold/lbGold: 5060\n", screen);
+        lock (server.World)
+        {
+            Assert.Equal(5060, ServerPlayer().Assets[1001]);
+            Assert.Equal(1, ServerPlayer().Levels[1001].ChallengesUsed);
+        }
+        Run("click Cav_PopSweep/response");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.LevelDetail, 30), "the sweep's rewards stayed open");
+    }
+
+    // Too little stamina to start; a level's challenges spent and no VIP resets: the game's own messages.
+    [Fact]
+    public void MistakesShowTheGamesOwnMessages()
+    {
+        lock (server.World)
+        {
+            GameServer.Player p = ServerPlayer();
+            p.StaminaAt = 3;
+            p.LevelSeeded = true;
+            p.Levels[1001] = new GameServer.LevelState { Unlocked = true, Star = 3, Eva = 4, ChallengesUsed = 10 };
+        }
+        OpenLevel(1);
+        Assert.Contains("Cav_LevelDetail/lbChallenge: 0/10", Show());
+        Run("click btnStart", "frames 10");
+        Assert.Contains("Cav_TipMessage/mainTxt: 体力不足\n", Show());
+        Run("click Cav_TipMessage/leftBtn", "frames 10", "click btnReset", "frames 10");
+        Assert.Contains("Cav_TipMessage/mainTxt: 购买更多船位\n", Show());
+        lock (server.World)
+        {
+            Assert.Equal(3, ServerPlayer().StaminaAt);
+            Assert.Equal(10, ServerPlayer().Levels[1001].ChallengesUsed);
+        }
+    }
 }

@@ -165,7 +165,7 @@ namespace GameServer
             return One(3009, w);
         }
 
-        // The friends asked for stars: each is asked once; a friend of the server answers by giving the star.
+        // The friends asked for stars: each is asked once and gives the star at once (no one else plays the friends here).
         private List<Packet> LevelStarFriendRequest(Request r)
         {
             Player p = NeedPlayer(r);
@@ -176,6 +176,7 @@ namespace GameServer
                 if (f == null || f == p)
                     throw new BadRequest();
                 p.StarAsked.Add(f.PlayerId);
+                p.StarHelpers.Add(f.PlayerId);
             }
             return One(5016, new PacketWriter().Byte(1));
         }

@@ -109,4 +109,61 @@ public class LevelTests : GameSession
             Assert.Equal(10, ServerPlayer().Levels[1001].ChallengesUsed);
         }
     }
+
+    void SetLevels(params int[][] levels)    // [levelId, star, eva] each: the player's progress before login
+    {
+        lock (server.World)
+        {
+            GameServer.Player p = ServerPlayer();
+            p.LevelSeeded = true;
+            foreach (int[] l in levels)
+                p.Levels[l[0]] = new GameServer.LevelState { Unlocked = true, Star = l[1], Eva = l[2] };
+        }
+    }
+
+    [Fact]
+    public void EnoughStarsUnlockTheRegionsLastLevel()
+    {
+        OpenMap();
+        Assert.Contains("Cav_Level/lockPoint/lbUnlockStar: <color=#f2a03d>6</color>/6", Show());
+        Run("click btnUnlock", "frames 60");
+        Assert.DoesNotContain("Cav_Level/lockPoint", Show());
+        Assert.True(LevelInfoController.Instance.GetLevelInfo(1003).IsUnLocked);
+        lock (server.World) Assert.True(ServerPlayer().Levels[1003].Unlocked);
+    }
+
+    // Too few stars for the lock: the pop-up with the stars still needed, then the friends to ask for theirs.
+    [Fact]
+    public void TooFewStarsAskFriendsForTheirs()
+    {
+        SetLevels(new[] { 1001, 3, 4 }, new[] { 1002, 2, 3 });
+        OpenMap();
+        Run("click btnUnlock", "frames 30");
+        Assert.Contains("Cav_PopLevel/select/friendContent/chapter1/lbStar: 5/9", Show());
+        Run("click friendAskBtn", "frames 30");
+        string screen = Show();
+        Assert.Contains("Cav_PopLevel/friend/requestNumTxt: 0/3", screen);
+        Assert.Contains("Cav_PopLevel/friend/list/child1000/name: Hopper", screen);
+        Run("click requestBtn", "frames 30");
+        Assert.DoesNotContain("friend/list/child1000", Show());
+        lock (server.World)
+            Assert.Contains(server.World.FindByLogin(0, "level-friend").PlayerId, ServerPlayer().StarAsked);
+        Assert.False(LevelInfoController.Instance.GetLevelInfo(1003).IsUnLocked);
+    }
+
+    // Every level of the chapter with the S grade: its treasure's 50 diamonds; with fewer, the pop-up of what is missing.
+    [Fact]
+    public void ChapterTreasureNeedsItsSGrades()
+    {
+        OpenMap();
+        Run("click btnTreasure", "frames 30");
+        Assert.Contains("Cav_PopLevel/select/treasureContent/reward1/_rewardTxt: x50", Show());
+
+        SetLevels(new[] { 1001, 3, 4 }, new[] { 1002, 3, 4 }, new[] { 1003, 3, 4 });
+        OpenMap();
+        Run("click btnTreasure", "frames 60");
+        Assert.Contains("btnDiamond/lbDiamond: 150\n", Show());
+        Assert.True(LevelInfoController.Instance.curChapter.isGotTreasure);
+        lock (server.World) Assert.Equal(150, ServerPlayer().Assets[1002]);
+    }
 }

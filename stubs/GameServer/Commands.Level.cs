@@ -254,8 +254,8 @@ namespace GameServer
             p.StaminaAt = left;
         }
 
-        // A passed level done again without a race, once (sweepType 1) or five times (2), as its challenges and stamina allow:
-        // ok, arr<arr<Reward>> one list a sweep; the rewards go to the player (and come as 5000 RewardList).
+        // A passed level done again without a race, once (sweepType 1) or five times (2), as its sweeps left and the
+        // stamina allow: ok, arr<arr<Reward>> one list a sweep; the rewards go to the player (and come as 5000 RewardList).
         private List<Packet> LevelSweep(Request r)
         {
             Player p = NeedPlayer(r);
@@ -263,12 +263,11 @@ namespace GameServer
             LevelState ls = LevelOf(p, levelId);
             long now = World.NowMs(), remain;
             int stamina = world.Stamina(p, now, out remain);
-            int times = r.Int("sweepType") == 2 ? Math.Min(SWEEP_MANY, world.Seed.levelChallenges - ls.ChallengesUsed) : 1;
-            times = Math.Min(times, stamina / Math.Max(1, world.Seed.levelStamina));
-            if (ChapterOf(levelId) == null || ls.Star == 0 || times <= 0 || ls.ChallengesUsed + times > world.Seed.levelChallenges)
+            int times = Math.Min(r.Int("sweepType") == 2 ? SWEEP_MANY : 1, SweepsLeft(p, levelId));
+            if (ChapterOf(levelId) == null || ls.Star == 0 || times <= 0 || stamina < times * world.Seed.levelStamina)
                 return One(3008, new PacketWriter().Byte(0));
             SpendStamina(p, stamina - times * world.Seed.levelStamina, now);
-            ls.ChallengesUsed += times;
+            p.LevelSweeps[levelId] = world.Seed.wipeOutMax - SweepsLeft(p, levelId) + times;   // sweeps done
             List<List<int>> once = new List<List<int>> { new List<int> { REWARD_GOLD, 1001, 20 * ls.Star } };
             once.AddRange(world.Seed.sweepRewards);
             PacketWriter w = new PacketWriter().Byte(1).Short(times);
@@ -282,6 +281,14 @@ namespace GameServer
             }
             GiveLevelRewards(p, all);
             return new List<Packet> { new Packet(3008, w), new Packet(5000, LevelRewardList(all)) };
+        }
+
+        // Sweeps of the level left (the level list's wipe-out count).
+        public int SweepsLeft(Player p, int levelId)
+        {
+            int used;
+            p.LevelSweeps.TryGetValue(levelId, out used);
+            return world.Seed.wipeOutMax - used;
         }
 
         // A level's challenges anew for diamonds (the client checks the VIP resets left and the diamonds first).

@@ -21,6 +21,8 @@ namespace GameServer
     {
         public Dictionary<int, int> LevelScores = new Dictionary<int, int>();
         public HashSet<int> ChapterTreasures = new HashSet<int>();
+        // levelId -> sweeps done.
+        public Dictionary<int, int> LevelSweeps = new Dictionary<int, int>();
         // Friends asked for stars (5016); friends who gave theirs (the unlock by friends' stars).
         public HashSet<string> StarAsked = new HashSet<string>();
         public HashSet<string> StarHelpers = new HashSet<string>();

@@ -80,7 +80,7 @@ public class LevelTests : GameSession
         lock (server.World)
         {
             Assert.Equal(5060, ServerPlayer().Assets[1001]);
-            Assert.Equal(1, ServerPlayer().Levels[1001].ChallengesUsed);
+            Assert.Equal(1, ServerPlayer().LevelSweeps[1001]);
         }
         Run("click Cav_PopSweep/response");
         Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.LevelDetail, 30), "the sweep's rewards stayed open");

@@ -15,7 +15,8 @@ namespace Player
 @"commands, one a line; each command is followed by one frame (1/30 s of game time), 'frames N' by N:
   frames N          run N frames
   click PATH        a pointer click (down, up, click) on an active object: its path as 'show' prints it, the end
-                    of that path, or its name, naming one object (PATH#2 for the second of the same path)
+                    of that path, or its name, naming one object (PATH#2 for the second of the same path);
+                    on a 3D object that no UI element takes (a collider), a tap (FingerGestures' OnTap)
   type PATH TEXT    set the text of the InputField at PATH (or under it)
   key NAME          press a key (a KeyCode name) for one frame
   show              every active object's path, with the text of its Text components (and '(off-screen)' where

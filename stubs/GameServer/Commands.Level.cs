@@ -8,10 +8,10 @@ namespace GameServer
 {
     public partial class Commands
     {
-        public const byte UNLOCK_LEVEL = 3;         // UnlockServerType.Level
-        public const byte REWARD_GOLD = 1;          // BpRewardType.Gold
-        public const int SWEEP_MANY = 5;            // sweepType 2: five sweeps (Cav_PopSweep's five rows)
-        public const int EVA_S = 4;                 // ChapterInfo.EVA_S, a level's best grade
+        public const byte LEVEL_UNLOCK_TYPE = 3;    // UnlockServerType.Level
+        public const byte LEVEL_REWARD_GOLD = 1;    // BpRewardType.Gold
+        public const int LEVEL_SWEEP_MANY = 5;      // sweepType 2: five sweeps (Cav_PopSweep's five rows)
+        public const int LEVEL_EVA_S = 4;           // ChapterInfo.EVA_S, a level's best grade
 
         partial void RegisterLevel()
         {
@@ -42,23 +42,23 @@ namespace GameServer
                 {
                     p.Levels[l[0]] = new LevelState { Unlocked = true, Star = l[1], Eva = l[2] };
                     p.LevelScores[l[0]] = l[3];
-                    p.OpenChapters.Add(ChapterOf(l[0]).id);
+                    p.OpenChapters.Add(LevelChapterOf(l[0]).id);
                 }
             }
         }
 
-        private Seed.ChapterSeed ChapterOf(int levelId)
+        private Seed.ChapterSeed LevelChapterOf(int levelId)
         {
             return world.Seed.chapters.Find(c => c.levels.Contains(levelId));
         }
 
-        private static LevelState LevelOf(Player p, int levelId)
+        private static LevelState LevelStateOf(Player p, int levelId)
         {
             LevelState ls;
             return p.Levels.TryGetValue(levelId, out ls) ? ls : new LevelState();
         }
 
-        private static int TotalStars(Player p)
+        private static int LevelTotalStars(Player p)
         {
             return p.Levels.Values.Sum(l => l.Star);
         }
@@ -70,7 +70,7 @@ namespace GameServer
         }
 
         // FriendBriefInfo without/with its id: [str id], str name, str icon, i32 vip, QQBlueVip (not blue).
-        private static void FriendBrief(PacketWriter w, Player f, bool withId)
+        private static void LevelFriendBrief(PacketWriter w, Player f, bool withId)
         {
             if (withId)
                 w.Str(f.PlayerId);
@@ -81,14 +81,14 @@ namespace GameServer
         private List<Packet> LevelListOpen(Request r)
         {
             Player p = NeedPlayer(r);
-            int total = TotalStars(p);
+            int total = LevelTotalStars(p);
             PacketWriter w = new PacketWriter().Byte(1).Int(total);
             if (total > 0)
             {
                 List<Player> helpers = LevelFriends(p).Where(f => p.StarHelpers.Contains(f.PlayerId)).ToList();
                 w.Int(total).Short(helpers.Count);
                 foreach (Player f in helpers)
-                    FriendBrief(w, f, false);
+                    LevelFriendBrief(w, f, false);
             }
             return One(3010, w);
         }
@@ -104,7 +104,7 @@ namespace GameServer
             List<KeyValuePair<Player, int>> here = new List<KeyValuePair<Player, int>>();
             foreach (Player f in LevelFriends(p))
             {
-                int last = world.Seed.chapters.SelectMany(x => x.levels).LastOrDefault(id => LevelOf(f, id).Unlocked);
+                int last = world.Seed.chapters.SelectMany(x => x.levels).LastOrDefault(id => LevelStateOf(f, id).Unlocked);
                 if (c.levels.Contains(last))
                     here.Add(new KeyValuePair<Player, int>(f, last));
             }
@@ -122,17 +122,18 @@ namespace GameServer
             foreach (Seed.ChapterSeed c in world.Seed.chapters)
             {
                 int last = c.levels[c.levels.Count - 1];
-                if (LevelOf(p, last).Unlocked || c.levels.Count > 1 && LevelOf(p, c.levels[c.levels.Count - 2]).Star == 0)
+                if (LevelStateOf(p, last).Unlocked || c.levels.Count > 1 && LevelStateOf(p, c.levels[c.levels.Count - 2]).Star == 0)
                     continue;
-                if (TotalStars(p) < c.regionLevelStar && p.StarHelpers.Count < c.regionFriendStar)
+                if (LevelTotalStars(p) < c.regionLevelStar && p.StarHelpers.Count < c.regionFriendStar)
                     return One(3012, new PacketWriter().Byte(0));
                 p.Levels[last] = new LevelState { Unlocked = true };
                 p.StarHelpers.Clear();
+                p.StarAsked.Clear();
                 int ap = world.Seed.levelStamina;
                 return new List<Packet>
                 {
                     new Packet(3012, new PacketWriter().Byte(1).Int(c.id)),
-                    new Packet(8000, new PacketWriter().Short(1).Byte(UNLOCK_LEVEL).Short(1).Int(last).Int(ap).Int(ap)),
+                    new Packet(8000, new PacketWriter().Short(1).Byte(LEVEL_UNLOCK_TYPE).Short(1).Int(last).Int(ap).Int(ap)),
                 };
             }
             return One(3012, new PacketWriter().Byte(0));
@@ -146,7 +147,7 @@ namespace GameServer
             Seed.ChapterSeed c = world.Seed.chapters.Find(x => x.id == chapterId);
             List<int> t;
             if (c == null || p.ChapterTreasures.Contains(chapterId) || !world.Seed.chapterTreasures.TryGetValue(chapterId.ToString(), out t)
-                || c.levels.Count(id => LevelOf(p, id).Eva == EVA_S) < t[0])
+                || c.levels.Count(id => LevelStateOf(p, id).Eva == LEVEL_EVA_S) < t[0])
                 return One(3011, new PacketWriter().Byte(0));
             p.ChapterTreasures.Add(chapterId);
             List<List<int>> rewards = new List<List<int>> { t.GetRange(1, 3) };
@@ -161,7 +162,7 @@ namespace GameServer
             List<Player> toAsk = LevelFriends(p).Where(f => !p.StarAsked.Contains(f.PlayerId)).ToList();
             PacketWriter w = new PacketWriter().Byte(1).Int(p.StarHelpers.Count).Short(toAsk.Count);
             foreach (Player f in toAsk)
-                FriendBrief(w, f, true);
+                LevelFriendBrief(w, f, true);
             return One(3009, w);
         }
 
@@ -209,13 +210,13 @@ namespace GameServer
             Player p = NeedPlayer(r);
             int levelId = r.Int("levelId");
             LevelState ls;
-            if (ChapterOf(levelId) == null || !p.Levels.TryGetValue(levelId, out ls) || !ls.Unlocked)
+            if (LevelChapterOf(levelId) == null || !p.Levels.TryGetValue(levelId, out ls) || !ls.Unlocked)
                 throw new BadRequest();
             long now = World.NowMs(), remain;
             int stamina = world.Stamina(p, now, out remain);
             if (stamina < world.Seed.levelStamina || ls.ChallengesUsed >= world.Seed.levelChallenges)
                 return One(3001, new PacketWriter().Byte(0));
-            SpendStamina(p, stamina - world.Seed.levelStamina, now);
+            LevelSpendStamina(p, stamina - world.Seed.levelStamina, now);
             ls.ChallengesUsed++;
             RabbitState rs = p.Rabbits[p.OnRaceRabbit];
             PacketWriter w = new PacketWriter().Byte(1).Int(++p.LevelRaceId).Short(1);
@@ -245,7 +246,7 @@ namespace GameServer
             w.Float(40).Float(60).Float(0).Int(0);
         }
 
-        private void SpendStamina(Player p, int left, long now)
+        private void LevelSpendStamina(Player p, int left, long now)
         {
             if (p.StaminaAt >= world.Seed.staminaMax)
                 p.StaminaStampMs = now;
@@ -260,15 +261,15 @@ namespace GameServer
         {
             Player p = NeedPlayer(r);
             int levelId = r.Int("levelId");
-            LevelState ls = LevelOf(p, levelId);
+            LevelState ls = LevelStateOf(p, levelId);
             long now = World.NowMs(), remain;
             int stamina = world.Stamina(p, now, out remain);
-            int times = Math.Min(r.Int("sweepType") == 2 ? SWEEP_MANY : 1, SweepsLeft(p, levelId));
-            if (ChapterOf(levelId) == null || ls.Star == 0 || times <= 0 || stamina < times * world.Seed.levelStamina)
+            int times = Math.Min(r.Int("sweepType") == 2 ? LEVEL_SWEEP_MANY : 1, LevelSweepsLeft(p, levelId));
+            if (LevelChapterOf(levelId) == null || ls.Star == 0 || times <= 0 || stamina < times * world.Seed.levelStamina)
                 return One(3008, new PacketWriter().Byte(0));
-            SpendStamina(p, stamina - times * world.Seed.levelStamina, now);
-            p.LevelSweeps[levelId] = world.Seed.wipeOutMax - SweepsLeft(p, levelId) + times;   // sweeps done
-            List<List<int>> once = new List<List<int>> { new List<int> { REWARD_GOLD, 1001, 20 * ls.Star } };
+            LevelSpendStamina(p, stamina - times * world.Seed.levelStamina, now);
+            p.LevelSweeps[levelId] = world.Seed.wipeOutMax - LevelSweepsLeft(p, levelId) + times;   // sweeps done
+            List<List<int>> once = new List<List<int>> { new List<int> { LEVEL_REWARD_GOLD, 1001, 20 * ls.Star } };
             once.AddRange(world.Seed.sweepRewards);
             PacketWriter w = new PacketWriter().Byte(1).Short(times);
             List<List<int>> all = new List<List<int>>();
@@ -284,7 +285,7 @@ namespace GameServer
         }
 
         // Sweeps of the level left (the level list's wipe-out count).
-        public int SweepsLeft(Player p, int levelId)
+        private int LevelSweepsLeft(Player p, int levelId)
         {
             int used;
             p.LevelSweeps.TryGetValue(levelId, out used);
@@ -295,7 +296,7 @@ namespace GameServer
         private List<Packet> LevelChallengeReset(Request r)
         {
             Player p = NeedPlayer(r);
-            LevelState ls = LevelOf(p, r.Int("levelCode"));
+            LevelState ls = LevelStateOf(p, r.Int("levelCode"));
             int cost = world.Seed.levelResetCost;
             if (!ls.Unlocked || world.Asset(p, 1002) < cost)
                 return One(3013, new PacketWriter().Byte(0));

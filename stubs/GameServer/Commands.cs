@@ -413,7 +413,7 @@ namespace GameServer
                     p.Levels.TryGetValue(levelId, out ls);
                     ls = ls ?? new LevelState();
                     w.Int(levelId).Bool(ls.Unlocked).Int(ls.Star).Int(ls.Eva)
-                     .Int(s.levelStamina).Int(s.levelStamina).Int(s.levelChallenges - ls.ChallengesUsed).Int(0).Int(SweepsLeft(p, levelId));
+                     .Int(s.levelStamina).Int(s.levelStamina).Int(s.levelChallenges - ls.ChallengesUsed).Int(0).Int(LevelSweepsLeft(p, levelId));
                 }
             }
             return w;

@@ -31,6 +31,7 @@ public class LevelTests : GameSession
         Assert.Contains("Cav_Level/chapterPanel/lbChapterName: 第一章", screen);
         Assert.Contains("treasurePoint/lbEvaS: <color=#f2a03d>1</color>/3", screen);
         Assert.Contains("Chapter_1(Clone)/LT_UI_Point_3/star_3", screen);
+        Assert.Contains("Cav_Level/friendParent/friendIconItem(Clone)", screen);     // friends at their furthest level (3033)
     }
 
     // Taps the n-th level point of the map's chapter: the rabbit walks there and the level's detail opens.
@@ -84,6 +85,8 @@ public class LevelTests : GameSession
         }
         Run("click Cav_PopSweep/response");
         Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.LevelDetail, 30), "the sweep's rewards stayed open");
+        Run("click btnClose");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.Level, 30), "the level's detail stayed open");
     }
 
     // Too little stamina to start; a level's challenges spent and no VIP resets: the game's own messages.

@@ -9,7 +9,6 @@ namespace GameServer
     public partial class Commands
     {
         public const byte LEVEL_UNLOCK_TYPE = 3;    // UnlockServerType.Level
-        public const byte LEVEL_REWARD_GOLD = 1;    // BpRewardType.Gold
         public const int LEVEL_SWEEP_MANY = 5;      // sweepType 2: five sweeps (Cav_PopSweep's five rows)
         public const int LEVEL_EVA_S = 4;           // ChapterInfo.EVA_S, a level's best grade
 
@@ -35,15 +34,20 @@ namespace GameServer
             foreach (Player p in world.PlayersById.Values)
             {
                 List<List<int>> progress;
-                if (p.LevelSeeded || p.LoginType != 0 || !world.Seed.levelProgress.TryGetValue(p.LoginId, out progress))
+                if (p.LoginType != 0)
                     continue;
+                if (!p.LevelSeeded && world.Seed.levelProgress.TryGetValue(p.LoginId, out progress))
+                    foreach (List<int> l in progress)
+                    {
+                        p.Levels[l[0]] = new LevelState { Unlocked = true, Star = l[1], Eva = l[2] };
+                        p.LevelScores[l[0]] = l[3];
+                        p.OpenChapters.Add(LevelChapterOf(l[0]).id);
+                    }
                 p.LevelSeeded = true;
-                foreach (List<int> l in progress)
-                {
-                    p.Levels[l[0]] = new LevelState { Unlocked = true, Star = l[1], Eva = l[2] };
-                    p.LevelScores[l[0]] = l[3];
-                    p.OpenChapters.Add(LevelChapterOf(l[0]).id);
-                }
+                List<string> friends;
+                if (world.Seed.levelFriends.TryGetValue(p.LoginId, out friends))
+                    foreach (string f in friends)
+                        world.MakeFriends(p, world.FindByLogin(0, f));
             }
         }
 
@@ -63,10 +67,30 @@ namespace GameServer
             return p.Levels.Values.Sum(l => l.Star);
         }
 
-        // The friends of a player: here every other named player of the server.
         private IEnumerable<Player> LevelFriends(Player p)
         {
-            return world.PlayersById.Values.Where(f => f != p && !f.NamePending);
+            return p.Friends.Select(world.FindById).Where(f => f != null);
+        }
+
+        // The level the player's region lock holds: the last level of the first chapter whose last level is locked and
+        // the one before it passed; 0 when there is none.
+        private int LevelRegionLast(Player p)
+        {
+            foreach (Seed.ChapterSeed c in world.Seed.chapters)
+            {
+                int last = c.levels[c.levels.Count - 1];
+                if (!LevelStateOf(p, last).Unlocked && (c.levels.Count < 2 || LevelStateOf(p, c.levels[c.levels.Count - 2]).Star > 0))
+                    return last;
+            }
+            return 0;
+        }
+
+        // The friends who gave a star for that lock (they agreed to the star request mail, World.Mail's LevelHelpers).
+        private List<Player> LevelStarHelpers(Player p)
+        {
+            HashSet<string> ids;
+            p.LevelHelpers.TryGetValue(LevelRegionLast(p), out ids);
+            return LevelFriends(p).Where(f => ids != null && ids.Contains(f.PlayerId)).ToList();
         }
 
         // FriendBriefInfo without/with its id: [str id], str name, str icon, i32 vip, QQBlueVip (not blue).
@@ -85,7 +109,7 @@ namespace GameServer
             PacketWriter w = new PacketWriter().Byte(1).Int(total);
             if (total > 0)
             {
-                List<Player> helpers = LevelFriends(p).Where(f => p.StarHelpers.Contains(f.PlayerId)).ToList();
+                List<Player> helpers = LevelStarHelpers(p);
                 w.Int(total).Short(helpers.Count);
                 foreach (Player f in helpers)
                     LevelFriendBrief(w, f, false);
@@ -114,29 +138,24 @@ namespace GameServer
             return One(3033, w);
         }
 
-        // Unlocks the last level of the first region whose level before it is passed, when the player's stars (or the
-        // friends who gave theirs) reach the region's need: ok, i32 regionId; then 8000 GameUnlock with the level.
+        // Unlocks the region's last level when the player's stars (or the friends who gave theirs) reach the region's
+        // need: ok, i32 regionId; then 8000 GameUnlock with the level.
         private List<Packet> LevelUnlockRegion(Request r)
         {
             Player p = NeedPlayer(r);
-            foreach (Seed.ChapterSeed c in world.Seed.chapters)
+            int last = LevelRegionLast(p);
+            Seed.ChapterSeed c = LevelChapterOf(last);
+            if (c == null || LevelTotalStars(p) < c.regionLevelStar && LevelStarHelpers(p).Count < c.regionFriendStar)
+                return One(3012, new PacketWriter().Byte(0));
+            p.Levels[last] = new LevelState { Unlocked = true };
+            p.LevelHelpers.Remove(last);
+            p.StarAsked.Clear();
+            int ap = world.Seed.levelStamina;
+            return new List<Packet>
             {
-                int last = c.levels[c.levels.Count - 1];
-                if (LevelStateOf(p, last).Unlocked || c.levels.Count > 1 && LevelStateOf(p, c.levels[c.levels.Count - 2]).Star == 0)
-                    continue;
-                if (LevelTotalStars(p) < c.regionLevelStar && p.StarHelpers.Count < c.regionFriendStar)
-                    return One(3012, new PacketWriter().Byte(0));
-                p.Levels[last] = new LevelState { Unlocked = true };
-                p.StarHelpers.Clear();
-                p.StarAsked.Clear();
-                int ap = world.Seed.levelStamina;
-                return new List<Packet>
-                {
-                    new Packet(3012, new PacketWriter().Byte(1).Int(c.id)),
-                    new Packet(8000, new PacketWriter().Short(1).Byte(LEVEL_UNLOCK_TYPE).Short(1).Int(last).Int(ap).Int(ap)),
-                };
-            }
-            return One(3012, new PacketWriter().Byte(0));
+                new Packet(3012, new PacketWriter().Byte(1).Int(c.id)),
+                new Packet(8000, new PacketWriter().Short(1).Byte(LEVEL_UNLOCK_TYPE).Short(1).Int(last).Int(ap).Int(ap)),
+            };
         }
 
         // A chapter's treasure, once, when enough of its levels have the S grade: ok; then 5000 RewardList.
@@ -159,25 +178,28 @@ namespace GameServer
         private List<Packet> FriendLevelUnlock(Request r)
         {
             Player p = NeedPlayer(r);
-            List<Player> toAsk = LevelFriends(p).Where(f => !p.StarAsked.Contains(f.PlayerId)).ToList();
-            PacketWriter w = new PacketWriter().Byte(1).Int(p.StarHelpers.Count).Short(toAsk.Count);
+            List<Player> helpers = LevelStarHelpers(p);
+            List<Player> toAsk = LevelFriends(p).Where(f => !p.StarAsked.Contains(f.PlayerId) && !helpers.Contains(f)).ToList();
+            PacketWriter w = new PacketWriter().Byte(1).Int(helpers.Count).Short(toAsk.Count);
             foreach (Player f in toAsk)
                 LevelFriendBrief(w, f, true);
             return One(3009, w);
         }
 
-        // The friends asked for stars: each is asked once and gives the star at once (no one else plays the friends here).
+        // The friends asked for a star for the region's lock: each gets a star request mail (the mail area's unlock
+        // mail; agreeing there makes the friend a helper) and is asked once.
         private List<Packet> LevelStarFriendRequest(Request r)
         {
             Player p = NeedPlayer(r);
             int n = r.Int("applyNumber");
+            int last = LevelRegionLast(p);
             for (int i = 0; i < n; i++)
             {
                 Player f = world.FindById(r.Str("applyUserId" + i));
-                if (f == null || f == p)
+                if (f == null || !p.Friends.Contains(f.PlayerId) || last == 0)
                     throw new BadRequest();
-                p.StarAsked.Add(f.PlayerId);
-                p.StarHelpers.Add(f.PlayerId);
+                if (p.StarAsked.Add(f.PlayerId))
+                    world.AddMail(f, new MailState { Type = MailState.UNLOCK, From = p.PlayerId, LevelId = last, Ask = true });
             }
             return One(5016, new PacketWriter().Byte(1));
         }
@@ -203,8 +225,9 @@ namespace GameServer
             return One(3007, w);
         }
 
-        // A level of the map (PVE): it costs its stamina and a challenge; Message_Level.OnLevelEnterRcv then FillRaceData:
-        // ok, i32 raceId, arr<RacePlayerInfo> (the player alone), b ad respawn, i32 x2 respawn diamonds, arr<rabbit props>.
+        // A level of the map (PVE): it costs its stamina and a challenge, and starts the race that LevelResult (3002)
+        // ends. Message_Level.OnLevelEnterRcv then FillRaceData: ok, i32 raceId, arr<RacePlayerInfo> (the player, then
+        // the level's AI racers of the race seed), b ad respawn, i32 x2 respawn diamonds (none), arr<rabbit props>.
         private List<Packet> LevelEnter(Request r)
         {
             Player p = NeedPlayer(r);
@@ -218,32 +241,17 @@ namespace GameServer
                 return One(3001, new PacketWriter().Byte(0));
             LevelSpendStamina(p, stamina - world.Seed.levelStamina, now);
             ls.ChallengesUsed++;
+            p.RaceLevel = levelId;
+            p.RaceId = nextRaceId++;
             RabbitState rs = p.Rabbits[p.OnRaceRabbit];
-            PacketWriter w = new PacketWriter().Byte(1).Int(++p.LevelRaceId).Short(1);
-            LevelRacePlayer(w, p, rs);
-            w.Bool(false).Int(10).Int(20);
+            List<Seed.OpponentSeed> opps = world.Seed.raceOpponents;
+            PacketWriter w = new PacketWriter().Byte(1).Int(p.RaceId).Short(1 + opps.Count);
+            Racer(w, p.Name, p.PlayerId, p.Icon, p.VipLevel, 1, rs.Id, rs.NowAvatar, p.WornCore, "");
+            for (int i = 0; i < opps.Count; i++)
+                Racer(w, opps[i].name, "ai_" + (i + 1), world.Seed.startIcon, 0, i + 2, opps[i].rabbit, opps[i].avatar, 0, opps[i].replay);
+            w.Bool(false).Int(-1).Int(-1);
             w.Short(1).Int(rs.Id).PropList(RabbitProps(rs.Level));
             return One(3001, w);
-        }
-
-        // RacePlayerInfo.InitDataWithBm.
-        private void LevelRacePlayer(PacketWriter w, Player p, RabbitState rs)
-        {
-            Seed.RabbitSeed seed = world.Seed.rabbits.Find(x => x.id == rs.Id);
-            w.Str(p.Name).Str(p.PlayerId).Str(p.Icon).Int(p.VipLevel).Short(0).Int(rs.Id).Int(rs.NowAvatar).Int(p.WornCore).Int(1);
-            float hp = 100 + 10 * rs.Level;
-            w.Float(hp).Float(hp).Float(10 + rs.Level).Float(20 + rs.Level).Float(5).Float(100).Float(2).Float(30).Float(60).Float(0);
-            w.Int(0).Float(10).Int(10).Float(1).Float(0.2f).Float(50).Str("").Short(0);
-            w.Short(seed.skills.Count);
-            foreach (int s in seed.skills)
-            {
-                List<int> skill = world.Seed.levelRabbitSkills[s.ToString()];
-                w.Int(skill[0]).Int(skill[1]);
-            }
-            w.Short(10).Short(5).Short(10).Short(20);
-            w.Int(10).Int(20).Int(30).Int(1).Int(2).Int(3);
-            w.Float(5).Float(5).Float(3).Float(0).Float(0);
-            w.Float(40).Float(60).Float(0).Int(0);
         }
 
         private void LevelSpendStamina(Player p, int left, long now)
@@ -269,7 +277,7 @@ namespace GameServer
                 return One(3008, new PacketWriter().Byte(0));
             LevelSpendStamina(p, stamina - times * world.Seed.levelStamina, now);
             p.LevelSweeps[levelId] = world.Seed.wipeOutMax - LevelSweepsLeft(p, levelId) + times;   // sweeps done
-            List<List<int>> once = new List<List<int>> { new List<int> { LEVEL_REWARD_GOLD, 1001, 20 * ls.Star } };
+            List<List<int>> once = new List<List<int>> { new List<int> { RWD_GOLD, 1001, 20 * ls.Star } };
             once.AddRange(world.Seed.sweepRewards);
             PacketWriter w = new PacketWriter().Byte(1).Short(times);
             List<List<int>> all = new List<List<int>>();

@@ -40,6 +40,9 @@ namespace GameServer
         public const string ALERT_UNKNOWN_CMD = "10000";
         public const string ALERT_BAD_REQUEST = "10001";
 
+        // BpRewardType: the kinds of a reward row (type, id, amount) that the client's reward pop-ups read.
+        public const int RWD_GOLD = 1, RWD_DIAMOND = 2, RWD_ACTION_POINT = 4, RWD_ITEM = 5, RWD_CARROT = 9, RWD_STONE = 14;
+
         public const byte LOGIN_OK = 1;
         public const byte LOGIN_NEW_PLAYER = 2;
         // The rookieGuideData group whose first step opens the name dialog (GuideShowType.CreatePlayer).
@@ -222,7 +225,7 @@ namespace GameServer
             list.Add(new Packet(9998, new PacketWriter().Long(now)));
             list.Add(new Packet(3000, LevelList(p)));
             list.Add(new Packet(4000, QuestList(p)));
-            list.Add(new Packet(1017, LoginExtend(loginType)));
+            list.Add(new Packet(1017, LoginExtend(p, loginType)));
             list.Add(new Packet(6201, SystemUnlock(p)));
             return list;
         }
@@ -249,7 +252,7 @@ namespace GameServer
                 w.Byte(1).Int(ROOKIE_GUIDE_STAGE).Byte(0);
             else
                 w.Byte(0);
-            w.Short(0);                             // unread mail counts by type
+            WriteMailCounts(w, p);                  // unread mail counts by type
             w.Byte(0).Byte(0).Byte(0).Byte(0);      // blue VIP reward, invite box, shared, shared today
             w.Int(world.Asset(p, 1016)).Byte(0);    // endless key, endless double-score event
             // System constants, then the final property list.
@@ -257,9 +260,8 @@ namespace GameServer
              .Float(s.coreFatigueSecPerPoint).Int(s.levelResetCost)
              .PropList(new List<KeyValuePair<int, float>>());
             w.Int(p.OnRaceRabbit);
-            // Rabbit blessing: now level + props, next level + props, max props.
-            w.Int(1).Short(0).Int(2).Short(0).Short(0);
-            w.Short(0);                             // global info
+            WriteBless(w, p);
+            WriteGlobalInfo(w, p);
             w.Long(p.EndlessScore);
             w.Short(s.rabbits.Count);
             foreach (Seed.RabbitSeed rs in s.rabbits)
@@ -304,16 +306,8 @@ namespace GameServer
                 w.Int(-1);                          // days until free: never
                 w.Byte(0);                          // no discount
             }
-            w.Int(level).Int(own != null ? own.NowAvatar : rs.avatars[0]).PropList(RabbitProps(world.Seed.rabbitMaxLevel));
-            w.PropList(RabbitProps(level));
-            bool notMax = level < world.Seed.rabbitMaxLevel;
-            w.Bool(notMax);
-            if (notMax)
-            {
-                List<KeyValuePair<int, int>> mats = new List<KeyValuePair<int, int>> { new KeyValuePair<int, int>(1001, 100 * level) };
-                w.Int(level + 1).PropList(RabbitProps(level + 1)).Pairs(mats).Int(level + 1).Pairs(mats);
-                MoneyPackage(w, 0);
-            }
+            WriteRabbitBase(w, level, own != null ? own.NowAvatar : rs.avatars[0]);
+            WriteRabbitLv(w, level);
             w.Ints(rs.skills);
         }
 
@@ -359,7 +353,7 @@ namespace GameServer
         {
             PacketWriter w = new PacketWriter();
             w.Int(p.WornCore);
-            w.Int(1).Short(0).Int(2).Short(0).Short(0);     // black tech: now, next, max
+            WriteBlackTec(w, p);
             w.Short(world.Seed.cores.Count);
             foreach (Seed.CoreSeed cs in world.Seed.cores)
             {
@@ -370,11 +364,8 @@ namespace GameServer
                     MoneyPackage(w, cs.gold);
                     w.Byte(0);                      // bought with gold
                 }
-                w.PropList(CoreProps(10));
-                w.Int(1).PropList(CoreProps(1)).Byte(1);
-                List<KeyValuePair<int, int>> mats = new List<KeyValuePair<int, int>> { new KeyValuePair<int, int>(1001, 100) };
-                w.Int(2).PropList(CoreProps(2)).Pairs(mats).Int(2).Pairs(mats);
-                MoneyPackage(w, 0);
+                w.PropList(CoreProps(world.Seed.coreMaxLevel));
+                WriteCoreLv(w, CoreLevel(p, cs.id));
             }
             return w;
         }
@@ -425,18 +416,15 @@ namespace GameServer
             PacketWriter w = new PacketWriter();
             w.Short(world.Seed.quests.Count);
             foreach (int q in world.Seed.quests)
-                w.Int(q).Byte(1).Int(0);
+                QuestEntry(w, p, q);                // Commands.Activities
             w.Byte(24).Byte(0).Byte(0);
             return w;
         }
 
         // Message_Login.RcvLoginExtend: the QQ hall's gift states; other publishers read nothing.
-        private static PacketWriter LoginExtend(int loginType)
+        private PacketWriter LoginExtend(Player p, int loginType)
         {
-            PacketWriter w = new PacketWriter();
-            if (loginType == 3)                     // Publisher.QQClient
-                w.Byte(0).Byte(0).Short(0).Short(0);
-            return w;
+            return loginType == 3 ? QQGiftStates(p) : new PacketWriter();   // Publisher.QQClient
         }
 
         // Message_Game.OnSystemUnlockRcv: unlocked systems, daily sign ids.
@@ -454,9 +442,9 @@ namespace GameServer
         // Message_SystemActivity.RcvRedPointList: ok, then 16 state bytes.
         private List<Packet> RedPointList(Request r)
         {
-            NeedPlayer(r);
+            Player p = NeedPlayer(r);
             PacketWriter w = new PacketWriter().Byte(1);
-            w.Byte(1);                              // today's check-in taken (check-in is not served yet)
+            w.Byte(CheckInState(p));                // today's check-in (Commands.Activities)
             for (int i = 0; i < 15; i++)
                 w.Byte(0);
             return One(1507, w);

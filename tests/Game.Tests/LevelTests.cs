@@ -5,7 +5,9 @@ using Xunit;
 // level's detail, start, sweep; the region lock, the chapter treasure and friends' stars.
 public class LevelTests : GameSession
 {
-    void OpenMap(string account = "demo")
+    const string Player = "level-player";     // seeded: levels 1001 and 1002 passed (6 stars), two friends
+
+    void OpenMap(string account = Player)
     {
         EnterHomeland(account);
         Assert.True(RunUntil(() => UnityEngine.EventSystems.EventSystem.current != null, 300), "the homeland takes no input");
@@ -26,7 +28,7 @@ public class LevelTests : GameSession
         Assert.Contains("treasurePoint/lbEvaS: <color=#f2a03d>0</color>/3", screen);
         Assert.Contains("Chapter_2(Clone)/LT_UI_Point_1", screen);
 
-        Run("click btnTab", "frames 20", "click chapterScroll/content/ChapterItem(Clone)/btnChapter#1", "frames 60");
+        Run("click chapterPanel/btnTab", "frames 20", "click chapterScroll/content/ChapterItem(Clone)/btnChapter#1", "frames 60");
         screen = Show();
         Assert.Contains("Cav_Level/chapterPanel/lbChapterName: 第一章", screen);
         Assert.Contains("treasurePoint/lbEvaS: <color=#f2a03d>1</color>/3", screen);
@@ -53,23 +55,23 @@ public class LevelTests : GameSession
         Assert.Contains("Cav_LevelDetail/lbChallenge: 10/10", screen);
         Assert.Contains("Cav_LevelDetail/btnStart/lbStamina: 5", screen);
         // The rank (LevelFriendRank): the player first with 5200, the friend second with 4800.
-        Assert.Contains("rank/rankItem(Clone)/infoGo/txtSelfName: Demo\nHomelandWin/hang/Cav_LevelDetail/rank/rankItem(Clone)/infoGo/txtScore: 5200", screen);
-        Assert.Contains("rank/rankItem(Clone)/infoGo/txtFriendName: Hopper\nHomelandWin/hang/Cav_LevelDetail/rank/rankItem(Clone)/infoGo/txtScore#2: 4800", screen);
+        Assert.Contains("rank/rankItem(Clone)/infoGo/txtSelfName: Maple\nHomelandWin/hang/Cav_LevelDetail/rank/rankItem(Clone)/infoGo/txtScore: 5200", screen);
+        Assert.Contains("rank/rankItem(Clone)/infoGo/txtFriendName: Star Hopper\nHomelandWin/hang/Cav_LevelDetail/rank/rankItem(Clone)/infoGo/txtScore#2: 4800", screen);
 
-        Run("click btnStart");
+        Run("click Cav_LevelDetail/btnStart");
         Assert.True(RunUntil(() => GameManager.CurrState == GameStateType.GameFight, 150), "the level did not start");
         RaceInfo race = SingletonBase<RaceManager>.getInstance().raceInfo;
         Assert.Equal(RaceType.PVE, race.raceType);
         Assert.Equal(1001, race.dataLevel.levelId);
         Assert.Equal(25, GameManager._Player.GetStamina().NowPoint);
-        lock (server.World) Assert.Equal(1, ServerPlayer().Levels[1001].ChallengesUsed);
+        lock (server.World) Assert.Equal(1, ServerPlayer(Player).Levels[1001].ChallengesUsed);
     }
 
     [Fact]
     public void SweepingAPassedLevelShowsItsRewards()
     {
         OpenLevel(1);
-        Run("click btnSweep");
+        Run("click Cav_LevelDetail/btnSweep");
         Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.PopSweep, 90), "no sweep rewards");
         Run("frames 10");
         // One sweep of a 3-star level: 60 gold and a core piece; its stamina is spent.
@@ -80,12 +82,12 @@ public class LevelTests : GameSession
         Assert.Contains("btnGold/lbGold: 5060\n", screen);
         lock (server.World)
         {
-            Assert.Equal(5060, ServerPlayer().Assets[1001]);
-            Assert.Equal(1, ServerPlayer().LevelSweeps[1001]);
+            Assert.Equal(5060, ServerPlayer(Player).Assets[1001]);
+            Assert.Equal(1, ServerPlayer(Player).LevelSweeps[1001]);
         }
         Run("click Cav_PopSweep/response");
         Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.LevelDetail, 30), "the sweep's rewards stayed open");
-        Run("click btnClose");
+        Run("click Cav_LevelDetail/btnClose");
         Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.Level, 30), "the level's detail stayed open");
     }
 
@@ -95,21 +97,21 @@ public class LevelTests : GameSession
     {
         lock (server.World)
         {
-            GameServer.Player p = ServerPlayer();
+            GameServer.Player p = ServerPlayer(Player);
             p.StaminaAt = 3;
             p.LevelSeeded = true;
             p.Levels[1001] = new GameServer.LevelState { Unlocked = true, Star = 3, Eva = 4, ChallengesUsed = 10 };
         }
         OpenLevel(1);
         Assert.Contains("Cav_LevelDetail/lbChallenge: 0/10", Show());
-        Run("click btnStart", "frames 10");
+        Run("click Cav_LevelDetail/btnStart", "frames 10");
         Assert.Contains("Cav_TipMessage/mainTxt: 体力不足\n", Show());
-        Run("click Cav_TipMessage/leftBtn", "frames 10", "click btnReset", "frames 10");
+        Run("click Cav_TipMessage/leftBtn", "frames 10", "click Cav_LevelDetail/btnReset", "frames 10");
         Assert.Contains("Cav_TipMessage/mainTxt: 购买更多船位\n", Show());
         lock (server.World)
         {
-            Assert.Equal(3, ServerPlayer().StaminaAt);
-            Assert.Equal(10, ServerPlayer().Levels[1001].ChallengesUsed);
+            Assert.Equal(3, ServerPlayer(Player).StaminaAt);
+            Assert.Equal(10, ServerPlayer(Player).Levels[1001].ChallengesUsed);
         }
     }
 
@@ -117,7 +119,7 @@ public class LevelTests : GameSession
     {
         lock (server.World)
         {
-            GameServer.Player p = ServerPlayer();
+            GameServer.Player p = ServerPlayer(Player);
             p.LevelSeeded = true;
             foreach (int[] l in levels)
                 p.Levels[l[0]] = new GameServer.LevelState { Unlocked = true, Star = l[1], Eva = l[2] };
@@ -129,10 +131,10 @@ public class LevelTests : GameSession
     {
         OpenMap();
         Assert.Contains("Cav_Level/lockPoint/lbUnlockStar: <color=#f2a03d>6</color>/6", Show());
-        Run("click btnUnlock", "frames 60");
+        Run("click lockPoint/btnUnlock", "frames 60");
         Assert.DoesNotContain("Cav_Level/lockPoint", Show());
         Assert.True(LevelInfoController.Instance.GetLevelInfo(1003).IsUnLocked);
-        lock (server.World) Assert.True(ServerPlayer().Levels[1003].Unlocked);
+        lock (server.World) Assert.True(ServerPlayer(Player).Levels[1003].Unlocked);
     }
 
     // Too few stars for the lock: the pop-up with the stars still needed, then the friends to ask for theirs.
@@ -141,16 +143,21 @@ public class LevelTests : GameSession
     {
         SetLevels(new[] { 1001, 3, 4 }, new[] { 1002, 2, 3 });
         OpenMap();
-        Run("click btnUnlock", "frames 30");
+        Run("click lockPoint/btnUnlock", "frames 30");
         Assert.Contains("Cav_PopLevel/select/friendContent/chapter1/lbStar: 5/9", Show());
         Run("click friendAskBtn", "frames 30");
         string screen = Show();
         Assert.Contains("Cav_PopLevel/friend/requestNumTxt: 0/3", screen);
-        Assert.Contains("Cav_PopLevel/friend/list/child1000/name: Hopper", screen);
+        Assert.Contains("Cav_PopLevel/friend/list/child1000/name: Star Hopper", screen);
         Run("click requestBtn", "frames 30");
         Assert.DoesNotContain("friend/list/child1000", Show());
         lock (server.World)
-            Assert.Contains(server.World.FindByLogin(0, "level-friend").PlayerId, ServerPlayer().StarAsked);
+        {
+            GameServer.Player friend = server.World.FindByLogin(0, "level-friend");
+            Assert.Contains(friend.PlayerId, ServerPlayer(Player).StarAsked);
+            // The friend's star request mail, for the region's last level.
+            Assert.Contains(friend.Mails, m => m.Type == GameServer.MailState.UNLOCK && m.Ask && m.LevelId == 1003 && m.From == ServerPlayer(Player).PlayerId);
+        }
         Assert.False(LevelInfoController.Instance.GetLevelInfo(1003).IsUnLocked);
     }
 
@@ -159,14 +166,14 @@ public class LevelTests : GameSession
     public void ChapterTreasureNeedsItsSGrades()
     {
         OpenMap();
-        Run("click btnTreasure", "frames 30");
+        Run("click treasurePoint/btnTreasure", "frames 30");
         Assert.Contains("Cav_PopLevel/select/treasureContent/reward1/_rewardTxt: x50", Show());
 
         SetLevels(new[] { 1001, 3, 4 }, new[] { 1002, 3, 4 }, new[] { 1003, 3, 4 });
         OpenMap();
-        Run("click btnTreasure", "frames 60");
+        Run("click treasurePoint/btnTreasure", "frames 60");
         Assert.Contains("btnDiamond/lbDiamond: 150\n", Show());
         Assert.True(LevelInfoController.Instance.curChapter.isGotTreasure);
-        lock (server.World) Assert.Equal(150, ServerPlayer().Assets[1002]);
+        lock (server.World) Assert.Equal(150, ServerPlayer(Player).Assets[1002]);
     }
 }

@@ -53,7 +53,7 @@ namespace UnityEngine
     }
 
     // Order of one frame: Start of new components, FixedUpdate steps, Update, scene loads and coroutines,
-    // Invoke timers, LateUpdate, WaitForEndOfFrame coroutines, the destroy queue, then Input.EndFrame().
+    // Invoke timers, LateUpdate, OnGUI, WaitForEndOfFrame coroutines, the destroy queue, then Input.EndFrame().
     public static class Engine
     {
         public static Action<string> SceneBuilder;
@@ -86,8 +86,8 @@ namespace UnityEngine
         public static void Reset()
         {
             if (s_InFrame) throw new InvalidOperationException("Engine.Reset called from inside a frame");
-            // What the objects' OnDestroy creates (a singleton asked for again) goes too, as a new process has none of it.
-            for (int pass = 0; pass < 4 && s_Roots.Count > 0; pass++)
+            // What an OnDestroy creates on the way out (a singleton asked for again) goes as well: a fresh start holds nothing.
+            for (int round = 0; round < 8 && s_Roots.Count > 0; round++)
                 foreach (GameObject go in s_Roots.ToArray())
                     DestroyNow(go);
             s_Roots.Clear();
@@ -124,6 +124,7 @@ namespace UnityEngine
                 Invoker.Run();
                 s_Phase = Phase.LateUpdate;
                 RunMessage(MessageKind.LateUpdate);
+                RunMessage(MessageKind.OnGUI);
                 s_Phase = Phase.EndOfFrame;
                 Coroutines.ResumeEndOfFrame();
                 s_Phase = Phase.Destroy;
@@ -169,7 +170,7 @@ namespace UnityEngine
                 }
                 Time.s_FixedTime += step;
                 Time.s_InFixed = true;
-                try { RunMessage(MessageKind.FixedUpdate); }
+                try { RunMessage(MessageKind.FixedUpdate); Physics.ProcessTriggers(); }
                 finally { Time.s_InFixed = false; }
                 Coroutines.ResumeFixed();
             }
@@ -517,11 +518,11 @@ namespace UnityEngine
         }
     }
 
-    internal enum MessageKind { Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy }
+    internal enum MessageKind { Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnGUI }
 
     internal sealed class MessageTable
     {
-        internal readonly MethodInfo[] Lifecycle = new MethodInfo[8];
+        internal readonly MethodInfo[] Lifecycle = new MethodInfo[9];
         internal bool HasFrameMessage;
     }
 
@@ -540,7 +541,7 @@ namespace UnityEngine
                 foreach (MethodInfo m in Find(type, ((MessageKind)i).ToString()))
                     if (m.GetParameters().Length == 0) { t.Lifecycle[i] = m; break; }
             t.HasFrameMessage = t.Lifecycle[(int)MessageKind.Update] != null || t.Lifecycle[(int)MessageKind.LateUpdate] != null
-                || t.Lifecycle[(int)MessageKind.FixedUpdate] != null;
+                || t.Lifecycle[(int)MessageKind.FixedUpdate] != null || t.Lifecycle[(int)MessageKind.OnGUI] != null;
             return t;
         }
 

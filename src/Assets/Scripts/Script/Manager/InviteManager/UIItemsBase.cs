@@ -20,7 +20,7 @@ public class UIItemsBase : MonoBehaviour,IItems
     {
     }
 
-    // The loop scroll list tells a cell its index by this message.
+    // LoopScrollRect tells each cell its index by SendMessage("ScrollCellIndex").
     void ScrollCellIndex(int index)
     {
         Init(index);

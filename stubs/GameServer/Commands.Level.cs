@@ -8,8 +8,9 @@ namespace GameServer
 {
     public partial class Commands
     {
-        public const byte UNLOCK_LEVEL = 3;         // UnlockServerType.Level
-        public const int EVA_S = 4;                 // ChapterInfo.EVA_S, a level's best grade
+        public const byte LEVEL_UNLOCK_TYPE = 3;    // UnlockServerType.Level
+        public const int LEVEL_SWEEP_MANY = 5;      // sweepType 2: five sweeps (Cav_PopSweep's five rows)
+        public const int LEVEL_EVA_S = 4;           // ChapterInfo.EVA_S, a level's best grade
 
         partial void RegisterLevel()
         {
@@ -25,47 +26,75 @@ namespace GameServer
             handlers[3013] = LevelChallengeReset;
             // The seed's level progress goes to its players before their first login reply (which lists the levels).
             Func<Request, List<Packet>> login = handlers[1000];
-            handlers[1000] = r => { SeedLevels(world.FindByLogin(r.Int("loginType"), r.Str("loginId"))); return login(r); };
+            handlers[1000] = r => { SeedLevels(); return login(r); };
         }
 
-        private void SeedLevels(Player p)
+        private void SeedLevels()
         {
-            List<List<int>> progress;
-            if (p == null || p.LevelSeeded || !world.Seed.levelProgress.TryGetValue(p.LoginId, out progress))
-                return;
-            p.LevelSeeded = true;
-            foreach (List<int> l in progress)
+            foreach (Player p in world.PlayersById.Values)
             {
-                p.Levels[l[0]] = new LevelState { Unlocked = true, Star = l[1], Eva = l[2] };
-                p.LevelScores[l[0]] = l[3];
-                p.OpenChapters.Add(ChapterOf(l[0]).id);
+                List<List<int>> progress;
+                if (p.LoginType != 0)
+                    continue;
+                if (!p.LevelSeeded && world.Seed.levelProgress.TryGetValue(p.LoginId, out progress))
+                    foreach (List<int> l in progress)
+                    {
+                        p.Levels[l[0]] = new LevelState { Unlocked = true, Star = l[1], Eva = l[2] };
+                        p.LevelScores[l[0]] = l[3];
+                        p.OpenChapters.Add(LevelChapterOf(l[0]).id);
+                    }
+                p.LevelSeeded = true;
+                List<string> friends;
+                if (world.Seed.levelFriends.TryGetValue(p.LoginId, out friends))
+                    foreach (string f in friends)
+                        world.MakeFriends(p, world.FindByLogin(0, f));
             }
         }
 
-        private Seed.ChapterSeed ChapterOf(int levelId)
+        private Seed.ChapterSeed LevelChapterOf(int levelId)
         {
             return world.Seed.chapters.Find(c => c.levels.Contains(levelId));
         }
 
-        private static LevelState LevelOf(Player p, int levelId)
+        private static LevelState LevelStateOf(Player p, int levelId)
         {
             LevelState ls;
             return p.Levels.TryGetValue(levelId, out ls) ? ls : new LevelState();
         }
 
-        private static int TotalStars(Player p)
+        private static int LevelTotalStars(Player p)
         {
             return p.Levels.Values.Sum(l => l.Star);
         }
 
-        // The friends of a player: here every other named player of the server.
         private IEnumerable<Player> LevelFriends(Player p)
         {
-            return world.PlayersById.Values.Where(f => f != p && !f.NamePending);
+            return p.Friends.Select(world.FindById).Where(f => f != null);
+        }
+
+        // The level the player's region lock holds: the last level of the first chapter whose last level is locked and
+        // the one before it passed; 0 when there is none.
+        private int LevelRegionLast(Player p)
+        {
+            foreach (Seed.ChapterSeed c in world.Seed.chapters)
+            {
+                int last = c.levels[c.levels.Count - 1];
+                if (!LevelStateOf(p, last).Unlocked && (c.levels.Count < 2 || LevelStateOf(p, c.levels[c.levels.Count - 2]).Star > 0))
+                    return last;
+            }
+            return 0;
+        }
+
+        // The friends who gave a star for that lock (they agreed to the star request mail, World.Mail's LevelHelpers).
+        private List<Player> LevelStarHelpers(Player p)
+        {
+            HashSet<string> ids;
+            p.LevelHelpers.TryGetValue(LevelRegionLast(p), out ids);
+            return LevelFriends(p).Where(f => ids != null && ids.Contains(f.PlayerId)).ToList();
         }
 
         // FriendBriefInfo without/with its id: [str id], str name, str icon, i32 vip, QQBlueVip (not blue).
-        private static void FriendBrief(PacketWriter w, Player f, bool withId)
+        private static void LevelFriendBrief(PacketWriter w, Player f, bool withId)
         {
             if (withId)
                 w.Str(f.PlayerId);
@@ -76,14 +105,14 @@ namespace GameServer
         private List<Packet> LevelListOpen(Request r)
         {
             Player p = NeedPlayer(r);
-            int total = TotalStars(p);
+            int total = LevelTotalStars(p);
             PacketWriter w = new PacketWriter().Byte(1).Int(total);
             if (total > 0)
             {
-                List<Player> helpers = LevelFriends(p).Where(f => p.StarHelpers.Contains(f.PlayerId)).ToList();
+                List<Player> helpers = LevelStarHelpers(p);
                 w.Int(total).Short(helpers.Count);
                 foreach (Player f in helpers)
-                    FriendBrief(w, f, false);
+                    LevelFriendBrief(w, f, false);
             }
             return One(3010, w);
         }
@@ -99,7 +128,7 @@ namespace GameServer
             List<KeyValuePair<Player, int>> here = new List<KeyValuePair<Player, int>>();
             foreach (Player f in LevelFriends(p))
             {
-                int last = world.Seed.chapters.SelectMany(x => x.levels).LastOrDefault(id => LevelOf(f, id).Unlocked);
+                int last = world.Seed.chapters.SelectMany(x => x.levels).LastOrDefault(id => LevelStateOf(f, id).Unlocked);
                 if (c.levels.Contains(last))
                     here.Add(new KeyValuePair<Player, int>(f, last));
             }
@@ -109,28 +138,24 @@ namespace GameServer
             return One(3033, w);
         }
 
-        // Unlocks the last level of the first region whose level before it is passed, when the player's stars (or the
-        // friends who gave theirs) reach the region's need: ok, i32 regionId; then 8000 GameUnlock with the level.
+        // Unlocks the region's last level when the player's stars (or the friends who gave theirs) reach the region's
+        // need: ok, i32 regionId; then 8000 GameUnlock with the level.
         private List<Packet> LevelUnlockRegion(Request r)
         {
             Player p = NeedPlayer(r);
-            foreach (Seed.ChapterSeed c in world.Seed.chapters)
+            int last = LevelRegionLast(p);
+            Seed.ChapterSeed c = LevelChapterOf(last);
+            if (c == null || LevelTotalStars(p) < c.regionLevelStar && LevelStarHelpers(p).Count < c.regionFriendStar)
+                return One(3012, new PacketWriter().Byte(0));
+            p.Levels[last] = new LevelState { Unlocked = true };
+            p.LevelHelpers.Remove(last);
+            p.StarAsked.Clear();
+            int ap = world.Seed.levelStamina;
+            return new List<Packet>
             {
-                int last = c.levels[c.levels.Count - 1];
-                if (LevelOf(p, last).Unlocked || c.levels.Count > 1 && LevelOf(p, c.levels[c.levels.Count - 2]).Star == 0)
-                    continue;
-                if (TotalStars(p) < c.regionLevelStar && p.StarHelpers.Count < c.regionFriendStar)
-                    return One(3012, new PacketWriter().Byte(0));
-                p.Levels[last] = new LevelState { Unlocked = true };
-                p.StarHelpers.Clear();
-                int ap = world.Seed.levelStamina;
-                return new List<Packet>
-                {
-                    new Packet(3012, new PacketWriter().Byte(1).Int(c.id)),
-                    new Packet(8000, new PacketWriter().Short(1).Byte(UNLOCK_LEVEL).Short(1).Int(last).Int(ap).Int(ap)),
-                };
-            }
-            return One(3012, new PacketWriter().Byte(0));
+                new Packet(3012, new PacketWriter().Byte(1).Int(c.id)),
+                new Packet(8000, new PacketWriter().Short(1).Byte(LEVEL_UNLOCK_TYPE).Short(1).Int(last).Int(ap).Int(ap)),
+            };
         }
 
         // A chapter's treasure, once, when enough of its levels have the S grade: ok; then 5000 RewardList.
@@ -141,7 +166,7 @@ namespace GameServer
             Seed.ChapterSeed c = world.Seed.chapters.Find(x => x.id == chapterId);
             List<int> t;
             if (c == null || p.ChapterTreasures.Contains(chapterId) || !world.Seed.chapterTreasures.TryGetValue(chapterId.ToString(), out t)
-                || c.levels.Count(id => LevelOf(p, id).Eva == EVA_S) < t[0])
+                || c.levels.Count(id => LevelStateOf(p, id).Eva == LEVEL_EVA_S) < t[0])
                 return One(3011, new PacketWriter().Byte(0));
             p.ChapterTreasures.Add(chapterId);
             List<List<int>> rewards = new List<List<int>> { t.GetRange(1, 3) };
@@ -153,24 +178,28 @@ namespace GameServer
         private List<Packet> FriendLevelUnlock(Request r)
         {
             Player p = NeedPlayer(r);
-            List<Player> toAsk = LevelFriends(p).Where(f => !p.StarAsked.Contains(f.PlayerId)).ToList();
-            PacketWriter w = new PacketWriter().Byte(1).Int(p.StarHelpers.Count).Short(toAsk.Count);
+            List<Player> helpers = LevelStarHelpers(p);
+            List<Player> toAsk = LevelFriends(p).Where(f => !p.StarAsked.Contains(f.PlayerId) && !helpers.Contains(f)).ToList();
+            PacketWriter w = new PacketWriter().Byte(1).Int(helpers.Count).Short(toAsk.Count);
             foreach (Player f in toAsk)
-                FriendBrief(w, f, true);
+                LevelFriendBrief(w, f, true);
             return One(3009, w);
         }
 
-        // The friends asked for stars: each is asked once; a friend of the server answers by giving the star.
+        // The friends asked for a star for the region's lock: each gets a star request mail (the mail area's unlock
+        // mail; agreeing there makes the friend a helper) and is asked once.
         private List<Packet> LevelStarFriendRequest(Request r)
         {
             Player p = NeedPlayer(r);
             int n = r.Int("applyNumber");
+            int last = LevelRegionLast(p);
             for (int i = 0; i < n; i++)
             {
                 Player f = world.FindById(r.Str("applyUserId" + i));
-                if (f == null || f == p)
+                if (f == null || !p.Friends.Contains(f.PlayerId) || last == 0)
                     throw new BadRequest();
-                p.StarAsked.Add(f.PlayerId);
+                if (p.StarAsked.Add(f.PlayerId))
+                    world.AddMail(f, new MailState { Type = MailState.UNLOCK, From = p.PlayerId, LevelId = last, Ask = true });
             }
             return One(5016, new PacketWriter().Byte(1));
         }
@@ -196,30 +225,31 @@ namespace GameServer
             return One(3007, w);
         }
 
-        // A level of the map (PVE): it costs its stamina and a challenge; Message_Level.OnLevelEnterRcv then FillRaceData:
-        // ok, i32 raceId, arr<RacePlayerInfo> (StartRace), b ad respawn, i32 x2 respawn diamonds, arr<rabbit props>.
+        // A level of the map (PVE): it costs its stamina and a challenge, and starts the race that LevelResult (3002)
+        // ends. Message_Level.OnLevelEnterRcv then FillRaceData: ok, i32 raceId, arr<RacePlayerInfo> (the player, then
+        // the level's AI racers of the race seed), b ad respawn, i32 x2 respawn diamonds (none), arr<rabbit props>.
         private List<Packet> LevelEnter(Request r)
         {
             Player p = NeedPlayer(r);
             int levelId = r.Int("levelId");
             LevelState ls;
-            if (ChapterOf(levelId) == null || !p.Levels.TryGetValue(levelId, out ls) || !ls.Unlocked)
+            if (LevelChapterOf(levelId) == null || !p.Levels.TryGetValue(levelId, out ls) || !ls.Unlocked)
                 throw new BadRequest();
             long now = World.NowMs(), remain;
             int stamina = world.Stamina(p, now, out remain);
             if (stamina < world.Seed.levelStamina || ls.ChallengesUsed >= world.Seed.levelChallenges)
                 return One(3001, new PacketWriter().Byte(0));
-            SpendStamina(p, stamina - world.Seed.levelStamina, now);
+            LevelSpendStamina(p, stamina - world.Seed.levelStamina, now);
             ls.ChallengesUsed++;
             RabbitState rs = p.Rabbits[p.OnRaceRabbit];
             PacketWriter w = new PacketWriter();
             StartRace(p, levelId, w, rs);
-            w.Bool(false).Int(10).Int(20);
+            w.Bool(false).Int(-1).Int(-1);
             w.Short(1).Int(rs.Id).PropList(RabbitProps(rs.Level));
             return One(3001, w);
         }
 
-        private void SpendStamina(Player p, int left, long now)
+        private void LevelSpendStamina(Player p, int left, long now)
         {
             if (p.StaminaAt >= world.Seed.staminaMax)
                 p.StaminaStampMs = now;
@@ -228,21 +258,20 @@ namespace GameServer
             p.StaminaAt = left;
         }
 
-        // A passed level done again without a race, once (sweepType 1) or as many times as its sweeps allow (2):
-        // ok, arr<arr<Reward>> one list a sweep; the rewards go to the player (and come as 5000 RewardList).
+        // A passed level done again without a race, once (sweepType 1) or five times (2), as its sweeps left and the
+        // stamina allow: ok, arr<arr<Reward>> one list a sweep; the rewards go to the player (and come as 5000 RewardList).
         private List<Packet> LevelSweep(Request r)
         {
             Player p = NeedPlayer(r);
             int levelId = r.Int("levelId");
-            LevelState ls = LevelOf(p, levelId);
+            LevelState ls = LevelStateOf(p, levelId);
             long now = World.NowMs(), remain;
             int stamina = world.Stamina(p, now, out remain);
-            int times = r.Int("sweepType") == 2 ? Math.Min(world.Seed.wipeOutMax, world.Seed.levelChallenges - ls.ChallengesUsed) : 1;
-            times = Math.Min(times, stamina / Math.Max(1, world.Seed.levelStamina));
-            if (ChapterOf(levelId) == null || ls.Star == 0 || times <= 0 || ls.ChallengesUsed + times > world.Seed.levelChallenges)
+            int times = Math.Min(r.Int("sweepType") == 2 ? LEVEL_SWEEP_MANY : 1, LevelSweepsLeft(p, levelId));
+            if (LevelChapterOf(levelId) == null || ls.Star == 0 || times <= 0 || stamina < times * world.Seed.levelStamina)
                 return One(3008, new PacketWriter().Byte(0));
-            SpendStamina(p, stamina - times * world.Seed.levelStamina, now);
-            ls.ChallengesUsed += times;
+            LevelSpendStamina(p, stamina - times * world.Seed.levelStamina, now);
+            p.LevelSweeps[levelId] = world.Seed.wipeOutMax - LevelSweepsLeft(p, levelId) + times;   // sweeps done
             List<List<int>> once = new List<List<int>> { new List<int> { RWD_GOLD, 1001, 20 * ls.Star } };
             once.AddRange(world.Seed.sweepRewards);
             PacketWriter w = new PacketWriter().Byte(1).Short(times);
@@ -258,11 +287,19 @@ namespace GameServer
             return new List<Packet> { new Packet(3008, w), new Packet(5000, LevelRewardList(all)) };
         }
 
+        // Sweeps of the level left (the level list's wipe-out count).
+        private int LevelSweepsLeft(Player p, int levelId)
+        {
+            int used;
+            p.LevelSweeps.TryGetValue(levelId, out used);
+            return world.Seed.wipeOutMax - used;
+        }
+
         // A level's challenges anew for diamonds (the client checks the VIP resets left and the diamonds first).
         private List<Packet> LevelChallengeReset(Request r)
         {
             Player p = NeedPlayer(r);
-            LevelState ls = LevelOf(p, r.Int("levelCode"));
+            LevelState ls = LevelStateOf(p, r.Int("levelCode"));
             int cost = world.Seed.levelResetCost;
             if (!ls.Unlocked || world.Asset(p, 1002) < cost)
                 return One(3013, new PacketWriter().Byte(0));

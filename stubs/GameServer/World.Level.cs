@@ -13,15 +13,18 @@ namespace GameServer
         public Dictionary<string, List<int>> chapterTreasures { get; set; } = new Dictionary<string, List<int>>();
         // What one sweep of a level gives: [reward type, id, amount] (gold per star is added).
         public List<List<int>> sweepRewards { get; set; } = new List<List<int>>();
+        // loginId -> the loginIds of the friends it starts with.
+        public Dictionary<string, List<string>> levelFriends { get; set; } = new Dictionary<string, List<string>>();
     }
 
     public partial class Player
     {
         public Dictionary<int, int> LevelScores = new Dictionary<int, int>();
         public HashSet<int> ChapterTreasures = new HashSet<int>();
-        // Friends asked for stars (5016); friends who gave theirs (the unlock by friends' stars).
+        // levelId -> sweeps done.
+        public Dictionary<int, int> LevelSweeps = new Dictionary<int, int>();
+        // Friends asked for a star for the region's lock (5016); those who gave it are World.Mail's LevelHelpers.
         public HashSet<string> StarAsked = new HashSet<string>();
-        public HashSet<string> StarHelpers = new HashSet<string>();
         public bool LevelSeeded;
     }
 }

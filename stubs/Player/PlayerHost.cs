@@ -16,6 +16,8 @@ namespace Player
   frames N          run N frames
   click PATH        a pointer click (down, up, click) on an active object: its path as 'show' prints it, the end
                     of that path, or its name, naming one object (PATH#2 for the second of the same path)
+  press PATH        a pointer held down on an object (a button the game reads while it is held)
+  release PATH      the held pointer let go over that object (up, and a click if it is the pressed object)
   type PATH TEXT    set the text of the InputField at PATH (or under it)
   key NAME          press a key (a KeyCode name) for one frame
   show              every active object's path, with the text of its Text components (and '(off-screen)' where
@@ -81,6 +83,12 @@ namespace Player
                 case "click":
                     Click(rest);
                     break;
+                case "press":
+                    Press(rest);
+                    break;
+                case "release":
+                    Release(rest);
+                    break;
                 case "type":
                     Type(rest);
                     break;
@@ -126,7 +134,11 @@ namespace Player
 
         // ---- input ----
 
-        public bool Click(string path)
+        public bool Click(string path) => Press(path) && Release(path);
+
+        private PointerEventData _held;
+
+        public bool Press(string path)
         {
             GameObject go = Find(path);
             if (go == null) return false;
@@ -148,17 +160,23 @@ namespace Player
             GameObject pressed = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             if (pressed == null) pressed = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
             data.pointerPress = pressed;
-            if (pressed != null)
-            {
-                ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerUpHandler);
-                if (pressed == ExecuteEvents.GetEventHandler<IPointerClickHandler>(go))
-                    ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerClickHandler);
-            }
-            else
-            {
+            _held = pressed != null ? data : null;
+            if (pressed == null)
                 _out.WriteLine("click: nothing at " + PathOf(go) + " or above it takes a click");
-            }
             return pressed != null;
+        }
+
+        public bool Release(string path)
+        {
+            GameObject go = Find(path);
+            PointerEventData data = _held;
+            _held = null;
+            if (go == null || data == null) return false;
+            GameObject pressed = data.pointerPress;
+            ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerUpHandler);
+            if (pressed == ExecuteEvents.GetEventHandler<IPointerClickHandler>(go))
+                ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerClickHandler);
+            return true;
         }
 
         private void Type(string args)

@@ -29,12 +29,43 @@ public class RaceTests : GameSession
         Assert.True(RunUntil(() => race.isGotRaceResult, 1200), "the race gave no result");
         Assert.True(race.isWin);
         // The AI opponent replays its recorded start and runs the track to the finish line too.
-        Assert.True(RaceScene.getInstance().GetPlayerControllerByTrackId(2).racePlayerInfo.isFinish);
+        RacePlayerInfo ai = RaceScene.getInstance().GetPlayerControllerByTrackId(2).racePlayerInfo;
+        Assert.True(RunUntil(() => ai.isFinish, 300), "the opponent did not finish");
         GameServer.Player p = ServerPlayer();
         Assert.Equal(1, p.RaceStarts);
         Assert.Equal(1, p.RaceRuns);
         Assert.Equal(1, p.Levels[1001].Star);
         Assert.True(p.Levels[1002].Unlocked);
+    }
+
+    PlayerController You => RaceScene.getInstance().GetYourPlayerController();
+
+    // Input while racing: the start (the rabbit's skill 1 gives a speed buff), a jump, the curve QTE held and let go in
+    // time (perfect: a dash), the nitro held while the bar has enough (the rabbit's start nitro) and not once it is used up.
+    [Fact]
+    public void RaceInputJumpCurveNitroAndSkill()
+    {
+        EnterLevel(1001);
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        Run("click btnStart", "frames 20");
+        RacePlayerSkillInfo skill = You.racePlayerInfo.skillInfoList[0];
+        Assert.True(skill.isTriggered && skill.buffTaskList.Count == 1, "the start skill gave no buff");
+
+        Assert.True(RunUntil(() => GameObject.Find("Canvas/btnJump") != null, 200), "no jump button");
+        Run("press btnJump", "release btnJump", "frames 4");
+        Assert.Equal(1, You.racePlayerInfo.jumpCount.GetValue());
+        Assert.True(You.transform.position.y > 0.3f, "no jump");
+
+        Assert.True(RunUntil(() => Show().Contains("Canvas/curveQTE/leftOptionBtn"), 300), "no curve QTE");
+        Run("press leftOptionBtn", "frames 14", "release leftOptionBtn");
+        Assert.Equal(1, You.racePlayerInfo.curvePerfectCount.GetValue());
+
+        Assert.True(RunUntil(() => UIRacePlayerController.Instance.nitroModule_Imp.IsCanNitro(), 200), "no nitro button");
+        Run("press triggerBtn", "frames 5");
+        Assert.True(You.IsNitroState(), "no nitro");
+        Run("frames 60", "release triggerBtn", "press triggerBtn", "frames 2");
+        Assert.False(You.IsNitroState());
+        Assert.Equal(1, You.racePlayerInfo.nitroCount.GetValue());
     }
 
     // The race scene opened on its own with its debug flag (the player's --debug-race): no login, no server; the same

@@ -38,6 +38,24 @@ public class RaceTests : GameSession
         Assert.True(p.Levels[1002].Unlocked);
     }
 
+    // Out of time before the finish: the code's lose path (LoseType.RemainTime); with no respawn offered the result goes
+    // at once, incomplete: no star, the level's next one stays shut, the stamina stays spent.
+    [Fact]
+    public void RunningOutOfTimeLosesTheLevel()
+    {
+        EnterLevel(1001);
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        Run("click btnStart");
+        race.remainTime = 1f;
+        Assert.True(RunUntil(() => race.isGotRaceResult, 300), "the race gave no result");
+        Assert.False(race.isWin);
+        Assert.False(You.racePlayerInfo.isCompleteLoop);
+        GameServer.Player p = ServerPlayer();
+        Assert.Equal(0, p.Levels[1001].Star);
+        Assert.False(p.Levels.ContainsKey(1002));
+        Assert.Equal(25, server.World.Stamina(p, GameServer.World.NowMs(), out long _));
+    }
+
     PlayerController You => RaceScene.getInstance().GetYourPlayerController();
 
     // Input while racing: the start (the rabbit's skill 1 gives a speed buff), a jump, the curve QTE held and let go in

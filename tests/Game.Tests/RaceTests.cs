@@ -19,8 +19,10 @@ public class RaceTests : GameSession
     public void LevelRaceRunsFromStartToFinish()
     {
         EnterLevel(1001);
-        // The racers walk to the start line and pose, the countdown runs, then the player presses start.
-        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start: " + race.raceState);
+        // The racers walk to the start line and pose, the countdown runs (3, 2, 1, GO), then the player presses start.
+        Assert.True(RunUntil(() => GameObject.Find("Canvas/countDown/cd3") != null, 900), "no countdown: " + race.raceState);
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 120), "the race did not start: " + race.raceState);
+        Assert.Contains("Canvas/countDown/cdGo", Show());
         string screen = Show();
         Assert.Contains("Canvas/raceTarget/target1/lbTargetInfo: 限时到达终点", screen);
         Assert.Contains("player_1/PlayerModel", screen);
@@ -28,6 +30,7 @@ public class RaceTests : GameSession
         Run("click btnStart");
         Assert.True(RunUntil(() => race.isGotRaceResult, 1200), "the race gave no result");
         Assert.True(race.isWin);
+        Assert.True(RunUntil(() => Show().Contains("RaceScene/resultUITrans/Cav_RaceResultBuffer"), 300), "no result screen");
         // The AI opponent replays its recorded start and runs the track to the finish line too.
         RacePlayerInfo ai = RaceScene.getInstance().GetPlayerControllerByTrackId(2).racePlayerInfo;
         Assert.True(RunUntil(() => ai.isFinish, 300), "the opponent did not finish");

@@ -60,5 +60,8 @@ namespace UnityEngine
         {
             foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>()) ps.playing = false;
         }
+
+        // Stops emitting (there are no particles to clear).
+        public void Stop() => Pause();
     }
 }

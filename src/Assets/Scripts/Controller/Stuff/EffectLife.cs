@@ -28,6 +28,13 @@ public class EffectLife : MonoBehaviour
     {
     }
 
+    public void StopEffect()
+    {
+        StopAllCoroutines();
+        foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
+            ps.Stop();
+    }
+
     public void PauseEffect()
     {
         StopAllCoroutines();

@@ -59,6 +59,23 @@ public class RaceTests : GameSession
         Assert.Equal(25, server.World.Stamina(p, GameServer.World.NowMs(), out long _));
     }
 
+    // A score that does not match its encrypted copy (keys other than the server's): the server refuses the result, the
+    // code's message says so and its button leads back to the homeland; the level gets nothing.
+    [Fact]
+    public void TamperedScoreIsRefused()
+    {
+        EnterLevel(1001);
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        GameManager.encKey = "0123456789abcdef";
+        Run("click btnStart");
+        Assert.True(RunUntil(() => GameManager.DynamicWin.serverModule.Visible, 900), "no message");
+        Assert.Contains("DynamicWin/serverModule/text: 比赛数据异常，成绩无效", Show());
+        Assert.False(race.isGotRaceResult);
+        Assert.Equal(0, ServerPlayer().Levels[1001].Star);
+        Run("click DynamicWin/serverModule/button");
+        Assert.True(RunUntil(InHomeland, 600), "not back in the homeland");
+    }
+
     PlayerController You => RaceScene.getInstance().GetYourPlayerController();
 
     // Input while racing: the start (the rabbit's skill 1 gives a speed buff), a jump, the curve QTE held and let go in

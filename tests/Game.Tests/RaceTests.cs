@@ -59,6 +59,26 @@ public class RaceTests : GameSession
         Assert.Equal(25, server.World.Stamina(p, GameServer.World.NowMs(), out long _));
     }
 
+    // Hit points run out: a fall into a pit (RespawnTrigger) costs the seed's fall damage (half the hit points) and puts
+    // the rabbit back on its key waypoint; the second fall takes the code's lose path (LoseType.Hp), the result goes.
+    [Fact]
+    public void LosingAllHitPointsLosesTheLevel()
+    {
+        EnterLevel(1001);
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        var pit = new GameObject("pit");
+        pit.transform.position = new Vector3(0, 1, 25);
+        BoxCollider box = pit.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(20, 4, 1);
+        pit.AddComponent<RespawnTrigger>();
+        Run("click btnStart");
+        Assert.True(RunUntil(() => race.isGotRaceResult, 900), "the race gave no result");
+        Assert.False(race.isWin);
+        Assert.True(You.racePlayerInfo.curHp.GetValue() <= 0);
+        Assert.Equal(0, ServerPlayer().Levels[1001].Star);
+    }
+
     // A score that does not match its encrypted copy (keys other than the server's): the server refuses the result, the
     // code's message says so and its button leads back to the homeland; the level gets nothing.
     [Fact]

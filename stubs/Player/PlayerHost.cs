@@ -16,6 +16,8 @@ namespace Player
   frames N          run N frames
   click PATH        a pointer click (down, up, click) on an active object: its path as 'show' prints it, the end
                     of that path, or its name, naming one object (PATH#2 for the second of the same path)
+  press PATH        a pointer held down on an object (a long press) until 'release'
+  release           lets the held pointer go
   type PATH TEXT    set the text of the InputField at PATH (or under it)
   key NAME          press a key (a KeyCode name) for one frame
   show              every active object's path, with the text of its Text components (and '(off-screen)' where
@@ -79,6 +81,12 @@ namespace Player
                     break;
                 case "click":
                     Click(rest);
+                    break;
+                case "press":
+                    Press(rest);
+                    break;
+                case "release":
+                    Release();
                     break;
                 case "type":
                     Type(rest);
@@ -158,6 +166,26 @@ namespace Player
                 _out.WriteLine("click: nothing at " + PathOf(go) + " or above it takes a click");
             }
             return pressed != null;
+        }
+
+        private PointerEventData _held;
+
+        // The pointer down of a click, held: the object keeps it until Release sends the pointer up.
+        public void Press(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null || EventSystem.current == null) return;
+            Release();
+            _held = new PointerEventData(EventSystem.current) { pointerId = -1, position = go.transform.position, pointerEnter = go };
+            _held.pressPosition = _held.position;
+            _held.pointerPress = ExecuteEvents.ExecuteHierarchy(go, _held, ExecuteEvents.pointerDownHandler);
+        }
+
+        public void Release()
+        {
+            if (_held?.pointerPress != null)
+                ExecuteEvents.Execute(_held.pointerPress, _held, ExecuteEvents.pointerUpHandler);
+            _held = null;
         }
 
         private void Type(string args)

@@ -5,6 +5,7 @@ using Xunit;
 public class TipsTests : GameSession
 {
     const string Tip = "Pop_upWin/hang/Cav_TipMessage/";
+    const string Guide = "Pop_upWin/hang/Cav_PopGuide/layout/";
 
     static string Word(string id) => ExtensionFunction.GetLanguage(id);
 
@@ -53,9 +54,75 @@ public class TipsTests : GameSession
 
         Run("click rightBtn", "frames 10");
         string screen = Show();
-        Assert.Contains("Cav_PopGuide/layout/item1", screen);
-        Assert.Contains("Cav_PopGuide/layout/item2", screen);
-        Assert.DoesNotContain("Cav_PopGuide/layout/item3", screen);
-        Assert.Contains("Cav_PopGuide/layout/item2/unlockGo", screen);
+        Assert.Contains(Guide + "item1/unlockGo/route1: " + Word("level_name_1001") + "\n", screen);
+        Assert.Contains(Guide + "item2/unlockGo/route1: " + Word("btn_from_6") + "\n", screen);
+        Assert.DoesNotContain(Guide + "item3", screen);
+
+        // The level row leads to the level (its list is asked for) and closes the pop-up.
+        Run("click item1", "frames 10");
+        Assert.False(OnScreen(Guide + "item1"));
+        Assert.NotEqual(UIRootType.PopGuide, LuaCavManager.GetCurrentCavType());
+    }
+
+    // A purchase's cost confirm shows the price; only the right button buys.
+    [Fact]
+    public void CostConfirmBuysOnlyOnConfirm()
+    {
+        EnterHomeland();
+        int bought = 0;
+        LuaCavManager.PushCavNode(UIRootType.TipMessage, MessageArgsFactory.CreateCostConfirmArg("tip_diamond_spend", 1002, 30, () => bought++));
+        Run("frames 5");
+        Assert.Contains(Tip + "priceTxt: x30\n", Show());
+        Assert.Contains(Tip + "mainTxt: " + string.Format(Word("tip_diamond_spend"), 30) + "\n", Show());
+        Run("click leftBtn", "frames 5");
+        Assert.Equal(0, bought);
+        Assert.False(TipOpen());
+
+        LuaCavManager.PushCavNode(UIRootType.TipMessage, MessageArgsFactory.CreateCostConfirmArg("tip_diamond_spend", 1002, 30, () => bought++));
+        Run("frames 5", "click rightBtn", "frames 5");
+        Assert.Equal(1, bought);
+    }
+
+    // Too few of an item: the server offers the package that holds it (ResPacketGet 2004).
+    [Fact]
+    public void NotEnoughItemsAsksTheServerForItsPackage()
+    {
+        EnterHomeland();
+        Assert.False(ResourceManager.HaveItemEnough(1013, 5));
+        Assert.True(RunUntil(() => ConfigDataModel.getInstance().GetPackage(6).ItemNeedNum == 5, 60), "no package came for the item");
+    }
+
+    // A badge shortage is a floating tip; a request the server does not answer gets the loading layer, then the
+    // server error with its retry, which sends it again.
+    [Fact]
+    public void FloatingTipAndServerErrorWithRetry()
+    {
+        EnterHomeland();
+        Assert.False(ResourceManager.HaveEnoughRes(ResType.DalsarexBadge, 1));
+        Run("frames 2");
+        Assert.Contains("DynamicWin/tipsModule/_FadeTips/", Show());
+        Assert.Contains(": " + Word("tip_need_badge") + "\n", Show());
+
+        int port = server.Port;
+        server.Stop();
+        GameHomeland.Ghl.OnQQCheckInEnter();
+        Assert.True(RunUntil(() => OnScreen("DynamicWin/serverModule/text"), 300), "no server error");
+        Assert.Contains("DynamicWin/serverModule/text: " + Word("tip_timeout_error0"), Show());
+        Assert.Contains("DynamicWin/serverModule/confirmTxt: " + Word("try_again") + "\n", Show());
+        Assert.True(OnScreen("DynamicWin/loadingModule/firstLayer"));
+
+        server.Start(port);
+        Run("click serverModule/button", "frames 2");
+        Assert.True(RunUntil(() => OnScreen("Pop_upWin/hang/Cav_PopQQCheckIn"), 120), "the retry did not get through");
+        Assert.False(OnScreen("DynamicWin/serverModule/text"));
+        Assert.False(OnScreen("DynamicWin/loadingModule/firstLayer"));
+    }
+
+    // Left alone on the home screen, the rabbit talks.
+    [Fact]
+    public void RabbitTalksWhenTheHomeIsIdle()
+    {
+        EnterHomeland();
+        Assert.True(RunUntil(() => OnScreen("DynamicWin/rabbitDialog/DialogShow/Tips"), 400), "the rabbit said nothing");
     }
 }

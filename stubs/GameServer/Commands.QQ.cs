@@ -39,24 +39,29 @@ namespace GameServer
                 w.Bool(vip.year).Bool(vip.luxe).Int(vip.level);
         }
 
-        // The hall's on-line state, sent with each server time: the play time since the first one, and the
-        // anti-addiction alert (Message_QQError.OnQQErrorTip) once each alert time is passed.
+        // The hall's on-line state, sent with each server time: play time counts from the first one.
         private List<Packet> QQIsLogin(Request r)
         {
             Player p = NeedPlayer(r);
-            long now = World.NowMs();
             if (p.QQOnlineSinceMs == 0)
-                p.QQOnlineSinceMs = now;
-            long minutes = (now - p.QQOnlineSinceMs) / 60000;
+                p.QQOnlineSinceMs = World.NowMs();
+            return new List<Packet>();
+        }
+
+        // The hall's anti-addiction rule: once the play time passes an alert time, the next reply carries the alert
+        // (Message_QQError.OnQQErrorTip).
+        partial void AfterCommand(Request r, List<Packet> replies)
+        {
+            Player p = r.Form == null ? null : world.FindById(r.Str("userId"));
+            if (p == null || p.LoginType != 3 || p.QQOnlineSinceMs == 0)
+                return;
+            long minutes = (World.NowMs() - p.QQOnlineSinceMs) / 60000;
             List<int> alerts = world.Seed.qqAlertMinutes;
-            List<Packet> list = new List<Packet>();
-            if (p.QQAlertsSent < alerts.Count && minutes >= alerts[p.QQAlertsSent])
-            {
-                while (p.QQAlertsSent < alerts.Count && minutes >= alerts[p.QQAlertsSent])
-                    p.QQAlertsSent++;
-                list.Add(new Packet(1030, new PacketWriter().Byte(p.QQAlertsSent).Short(0).Short(0)));
-            }
-            return list;
+            if (p.QQAlertsSent >= alerts.Count || minutes < alerts[p.QQAlertsSent])
+                return;
+            while (p.QQAlertsSent < alerts.Count && minutes >= alerts[p.QQAlertsSent])
+                p.QQAlertsSent++;
+            replies.Add(new Packet(1030, new PacketWriter().Byte(1).Byte(p.QQAlertsSent).Short(0).Short(0)));
         }
 
         private Seed.QQRewardSeed QQRow(List<Seed.QQRewardSeed> rows, int id)

@@ -82,6 +82,8 @@ namespace GameServer
         partial void RegisterLevel(); partial void RegisterRace(); partial void RegisterRabbits(); partial void RegisterCores();
         partial void RegisterTreasure(); partial void RegisterActivities(); partial void RegisterQQ(); partial void RegisterGuide();
         partial void RegisterTips();
+        // Pushes that ride on any reply (an area's timers).
+        partial void AfterCommand(Request r, List<Packet> replies);
 
         public bool Knows(short cmdId)
         {
@@ -97,7 +99,9 @@ namespace GameServer
                     return Error(r.CmdId, ALERT_UNKNOWN_CMD);
                 try
                 {
-                    return h(r);
+                    List<Packet> replies = h(r);
+                    AfterCommand(r, replies);
+                    return replies;
                 }
                 catch (BadRequest)
                 {

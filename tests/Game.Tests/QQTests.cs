@@ -74,4 +74,100 @@ public class QQTests : GameSession
         Assert.True(OnScreen(Pop + "Cav_PopQQCheckIn/currentAlreadyBtn"));
         Assert.Contains("Cav_TopBar/topBarGo/btnGold/lbGold: " + (gold + 300) + "\n", Show());
     }
+
+    // The register gift once: its reward pop-up (an icon held down shows the item's info), then the tab shows it taken;
+    // a grow-up gift waits for its level.
+    [Fact]
+    public void PrivilegeGiftIsTakenOnce()
+    {
+        EnterHomelandQQ();
+        int diamonds = GameManager._Player.GetDiamond();
+        Run("click btnQQGift", "frames 10");
+        Assert.Contains(Pop + "Cav_PopQQGift/oneLayer/oneLayerContent: " + Word("qq_privilege_8") + "\n", Show());
+        Run("click oneLayer/rwdBtn", "frames 10");
+        Assert.Contains(Pop + "Cav_PopReward/title: " + Word("tip_qq_reward") + "\n", Show());
+        Assert.Equal(diamonds + 50, QQPlayer().Assets[1002]);
+        Assert.Equal(diamonds + 50, GameManager._Player.GetDiamond());
+
+        Run("press items/item1/clickCollider");
+        Assert.Contains("DynamicWin/infoPopModule/longDetail/NameText: " + Word("name_item_1002") + "\n", Show());
+        Run("release");
+        Assert.False(OnScreen("DynamicWin/infoPopModule/longDetail"));
+
+        Run("click black", "frames 5");
+        Assert.True(OnScreen(Pop + "Cav_PopQQGift/oneLayer/alreadyBtn"));
+        Assert.False(OnScreen(Pop + "Cav_PopQQGift/oneLayer/rwdBtn"));
+        Assert.Contains(1, QQPlayer().QQGiftTaken);
+
+        Run("click tabs/growUp", "frames 5");
+        Assert.Contains("item(Clone)/chapterText: " + string.Format(Word("qq_privilege_11"), 10) + "\n", Show());
+        Assert.True(OnScreen(Pop + "Cav_PopQQGift/growUpLayer/item(Clone)/normalBg"));
+    }
+
+    // A new key for jumping is kept and the race takes it; a key in use by another action is swapped (with the code's
+    // tip), one the game cannot use is refused.
+    [Fact]
+    public void KeySettingsKeepANewKeyAndSwapAKeyInUse()
+    {
+        for (int i = 1; i < 6; i++)
+            PlayerPrefs.DeleteKey(GlobalConstant.Play_KeyOrder + i);
+        GlobalConstant.JumpKey = KeyCode.Space;
+        GlobalConstant.NitroKey = KeyCode.A;
+        EnterHomelandQQ();
+        Run("click btnSetKey", "frames 5");
+        Assert.Contains(Pop + "Cav_SetKeys/grid/jump/keyOrderName: " + Word("KeyOrderName2") + "\n", Show());
+        Assert.Contains(Pop + "Cav_SetKeys/grid/jump/btnItem/keyName: Space\n", Show());
+
+        Run("click grid/jump/btnItem", "frames 2");
+        Assert.Contains(Pop + "Cav_ChangeKey/text: " + Word("keyboard_5"), Show());
+        Run("key Escape", "frames 2");
+        Assert.Contains(": " + Word("keyboard_7") + "\n", Show());
+        Assert.True(OnScreen(Pop + "Cav_ChangeKey/text"));
+        Run("key J", "frames 5");
+        Assert.False(OnScreen(Pop + "Cav_ChangeKey/text"));
+        Assert.Contains(Pop + "Cav_SetKeys/grid/jump/btnItem/keyName: J\n", Show());
+
+        Run("click grid/nitro/btnItem", "frames 2", "key J", "frames 5");
+        Assert.Contains(": " + Word("keyboard_6") + "\n", Show());
+        Assert.Contains(Pop + "Cav_SetKeys/grid/nitro/btnItem/keyName: J\n", Show());
+        Assert.Contains(Pop + "Cav_SetKeys/grid/jump/btnItem/keyName: A\n", Show());
+
+        Run("click SetKeyBtn", "frames 5");
+        Assert.False(OnScreen(Pop + "Cav_SetKeys/grid"));
+        Assert.Equal((int)KeyCode.A, PlayerPrefs.GetInt(GlobalConstant.Play_KeyOrder + (int)KeyOrder.JumpKey));
+        Assert.Equal((int)KeyCode.J, PlayerPrefs.GetInt(GlobalConstant.Play_KeyOrder + (int)KeyOrder.NitroKey));
+        object raceJump = typeof(PlayerInput).GetField("_jumpKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .GetValue(new GameObject("race player").AddComponent<PlayerInput>());
+        Assert.Equal(KeyCode.A, raceJump);
+    }
+
+    // Past the first alert time of the hall's anti-addiction rule (three hours of play), the next reply carries the
+    // alert (1030), which shows its tip.
+    [Fact]
+    public void AntiAddictionAlertShowsItsTip()
+    {
+        EnterHomelandQQ();
+        lock (server.World)
+            QQPlayer().QQOnlineSinceMs -= 3 * 3600 * 1000L;
+        Run("click btnQQCheckIn");
+        Assert.True(RunUntil(() => OnScreen(Pop + "Cav_TipMessage/mainTxt: " + Word("qq_tip_3hours")), 60), "no alert");
+        Run("click middle", "frames 5");
+        Assert.False(OnScreen(Pop + "Cav_TipMessage/mainTxt"));
+        Assert.Equal(1, QQPlayer().QQAlertsSent);
+    }
+
+    // A real-money purchase through the hall (the store's QQ path) ends unpaid: nothing is given.
+    [Fact]
+    public void PurchaseThroughTheHallEndsUnpaid()
+    {
+        EnterHomelandQQ();
+        int diamonds = GameManager._Player.GetDiamond();
+        QQBP.QQRMBPurchase("1", "6");
+        Assert.True(QQBP.QQPayWait);
+        Assert.True(RunUntil(() => !QQBP.QQPayWait, 60), "the hall never answered");
+        Assert.False(QQBP.QQPayOk);
+        Run("frames 5");
+        Assert.Equal(diamonds, GameManager._Player.GetDiamond());
+        Assert.Equal(diamonds, QQPlayer().Assets[1002]);
+    }
 }

@@ -18,6 +18,19 @@ public class QQTests : GameSession
     // The hall starts the game for a player of this server who is past the rookie guide; the homeland shows.
     void EnterHomelandQQ(string account = "qq-demo")
     {
+        LaunchQQ(account);
+        WaitForHomeland();
+    }
+
+    void WaitForHomeland()
+    {
+        Assert.True(RunUntil(InHomeland, 900), "the QQ player did not reach the homeland");
+        Run("frames 5");
+        Assert.True(RunUntil(() => GameManager.CurrEvent.enabled, 600), "the homeland took no input");
+    }
+
+    void LaunchQQ(string account = "qq-demo")
+    {
         lock (server.World)
             if (server.World.FindByLogin((int)Publisher.QQClient, account) == null)
                 server.World.CreatePlayer((int)Publisher.QQClient, account, "QQ " + account);
@@ -30,9 +43,6 @@ public class QQTests : GameSession
         LuaCavManager.Clear();
         host = new PlayerHost(output);
         host.Launch(server.BaseUrl, account, false);
-        Assert.True(RunUntil(InHomeland, 900), "the QQ player did not reach the homeland");
-        Run("frames 5");
-        Assert.True(RunUntil(() => GameManager.CurrEvent.enabled, 600), "the homeland took no input");
     }
 
     GameServer.Player QQPlayer(string account = "qq-demo")
@@ -169,5 +179,42 @@ public class QQTests : GameSession
         Run("frames 5");
         Assert.Equal(diamonds, GameManager._Player.GetDiamond());
         Assert.Equal(diamonds, QQPlayer().Assets[1002]);
+    }
+
+    static bool SoundPlayed(string clip)
+    {
+        foreach (AudioSource a in GameObject.Find(DalsarexConstant.BP_SFX_POOL + "Pool").GetComponentsInChildren<AudioSource>(true))
+            if (a.clip != null && a.clip.name == clip)
+                return true;
+        return false;
+    }
+
+    // Music and sound effects follow the settings kept in PlayerPrefs (the settings screen's toggles): on, the login
+    // scene plays its music and a reward in the homeland its sound; off, neither.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void MusicAndSoundsFollowTheSettings(bool on)
+    {
+        PlayerPrefs.SetInt(GlobalConstant.PLAY_PREF_IS_BGM_ON, on ? 1 : -1);
+        PlayerPrefs.SetInt(GlobalConstant.PLAY_PREF_IS_SFX_ON, on ? 1 : -1);
+        try
+        {
+            LaunchQQ();
+            Run("frames 2");
+            GameObject bgm = GameObject.Find("BgmGo(Clone)");
+            Assert.Equal(on, bgm != null && bgm.GetComponent<AudioSource>().isPlaying);
+            if (on)
+                Assert.Equal(SoundConstant.BGM_MAIN, bgm.GetComponent<AudioSource>().clip.name);
+            WaitForHomeland();
+            Run("click btnQQCheckIn", "frames 10", "click rewardCurrentBtn", "frames 10");
+            Assert.Contains(Pop + "Cav_PopReward/title", Show());
+            Assert.Equal(on, SoundPlayed(AudioOriginType.sound_ui_receive_reward.ToString()));
+        }
+        finally
+        {
+            PlayerPrefs.SetInt(GlobalConstant.PLAY_PREF_IS_BGM_ON, 1);
+            PlayerPrefs.SetInt(GlobalConstant.PLAY_PREF_IS_SFX_ON, 1);
+        }
     }
 }

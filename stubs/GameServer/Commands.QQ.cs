@@ -39,12 +39,12 @@ namespace GameServer
                 w.Bool(vip.year).Bool(vip.luxe).Int(vip.level);
         }
 
-        // The hall's on-line state, sent with each server time: play time counts from the first one.
+        // The hall's on-line state, sent with the server time of a sign-in: the play time counts from it.
         private List<Packet> QQIsLogin(Request r)
         {
             Player p = NeedPlayer(r);
-            if (p.QQOnlineSinceMs == 0)
-                p.QQOnlineSinceMs = World.NowMs();
+            p.QQOnlineSinceMs = World.NowMs();
+            p.QQAlertsSent = 0;
             return new List<Packet>();
         }
 

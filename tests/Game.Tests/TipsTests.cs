@@ -13,12 +13,35 @@ public class TipsTests : GameSession
     bool OnScreen(string path)
     {
         foreach (string line in Show().Split('\n'))
-            if (line.StartsWith(path) && !line.Contains("(off-screen)"))
+            if (line.Contains(path) && !line.Contains("(off-screen)"))
                 return true;
         return false;
     }
 
-    bool TipOpen() => OnScreen(Tip + "mainTxt");
+    bool TipOpen() => OnScreen("Cav_TipMessage/mainTxt");
+
+    // The login view's re-download button asks first: cancel closes the question, confirm runs the patch step again
+    // (without a patch step the files are cleared and the login view comes back).
+    [Fact]
+    public void ConfirmAtLoginCancelsOrRedownloads()
+    {
+        Engine.Reset();
+        Launch();
+        Assert.True(RunUntil(() => GameObject.Find("Cav_Login/devGo/btnLogin") != null, 120), "no login view");
+        Run("click BtnResetPatch", "frames 5");
+        // At login the tip is shown before the pop-up layer exists.
+        Assert.Contains("Cav_TipMessage/mainTxt: " + Word("redownload_tip") + "\n", Show());
+        Assert.Contains("Cav_TipMessage/leftBtn/cclTxt: " + Word("btn_cancel") + "\n", Show());
+        Run("click leftBtn", "frames 5");
+        Assert.False(TipOpen());
+
+        string patchFile = System.IO.Path.Combine(GlobalConstant.PATCH_FILE_FOLDER, "tips-test.zip");
+        System.IO.File.WriteAllText(patchFile, "x");
+        Run("click BtnResetPatch", "frames 5", "click rightBtn", "frames 10");
+        Assert.False(TipOpen());
+        Assert.False(System.IO.File.Exists(patchFile));
+        Assert.True(OnScreen("Canvas/Offset/Cav_Login/devGo/btnLogin"));
+    }
 
     // Too few diamonds for a purchase: the tip links to the store; cancel just closes it.
     [Fact]

@@ -145,6 +145,9 @@ public class TipsTests : GameSession
     [Fact]
     public void RabbitTalksWhenTheHomeIsIdle()
     {
+        // What a new process holds: the rabbit has not talked yet.
+        PlayerManager.isFirst = true;
+        PlayerManager.timer = 0f;
         EnterHomeland();
         Assert.True(RunUntil(() => OnScreen("DynamicWin/rabbitDialog/DialogShow/Tips"), 400), "the rabbit said nothing");
     }

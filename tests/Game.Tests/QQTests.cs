@@ -78,6 +78,10 @@ public class QQTests : GameSession
         Assert.Equal(gold + 300, GameManager._Player.GetGold());
         Assert.Equal(gold + 300, QQPlayer().Assets[1001]);
 
+        // A special reward waiting (a paid purchase's, which never happens here) is shown in turn before it closes.
+        ResourceManager.AddSpecialRwdList(new[] { new RewardItem("2_1002_5") });
+        Run("click black", "frames 5");
+        Assert.Contains(Pop + "Cav_PopReward/items/item1/_rewardTxt: x5\n", Show());
         Run("click black", "frames 5");
         Assert.False(OnScreen(Pop + "Cav_PopReward/title"));
         Assert.False(OnScreen(Pop + "Cav_PopQQCheckIn/rewardCurrentBtn"));
@@ -119,10 +123,28 @@ public class QQTests : GameSession
     [Fact]
     public void KeySettingsKeepANewKeyAndSwapAKeyInUse()
     {
+        DefaultKeys();
+        try
+        {
+            ChangeKeys();
+        }
+        finally
+        {
+            DefaultKeys();
+        }
+    }
+
+    // The keys of a new install (other tests press the default keys).
+    static void DefaultKeys()
+    {
         for (int i = 1; i < 6; i++)
             PlayerPrefs.DeleteKey(GlobalConstant.Play_KeyOrder + i);
         GlobalConstant.JumpKey = KeyCode.Space;
         GlobalConstant.NitroKey = KeyCode.A;
+    }
+
+    void ChangeKeys()
+    {
         EnterHomelandQQ();
         Run("click btnSetKey", "frames 5");
         Assert.Contains(Pop + "Cav_SetKeys/grid/jump/keyOrderName: " + Word("KeyOrderName2") + "\n", Show());
@@ -213,8 +235,8 @@ public class QQTests : GameSession
         }
         finally
         {
-            PlayerPrefs.SetInt(GlobalConstant.PLAY_PREF_IS_BGM_ON, 1);
-            PlayerPrefs.SetInt(GlobalConstant.PLAY_PREF_IS_SFX_ON, 1);
+            PlayerPrefs.DeleteKey(GlobalConstant.PLAY_PREF_IS_BGM_ON);
+            PlayerPrefs.DeleteKey(GlobalConstant.PLAY_PREF_IS_SFX_ON);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Player
                     of that path, or its name, naming one object (PATH#2 for the second of the same path);
                     on a 3D object that no UI element takes (a collider), a tap (FingerGestures' OnTap)
   press PATH        a pointer held down on an object (a button the game reads while it is held)
-  release PATH      the held pointer let go over that object (up, and a click if it is the pressed object)
+  release [PATH]    the held pointer let go over that object (up, and a click if it is the pressed object)
   type PATH TEXT    set the text of the InputField at PATH (or under it)
   key NAME          press a key (a KeyCode name) for one frame
   show              every active object's path, with the text of its Text components (and '(off-screen)' where
@@ -171,8 +171,8 @@ namespace Player
 
         public bool Release(string path)
         {
-            GameObject go = Find(path);
             PointerEventData data = _held;
+            GameObject go = string.IsNullOrEmpty(path) ? data?.pointerEnter : Find(path);
             _held = null;
             if (go == null || data == null) return false;
             GameObject pressed = data.pointerPress;

@@ -29,14 +29,56 @@ namespace GameServer
             public int package { get; set; }
         }
 
+        // A good of the mall (shopData.xml): its tab (MallGoodType), price [asset code, amount] and goods
+        // [BpRewardType, id, amount]; a discount (0 = none) for some days, a daily limit (0 = none), a hot mark.
+        public class MallSeed
+        {
+            public int id { get; set; }
+            public int tab { get; set; }
+            public List<int> price { get; set; } = new List<int>();
+            public List<int> goods { get; set; } = new List<int>();
+            public float discount { get; set; }
+            public int discountDays { get; set; }
+            public int dailyLimit { get; set; }
+            public bool hot { get; set; }
+        }
+
         public List<StoreSeed> store { get; set; } = new List<StoreSeed>();
+        public List<MallSeed> mall { get; set; } = new List<MallSeed>();
         public List<RmbSeed> rmbStore { get; set; } = new List<RmbSeed>();
+    }
+
+    public partial class Player
+    {
+        // Mall goods bought today (shop id -> count) and the day they count for.
+        public Dictionary<int, int> MallBoughtToday = new Dictionary<int, int>();
+        public System.DateTime MallDay;
+        // Start items (startItemData.xml id -> count) for the race's prepare list.
+        public Dictionary<int, int> StartItems = new Dictionary<int, int>();
     }
 
     public partial class World
     {
         // Asset codes that are not kept in Player.Assets: stamina and core energy.
         public const int STAMINA = 1003, CORE_ENERGY = 1013;
+
+        public int MallBought(Player p, int shopId)
+        {
+            if (p.MallDay != System.DateTime.UtcNow.Date)
+            {
+                p.MallDay = System.DateTime.UtcNow.Date;
+                p.MallBoughtToday.Clear();
+            }
+            int n;
+            p.MallBoughtToday.TryGetValue(shopId, out n);
+            return n;
+        }
+
+        // A mall good's price now: the discounted price while its discount runs.
+        public static int MallPrice(Seed.MallSeed m)
+        {
+            return m.discount > 0 ? (int)System.Math.Ceiling(m.discount * m.price[1]) : m.price[1];
+        }
 
         public bool CanPay(Player p, int code, int amount)
         {

@@ -78,4 +78,26 @@ public class StoreTests : GameSession
         Click("tabs/tab1", Store + "grid/child1000/buyNum: x10");
         Assert.Contains(Store + "tabs/active1/txt: 徽章", Show());
     }
+
+    [Fact]
+    public void MallSellsAtTheDiscountUpToTheDailyLimit()
+    {
+        const string Good = "Cav_Mall/grid/child1000/";
+        Home();
+        Click("btnMall", Good + "btnDiscount/txt2: 400");
+        Assert.Contains("Cav_Mall/tabs/tab3/acGo/txt: 热卖", Show());
+        Assert.Contains(Good + "limit/tipLimitTxt: 0/2", Show());
+
+        Click("child1000/btnDiscount", Good + "limit/tipLimitTxt: 1/2");
+        Assert.Contains(TopBar + "btnGold/lbGold: 4600", Show());
+        Click("child1000/btnDiscount", Good + "btnInactive/txt");
+        Assert.Contains(TopBar + "btnGold/lbGold: 4200", Show());
+        lock (server.World)
+            Assert.Equal(10, ServerPlayer().StartItems[1]);
+
+        // The rabbits' tab: a hot good at its full price, too dear for the player's diamonds.
+        Click("tabs/tab2/inGo", Good + "btnNormal/txt: 200");
+        Assert.Contains(Good + "hot", Show());
+        Click("child1000/btnNormal", "Cav_TipMessage/mainTxt: 钻石不足");
+    }
 }

@@ -13,11 +13,15 @@ public class BgMainPanel : UIScriptModule
     public SystemOpenEventType[] redPointSystems;
     public GameObject[] redPoints;              // one per entry of redPointSystems
     public SingleUIResponse btnRank;            // GameHomeland.OnRankEnter
+    public SingleUIResponse btnMall;            // GameHomeland.OnMallEnter
+    public SingleUIResponse btnFirstRecharge;   // GameHomeland.OnFirstRecharge
 
     public override void OnImplent(UIScriptBase script)
     {
         base.OnImplent(script);
         btnRank.ResetEvent(GameHomeland.Ghl.OnRankEnter);
+        btnMall.ResetEvent(GameHomeland.Ghl.OnMallEnter);
+        btnFirstRecharge.ResetEvent(GameHomeland.Ghl.OnFirstRecharge);
         UpdatePlayerName();
         UpdatePlayerIcon();
         CheckFreeDiamond();

@@ -7,7 +7,7 @@ namespace GameServer
     public partial class Commands
     {
         // BpRewardType of a reward list (5000): Gold, Diamond, ActionPoint (stamina), Item.
-        const int REWARD_GOLD = 1, REWARD_DIAMOND = 2, REWARD_STAMINA = 4, REWARD_ITEM = 5, REWARD_START_ITEM = 10;
+        const int SHOP_RWD_GOLD = 1, SHOP_RWD_DIAMOND = 2, SHOP_RWD_STAMINA = 4, SHOP_RWD_ITEM = 5, SHOP_RWD_START_ITEM = 10;
         // MallGoodTipType and MallGoodLimitType.
         const byte MALL_HOT = 1, MALL_DISCOUNT = 2, MALL_DAILY_LIMIT = 1;
 
@@ -39,7 +39,7 @@ namespace GameServer
         // Message_Item.OnRewardListRcv -> ResourceManager.HanlderRewardContentFromSrv: one reward.
         private static PacketWriter Rewards(int code, int amount)
         {
-            int type = code == 1001 ? REWARD_GOLD : code == 1002 ? REWARD_DIAMOND : code == World.STAMINA ? REWARD_STAMINA : REWARD_ITEM;
+            int type = code == 1001 ? SHOP_RWD_GOLD : code == 1002 ? SHOP_RWD_DIAMOND : code == World.STAMINA ? SHOP_RWD_STAMINA : SHOP_RWD_ITEM;
             return new PacketWriter().Short(1).Byte(type).Int(code).Int(amount);
         }
 
@@ -97,18 +97,18 @@ namespace GameServer
         // Rewards of types whose reward-list entry is (i32 id, i32 amount): gold, diamonds, items, start items.
         private static bool CanGrantReward(int type)
         {
-            return type == REWARD_GOLD || type == REWARD_DIAMOND || type == REWARD_ITEM || type == REWARD_START_ITEM;
+            return type == SHOP_RWD_GOLD || type == SHOP_RWD_DIAMOND || type == SHOP_RWD_ITEM || type == SHOP_RWD_START_ITEM;
         }
 
         private PacketWriter GrantReward(Player p, int type, int id, int amount)
         {
-            if (type == REWARD_START_ITEM)
+            if (type == SHOP_RWD_START_ITEM)
             {
                 int n;
                 p.StartItems.TryGetValue(id, out n);
                 p.StartItems[id] = n + amount;
             }
-            else if (type == REWARD_ITEM)
+            else if (type == SHOP_RWD_ITEM)
             {
                 int n;
                 p.Items.TryGetValue(id, out n);

@@ -215,7 +215,7 @@ namespace GameServer
             List<Packet> list = new List<Packet>();
             list.Add(new Packet(1000, LoginRecord(p, firstToday)));
             list.Add(new Packet(9992, new PacketWriter().Str(p.EncKey).Str(p.EncIV)));
-            list.Add(new Packet(1021, SpecialMenu()));
+            list.Add(new Packet(1021, SpecialMenu(p)));
             list.Add(new Packet(2020, ItemList(p)));
             list.Add(new Packet(8100, CoreList(p)));
             list.Add(new Packet(2000, PlayerAsset(p, now)));
@@ -236,7 +236,7 @@ namespace GameServer
                 .Int(p.Level).Str(p.Name).Str(p.PlayerId).Str(p.ShortId).Str(p.Nation)
                 .Byte(0)                            // first recharge done
                 .Byte(0).Byte(0).Byte(0)            // first recharge pop-ups (mall, shop, not enough diamonds)
-                .Int(0)                             // first recharge package
+                .Int(world.Seed.firstRechargePackage) // first recharge package
                 .Bool(firstToday)
                 .Str(world.RandomName())
                 .Str(p.Icon)                        // read as the player's icon
@@ -328,13 +328,13 @@ namespace GameServer
         }
 
         // Message_Game.OnSpecialMenuItem: feature switches.
-        private static PacketWriter SpecialMenu()
+        private PacketWriter SpecialMenu(Player p)
         {
             PacketWriter w = new PacketWriter();
             // wechat login, week/month/permanent card, rank, survey, pack 1, pack 2, forum, coupon, share
             w.Bool(false).Bool(false).Bool(false).Bool(false).Bool(true).Bool(false).Bool(false).Bool(false).Bool(false).Bool(false).Bool(false);
             w.Byte(0);                              // home card type
-            w.Bool(false).Bool(false).Bool(false).Bool(false);
+            w.Bool(false).Bool(false).Bool(world.LoginPackage(p) != 0).Bool(false);   // recommend pop-ups: for a player with a package
             return w;
         }
 
@@ -463,8 +463,8 @@ namespace GameServer
         // Message_SystemActivity.RcvLoginPackagePop: ok, package to recommend (0 = none).
         private List<Packet> LoginPackagePop(Request r)
         {
-            NeedPlayer(r);
-            return One(1517, new PacketWriter().Byte(1).Int(0));
+            Player p = NeedPlayer(r);
+            return One(1517, new PacketWriter().Byte(1).Int(world.LoginPackage(p)));
         }
 
         // Message_Rank.OnPvpPriceRcv: the ladder's entry prices and rewards, then this server's socket address.

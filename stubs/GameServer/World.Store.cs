@@ -43,6 +43,10 @@ namespace GameServer
             public bool hot { get; set; }
         }
 
+        // The first recharge package (packageAndroidData.xml) the login offers, and the package recommended on the
+        // way into the homeland by login id (the recommend pop-ups are on for those players).
+        public int firstRechargePackage { get; set; }
+        public Dictionary<string, int> loginPackages { get; set; } = new Dictionary<string, int>();
         public List<StoreSeed> store { get; set; } = new List<StoreSeed>();
         public List<MallSeed> mall { get; set; } = new List<MallSeed>();
         public List<RmbSeed> rmbStore { get; set; } = new List<RmbSeed>();
@@ -61,6 +65,12 @@ namespace GameServer
     {
         // Asset codes that are not kept in Player.Assets: stamina and core energy.
         public const int STAMINA = 1003, CORE_ENERGY = 1013;
+
+        public int LoginPackage(Player p)
+        {
+            int id;
+            return Seed.loginPackages.TryGetValue(p.LoginId, out id) ? id : 0;
+        }
 
         public int MallBought(Player p, int shopId)
         {

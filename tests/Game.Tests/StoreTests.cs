@@ -100,4 +100,31 @@ public class StoreTests : GameSession
         Assert.Contains(Good + "hot", Show());
         Click("child1000/btnNormal", "Cav_TipMessage/mainTxt: 钻石不足");
     }
+
+    [Fact]
+    public void FirstRechargeShowsTheLoginsPackageAndItsBuyEndsUnpaid()
+    {
+        const string Fr = "Pop_upWin/hang/Cav_FirstRecharge/";
+        Home();
+        Click("btnFirstRecharge", Fr + "title: 首充礼包");
+        Assert.Contains(Fr + "buyBtn/cost: 6", Show());
+        Assert.Contains("icon(Clone)/name: 钻石", Show());
+
+        Click("Cav_FirstRecharge/buyBtn", "DynamicWin/loadingModule/secondLayer");
+        Run("frames 30");
+        Assert.Contains(Fr + "title", Show());
+        Assert.Contains(TopBar + "btnDiamond/lbDiamond: 100", Show());
+        Assert.Equal(100, ServerAsset(1002));
+    }
+
+    [Fact]
+    public void APlayerWithARecommendedPackageSeesItOnTheWayHome()
+    {
+        EnterHomeland("shopper");
+        Assert.True(RunUntil(() => Show().Contains("icon(Clone)/_rewardTxt: x5000"), 120), "no recommended package");
+        Assert.Contains("Cav_RecommendBuy/bigPanel/des: 大量金币", Show());
+        Assert.Contains("Cav_RecommendBuy/bigPanel/priceGo/price: 现价：¥50", Show());
+        Run("click Cav_RecommendBuy/backBtn", "frames 5");
+        Assert.Contains("Cav_RecommendBuy/bigPanel/des: 大量金币  (off-screen)", Show());
+    }
 }

@@ -57,7 +57,15 @@ namespace GameServer
             return ranked;
         }
 
-        // Adds the player's friends to a friend ranking (the friends area keeps the friend lists).
-        partial void RankFriends(Player p, List<Player> into);
+        // Adds the player's friends to a friend ranking.
+        private void RankFriends(Player p, List<Player> into)
+        {
+            foreach (string id in p.Friends)
+            {
+                Player f = FindById(id);
+                if (f != null)
+                    into.Add(f);
+            }
+        }
     }
 }

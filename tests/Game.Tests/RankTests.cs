@@ -9,6 +9,8 @@ public class RankTests : GameSession
 
     void OpenRank()
     {
+        lock (server.World)
+            server.World.MakeFriends(ServerPlayer(), ServerPlayer("rank-c"));
         EnterHomeland("demo");
         Assert.True(RunUntil(() => GameManager.CurrEvent.enabled, 600), "the homeland takes no input");
         Run("click btnRank");
@@ -47,9 +49,9 @@ public class RankTests : GameSession
         Assert.Equal("Demo", names[names.Count - 1]);
         Assert.Contains("noRank/tip/txt: 远方的兔子们", Show());
 
-        // Friends: no friends here, the player alone.
+        // Friends: the player and its friend.
         Click("tabTop/tab1");
-        Assert.Equal(new[] { "Demo" }, RowNames());
+        Assert.Equal(new[] { "Dash Ears", "Demo" }, RowNames());
         Assert.Contains("tabTop/active1/txt: 好友榜", Show());
     }
 
@@ -75,5 +77,13 @@ public class RankTests : GameSession
         OpenRank();
         Assert.Equal(new[] { "Bolt Bunny", "Demo", "Hop Star" }, RowNames().GetRange(0, 3));
         Assert.Contains("nameSelfGo/nameTxt: Demo", Show());
+    }
+
+    [Fact]
+    public void ARowsIconOpensThatPlayersProfile()
+    {
+        OpenRank();
+        Run("click RankItem(Clone)/playerIcon/iconResponse#1");
+        Assert.True(RunUntil(() => Show().Contains("Cav_PlayerDetail/roleName: Bolt Bunny\n"), 60), "no profile of the first row");
     }
 }

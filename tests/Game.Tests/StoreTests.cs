@@ -90,6 +90,7 @@ public class StoreTests : GameSession
 
         Click("child1000/btnDiscount", Good + "limit/tipLimitTxt: 1/2");
         Assert.Contains(TopBar + "btnGold/lbGold: 4600", Show());
+        Run("click Cav_PopReward/black", "frames 5");
         Click("child1000/btnDiscount", Good + "btnInactive/txt");
         Assert.Contains(TopBar + "btnGold/lbGold: 4200", Show());
         lock (server.World)
@@ -118,13 +119,18 @@ public class StoreTests : GameSession
     }
 
     [Fact]
-    public void APlayerWithARecommendedPackageSeesItOnTheWayHome()
+    public void ARecommendedPackageShowsOnTheWayHomeAndIsBoughtWithDiamonds()
     {
         EnterHomeland("shopper");
         Assert.True(RunUntil(() => Show().Contains("icon(Clone)/_rewardTxt: x5000"), 120), "no recommended package");
         Assert.Contains("Cav_RecommendBuy/bigPanel/des: 大量金币", Show());
         Assert.Contains("Cav_RecommendBuy/bigPanel/priceGo/price: 现价：¥50", Show());
-        Run("click Cav_RecommendBuy/backBtn", "frames 5");
+        // Bought with diamonds (BuyResPacket 2005): the offer closes, the package opens.
+        Click("bigPanel/buyBtn", "Cav_PopReward/title: 礼包已打开");
         Assert.Contains("Cav_RecommendBuy/bigPanel/des: 大量金币  (off-screen)", Show());
+        Assert.Contains(TopBar + "btnGold/lbGold: 10000", Show());
+        Assert.Contains(TopBar + "btnDiamond/lbDiamond: 50", Show());
+        lock (server.World)
+            Assert.Equal(50, server.World.Asset(ServerPlayer("shopper"), 1002));
     }
 }

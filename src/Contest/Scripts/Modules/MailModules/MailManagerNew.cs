@@ -144,6 +144,7 @@ public class MailManagerNew : SingletonBase<MailManagerNew>
                     ItemInfosBase<MailInfoBase> list = GetList(type);
                     list.Clear();
 					SingletonBase<GameManager>.getInstance().ShowUITip("tip_friendmail_ok");
+                    ResetUI();
                 }
                 break;
         }
@@ -197,6 +198,7 @@ public class MailManagerNew : SingletonBase<MailManagerNew>
 			}
 		}
 		SingletonBase<GameManager>.getInstance().ShowUITip("tip_friendmail_ok");
+		ResetUI();
 	}
 
     private void MailAllOk(MailListType type)

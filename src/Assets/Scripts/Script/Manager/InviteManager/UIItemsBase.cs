@@ -20,7 +20,7 @@ public class UIItemsBase : MonoBehaviour,IItems
     {
     }
 
-    // LoopScrollRect tells a cell its index with this message.
+    // LoopScrollRect tells each cell its index by SendMessage("ScrollCellIndex").
     void ScrollCellIndex(int index)
     {
         Init(index);

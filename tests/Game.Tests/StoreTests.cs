@@ -78,4 +78,59 @@ public class StoreTests : GameSession
         Click("tabs/tab1", Store + "grid/child1000/buyNum: x10");
         Assert.Contains(Store + "tabs/active1/txt: 徽章", Show());
     }
+
+    [Fact]
+    public void MallSellsAtTheDiscountUpToTheDailyLimit()
+    {
+        const string Good = "Cav_Mall/grid/child1000/";
+        Home();
+        Click("btnMall", Good + "btnDiscount/txt2: 400");
+        Assert.Contains("Cav_Mall/tabs/tab3/acGo/txt: 热卖", Show());
+        Assert.Contains(Good + "limit/tipLimitTxt: 0/2", Show());
+
+        Click("child1000/btnDiscount", Good + "limit/tipLimitTxt: 1/2");
+        Assert.Contains(TopBar + "btnGold/lbGold: 4600", Show());
+        Run("click Cav_PopReward/black", "frames 5");
+        Click("child1000/btnDiscount", Good + "btnInactive/txt");
+        Assert.Contains(TopBar + "btnGold/lbGold: 4200", Show());
+        lock (server.World)
+            Assert.Equal(10, ServerPlayer().StartItems[1]);
+
+        // The rabbits' tab: a hot good at its full price, too dear for the player's diamonds.
+        Click("tabs/tab2/inGo", Good + "btnNormal/txt: 200");
+        Assert.Contains(Good + "hot", Show());
+        Click("child1000/btnNormal", "Cav_TipMessage/mainTxt: 钻石不足");
+    }
+
+    [Fact]
+    public void FirstRechargeShowsTheLoginsPackageAndItsBuyEndsUnpaid()
+    {
+        const string Fr = "Pop_upWin/hang/Cav_FirstRecharge/";
+        Home();
+        Click("btnFirstRecharge", Fr + "title: 首充礼包");
+        Assert.Contains(Fr + "buyBtn/cost: 6", Show());
+        Assert.Contains("icon(Clone)/name: 钻石", Show());
+
+        Click("Cav_FirstRecharge/buyBtn", "DynamicWin/loadingModule/secondLayer");
+        Run("frames 30");
+        Assert.Contains(Fr + "title", Show());
+        Assert.Contains(TopBar + "btnDiamond/lbDiamond: 100", Show());
+        Assert.Equal(100, ServerAsset(1002));
+    }
+
+    [Fact]
+    public void ARecommendedPackageShowsOnTheWayHomeAndIsBoughtWithDiamonds()
+    {
+        EnterHomeland("shopper");
+        Assert.True(RunUntil(() => Show().Contains("icon(Clone)/_rewardTxt: x5000"), 120), "no recommended package");
+        Assert.Contains("Cav_RecommendBuy/bigPanel/des: 大量金币", Show());
+        Assert.Contains("Cav_RecommendBuy/bigPanel/priceGo/price: 现价：¥50", Show());
+        // Bought with diamonds (BuyResPacket 2005): the offer closes, the package opens.
+        Click("bigPanel/buyBtn", "Cav_PopReward/title: 礼包已打开");
+        Assert.Contains("Cav_RecommendBuy/bigPanel/des: 大量金币  (off-screen)", Show());
+        Assert.Contains(TopBar + "btnGold/lbGold: 10000", Show());
+        Assert.Contains(TopBar + "btnDiamond/lbDiamond: 50", Show());
+        lock (server.World)
+            Assert.Equal(50, server.World.Asset(ServerPlayer("shopper"), 1002));
+    }
 }

@@ -33,7 +33,7 @@ namespace GameServer
         // Friends' player ids, oldest first.
         public List<string> Friends = new List<string>();
         // Today's stamina: friends I asked, friends I gave to.
-        public DateTime VitDay = DateTime.MinValue;
+        public DateTime FriendVitDay = DateTime.MinValue;
         public HashSet<string> AskedToday = new HashSet<string>();
         public HashSet<string> GivenToday = new HashSet<string>();
         // The player whose invite code I entered; the invite boxes I took ("friend id:box").
@@ -61,9 +61,9 @@ namespace GameServer
         // Today's ask and give marks, cleared on a new day.
         public Player VitToday(Player p)
         {
-            if (p.VitDay != DateTime.UtcNow.Date)
+            if (p.FriendVitDay != DateTime.UtcNow.Date)
             {
-                p.VitDay = DateTime.UtcNow.Date;
+                p.FriendVitDay = DateTime.UtcNow.Date;
                 p.AskedToday.Clear();
                 p.GivenToday.Clear();
             }

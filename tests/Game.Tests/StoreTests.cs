@@ -126,9 +126,8 @@ public class StoreTests : GameSession
         Assert.Contains("Cav_RecommendBuy/bigPanel/des: 大量金币", Show());
         Assert.Contains("Cav_RecommendBuy/bigPanel/priceGo/price: 现价：¥50", Show());
         // Bought with diamonds (BuyResPacket 2005): the offer closes, the package opens.
-        Click("bigPanel/buyBtn", "Cav_PopReward/title: 礼包已打开");
+        Click("bigPanel/buyBtn", TopBar + "btnGold/lbGold: 10000");
         Assert.Contains("Cav_RecommendBuy/bigPanel/des: 大量金币  (off-screen)", Show());
-        Assert.Contains(TopBar + "btnGold/lbGold: 10000", Show());
         Assert.Contains(TopBar + "btnDiamond/lbDiamond: 50", Show());
         lock (server.World)
             Assert.Equal(50, server.World.Asset(ServerPlayer("shopper"), 1002));

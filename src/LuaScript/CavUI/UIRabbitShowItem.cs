@@ -180,7 +180,12 @@ public class UIRabbitShowItem : UIScriptItem
 
     private void OnClickChoose()
     {
-        if (rabbitInfo.IsOwn && rabbitInfo != GameManager._Player.GetOnRaceRabbit())
+        object from = LuaCavManager.Current.csharpScript.GetUIPara();   // a treasure type when a treasure run's prepare screen opened it
+        if (rabbitInfo.IsOwn && from is int && (int)from >= (int)TreasureSpaceType.Gold && (int)from <= (int)TreasureSpaceType.Box)
+        {
+            Message_Level.SendTreasureChangeRabbit((int)from, rabbitInfo.Id);
+        }
+        else if (rabbitInfo.IsOwn && rabbitInfo != GameManager._Player.GetOnRaceRabbit())
         {
             Message_Rabbit.SendRabbitGoRaceMessage(rabbitInfo.BaseProp.rabbitId);
         }

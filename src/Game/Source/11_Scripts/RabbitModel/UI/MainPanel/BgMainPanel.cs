@@ -19,6 +19,7 @@ public class BgMainPanel : UIScriptModule
     public SingleUIResponse btnRabbit, btnCore, btnTreasure, btnRank, btnPvp, btnFriend, activityBtn, welfareBtn, btnMall,
         btnVip, btnFirstRecharge, weekCardBtn, btnInvite, btnInvtCode, btnTraval, btnQQCheckIn, btnQQGift, btnSetKey,
         btnAddPoint, btnSurvey, btnForum, btnConfig, btnEnergy, btnCustomerService, btnChangeName;
+    public SingleUIResponse btnCake;            // the cake contest (Message_Cake: GetCakeInfo, then CakeView)
 
     protected override void Awake()
     {
@@ -49,6 +50,7 @@ public class BgMainPanel : UIScriptModule
         On(btnEnergy, () => GameHomeland.Ghl.OnEnergyEnter());
         On(btnCustomerService, () => GameHomeland.Ghl.OnCustomerService());
         On(btnChangeName, () => LuaCavManager.BG.ChangeName());
+        On(btnCake, () => Message_Cake.TrySend(RaceMatchType.League));
         SingleUIResponse.Get(bigDiamond).AddEvent(() => GameHomeland.Ghl.OnHomeFreeDiamondEnter(), UIEventType.Click);
         SingleUIResponse.Get(freeAp).AddEvent(() => GameHomeland.Ghl.OnHomeFreeApEnter(), UIEventType.Click);
     }

@@ -1,0 +1,100 @@
+// Stands in for the game's server: the endless run (AddPoint 3035, RaceItemPurchase 8003, LevelEnter 3001 for the
+// endless race, level 999) and the cake event (GetCakeInfo 3032).
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public partial class Commands
+    {
+        public const int ENDLESS_LEVEL = 999;
+        const int ASSET_ENDLESS_KEY = 1016;
+
+        partial void RegisterEndless()
+        {
+            handlers[3035] = AddPoint;
+            handlers[8003] = RaceItemPurchase;
+            handlers[3032] = CakeInfo;
+        }
+
+        // Message_AddPoint.OnAddPoint: ok, f32 the score bonus (a tenth a VIP level).
+        private List<Packet> AddPoint(Request r)
+        {
+            Player p = NeedPlayer(r);
+            return One(3035, new PacketWriter().Byte(1).Float(0.1f * p.VipLevel));
+        }
+
+        // The chosen start items ("1,3"), bought at their prices: ok, then the assets (2000); 0 when one is short.
+        private List<Packet> RaceItemPurchase(Request r)
+        {
+            Player p = NeedPlayer(r);
+            Dictionary<int, int> cost = new Dictionary<int, int>();
+            foreach (string id in (r.Str("preMatchItemStr") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+            {
+                List<int> price;
+                if (!world.Seed.raceItemPrices.TryGetValue(id.Trim(), out price))
+                    throw new BadRequest();
+                int c;
+                cost.TryGetValue(price[0], out c);
+                cost[price[0]] = c + price[1];
+            }
+            foreach (KeyValuePair<int, int> c in cost)
+                if (world.Asset(p, c.Key) < c.Value)
+                    return One(8003, new PacketWriter().Byte(0));
+            foreach (KeyValuePair<int, int> c in cost)
+                p.Assets[c.Key] -= c.Value;
+            return WithAssets(new Packet(8003, new PacketWriter().Byte(1)), p);
+        }
+
+        // LevelEnter for the endless race: it costs the endless stamina and a key if the player has one. The reply as
+        // the level's (FillRaceData), then RaceInfo.InitEndlessRace: s16 track (-1), i32 best score, friends' runs
+        // (none kept), the difficulty, damage and item-distance lists, respawn diamonds, checkpoints and times, the
+        // free respawn distance, the speed-up and the reward boxes; the rabbit's props. The assets follow (2000).
+        private List<Packet> EndlessEnter(Request r)
+        {
+            Player p = NeedPlayer(r);
+            long now = World.NowMs(), remain;
+            int stamina = world.Stamina(p, now, out remain);
+            if (stamina < world.Seed.endlessStaminaCost)
+                return One(3001, new PacketWriter().Byte(0));
+            SpendStamina(p, stamina - world.Seed.endlessStaminaCost, now);
+            if (world.Asset(p, ASSET_ENDLESS_KEY) > 0)
+                p.Assets[ASSET_ENDLESS_KEY]--;
+            p.EndlessRuns++;
+            RabbitState rs = p.Rabbits[p.OnRaceRabbit];
+            PacketWriter w = new PacketWriter().Byte(1).Int(++p.EndlessRaceId).Short(1);
+            LevelRacePlayer(w, p, rs);
+            w.Bool(false).Short(-1).Int((int)world.RankScores(p)[0]).Short(0);
+            w.Str("98_1_2_3").Str("1_1.2_1.5_2").Str("300,600,900").Int(10);
+            w.Float(500).Float(500).Float(20).Float(30).Float(1000).Float(0.1f).Float(0.05f).Str("1,2,3");
+            w.Short(1).Int(rs.Id).PropList(RabbitProps(rs.Level));
+            return WithAssets(new Packet(3001, w), p);
+        }
+    
+        // Message_Cake.RcvGetCakeInfo: the cake contest is the endless score's contest, among every player (League, 1)
+        // or the player and friends (Friend, 2): ok, no alert, b match type, i32 group, i64 ms left, str country,
+        // s16 own rank (0: none), i32 score, b up, i32 best; arr<CakeRankInfo>; for the league (the handler reads it
+        // when its parameter is 1) b no tip, b no news.
+        private List<Packet> CakeInfo(Request r)
+        {
+            Player p = NeedPlayer(r);
+            int type = r.Int("applyMatchType");
+            if (type != 1 && type != 2)
+                throw new BadRequest();
+            List<Player> ranked = world.Ranking(p, 0, type == 2);
+            long score = world.RankScores(p)[0];
+            PacketWriter w = new PacketWriter().Byte(1).Byte(0).Byte(type).Int(1).Long(world.Seed.rankMinutesLeft * 60000)
+                .Str(world.Seed.nation).Short(ranked.IndexOf(p) + 1).Int((int)score).Byte(0).Int((int)p.EndlessScore);
+            w.Short(ranked.Count);
+            for (int i = 0; i < ranked.Count; i++)
+            {
+                Player x = ranked[i];
+                w.Short(i + 1).Str(x.PlayerId).Str(x.Name).Str(x.Icon).Int(x.VipLevel).Byte(0).Str(world.Seed.nation)
+                 .Int((int)world.RankScores(x)[0]).Byte(0);
+            }
+            if (type == 1)
+                w.Byte(0).Byte(0);
+            return One(3032, w);
+        }
+    }
+}

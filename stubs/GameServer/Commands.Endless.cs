@@ -62,8 +62,10 @@ namespace GameServer
                 p.Assets[ASSET_ENDLESS_KEY]--;
             p.EndlessRuns++;
             RabbitState rs = p.Rabbits[p.OnRaceRabbit];
-            PacketWriter w = new PacketWriter().Byte(1).Int(++p.EndlessRaceId).Short(1);
-            LevelRacePlayer(w, p, rs);
+            p.RaceLevel = ENDLESS_LEVEL;
+            p.RaceId = nextRaceId++;
+            PacketWriter w = new PacketWriter().Byte(1).Int(p.RaceId).Short(1);
+            Racer(w, p.Name, p.PlayerId, p.Icon, p.VipLevel, 1, rs.Id, rs.NowAvatar, p.WornCore, "");
             w.Bool(false).Short(-1).Int((int)world.RankScores(p)[0]).Short(0);
             w.Str("98_1_2_3").Str("1_1.2_1.5_2").Str("300,600,900").Int(10);
             w.Float(500).Float(500).Float(20).Float(30).Float(1000).Float(0.1f).Float(0.05f).Str("1,2,3");

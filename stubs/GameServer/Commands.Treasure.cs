@@ -137,8 +137,10 @@ namespace GameServer
             else
                 p.PieceRunsUsed++;
             RabbitState rs = p.Rabbits[ts.LastRabbit];
-            PacketWriter w = new PacketWriter().Byte(1).Int(++p.TreasureRaceId).Short(1);
-            LevelRacePlayer(w, p, rs);
+            p.RaceLevel = type;
+            p.RaceId = nextRaceId++;
+            PacketWriter w = new PacketWriter().Byte(1).Int(p.RaceId).Short(1);
+            Racer(w, p.Name, p.PlayerId, p.Icon, p.VipLevel, 1, rs.Id, rs.NowAvatar, ts.LastCore, "");
             w.Bool(false).Int(world.Seed.treasureLevel).Int(10).Int(20);
             if (type == 3)
                 w.Float(500);

@@ -11,7 +11,6 @@ namespace GameServer
 
     public partial class Player
     {
-        public int EndlessRaceId;
         // Endless runs entered (each is one cake of the cake event).
         public int EndlessRuns;
     }

@@ -38,6 +38,5 @@ namespace GameServer
         // Treasure space type -> the rabbit and core chosen for it (its pieces too), its runs and best score.
         public Dictionary<int, TreasureState> Treasures = new Dictionary<int, TreasureState>();
         public int PieceRunsUsed;
-        public int TreasureRaceId;
     }
 }

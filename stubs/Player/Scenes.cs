@@ -22,8 +22,9 @@ namespace Player
         };
 
         // Per-run Inspector values that the player's options change: LoginScene.isPatch (--patch), LoginScene.publisher
-        // (--publisher; for the QQ hall, its start arguments ID=openId,Key=openKey carry the --account it signed in).
-        public static bool Patch;
+        // (--publisher; for the QQ hall, its start arguments ID=openId,Key=openKey carry the --account it signed in),
+        // RaceScene.isDebug (--debug-race, the race scene opened on its own as in the editor).
+        public static bool Patch, DebugRace;
         public static string Publisher;
 
         public static void Install()
@@ -63,6 +64,9 @@ namespace Player
                         login.isTestArgs = !string.IsNullOrEmpty(account);
                         login.TestArgs = "ID=" + account + ",Key=hall-" + account;
                     }
+            foreach (Transform root in roots)
+                foreach (RaceScene race in root.GetComponentsInChildren<RaceScene>(true))
+                    race.isDebug = DebugRace;
         }
     }
 }

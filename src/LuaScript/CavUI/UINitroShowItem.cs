@@ -157,7 +157,12 @@ public class UINitroShowItem : UIScriptItem
 
     private void OnClickChoose()
     {
-        if (nitroCoreInfo.IsHas && nitroCoreInfo.IsWearedCore == false )
+        object from = LuaCavManager.Current.csharpScript.GetUIPara();   // a treasure type when a treasure run's prepare screen opened it
+        if (nitroCoreInfo.IsHas && from is int && (int)from >= (int)TreasureSpaceType.Gold && (int)from <= (int)TreasureSpaceType.Box)
+        {
+            Message_Level.SendTreasureChangeCore((TreasureSpaceType)(int)from, nitroCoreInfo.Id);
+        }
+        else if (nitroCoreInfo.IsHas && nitroCoreInfo.IsWearedCore == false )
         {
             NitroCoreInfoController.Instance.Choosen(nitroCoreInfo );
             Message_Core.SendNitroWearMessage(nitroCoreInfo.Id);

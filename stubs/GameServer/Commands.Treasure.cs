@@ -40,7 +40,7 @@ namespace GameServer
         // The score and extra factors of a choice: the recommended rabbit and core add to them.
         private static void TreasureFactors(PacketWriter w, TreasureState ts, Seed.TreasureSeed s)
         {
-            w.Float((ts.LastRabbit == s.recRabbit ? 0.2f : 0) + (ts.LastCore == s.recCore ? 0.1f : 0));
+            w.Float((ts.LastRabbit == s.recRabbit ? 0.25f : 0) + (ts.LastCore == s.recCore ? 0.125f : 0));
             w.Float(ts.LastRabbit == s.recRabbit ? 0.3f : 0.1f);
         }
 

@@ -97,4 +97,28 @@ public class TreasureTests : GameSession
         Assert.True(InHomeland());
         Assert.Equal(0, ServerPlayer().RaceId);
     }
+
+    // The pieces (3031) by the item-origin link's entry (GameHomeland.OnPieceViewEnter): the home's btn_home_piece asks
+    // LevelInfoController.IsPassLevel(1010) first, a level the tables here do not have. A piece's run goes with its rabbit.
+    [Fact]
+    public void PiecesThenAPieceRun()
+    {
+        EnterHomeland();
+        Assert.True(RunUntil(() => GameManager.CurrEvent.enabled, 600), "input stays off");
+        GameHomeland.Ghl.OnPieceViewEnter(0);
+        const string Piece = "HomelandWin/hang/Cav_PieceMain/list/pieceItem(Clone)/";
+        See(Piece + "lbUnlockInfo#2: 解锁小黑兔");                           // level 1011 not passed yet
+        string screen = Show();
+        Assert.Contains(Piece + "lbRabbitName: 小灰兔", screen);
+        Assert.Contains(Piece + "lbGoldNameTag: 金币岛", screen);
+        Assert.Contains("Cav_PieceMain/lbRemainCount: 剩余次数：3", screen);
+        Assert.DoesNotContain(Piece + "btnPiece#2", screen);
+
+        Run("click " + Piece + "btnPiece");
+        See(Ready + "TitleText: 小灰兔");
+        Run("frames 30", "click " + Ready + "GoBtn");
+        Assert.True(RunUntil(() => RaceScene.getInstance() != null, 300), "no race scene");
+        Assert.Equal(1, ServerPlayer().PieceRunsUsed);
+        Assert.Equal(0, ServerPlayer().Treasures[1].Runs);
+    }
 }

@@ -41,7 +41,7 @@ namespace GameServer
         private static void TreasureFactors(PacketWriter w, TreasureState ts, Seed.TreasureSeed s)
         {
             w.Float((ts.LastRabbit == s.recRabbit ? 0.25f : 0) + (ts.LastCore == s.recCore ? 0.125f : 0));
-            w.Float(ts.LastRabbit == s.recRabbit ? 0.3f : 0.1f);
+            w.Float(ts.LastRabbit == s.recRabbit ? 0.5f : 0.25f);
         }
 
         // TreasureSpaceInfo.InitWithBm (a space) or InitPieceWithBm (a piece), unlocked ones with their state.

@@ -47,9 +47,9 @@ namespace GameServer
         }
 
         // LevelEnter for the endless race: it costs the endless stamina and a key if the player has one. The reply as
-        // the level's (FillRaceData), then RaceInfo.InitEndlessRace: s16 track (-1), i32 best score, friends' runs
-        // (none kept), the difficulty, damage and item-distance lists, respawn diamonds, checkpoints and times, the
-        // free respawn distance, the speed-up and the reward boxes; the rabbit's props. The assets follow (2000).
+        // the race's (FillRaceData: the player alone), then RaceInfo.InitEndlessRace: s16 track (-1), i32 best score,
+        // friends' runs (none kept), the difficulty, damage and item-distance lists, respawn diamonds, checkpoints and
+        // times, the free respawn distance, the speed-up and the reward boxes; the rabbit's props. The assets follow (2000).
         private List<Packet> EndlessEnter(Request r)
         {
             Player p = NeedPlayer(r);
@@ -60,7 +60,6 @@ namespace GameServer
             SpendStamina(p, stamina - world.Seed.endlessStaminaCost, now);
             if (world.Asset(p, ASSET_ENDLESS_KEY) > 0)
                 p.Assets[ASSET_ENDLESS_KEY]--;
-            p.EndlessRuns++;
             RabbitState rs = p.Rabbits[p.OnRaceRabbit];
             p.RaceLevel = ENDLESS_LEVEL;
             p.RaceId = nextRaceId++;

@@ -85,6 +85,8 @@ namespace GameServer
         partial void RegisterLevel(); partial void RegisterRace(); partial void RegisterRabbits(); partial void RegisterCores();
         partial void RegisterTreasure(); partial void RegisterActivities(); partial void RegisterQQ(); partial void RegisterGuide();
         partial void RegisterTips();
+        // Pushes that ride on any reply (an area's timers).
+        partial void AfterCommand(Request r, List<Packet> replies);
 
         public bool Knows(short cmdId)
         {
@@ -100,7 +102,9 @@ namespace GameServer
                     return Error(r.CmdId, ALERT_UNKNOWN_CMD);
                 try
                 {
-                    return h(r);
+                    List<Packet> replies = h(r);
+                    AfterCommand(r, replies);
+                    return replies;
                 }
                 catch (BadRequest)
                 {
@@ -218,7 +222,7 @@ namespace GameServer
             List<Packet> list = new List<Packet>();
             list.Add(new Packet(1000, LoginRecord(p, firstToday)));
             list.Add(new Packet(9992, new PacketWriter().Str(p.EncKey).Str(p.EncIV)));
-            list.Add(new Packet(1021, SpecialMenu()));
+            list.Add(new Packet(1021, SpecialMenu(p)));
             list.Add(new Packet(2020, ItemList(p)));
             list.Add(new Packet(8100, CoreList(p)));
             list.Add(new Packet(2000, PlayerAsset(p, now)));
@@ -239,7 +243,7 @@ namespace GameServer
                 .Int(p.Level).Str(p.Name).Str(p.PlayerId).Str(p.ShortId).Str(p.Nation)
                 .Byte(0)                            // first recharge done
                 .Byte(0).Byte(0).Byte(0)            // first recharge pop-ups (mall, shop, not enough diamonds)
-                .Int(0)                             // first recharge package
+                .Int(world.Seed.firstRechargePackage) // first recharge package
                 .Bool(firstToday)
                 .Str(world.RandomName())
                 .Str(p.Icon)                        // read as the player's icon
@@ -253,7 +257,8 @@ namespace GameServer
             else
                 w.Byte(0);
             WriteMailCounts(w, p);                  // unread mail counts by type
-            w.Byte(0).Byte(0).Byte(0).Byte(0);      // blue VIP reward, invite box, shared, shared today
+            w.Byte(0);                              // blue VIP reward
+            WriteInviteShare(w, p);                 // invite box, shared, shared today
             w.Int(world.Asset(p, 1016)).Byte(0);    // endless key, endless double-score event
             // System constants, then the final property list.
             w.Float(s.staminaSecPerPoint).Int(s.staminaMax).Int(s.endlessStaminaCost).Int(s.wipeOutMax)
@@ -322,13 +327,13 @@ namespace GameServer
         }
 
         // Message_Game.OnSpecialMenuItem: feature switches.
-        private static PacketWriter SpecialMenu()
+        private PacketWriter SpecialMenu(Player p)
         {
             PacketWriter w = new PacketWriter();
             // wechat login, week/month/permanent card, rank, survey, pack 1, pack 2, forum, coupon, share
             w.Bool(false).Bool(false).Bool(false).Bool(false).Bool(true).Bool(false).Bool(false).Bool(false).Bool(false).Bool(false).Bool(false);
             w.Byte(0);                              // home card type
-            w.Bool(false).Bool(false).Bool(false).Bool(false);
+            w.Bool(false).Bool(false).Bool(world.LoginPackage(p) != 0).Bool(false);   // recommend pop-ups: for a player with a package
             return w;
         }
 
@@ -404,7 +409,7 @@ namespace GameServer
                     p.Levels.TryGetValue(levelId, out ls);
                     ls = ls ?? new LevelState();
                     w.Int(levelId).Bool(ls.Unlocked).Int(ls.Star).Int(ls.Eva)
-                     .Int(s.levelStamina).Int(s.levelStamina).Int(s.levelChallenges - ls.ChallengesUsed).Int(0).Int(s.wipeOutMax);
+                     .Int(s.levelStamina).Int(s.levelStamina).Int(s.levelChallenges - ls.ChallengesUsed).Int(0).Int(LevelSweepsLeft(p, levelId));
                 }
             }
             return w;
@@ -453,8 +458,8 @@ namespace GameServer
         // Message_SystemActivity.RcvLoginPackagePop: ok, package to recommend (0 = none).
         private List<Packet> LoginPackagePop(Request r)
         {
-            NeedPlayer(r);
-            return One(1517, new PacketWriter().Byte(1).Int(0));
+            Player p = NeedPlayer(r);
+            return One(1517, new PacketWriter().Byte(1).Int(world.LoginPackage(p)));
         }
 
         // Message_Rank.OnPvpPriceRcv: the ladder's entry prices and rewards, then this server's socket address.

@@ -57,7 +57,7 @@ namespace GameServer
             int stamina = world.Stamina(p, now, out remain);
             if (stamina < world.Seed.endlessStaminaCost)
                 return One(3001, new PacketWriter().Byte(0));
-            SpendStamina(p, stamina - world.Seed.endlessStaminaCost, now);
+            LevelSpendStamina(p, stamina - world.Seed.endlessStaminaCost, now);
             if (world.Asset(p, ASSET_ENDLESS_KEY) > 0)
                 p.Assets[ASSET_ENDLESS_KEY]--;
             RabbitState rs = p.Rabbits[p.OnRaceRabbit];

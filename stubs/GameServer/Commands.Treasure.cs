@@ -34,7 +34,7 @@ namespace GameServer
 
         private bool TreasureUnlocked(Player p, Seed.TreasureSeed s)
         {
-            return LevelOf(p, s.level).Star > 0;
+            return s.level == 0 || LevelStateOf(p, s.level).Star > 0;
         }
 
         // The score and extra factors of a choice: the recommended rabbit and core add to them.
@@ -131,7 +131,7 @@ namespace GameServer
             bool runsLeft = piece == 0 ? ts.Runs < world.Seed.treasureRuns : p.PieceRunsUsed < world.Seed.pieceRuns;
             if (!TreasureUnlocked(p, s) || !runsLeft || stamina < world.Seed.treasureStamina)
                 return One(3001, new PacketWriter().Byte(0));
-            SpendStamina(p, stamina - world.Seed.treasureStamina, now);
+            LevelSpendStamina(p, stamina - world.Seed.treasureStamina, now);
             if (piece == 0)
                 ts.Runs++;
             else

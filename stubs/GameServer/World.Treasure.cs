@@ -11,7 +11,7 @@ namespace GameServer
             public int type { get; set; }       // TreasureSpaceType: 1 gold, 2 energy, 3 box
             public int rabbit { get; set; }     // a piece's rabbit (0 for a space)
             public int sysId { get; set; }
-            public int level { get; set; }      // passed (a star or more): unlocked
+            public int level { get; set; }      // passed (a star or more): unlocked; 0: open from the start
             public int recRabbit { get; set; }  // recommended rabbit and core
             public int recCore { get; set; }
         }

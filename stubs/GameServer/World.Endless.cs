@@ -1,0 +1,11 @@
+// Stands in for the game's server: the endless run's seed (the start items' prices).
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public partial class Seed
+    {
+        // Start item id -> [asset code, price] (startItemData's item_price: 1 gold, 2 diamonds).
+        public Dictionary<string, List<int>> raceItemPrices { get; set; } = new Dictionary<string, List<int>>();
+    }
+}

@@ -54,10 +54,10 @@ public class FriendTests : GameSession
     public void AddingAFriendByListOrIdSendsARequestAndAnUnknownIdIsRefused()
     {
         OpenFriends("addListBtn");
-        Assert.Contains(AddCell + "playerName: Bunny", Screen());
+        Assert.Contains(AddCell + "playerName: Racer", Screen());       // the seed's first player who is not a friend
         Run("click " + AddCell + "addBtn#1", "frames 10");
         Assert.Contains(Tip + "申请成功", Screen());
-        Assert.Contains(Server("bunny").Mails, m => m.Type == GameServer.MailState.APPLY && m.From == Server("demo").PlayerId);
+        Assert.Contains(Server("racer").Mails, m => m.Type == GameServer.MailState.APPLY && m.From == Server("demo").PlayerId);
 
         Run("type nameInput " + Server("hopper").ShortId, "click addPanel/addBtn", "frames 10");
         Assert.Contains(Server("hopper").Mails, m => m.Type == GameServer.MailState.APPLY);
@@ -132,7 +132,7 @@ public class FriendTests : GameSession
         Assert.Contains(TopBar + "btnGold/lbGold: 5300", Screen());
         Run("click confirm", "frames 10");
         Assert.Equal(5300, Server("demo").Assets[1001]);
-        Run("click closeBtn", "frames 5");
+        Run("click Cav_PopReward/black", "frames 5", "click closeBtn", "frames 5");
         Assert.DoesNotContain("Cav_PopInvt/codeInput", Screen());
     }
 

@@ -78,13 +78,14 @@ namespace GameServer
             RegisterHomeland(); RegisterMail(); RegisterRank(); RegisterStore(); RegisterFriends(); RegisterMultiplayer();
             RegisterPvp(); RegisterEndless(); RegisterLevel(); RegisterRace(); RegisterRabbits(); RegisterCores();
             RegisterTreasure(); RegisterActivities(); RegisterQQ(); RegisterGuide(); RegisterTips();
+            RegisterResults();
         }
 
         partial void RegisterHomeland(); partial void RegisterMail(); partial void RegisterRank(); partial void RegisterStore();
         partial void RegisterFriends(); partial void RegisterMultiplayer(); partial void RegisterPvp(); partial void RegisterEndless();
         partial void RegisterLevel(); partial void RegisterRace(); partial void RegisterRabbits(); partial void RegisterCores();
         partial void RegisterTreasure(); partial void RegisterActivities(); partial void RegisterQQ(); partial void RegisterGuide();
-        partial void RegisterTips();
+        partial void RegisterTips(); partial void RegisterResults();
         // Pushes that ride on any reply (an area's timers).
         partial void AfterCommand(Request r, List<Packet> replies);
 

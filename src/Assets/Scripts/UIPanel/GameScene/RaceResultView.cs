@@ -23,7 +23,13 @@ public class RaceResultView : UIScriptBase
         else
         {
             var info = SingletonBase<RaceManager>.getInstance().yourRacePlayerInfo;
-            if (info.scoreRecordType > 0 || info.isBestCombo || info.isBestPerfect || info.winEndlessFriend != null)
+            if (data.raceType == RaceType.PVE && !data.isWin)
+            {
+                cavId = 2;
+                scriptModuleGrp[2].OnImplent(this);
+                scriptModuleGrp[2].Visible = true;
+            }
+            else if (info.scoreRecordType > 0 || info.isBestCombo || info.isBestPerfect || info.winEndlessFriend != null || data.raceType == RaceType.PVE)
             {
                 scriptModuleGrp[0].OnImplent(this);
                 scriptModuleGrp[0].Visible = true;

@@ -51,8 +51,9 @@ public class ResultTests : GameSession
     {
         FinishLevel(false);
         string screen = Show();
-        Assert.Contains(Res + "lose/TargetInfoItem/lbTargetInfo: 限时到达终点", screen);   // the target not met
+        Assert.Contains(Res + "lose/TargetLayer/TargetInfoItem/lbTargetInfo: 限时到达终点", screen);   // the target not met
         Assert.Contains(Res + "lose/ReplayCostText: 5", screen);
+        Assert.DoesNotContain(Res + "lose/DeadLayer", screen);
         Assert.DoesNotContain(Res + "winSecond", screen);
         Run("click lose/StrongerBtn", "frames 5");
         Assert.Contains(Res + "stronger/levelBtn", Show());
@@ -80,5 +81,15 @@ public class ResultTests : GameSession
         Assert.Contains("DynamicWin/serverModule/text: tip_actionpoint_error", Show());
         Assert.Equal(3, ServerPlayer("racer").StaminaAt);
         Assert.Equal(1, ServerPlayer("racer").Levels[1001].ChallengesUsed);
+    }
+
+    // Get stronger's rabbit link: back to the homeland, where the plan opens the rabbits on the racing rabbit.
+    [Fact]
+    public void GetStrongerLinksToTheRabbits()
+    {
+        FinishLevel(false);
+        Run("click lose/StrongerBtn", "frames 5", "click stronger/levelBtn");
+        Assert.True(RunUntil(() => InHomeland() && LuaCavManager.CurrType == UIRootType.RabbitNew, 900), "the rabbits did not open");
+        Assert.Contains("Cav_RabbitNew/scroll/gridTrans/child1000/title: 小白兔", Show());
     }
 }

@@ -146,17 +146,19 @@ namespace UnityEngine
         static readonly bool[] ignored = new bool[32 * 32];
         static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
 
-        // After each fixed step: a CharacterController (the only thing here that moves by itself) whose box comes
-        // to overlap a trigger's box gets OnTriggerEnter, and so does the trigger's object; OnTriggerExit when they part.
+        // After each fixed step: a CharacterController (the only thing here that moves by itself), or a solid collider
+        // carried under one (the racer's model), whose box comes to overlap a trigger's box outside its own racer gets
+        // OnTriggerEnter, and so does the trigger's object; OnTriggerExit when they part.
         internal static void ProcessTriggers()
         {
             Collider.s_All.RemoveAll(c => c.m_Destroyed);
             var now = new HashSet<(Collider, Collider)>();
             foreach (Collider mover in Collider.s_All)
             {
-                if (!(mover is CharacterController) || !Live(mover)) continue;
+                CharacterController cc = mover as CharacterController ?? (mover.isTrigger ? null : mover.GetComponentInParent<CharacterController>());
+                if (cc == null || !Live(mover)) continue;
                 foreach (Collider t in Collider.s_All)
-                    if (t.isTrigger && t != mover && Live(t) && t.gameObject != mover.gameObject
+                    if (t.isTrigger && t != mover && Live(t) && !Under(t.transform, cc.transform)
                         && !ignored[mover.gameObject.layer * 32 + t.gameObject.layer] && mover.Overlaps(t))
                         now.Add((mover, t));
             }
@@ -169,6 +171,13 @@ namespace UnityEngine
         }
 
         static bool Live(Collider c) => c.enabled && c.gameObject.activeInHierarchy;
+
+        static bool Under(Transform t, Transform root)
+        {
+            for (; !(t is null); t = t.parent)
+                if (t == root) return true;
+            return false;
+        }
 
         static void Touch((Collider mover, Collider trigger) p, string message)
         {

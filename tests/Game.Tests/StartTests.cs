@@ -25,8 +25,7 @@ public class StartTests : GameSession
         Assert.True(RunUntil(() => NameInput() != offered, 30), "btnRandom brought no new name");
         string chosen = NameInput();
         Run("click btnCreate");
-        Assert.True(RunUntil(() => UICreatePlayer.getInstance() == null && !RookieGuideManager.Instance.IsInGuideState, 60),
-            "the name dialog or the guide stayed open");
+        Assert.True(RunUntil(() => UICreatePlayer.getInstance() == null, 60), "the name dialog stayed open");
         Assert.Equal(chosen, GameManager._Player.PlayerName);
         return chosen;
     }

@@ -655,7 +655,7 @@ public static class Message_Login
         ByteMessage bm;
         if (MessageUtil.PackNormalMessage(out bm, notify))
         {
-            LuaCavManager.PopCavNode(99);
+            UICreatePlayer.getInstance().HideInput();
             GuideEventSender.SendDefultEvt(DalsarexEventType.CreatePlayerDone);
         }
         else

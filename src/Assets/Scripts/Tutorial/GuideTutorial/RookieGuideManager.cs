@@ -93,7 +93,7 @@ public class RookieGuideManager {
     }
 
     public void LoadNextGuideStage(){
-        if(!isInGuideState){
+        if(!HasGuide()){
             return;
         }
         if(guideStageScript.IsInStage){

@@ -1,0 +1,54 @@
+using UnityEngine;
+using Xunit;
+
+// The rookie guide as a new player meets it (GameSession): the name dialog, the guide's talk, its arrow and the event
+// that ends the stage (rookieGuideData group 1).
+public class GuideTests : GameSession
+{
+    void See(string text) => Assert.True(RunUntil(() => Show().Contains(text), 120), "not shown: " + text);
+
+    void NewPlayerNamed(string account)
+    {
+        Launch();
+        LogIn(account);
+        Assert.True(RunUntil(InHomeland, 1500), "the new player did not reach the homeland");
+        Assert.True(RunUntil(() => UICreatePlayer.getInstance() != null, 120), "the guide opened no name dialog");
+        Run("click btnCreate");
+    }
+
+    [Fact]
+    public void NewPlayerIsGuidedFromTheNameToACoreUpgrade()
+    {
+        NewPlayerNamed("guide-new");
+        // The name is taken: the dialog leaves, the top bar is back, the guide talks.
+        See("GuideWin/frame/dialog/dialogText: 升级氮气核心，兔子能跑得更快！");
+        Assert.Contains("Cav_TopBar/topBarGo/btnGold/lbGold: 5000", Show());
+        Assert.Null(UICreatePlayer.getInstance());
+        Run("click GuideWin/frame/dialog");
+        See("GuideWin/frame/guidePanel/arrow");
+        Assert.True(RookieGuideManager.Instance.IsRookieGuideShow());
+
+        // The arrow's task waits for its event: the basic core upgraded to level 2.
+        Run("click btnCore", "frames 10", "click Cav_NitroNew/scroll/gridTrans/child1000/bigBtn", "frames 10", "click UpgradeBtn");
+        Assert.True(RunUntil(() => !RookieGuideManager.Instance.IsInGuideState, 60), "the guide did not end");
+        Assert.DoesNotContain("GuideWin/frame", Show());
+        Assert.Equal(2, ServerPlayer("guide-new").CoreLevels[1]);
+    }
+
+    [Fact]
+    public void SkippedGuideShowsNoNameDialog()
+    {
+        Launch();
+        GameManager.isSkipGuide = true;
+        try
+        {
+            LogIn("guide-skip");
+            Assert.True(RunUntil(InHomeland, 1500), "the new player did not reach the homeland");
+            Run("frames 120");
+            Assert.Null(UICreatePlayer.getInstance());
+            Assert.DoesNotContain("GuideWin/frame", Show());
+            Assert.Contains("Cav_Background/bgMainPanel/btnCore\n", Show());
+        }
+        finally { GameManager.isSkipGuide = false; }
+    }
+}

@@ -766,6 +766,7 @@ public static class ResourceManager
                 for (short i = 0; i < length; i++)
                 {
                     int systemId = bm.readInt();
+                    GuideEventSender.SendSystemUnlockEvt(systemId);
                 }
                 break;
         }

@@ -36,6 +36,21 @@ public class GuideTests : GameSession
     }
 
     [Fact]
+    public void RefusedNameKeepsTheDialogAndTheGuideWaits()
+    {
+        Launch();
+        LogIn("guide-long");
+        Assert.True(RunUntil(InHomeland, 1500), "the new player did not reach the homeland");
+        Assert.True(RunUntil(() => UICreatePlayer.getInstance() != null, 120), "the guide opened no name dialog");
+        Run("type playerNameInput ABCDEFGHIJKLMNOPQRSTU", "click btnCreate", "frames 60");
+        // The server refuses a name of more than 16 letters: the dialog stays with its button on again.
+        Assert.NotNull(UICreatePlayer.getInstance());
+        Assert.True(UICreatePlayer.getInstance().btnCreate.enabled);
+        Assert.DoesNotContain("GuideWin/frame/dialog/dialogText", Show());
+        Assert.True(ServerPlayer("guide-long").NamePending);
+    }
+
+    [Fact]
     public void SkippedGuideShowsNoNameDialog()
     {
         Launch();

@@ -48,6 +48,10 @@ public class GuideTests : GameSession
         Assert.True(UICreatePlayer.getInstance().btnCreate.enabled);
         Assert.DoesNotContain("GuideWin/frame/dialog/dialogText", Show());
         Assert.True(ServerPlayer("guide-long").NamePending);
+        // A free name then goes through and the guide talks on.
+        Run("type playerNameInput Quickfoot", "click btnCreate");
+        See("GuideWin/frame/dialog/dialogText: ");
+        Assert.Equal("Quickfoot", ServerPlayer("guide-long").Name);
     }
 
     [Fact]

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -33,15 +35,37 @@ public abstract class GameSession : IDisposable
     {
         host?.Dispose();
         Engine.Reset();
+        NewProcessStatics();
         GameManager._Player = new PlayerManager();
         GameManager.SetCurrState(GameStateType.Game_Login);
         GameManager.ResetClient();
         LuaCavManager.Clear();
-        // Static classes that queue pop-ups hold what a new process would not: their initializers run again.
-        foreach (Type t in new[] { typeof(DalsarexEventController), typeof(ResourceManager), typeof(MessageUtil), typeof(RabbitMergeHelper) })
-            t.TypeInitializer?.Invoke(null, null);
         host = new PlayerHost(output);
         host.Launch(server.BaseUrl, null, false);
+    }
+
+    // The static fields of the game's and the plug-ins' classes as a new process holds them: each field its default,
+    // then the type's initializer again (lazy singletons, reward events and queues of pop-ups start empty).
+    internal static void NewProcessStatics()
+    {
+        foreach (Assembly a in new[] { typeof(GameManager).Assembly, typeof(DG.Tweening.DOTween).Assembly })
+            foreach (Type t in a.GetTypes())
+            {
+                if (t.ContainsGenericParameters) continue;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+                if (t.TypeInitializer != null) RunAgain(t.TypeInitializer);
+            }
+    }
+
+    // ConstructorInfo.Invoke does not run a type initializer that has already run: a call to it does.
+    static void RunAgain(ConstructorInfo cctor)
+    {
+        var m = new DynamicMethod("cctor", null, Type.EmptyTypes, cctor.Module, true);
+        ILGenerator il = m.GetILGenerator();
+        il.Emit(OpCodes.Call, cctor);
+        il.Emit(OpCodes.Ret);
+        ((Action)m.CreateDelegate(typeof(Action)))();
     }
 
     protected void Run(params string[] commands)

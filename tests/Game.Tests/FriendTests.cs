@@ -54,8 +54,10 @@ public class FriendTests : GameSession
     public void AddingAFriendByListOrIdSendsARequestAndAnUnknownIdIsRefused()
     {
         OpenFriends("addListBtn");
-        Assert.Contains(AddCell + "playerName: Bunny", Screen());
-        Run("click " + AddCell + "addBtn#1", "frames 10");
+        // Bunny's row of the recommended list (other areas' seeded players come first).
+        int n = Screen().Split('\n').Where(l => l.StartsWith(AddCell + "playerName")).ToList().FindIndex(l => l.EndsWith(": Bunny")) + 1;
+        Assert.True(n > 0, "Bunny is not recommended");
+        Run("click " + AddCell + "addBtn#" + n, "frames 10");
         Assert.Contains(Tip + "申请成功", Screen());
         Assert.Contains(Server("bunny").Mails, m => m.Type == GameServer.MailState.APPLY && m.From == Server("demo").PlayerId);
 
@@ -130,7 +132,7 @@ public class FriendTests : GameSession
         Assert.Contains(Tip + "邀请码已使用", Screen());
         Run("type codeInput RABBIT2026", "click confirm", "frames 10");
         Assert.Contains(TopBar + "btnGold/lbGold: 5300", Screen());
-        Run("click confirm", "frames 10");
+        Run("click Cav_PopReward/black", "frames 5", "click confirm", "frames 10");
         Assert.Equal(5300, Server("demo").Assets[1001]);
         Run("click closeBtn", "frames 5");
         Assert.DoesNotContain("Cav_PopInvt/codeInput", Screen());

@@ -29,6 +29,7 @@ public class NetworkLoginTests : IDisposable
     void StartClient()
     {
         Engine.Reset();
+        GameSession.NewProcessStatics();
         new GameObject("BpBridge").AddComponent<BpBridge>().Init(); // the login scene's SDK bridge
         GameManager._Player = new PlayerManager();
         GameManager.publisher = Publisher.NoSDK;

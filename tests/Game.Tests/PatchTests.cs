@@ -33,6 +33,7 @@ public class PatchTests : IDisposable
     public void PatchStepDownloadsDecompressesAndAppliesThePiecesThenShowsTheLoginView()
     {
         UnityEngine.Engine.Reset();
+        GameSession.NewProcessStatics();
         GameManager._Player = new PlayerManager();
         GameManager.SetCurrState(GameStateType.Game_Login);
         GameManager.ResetClient();

@@ -37,6 +37,7 @@ public class QQTests : GameSession
         Scenes.Publisher = "QQClient";
         host?.Dispose();
         Engine.Reset();
+        NewProcessStatics();
         GameManager._Player = new PlayerManager();
         GameManager.SetCurrState(GameStateType.Game_Login);
         GameManager.ResetClient();

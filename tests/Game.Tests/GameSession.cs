@@ -18,6 +18,7 @@ public abstract class GameSession : IDisposable
 
     protected GameSession()
     {
+        PlayerPrefs.DeleteAll();    // a new install: no settings kept by another test or an earlier run (persistentDataPath)
         server = new GameServer.Server();
         server.Start(GameServer.Server.FreePort());
     }

@@ -99,6 +99,7 @@ namespace UnityEngine
             Invoker.Clear();
             Resources.ClearCache();
             Time.Reset();
+            Random.InitState(0);
             s_Hold = 0;
             s_Held = null;
             s_AssetDepth = 0;

@@ -130,9 +130,9 @@ public class FriendTests : GameSession
         Assert.Contains(Tip + "邀请码已使用", Screen());
         Run("type codeInput RABBIT2026", "click confirm", "frames 10");
         Assert.Contains(TopBar + "btnGold/lbGold: 5300", Screen());
-        Run("click confirm", "frames 10");
+        Run("click Cav_PopReward/black", "frames 5", "click confirm", "frames 10");
         Assert.Equal(5300, Server("demo").Assets[1001]);
-        Run("click Cav_PopReward/black", "frames 5", "click closeBtn", "frames 5");
+        Run("click closeBtn", "frames 5");
         Assert.DoesNotContain("Cav_PopInvt/codeInput", Screen());
     }
 

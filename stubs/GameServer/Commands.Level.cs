@@ -229,7 +229,7 @@ namespace GameServer
             w.Int(0).Float(10).Int(10).Float(1).Float(0.2f).Float(50).Str("").Short(0);
             w.Short(seed.skills.Count);
             foreach (int s in seed.skills)
-                w.Int(s).Int(1);
+                w.Int(world.Seed.rabbitSkills[s.ToString()][0]).Int(world.Seed.rabbitSkills[s.ToString()][1]);
             w.Short(10).Short(5).Short(10).Short(20);
             w.Int(10).Int(20).Int(30).Int(1).Int(2).Int(3);
             w.Float(5).Float(5).Float(3).Float(0).Float(0);

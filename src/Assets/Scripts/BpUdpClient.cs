@@ -232,6 +232,10 @@ public class BpUdpClient
 			{
 				Thread.ResetAbort();
 			}
+			catch (PlatformNotSupportedException)
+			{
+			    // .NET has no Thread.Abort: the closed socket ends the receive loop
+			}
 		}
 		_receiveThread = null;
 		_udp = null;

@@ -86,8 +86,9 @@ namespace UnityEngine
         public static void Reset()
         {
             if (s_InFrame) throw new InvalidOperationException("Engine.Reset called from inside a frame");
-            foreach (GameObject go in s_Roots.ToArray())
-                DestroyNow(go);
+            for (int pass = 0; pass < 3 && s_Roots.Count > 0; pass++)     // and what an OnDestroy makes meanwhile
+                foreach (GameObject go in s_Roots.ToArray())
+                    DestroyNow(go);
             s_Roots.Clear();
             s_Updatable.Clear();
             s_PendingStart.Clear();

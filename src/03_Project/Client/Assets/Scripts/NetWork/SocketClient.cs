@@ -264,6 +264,10 @@ public class SocketClient : SingletonBase<SocketClient>
             {
                 Thread.ResetAbort();
             }
+            catch (PlatformNotSupportedException)
+            {
+                // .NET has no Thread.Abort: the closed socket ends the receive loop
+            }
         }
         _receiveThread = null;
         _sc = null;

@@ -1,0 +1,22 @@
+// Stands in for the game's server: the ladder (PVP) arena's state, the room of a player's match and the seeded rival.
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public partial class Seed
+    {
+        // The seeded player the stand-in matches against, and the level whose track the ladder race runs on.
+        public string pvpRival { get; set; }
+        public int pvpLevel { get; set; }
+        // Gold of seeded players (login id -> amount) that do not start with startAssets' gold.
+        public Dictionary<string, int> pvpGold { get; set; } = new Dictionary<string, int>();
+        // rabbitSkillData: a rabbit skill id -> [skill id, skill level], as a race reads a rabbit's skills.
+        public Dictionary<string, List<int>> rabbitSkills { get; set; } = new Dictionary<string, List<int>>();
+    }
+
+    public partial class Player
+    {
+        public string PvpRoom;
+        public int PvpMatches;
+    }
+}

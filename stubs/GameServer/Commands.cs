@@ -207,7 +207,7 @@ namespace GameServer
             return name.Length > 0 && name.Length <= 16 && !world.NameTaken(name);
         }
 
-        // The login reply and the pushes it carries; 6201 last, which takes the client to the homeland.
+        // The login reply and the pushes it carries; 6201 near the end, which takes the client to the homeland.
         private List<Packet> LoginBundle(Player p, int loginType)
         {
             long now = World.NowMs();
@@ -227,6 +227,7 @@ namespace GameServer
             list.Add(new Packet(4000, QuestList(p)));
             list.Add(new Packet(1017, LoginExtend(p, loginType)));
             list.Add(new Packet(6201, SystemUnlock(p)));
+            list.Add(new Packet(1560, GvgUnlock(p)));             // after 6201, which clears it; Commands.Multiplayer
             return list;
         }
 

@@ -1,0 +1,154 @@
+// Stands in for the game's server: 3v3 (GVG) entry, records and their rewards over HTTP, the friends' team list and
+// invitations over TCP, answered from the player's 3v3 state.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public partial class Commands
+    {
+        public const int GVG_SYSTEM = 9;                        // SystemOpenEventType.GVG
+        const short GVG_OFFLINE = 1;                            // MultiplayerAskFriendResult.Offline
+
+        partial void RegisterMultiplayer()
+        {
+            handlers[11001] = GvgEnter;
+            handlers[11017] = GvgRecordList;
+            handlers[11018] = GvgRecordDetail;
+            handlers[11019] = GvgGainReward;
+            handlers[11004] = GvgFriendInfo;
+            handlers[11005] = GvgAskFriend;
+            handlers[11009] = GvgAgreeFriend;
+            foreach (KeyValuePair<string, List<string>> f in world.Seed.gvgFriends)
+                foreach (string login in f.Value)
+                    world.MakeFriends(world.FindByLogin(0, f.Key), world.FindByLogin(0, login));
+        }
+
+        // Message_Game.RcvSystemLockFromQuest: the global quest level (as 1550 counts it), then (system, level) that opens it.
+        private PacketWriter GvgUnlock(Player p)
+        {
+            Seed s = world.Seed;
+            int exp = s.globalQuestLevelExp.Count > 0 ? s.globalQuestLevelExp[0] : 0, lv = 1;
+            foreach (Seed.GlobalQuestSeed g in s.globalQuests)
+                if (p.CheckInTotal >= g.max)
+                    exp += g.exp;
+            while (lv < s.globalQuestLevelExp.Count && exp >= s.globalQuestLevelExp[lv])
+                lv++;
+            return new PacketWriter().Int(lv).Short(1).Int(GVG_SYSTEM).Int(s.gvgUnlockLevel);
+        }
+
+        private bool GvgHasReward(Player p)
+        {
+            return world.Seed.gvgRecords.Exists(x => !string.IsNullOrEmpty(x.reward) && !p.GvgRewardsTaken.Contains(x.logId));
+        }
+
+        // 11000 (ok, s ip, i32 port: the 3v3 socket), then 11001: ok, division, star, points, b reward waiting,
+        // b no division change, season, track, races run.
+        private List<Packet> GvgEnter(Request r)
+        {
+            Player p = NeedPlayer(r);
+            Seed s = world.Seed;
+            List<Packet> list = One(11000, new PacketWriter().Byte(1).Str(r.SocketHost).Int(r.TcpPort));
+            list.Add(new Packet(11001, new PacketWriter().Byte(1).Int(p.GvgDivision).Int(0).Int(p.GvgIntegral)
+                .Bool(GvgHasReward(p)).Byte(0).Int(s.gvgSeason).Int(s.gvgTrack).Int(s.gvgRaceTimes)));
+            return list;
+        }
+
+        // MultiplayerRecordInfo: s logId, score, combo, perfect, points, b win, mvp, combo best, perfect best, b reward.
+        private List<Packet> GvgRecordList(Request r)
+        {
+            Player p = NeedPlayer(r);
+            PacketWriter w = new PacketWriter().Byte(1).Short(world.Seed.gvgRecords.Count);
+            foreach (Seed.GvgRecordSeed g in world.Seed.gvgRecords)
+                w.Str(g.logId).Int(g.score).Int(g.combo).Int(g.perfect).Int(g.integral).Bool(g.win).Int(g.mvp).Int(0).Int(0)
+                 .Bool(!string.IsNullOrEmpty(g.reward) && !p.GvgRewardsTaken.Contains(g.logId));
+            return One(11017, w);
+        }
+
+        private Seed.GvgRecordSeed GvgRecord(Request r)
+        {
+            Seed.GvgRecordSeed g = world.Seed.gvgRecords.Find(x => x.logId == r.Str("logId"));
+            if (g == null)
+                throw new BadRequest();
+            return g;
+        }
+
+        // MultiplayerRecordInfo.UnpackPlayerInfo: the six racers (the player and the first other players, seats 1-6):
+        // s uid, s name, i32 avatar, score, combo, perfect, b seat, b mvp, combo best, perfect best, team mvp, win.
+        private List<Packet> GvgRecordDetail(Request r)
+        {
+            Player p = NeedPlayer(r);
+            Seed.GvgRecordSeed g = GvgRecord(r);
+            List<Player> racers = new List<Player> { p };
+            foreach (Player x in world.PlayersById.Values)
+                if (x != p && racers.Count < 6)
+                    racers.Add(x);
+            PacketWriter w = new PacketWriter().Byte(1).Short(racers.Count);
+            for (int i = 0; i < racers.Count; i++)
+            {
+                Player x = racers[i];
+                bool blue = i < 3;
+                int score = x == p ? g.score : g.score - 300 * i;
+                w.Str(x.PlayerId).Str(x.Name).Int(x.Rabbits[x.OnRaceRabbit].NowAvatar).Int(score).Int(x == p ? g.combo : 10).Int(x == p ? g.perfect : 5)
+                 .Byte(i + 1).Bool(x == p && g.mvp > 0).Byte(0).Byte(0).Byte(0).Bool(blue == g.win);
+            }
+            return One(11018, w);
+        }
+
+        // 11019: ok, this week's diamonds and cap, badges and cap; then the reward (5000) and the assets (2000).
+        private List<Packet> GvgGainReward(Request r)
+        {
+            Player p = NeedPlayer(r);
+            Seed.GvgRecordSeed g = GvgRecord(r);
+            if (string.IsNullOrEmpty(g.reward) || !p.GvgRewardsTaken.Add(g.logId))
+                return One(11019, new PacketWriter().Byte(0));
+            List<Packet> pushes = GiveRewards(p, g.reward);
+            p.GvgWeekDiamonds += int.Parse(g.reward.Split('_')[2]);
+            List<Packet> list = One(11019, new PacketWriter().Byte(1).Int(p.GvgWeekDiamonds).Int(world.Seed.gvgWeekMax[0]).Int(0).Int(world.Seed.gvgWeekMax[1]));
+            list.AddRange(pushes);
+            return list;
+        }
+
+        // Over TCP, s playerId: ok, arr<MultiplayerFriendInfo> (id, name, icon, vip, blue VIP none, rabbit, b online,
+        // division, b can ask).
+        private List<Packet> GvgFriendInfo(Request r)
+        {
+            Player p = world.FindById(r.Body.Str());
+            if (p == null)
+                throw new BadRequest();
+            PacketWriter w = new PacketWriter().Byte(1).Short(p.Friends.Count);
+            foreach (string id in p.Friends)
+            {
+                Player f = world.FindById(id);
+                bool online = world.Seed.gvgOnline.Contains(f.LoginId);
+                w.Str(f.PlayerId).Str(f.Name).Str(f.Icon).Int(f.VipLevel).Byte(0).Int(f.OnRaceRabbit).Bool(online).Int(f.GvgDivision).Bool(online);
+            }
+            return One(11004, w);
+        }
+
+        // Over TCP, s friend's id: ok, s16 result (0: asked; else the result and the friend's name). An online friend,
+        // played by the stand-in, asks back at once (11006: s from id, s from name).
+        private List<Packet> GvgAskFriend(Request r)
+        {
+            Player f = world.FindById(r.Body.Str());
+            if (f == null)
+                throw new BadRequest();
+            if (!world.Seed.gvgOnline.Contains(f.LoginId))
+                return One(11005, new PacketWriter().Byte(1).Short(GVG_OFFLINE).Str(f.Name));
+            List<Packet> list = One(11005, new PacketWriter().Byte(1).Short(0));
+            list.Add(new Packet(11006, new PacketWriter().Str(f.PlayerId).Str(f.Name)));
+            return list;
+        }
+
+        // Over TCP, s inviter's id, b agree: ok; agreed, the inviter is in a team and can no longer be asked (11007).
+        private List<Packet> GvgAgreeFriend(Request r)
+        {
+            string from = r.Body.Str();
+            bool agree = r.Body.Bool();
+            List<Packet> list = One(11009, new PacketWriter().Byte(1));
+            if (agree)
+                list.Add(new Packet(11007, new PacketWriter().Short(1).Str(from).Byte(0)));
+            return list;
+        }
+    }
+}

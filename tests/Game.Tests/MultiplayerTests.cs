@@ -33,4 +33,21 @@ public class MultiplayerTests : GameSession
         Run("click ruleClose1", "frames 2");
         Assert.DoesNotContain(Main + "rulePanel/page0\n", Show());
     }
+
+    [Fact]
+    public void RecordsListTheRacesAndARewardIsTakenOnce()
+    {
+        Open3v3();
+        Run("click recordBtn");
+        const string Row = "content/MultiplayerRecordItem(Clone)/";
+        See(Row + "score: 3200\n");
+        Assert.Contains(Row + "score#2: 2100\n", Show());
+        Assert.Contains(Row + "hasReward\n", Show());
+
+        Run("click " + Row + "clickBtn#1");
+        See("Cav_PopReward/items/item1/_rewardTxt: x30\n");
+        Assert.Equal(130, ServerPlayer("gvg").Assets[1002]);
+        Run("click Cav_PopReward/black", "frames 5");
+        Assert.DoesNotContain(Row + "hasReward\n", Show());
+    }
 }

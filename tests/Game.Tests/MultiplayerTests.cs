@@ -50,4 +50,32 @@ public class MultiplayerTests : GameSession
         Run("click Cav_PopReward/black", "frames 5");
         Assert.DoesNotContain(Row + "hasReward\n", Show());
     }
+
+    // Socket replies come in real time: frames with short pauses until the text shows.
+    void SeeOverSocket(string text)
+    {
+        for (int i = 0; i < 100 && !Show().Contains(text); i++) { Run("frames 3"); System.Threading.Thread.Sleep(10); }
+        Assert.Contains(text, Show());
+    }
+
+    [Fact]
+    public void TeamUpAsksAnOnlineFriendAndAnswersTheInvitation()
+    {
+        Open3v3();
+        Run("click teamBtn");
+        const string Row = "content/MultiplayerFriendItem(Clone)/";
+        SeeOverSocket(Row + "Name: Bolt Bunny\n");
+        Assert.Contains("friendOnlineCountText: 在线好友：<color=#FEDE4B>1/2</color>\n", Show());
+        Assert.Contains(Row + "Name#2: Hop Star\n", Show());
+        Assert.Contains(Row + "askBtn\n", Show());
+        Assert.DoesNotContain(Row + "askBtn#2", Show());
+
+        Run("click " + Row + "askBtn");
+        // The friend (the stand-in) asks back: yes puts both in a team, and the friend can no longer be asked.
+        SeeOverSocket("Cav_TipMessage/mainTxt: Bolt Bunny邀请你一起组队比赛\n");
+        Run("click Cav_TipMessage/rightBtn");
+        for (int i = 0; i < 100 && Show().Contains(Row + "askBtn\n"); i++) { Run("frames 3"); System.Threading.Thread.Sleep(10); }
+        Assert.DoesNotContain(Row + "askBtn\n", Show());
+        Assert.Contains(Row + "Name: Bolt Bunny\n", Show());
+    }
 }

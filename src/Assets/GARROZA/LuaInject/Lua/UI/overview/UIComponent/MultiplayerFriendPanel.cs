@@ -25,6 +25,7 @@ public class MultiplayerFriendPanel : MonoBehaviour
         myIcon.ShowMyIcon(GameManager._Player.PlayerIcon);
         myIcon.SetNameTxt(GameManager._Player.PlayerName);
 
+        this.Visible(true);     // the list's cells are told their index only while active
         friendItems.Create(mg.friendInfos.Count);
         FriendCount();
     }

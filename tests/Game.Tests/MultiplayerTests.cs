@@ -49,6 +49,14 @@ public class MultiplayerTests : GameSession
         Assert.Equal(130, ServerPlayer("gvg").Assets[1002]);
         Run("click Cav_PopReward/black", "frames 5");
         Assert.DoesNotContain(Row + "hasReward\n", Show());
+
+        // Taken, the row opens the record: the six racers on the stage with their scores.
+        Run("click " + Row + "clickBtn#1");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.MultiplayerStage, 90), "no record");
+        See("Cav_MultiplayerStage/stage/item0/resultName: Team Tuft\n");
+        Assert.Contains("Cav_MultiplayerStage/stage/item0/score: 3200\n", Show());
+        Assert.Contains("Cav_MultiplayerStage/stage/item5/score: 1700\n", Show());
+        Assert.Contains("Cav_MultiplayerStage/blueScore: 8700\n", Show());
     }
 
     // Socket replies come in real time: frames with short pauses until the text shows.

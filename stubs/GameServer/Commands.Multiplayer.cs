@@ -19,6 +19,8 @@ namespace GameServer
             handlers[11004] = GvgFriendInfo;
             handlers[11005] = GvgAskFriend;
             handlers[11009] = GvgAgreeFriend;
+            handlers[11002] = GvgSingleMatch;
+            handlers[11011] = GvgStartGame;
             foreach (KeyValuePair<string, List<string>> f in world.Seed.gvgFriends)
                 foreach (string login in f.Value)
                     world.MakeFriends(world.FindByLogin(0, f.Key), world.FindByLogin(0, login));
@@ -79,10 +81,7 @@ namespace GameServer
         {
             Player p = NeedPlayer(r);
             Seed.GvgRecordSeed g = GvgRecord(r);
-            List<Player> racers = new List<Player> { p };
-            foreach (Player x in world.PlayersById.Values)
-                if (x != p && racers.Count < 6)
-                    racers.Add(x);
+            List<Player> racers = GvgRacers(p);
             PacketWriter w = new PacketWriter().Byte(1).Short(racers.Count);
             for (int i = 0; i < racers.Count; i++)
             {
@@ -149,6 +148,52 @@ namespace GameServer
             if (agree)
                 list.Add(new Packet(11007, new PacketWriter().Short(1).Str(from).Byte(0)));
             return list;
+        }
+    
+        // The six racers of a match: the player first (seat 1, blue), then the first other players.
+        private List<Player> GvgRacers(Player p)
+        {
+            List<Player> racers = new List<Player> { p };
+            foreach (Player x in world.PlayersById.Values)
+                if (x != p && racers.Count < 6)
+                    racers.Add(x);
+            return racers;
+        }
+
+        // Over TCP, s playerId: ok, i64 room start (s); the racers join (11003: arr<s uid, s name, i32 avatar, b seat>),
+        // then the room's group moves to its race socket (11010: s ip, i32 port, s group), here this same one.
+        private List<Packet> GvgSingleMatch(Request r)
+        {
+            Player p = world.FindById(r.Body.Str());
+            if (p == null)
+                throw new BadRequest();
+            List<Player> racers = GvgRacers(p);
+            List<Packet> list = One(11002, new PacketWriter().Byte(1).Long(World.NowMs() / 1000));
+            PacketWriter w = new PacketWriter().Short(racers.Count);
+            for (int i = 0; i < racers.Count; i++)
+                w.Str(racers[i].PlayerId).Str(racers[i].Name).Int(racers[i].Rabbits[racers[i].OnRaceRabbit].NowAvatar).Byte(i + 1);
+            list.Add(new Packet(11003, w));
+            list.Add(new Packet(11010, new PacketWriter().Str(r.SocketHost).Int(r.TcpPort).Str("g-" + p.PlayerId)));
+            return list;
+        }
+
+        // Over TCP, s playerId, s group: ok, i32 race id, i32 room type, i32 level (Message_Multiplayer.RcvStartGame
+        // passes them on as InitRaceData(raceId, levelId)), the player's RacePlayerInfo and team seat, the others'
+        // RacePlayerSimpleInfo (s id, b seat, s icon, s name, b robot, b finished, b lost), b ad respawn, i32 diamonds.
+        private List<Packet> GvgStartGame(Request r)
+        {
+            Player p = world.FindById(r.Body.Str());
+            if (p == null)
+                throw new BadRequest();
+            Seed.ChapterSeed first = world.Seed.chapters[0];
+            List<Player> racers = GvgRacers(p);
+            PacketWriter w = new PacketWriter().Byte(1).Int(++p.LevelRaceId).Int(1).Int(first.levels[0]);
+            LevelRacePlayer(w, p, p.Rabbits[p.OnRaceRabbit]);
+            w.Byte(1).Short(racers.Count - 1);
+            for (int i = 1; i < racers.Count; i++)
+                w.Str(racers[i].PlayerId).Byte(i + 1).Str(racers[i].Icon).Str(racers[i].Name).Bool(false).Bool(false).Bool(false);
+            w.Bool(false).Int(20);
+            return One(11011, w);
         }
     }
 }

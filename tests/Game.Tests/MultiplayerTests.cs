@@ -86,4 +86,17 @@ public class MultiplayerTests : GameSession
         Assert.DoesNotContain(Row + "askBtn\n", Show());
         Assert.Contains(Row + "Name: Bolt Bunny\n", Show());
     }
+
+    [Fact]
+    public void ASingleMatchFillsTheStageAndGoesToTheRace()
+    {
+        Open3v3();
+        Run("click startBtn");
+        SeeOverSocket("Cav_MultiplayerStage/stage/item0/matchName: Team Tuft\n");
+        Assert.Contains("Cav_MultiplayerStage/stage/item5/matchName: ", Show());
+        Assert.Contains("Cav_MultiplayerStage/waitTime: 等待时间：", Show());
+        for (int i = 0; i < 100 && GameManager.CurrState != GameStateType.GameFight; i++) { Run("frames 5"); System.Threading.Thread.Sleep(10); }
+        Assert.Equal(GameStateType.GameFight, GameManager.CurrState);
+        Assert.Equal(RaceType.GVG, RaceManager.getInstance().raceInfo.raceType);
+    }
 }

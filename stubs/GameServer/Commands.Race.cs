@@ -131,6 +131,13 @@ namespace GameServer
                 Racer(w, opps[i].name, "ai_" + (i + 1), world.Seed.startIcon, 0, i + 2, opps[i].rabbit, opps[i].avatar, 0, opps[i].replay);
         }
 
+        // A player as a racer of a PVP or 3v3 race.
+        private void Racer(PacketWriter w, Player p, int track)
+        {
+            RabbitState rs = p.Rabbits[p.OnRaceRabbit];
+            Racer(w, p.Name, p.PlayerId, p.Icon, p.VipLevel, track, rs.Id, rs.NowAvatar, p.WornCore, "");
+        }
+
         // RacePlayerInfo.InitDataWithBm: one racer, its stats from the seed.
         private void Racer(PacketWriter w, string name, string id, string icon, int vip, int track, int rabbit, int avatar, int core, string replay)
         {

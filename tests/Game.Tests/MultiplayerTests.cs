@@ -1,0 +1,102 @@
+using Xunit;
+
+// 3v3 (GVG) as a user plays it (GameSession): the entry from the 3D home, the records and their rewards, the team.
+public class MultiplayerTests : GameSession
+{
+    const string Main = "HomelandWin/hang/Cav_MultiplayerMain/";
+
+    void Open3v3()
+    {
+        EnterHomeland("gvg");
+        Assert.True(RunUntil(() => UnityEngine.EventSystems.EventSystem.current != null, 300), "the homeland takes no input");
+        Run("click btn_home_3v3");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.MultiplayerMain, 150), "3v3 did not open");
+        Run("frames 5");
+    }
+
+    void See(string text)
+    {
+        Assert.True(RunUntil(() => Show().Contains(text), 90), "not shown: " + text);
+    }
+
+    [Fact]
+    public void TheHomeOpens3v3WithTheSeasonDivisionAndTrack()
+    {
+        Open3v3();
+        string screen = Show();
+        Assert.Contains(Main + "seasonTitle: 第一赛季\n", screen);
+        Assert.Contains(Main + "division/m_name: 青铜\n", screen);
+        Assert.Contains(Main + "mapName: 森林赛道\n", screen);
+        Assert.Contains(Main + "recordRedPoing\n", screen);
+        Run("click ruleBtn", "frames 2");
+        Assert.Contains(Main + "rulePanel/page0\n", Show());
+        Run("click ruleClose1", "frames 2");
+        Assert.DoesNotContain(Main + "rulePanel/page0\n", Show());
+    }
+
+    [Fact]
+    public void RecordsListTheRacesAndARewardIsTakenOnce()
+    {
+        Open3v3();
+        Run("click recordBtn");
+        const string Row = "content/MultiplayerRecordItem(Clone)/";
+        See(Row + "score: 3200\n");
+        Assert.Contains(Row + "score#2: 2100\n", Show());
+        Assert.Contains(Row + "hasReward\n", Show());
+
+        Run("click " + Row + "clickBtn#1");
+        See("Cav_PopReward/items/item1/_rewardTxt: x30\n");
+        Assert.Equal(130, ServerPlayer("gvg").Assets[1002]);
+        Run("click Cav_PopReward/black", "frames 5");
+        Assert.DoesNotContain(Row + "hasReward\n", Show());
+
+        // Taken, the row opens the record: the six racers on the stage with their scores.
+        Run("click " + Row + "clickBtn#1");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.MultiplayerStage, 90), "no record");
+        See("Cav_MultiplayerStage/stage/item0/resultName: Team Tuft\n");
+        Assert.Contains("Cav_MultiplayerStage/stage/item0/score: 3200\n", Show());
+        Assert.Contains("Cav_MultiplayerStage/stage/item5/score: 1700\n", Show());
+        Assert.Contains("Cav_MultiplayerStage/blueScore: 8700\n", Show());
+    }
+
+    // Socket replies come in real time: frames with short pauses until the text shows.
+    void SeeOverSocket(string text)
+    {
+        for (int i = 0; i < 100 && !Show().Contains(text); i++) { Run("frames 3"); System.Threading.Thread.Sleep(10); }
+        Assert.Contains(text, Show());
+    }
+
+    [Fact]
+    public void TeamUpAsksAnOnlineFriendAndAnswersTheInvitation()
+    {
+        Open3v3();
+        Run("click teamBtn");
+        const string Row = "content/MultiplayerFriendItem(Clone)/";
+        SeeOverSocket(Row + "Name: Bolt Bunny\n");
+        Assert.Contains("friendOnlineCountText: 在线好友：<color=#FEDE4B>1/2</color>\n", Show());
+        Assert.Contains(Row + "Name#2: Hop Star\n", Show());
+        Assert.Contains(Row + "askBtn\n", Show());
+        Assert.DoesNotContain(Row + "askBtn#2", Show());
+
+        Run("click " + Row + "askBtn");
+        // The friend (the stand-in) asks back: yes puts both in a team, and the friend can no longer be asked.
+        SeeOverSocket("Cav_TipMessage/mainTxt: Bolt Bunny邀请你一起组队比赛\n");
+        Run("click Cav_TipMessage/rightBtn");
+        for (int i = 0; i < 100 && Show().Contains(Row + "askBtn\n"); i++) { Run("frames 3"); System.Threading.Thread.Sleep(10); }
+        Assert.DoesNotContain(Row + "askBtn\n", Show());
+        Assert.Contains(Row + "Name: Bolt Bunny\n", Show());
+    }
+
+    [Fact]
+    public void ASingleMatchFillsTheStageAndGoesToTheRace()
+    {
+        Open3v3();
+        Run("click startBtn");
+        SeeOverSocket("Cav_MultiplayerStage/stage/item0/matchName: Team Tuft\n");
+        Assert.Contains("Cav_MultiplayerStage/stage/item5/matchName: ", Show());
+        Assert.Contains("Cav_MultiplayerStage/waitTime: 等待时间：", Show());
+        for (int i = 0; i < 100 && GameManager.CurrState != GameStateType.GameFight; i++) { Run("frames 5"); System.Threading.Thread.Sleep(10); }
+        Assert.Equal(GameStateType.GameFight, GameManager.CurrState);
+        Assert.Equal(RaceType.GVG, RaceManager.getInstance().raceInfo.raceType);
+    }
+}

@@ -187,7 +187,9 @@ namespace GameServer
                 throw new BadRequest();
             Seed.ChapterSeed first = world.Seed.chapters[0];
             List<Player> racers = GvgRacers(p);
-            PacketWriter w = new PacketWriter().Byte(1).Int(++p.LevelRaceId).Int(1).Int(first.levels[0]);
+            p.RaceId = nextRaceId++;
+            p.RaceLevel = first.levels[0];
+            PacketWriter w = new PacketWriter().Byte(1).Int(p.RaceId).Int(1).Int(first.levels[0]);
             Racer(w, p, 0);
             w.Byte(1).Short(racers.Count - 1);
             for (int i = 1; i < racers.Count; i++)

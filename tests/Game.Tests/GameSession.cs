@@ -31,8 +31,9 @@ public abstract class GameSession : IDisposable
         server.Stop();
     }
 
-    // A fresh start of the program: what a new process would hold, then the first scene.
-    protected void Launch()
+    // A fresh start of the program: what a new process would hold, then the first scene; account: what the sign-in
+    // stand-ins hand back.
+    protected void Launch(string account = null)
     {
         host?.Dispose();
         Engine.Reset();
@@ -42,7 +43,7 @@ public abstract class GameSession : IDisposable
         GameManager.ResetClient();
         LuaCavManager.Clear();
         host = new PlayerHost(output);
-        host.Launch(server.BaseUrl, null, false);
+        host.Launch(server.BaseUrl, account, false);
     }
 
     // The static fields of the game's and the plug-ins' classes as a new process holds them: each field its default,

@@ -35,15 +35,7 @@ public class QQTests : GameSession
             if (server.World.FindByLogin((int)Publisher.QQClient, account) == null)
                 server.World.CreatePlayer((int)Publisher.QQClient, account, "QQ " + account);
         Scenes.Publisher = "QQClient";
-        host?.Dispose();
-        Engine.Reset();
-        NewProcessStatics();
-        GameManager._Player = new PlayerManager();
-        GameManager.SetCurrState(GameStateType.Game_Login);
-        GameManager.ResetClient();
-        LuaCavManager.Clear();
-        host = new PlayerHost(output);
-        host.Launch(server.BaseUrl, account, false);
+        Launch(account);
     }
 
     GameServer.Player QQPlayer(string account = "qq-demo")

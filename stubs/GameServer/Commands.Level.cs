@@ -227,7 +227,7 @@ namespace GameServer
 
         // A level of the map (PVE): it costs its stamina and a challenge, and starts the race that LevelResult (3002)
         // ends. Message_Level.OnLevelEnterRcv then FillRaceData: ok, i32 raceId, arr<RacePlayerInfo> (the player, then
-        // the level's AI racers of the race seed), b ad respawn, i32 x2 respawn diamonds (none), arr<rabbit props>.
+        // the level's AI racers of the race seed), b ad respawn, i32 x2 respawn diamonds (Commands.Hud.cs), arr<rabbit props>.
         private List<Packet> LevelEnter(Request r)
         {
             Player p = NeedPlayer(r);
@@ -244,7 +244,7 @@ namespace GameServer
             RabbitState rs = p.Rabbits[p.OnRaceRabbit];
             PacketWriter w = new PacketWriter();
             StartRace(p, levelId, w, rs);
-            w.Bool(false).Int(-1).Int(-1);
+            HudRespawnOffer(p, levelId, w);
             w.Short(1).Int(rs.Id).PropList(RabbitProps(rs.Level));
             return One(3001, w);
         }

@@ -78,6 +78,7 @@ namespace GameServer
             RegisterHomeland(); RegisterMail(); RegisterRank(); RegisterStore(); RegisterFriends(); RegisterMultiplayer();
             RegisterPvp(); RegisterEndless(); RegisterLevel(); RegisterRace(); RegisterRabbits(); RegisterCores();
             RegisterTreasure(); RegisterActivities(); RegisterQQ(); RegisterGuide(); RegisterTips();
+            RegisterHud();
         }
 
         partial void RegisterHomeland(); partial void RegisterMail(); partial void RegisterRank(); partial void RegisterStore();
@@ -85,6 +86,7 @@ namespace GameServer
         partial void RegisterLevel(); partial void RegisterRace(); partial void RegisterRabbits(); partial void RegisterCores();
         partial void RegisterTreasure(); partial void RegisterActivities(); partial void RegisterQQ(); partial void RegisterGuide();
         partial void RegisterTips();
+        partial void RegisterHud();
         // Pushes that ride on any reply (an area's timers).
         partial void AfterCommand(Request r, List<Packet> replies);
 

@@ -39,6 +39,7 @@ public class HudTests : GameSession
         Assert.Contains("Canvas/hpHeartBar/heart_4/full", screen);
         Assert.Contains("Canvas/raceProgress/mark2/Player_Icon(Clone)", screen);
         Assert.Contains("Canvas/score: ", screen);
+        Assert.DoesNotContain("Canvas/pauseModule", screen);
     }
 
     // Pause: the panel over the quests (Cav_Quest in its pause form) with the restart's stamina; resume counts down and

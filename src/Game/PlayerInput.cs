@@ -70,6 +70,20 @@ public class PlayerInput : MonoBehaviour
 
 	private void Update()
 	{
+		// The keys bound in the key settings do what the HUD's buttons do.
+		if (!_playerController.racePlayerInfo.isPlayer)
+		{
+			return;
+		}
+		if (Input.GetKeyDown(_startKey)) OnBtnStartDown();
+		if (Input.GetKeyDown(_jumpKey)) OnBtnJumpDown();
+		if (Input.GetKeyUp(_jumpKey)) OnBtnJumpUp();
+		if (Input.GetKeyDown(_nitroKey)) OnBtnNitroDown();
+		if (Input.GetKeyUp(_nitroKey)) OnBtnNitroUp();
+		if (Input.GetKeyDown(_leftKey)) OnBtnLeftDown();
+		if (Input.GetKeyUp(_leftKey)) OnBtnLeftUp();
+		if (Input.GetKeyDown(_rightKey)) OnBtnRightDown();
+		if (Input.GetKeyUp(_rightKey)) OnBtnRightUp();
 	}
 
 	private void LateUpdate()

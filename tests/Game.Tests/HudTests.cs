@@ -8,7 +8,7 @@ public class HudTests : GameSession
     RaceInfo race;
 
     // A level race of "racer" (level 1002 has respawn prices in the seed, 1001 none), past its countdown.
-    void Racing(int levelId = 1001, int diamonds = 100)
+    void Racing(int levelId = 1001, int diamonds = 100, string start = "click btnStart")
     {
         lock (server.World)
         {
@@ -22,19 +22,23 @@ public class HudTests : GameSession
         Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone, 900), "the race scene did not load");
         race = RaceScene.getInstance().raceInfo;
         Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
-        Run("click btnStart", "frames 10");
+        Run(start, "frames 10");
     }
 
     PlayerController You => RaceScene.getInstance().GetYourPlayerController();
 
-    // The time runs, the level's target, the five hearts of hit points, the racers on the progress bar, the score.
+    // The time runs, the level's target, the five hearts of hit points, the racers on the progress bar, the score; the
+    // keys of the key settings (start W, jump Space) do what the buttons do.
     [Fact]
-    public void HudShowsTimeTargetHeartsAndProgress()
+    public void HudShowsTimeTargetHeartsAndProgressAndKeysDriveTheRabbit()
     {
-        Racing();
-        Run("frames 30");
+        Racing(start: "key W");
+        Assert.True(You.racePlayerInfo.isStart, "the start key did not start the rabbit");
+        Assert.True(RunUntil(() => GameObject.Find("Canvas/btnJump") != null, 200), "no jump button");
+        Run("key Space", "frames 4");
+        Assert.Equal(1, You.racePlayerInfo.jumpCount.GetValue());
         string screen = Show();
-        Assert.Contains("Canvas/labelRunTime: 1'48.", screen);
+        Assert.Contains("Canvas/labelRunTime: 1'4", screen);
         Assert.Contains("Canvas/raceTarget/target1/lbTargetValue: 1'50", screen);
         Assert.Contains("Canvas/hpHeartBar/heart_4/full", screen);
         Assert.Contains("Canvas/raceProgress/mark2/Player_Icon(Clone)", screen);
@@ -69,6 +73,8 @@ public class HudTests : GameSession
         }
         race = RaceScene.getInstance().raceInfo;
         Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the new race did not start");
+        Run("click btnStart", "frames 5");
+        Assert.True(You.racePlayerInfo.isStart, "the rabbit of the new race does not start");
 
         Run("click btnPause", "frames 5", "click btnMain");
         Assert.True(RunUntil(InHomeland, 600), "not back in the homeland");

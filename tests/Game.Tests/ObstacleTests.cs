@@ -59,10 +59,13 @@ public class ObstacleTests : GameSession
     {
         StartLevel();
         Run("click btnStart");
-        Assert.True(RunUntil(() => race.isGotRaceResult, 600), "the race gave no result");
-        Assert.False(race.isWin);
+        // Level 1003 offers a respawn for diamonds (the HUD's offer): giving it up ends the race.
+        Assert.True(RunUntil(() => Show().Contains("Canvas/pveRespawn/lbLoseType"), 600), "no respawn offer");
         Assert.Equal(1, You.racePlayerInfo.failObsCount);
         Assert.True(You.racePlayerInfo.curHp.GetValue() <= 0);
+        Run("click btnGiveup");
+        Assert.True(RunUntil(() => race.isGotRaceResult, 300), "the race gave no result");
+        Assert.False(race.isWin);
         Assert.Equal(0, ServerPlayer("racer").Levels[1003].Star);
     }
 

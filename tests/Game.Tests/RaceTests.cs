@@ -132,6 +132,7 @@ public class RaceTests : GameSession
     public void DebugRaceRunsWithoutLogin()
     {
         Engine.Reset();
+        NewProcessStatics();
         GameManager.SetCurrState(GameStateType.Game_Login);
         host = new Player.PlayerHost(output);
         host.Launch(null, null, false, true);

@@ -87,7 +87,7 @@ public class TreasureTests : GameSession
     }
 
     [Fact]
-    public void TooLittleStaminaShowsTheCodesOwnMessage()
+    public void TooLittleStaminaAndClosedPiecesTakeTheCodesOwnPaths()
     {
         ServerPlayer().StaminaAt = 2;
         OpenGoldSpace();
@@ -96,16 +96,19 @@ public class TreasureTests : GameSession
         Run("frames 30");
         Assert.True(InHomeland());
         Assert.Equal(0, ServerPlayer().RaceId);
+        Run("click btn_home_piece", "frames 30");                              // level 1010 not passed: nothing opens
+        Assert.DoesNotContain("Cav_PieceMain", Show());
     }
 
-    // The pieces (3031) by the item-origin link's entry (GameHomeland.OnPieceViewEnter): the home's btn_home_piece asks
-    // LevelInfoController.IsPassLevel(1010) first, a level the tables here do not have. A piece's run goes with its rabbit.
+    // The pieces (3031) from the home's btn_home_piece once level 1010 is passed. A piece's run goes with its rabbit.
     [Fact]
     public void PiecesThenAPieceRun()
     {
+        ServerPlayer().Levels[1010] = new GameServer.LevelState { Unlocked = true, Star = 1 };
+        ServerPlayer().OpenChapters.Add(3);
         EnterHomeland();
         Assert.True(RunUntil(() => GameManager.CurrEvent.enabled, 600), "input stays off");
-        GameHomeland.Ghl.OnPieceViewEnter(0);
+        Run("click btn_home_piece");
         const string Piece = "HomelandWin/hang/Cav_PieceMain/list/pieceItem(Clone)/";
         See(Piece + "lbUnlockInfo#2: 解锁小黑兔");                           // level 1011 not passed yet
         string screen = Show();

@@ -45,6 +45,8 @@ namespace GameServer
             if (Decrypt(b.Str(), p) != score)
                 return One(3002, new PacketWriter().Byte(4));    // CMD_RESULT_ERROR
             p.RaceId = 0;
+            if (world.Seed.treasures.Exists(t => t.type == levelId))
+                return TreasureResult(p, levelId, score, gold);         // Commands.Treasure.cs
 
             List<string> targets;
             world.Seed.raceTargets.TryGetValue(levelId.ToString(), out targets);

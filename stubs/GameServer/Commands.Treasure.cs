@@ -40,8 +40,17 @@ namespace GameServer
         // The score and extra factors of a choice: the recommended rabbit and core add to them.
         private static void TreasureFactors(PacketWriter w, TreasureState ts, Seed.TreasureSeed s)
         {
-            w.Float((ts.LastRabbit == s.recRabbit ? 0.25f : 0) + (ts.LastCore == s.recCore ? 0.125f : 0));
-            w.Float(ts.LastRabbit == s.recRabbit ? 0.5f : 0.25f);
+            w.Float(TreasureScoreFactor(ts, s)).Float(TreasureExtraFactor(ts, s));
+        }
+
+        private static float TreasureScoreFactor(TreasureState ts, Seed.TreasureSeed s)
+        {
+            return (ts.LastRabbit == s.recRabbit ? 0.25f : 0) + (ts.LastCore == s.recCore ? 0.125f : 0);
+        }
+
+        private static float TreasureExtraFactor(TreasureState ts, Seed.TreasureSeed s)
+        {
+            return ts.LastRabbit == s.recRabbit ? 0.5f : 0.25f;
         }
 
         // TreasureSpaceInfo.InitWithBm (a space) or InitPieceWithBm (a piece), unlocked ones with their state.
@@ -146,6 +155,33 @@ namespace GameServer
                 w.Float(500);
             w.Short(1).Int(rs.Id).PropList(RabbitProps(rs.Level));
             return One(3001, w);
+        }
+
+        // LevelResult 3002 of a treasure race (Message_Level.OnLevelResultRcv, RaceType.Treasure): b double gold, i32 score,
+        // i32 score with the choice's score factor, the space's gain (gold: i32 with the extra factor, added to the
+        // player's gold; energy: i32; box: i32, str score rewards), arr<drop>, b best score, f32 extra factor (gold, box).
+        private List<Packet> TreasureResult(Player p, int type, int score, int gold)
+        {
+            TreasureState ts = TreasureOf(p, type);
+            Seed.TreasureSeed s = world.Seed.treasures.Find(t => t.type == type);
+            float extra = TreasureExtraFactor(ts, s);
+            int total = (int)(score * (1 + TreasureScoreFactor(ts, s)));
+            PacketWriter w = new PacketWriter().Byte(1).Bool(false).Int(score).Int(total);
+            if (type == 1)
+            {
+                gold = (int)(gold * (1 + extra));
+                p.Assets[1001] = world.Asset(p, 1001) + gold;
+                w.Int(gold);
+            }
+            else if (type == 2)
+                w.Int(0);
+            else
+                w.Int(0).Str("");
+            w.Short(0).Bool(total > ts.Best);
+            ts.Best = Math.Max(ts.Best, total);
+            if (type != 2)
+                w.Float(extra);
+            return One(3002, w);
         }
     }
 }

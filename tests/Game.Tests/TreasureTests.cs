@@ -86,6 +86,27 @@ public class TreasureTests : GameSession
         Assert.Equal(1, p.RaceLevel);
     }
 
+    // The gold space's race run to its end: the treasure result (3002, the score with the choice's factors, the gold with
+    // the space's extra one) on the result's score page; its back goes to the homeland (the code's own: the level map).
+    [Fact]
+    public void TreasureRaceShowsItsResultThenTheHomeland()
+    {
+        OpenGoldSpace();
+        GameServer.Player p = ServerPlayer();
+        Run("click " + Ready + "GoBtn");
+        Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone, 900), "no race scene");
+        RaceInfo race = RaceScene.getInstance().raceInfo;
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        Run("click btnStart");
+        Assert.True(RunUntil(() => race.isGotRaceResult, 1200), "the race gave no result");
+        const string Res = "RaceScene/resultUITrans/Cav_RaceResultBuffer/";
+        See(Res + "winSecond/ScoreValueText: 0");
+        Assert.Equal(0, p.RaceId);
+        Run("click winSecond/BackBtn");
+        Assert.True(RunUntil(() => InHomeland(), 900), "not back in the homeland");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.Level, 300), "the result's back opens the level map");
+    }
+
     [Fact]
     public void TooLittleStaminaAndClosedPiecesTakeTheCodesOwnPaths()
     {

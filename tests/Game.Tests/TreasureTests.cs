@@ -86,8 +86,29 @@ public class TreasureTests : GameSession
         Assert.Equal(1, p.RaceLevel);
     }
 
+    // The gold space's race run to its end: the treasure result (3002, the score with the choice's factors, the gold with
+    // the space's extra one) on the result's score page; its back goes to the homeland (the code's own: the level map).
     [Fact]
-    public void TooLittleStaminaShowsTheCodesOwnMessage()
+    public void TreasureRaceShowsItsResultThenTheHomeland()
+    {
+        OpenGoldSpace();
+        GameServer.Player p = ServerPlayer();
+        Run("click " + Ready + "GoBtn");
+        Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone, 900), "no race scene");
+        RaceInfo race = RaceScene.getInstance().raceInfo;
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        Run("click btnStart");
+        Assert.True(RunUntil(() => race.isGotRaceResult, 1200), "the race gave no result");
+        const string Res = "RaceScene/resultUITrans/Cav_RaceResultBuffer/";
+        See(Res + "winSecond/ScoreValueText: 0");
+        Assert.Equal(0, p.RaceId);
+        Run("click winSecond/BackBtn");
+        Assert.True(RunUntil(() => InHomeland(), 900), "not back in the homeland");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.Level, 300), "the result's back opens the level map");
+    }
+
+    [Fact]
+    public void TooLittleStaminaAndClosedPiecesTakeTheCodesOwnPaths()
     {
         ServerPlayer().StaminaAt = 2;
         OpenGoldSpace();
@@ -96,16 +117,19 @@ public class TreasureTests : GameSession
         Run("frames 30");
         Assert.True(InHomeland());
         Assert.Equal(0, ServerPlayer().RaceId);
+        Run("click btn_home_piece", "frames 30");                              // level 1010 not passed: nothing opens
+        Assert.DoesNotContain("Cav_PieceMain", Show());
     }
 
-    // The pieces (3031) by the item-origin link's entry (GameHomeland.OnPieceViewEnter): the home's btn_home_piece asks
-    // LevelInfoController.IsPassLevel(1010) first, a level the tables here do not have. A piece's run goes with its rabbit.
+    // The pieces (3031) from the home's btn_home_piece once level 1010 is passed. A piece's run goes with its rabbit.
     [Fact]
     public void PiecesThenAPieceRun()
     {
+        ServerPlayer().Levels[1010] = new GameServer.LevelState { Unlocked = true, Star = 1 };
+        ServerPlayer().OpenChapters.Add(3);
         EnterHomeland();
         Assert.True(RunUntil(() => GameManager.CurrEvent.enabled, 600), "input stays off");
-        GameHomeland.Ghl.OnPieceViewEnter(0);
+        Run("click btn_home_piece");
         const string Piece = "HomelandWin/hang/Cav_PieceMain/list/pieceItem(Clone)/";
         See(Piece + "lbUnlockInfo#2: 解锁小黑兔");                           // level 1011 not passed yet
         string screen = Show();

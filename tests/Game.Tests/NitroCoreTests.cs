@@ -14,6 +14,12 @@ public class NitroCoreTests : GameSession
         Run("click btnCore", "frames 10");
     }
 
+    int CoreLevel()
+    {
+        int level;
+        return ServerPlayer().CoreLevels.TryGetValue(1, out level) ? level : 1;
+    }
+
     void See(string text)
     {
         Assert.True(RunUntil(() => Show().Contains(text), 90), "not shown: " + text);
@@ -78,5 +84,34 @@ public class NitroCoreTests : GameSession
         See("Cav_RabbitBestWish/TitleText: 核心科技\n");
         See("Cav_RabbitBestWish/LevelText: 1\n");
         See("Cav_RabbitBestWish/NextLevelText: 2\n");
+    }
+
+    // Too little gold for a core upgrade: the code's own path for gold is its message, not the guide; nothing is sent.
+    [Fact]
+    public void UpgradeWithTooLittleGoldShowsTheCodesMessage()
+    {
+        ServerPlayer().Assets[1001] = 50;
+        OpenCores();
+        Run("click " + Item("基础核心") + "/bigBtn", "frames 10");
+        Run("click UpgradeBtn");
+        See("Cav_TipMessage/mainTxt: 金币不足");
+        Assert.Equal(50, ServerPlayer().Assets[1001]);
+        Assert.Equal(1, CoreLevel());
+    }
+
+    // The lose page's "get stronger" core link: UIRootType.Core, which the code maps to the core list.
+    [Fact]
+    public void GetStrongerCoreLinkOpensTheCoreList()
+    {
+        EnterHomeland("racer");
+        Message_Level.SendLevelEnterMessage(1001, RaceType.PVE);
+        Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().raceInfo.raceState == RaceState.Racing, 1800), "no race");
+        RaceInfo race = RaceScene.getInstance().raceInfo;
+        Run("click btnStart");
+        race.remainTime = 1f;
+        Assert.True(RunUntil(() => Show().Contains("stronger") || Show().Contains("lose/StrongerBtn"), 1500), "no result");
+        Run("click lose/StrongerBtn", "frames 5", "click stronger/coreBtn");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.Core, 900), "the cores did not open");
+        See("Cav_NitroNew/scroll/gridTrans/child1000/name: 基础核心");
     }
 }

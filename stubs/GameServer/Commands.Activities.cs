@@ -342,25 +342,64 @@ namespace GameServer
             return list;
         }
 
-        // Global quests: each counts the player's check-ins; the level follows the exp of the quests finished.
+        // Global quests: each counts the player's check-ins, or the levels won (a "race" quest); the level follows the
+        // exp of the quests finished.
+        static int GlobalQuestCount(Player p, Seed.GlobalQuestSeed g)
+        {
+            return g.race ? p.GlobalQuestRaceWins : p.CheckInTotal;
+        }
+
+        int GlobalQuestLv(Player p, out int exp)
+        {
+            Seed s = world.Seed;
+            int lv = 1;
+            exp = s.globalQuestLevelExp[0];
+            foreach (Seed.GlobalQuestSeed g in s.globalQuests)
+                if (GlobalQuestCount(p, g) >= g.max)
+                    exp += g.exp;
+            while (lv < s.globalQuestLevelExp.Count && exp >= s.globalQuestLevelExp[lv])
+                lv++;
+            return lv;
+        }
+
+        static void WriteGlobalQuest(PacketWriter w, Seed.GlobalQuestSeed g, int state, int value, int lastValue)
+        {
+            w.Int(g.id).Byte(state).Long(Math.Min(value, g.max)).Long(Math.Min(lastValue, g.max)).Int(g.max)
+             .Str(g.icon).Str(g.name).Str(g.desc).Str(g.reward);
+        }
+
         List<Packet> GlobalQuestList(Request r)
         {
             Player p = NeedPlayer(r);
             Seed s = world.Seed;
-            int exp = s.globalQuestLevelExp[0], lv = 1;
-            foreach (Seed.GlobalQuestSeed g in s.globalQuests)
-                if (p.CheckInTotal >= g.max)
-                    exp += g.exp;
-            while (lv < s.globalQuestLevelExp.Count && exp >= s.globalQuestLevelExp[lv])
-                lv++;
+            int exp, lv = GlobalQuestLv(p, out exp);
             PacketWriter w = new PacketWriter().Byte(1).Int(lv).Int(exp).Short(s.globalQuests.Count);
             foreach (Seed.GlobalQuestSeed g in s.globalQuests)
             {
-                bool done = p.CheckInTotal >= g.max;
-                w.Int(g.id).Byte(done ? 2 : 1).Long(Math.Min(p.CheckInTotal, g.max)).Long(Math.Min(p.CheckInTotal, g.max)).Int(g.max)
-                 .Str(g.icon).Str(g.name).Str(g.desc).Str(g.reward);
+                int n = GlobalQuestCount(p, g);
+                WriteGlobalQuest(w, g, n >= g.max ? 2 : 1, n, n);
             }
             return One(1550, w);
+        }
+
+        // GlobalTargetQuestPush 1552 after a level's result (Commands.Race.cs): a won level counts for the race quests;
+        // the quests not finished before the race, with their progress before and after it, and the level and exp
+        // with what the race added (Message_Quest.RcvGlobalQuestPush: lv, lv added, exp, exp added, quests, rate).
+        Packet GlobalQuestRacePush(Player p, bool won)
+        {
+            int lastExp, lastLv = GlobalQuestLv(p, out lastExp);
+            int before = p.GlobalQuestRaceWins;
+            if (won)
+                p.GlobalQuestRaceWins++;
+            int exp, lv = GlobalQuestLv(p, out exp);
+            List<Seed.GlobalQuestSeed> open = world.Seed.globalQuests.FindAll(g => (g.race ? before : p.CheckInTotal) < g.max);
+            PacketWriter w = new PacketWriter().Byte(1).Int(lv).Int(lv - lastLv).Int(exp).Int(exp - lastExp).Short(open.Count);
+            foreach (Seed.GlobalQuestSeed g in open)
+            {
+                int n = GlobalQuestCount(p, g);
+                WriteGlobalQuest(w, g, n >= g.max ? 2 : 1, n, g.race ? before : n);
+            }
+            return new Packet(1552, w.Float(1f));
         }
 
         #endregion

@@ -70,7 +70,9 @@ namespace GameServer
             if (gold > 0)
                 w.Byte(1).Int(1001).Int(gold);
             w.Short(0);                                         // first-clear rewards
-            return One(3002, w);
+            List<Packet> replies = One(3002, w);
+            replies.Add(GlobalQuestRacePush(p, star > 0));      // Commands.Activities.cs
+            return replies;
         }
 
         // "id_value": 1 run time at most, 5 score at least, 6 rank at most, 10 hit points (%) at least.

@@ -66,6 +66,7 @@ namespace GameServer
             public string reward { get; set; }
             public int max { get; set; }
             public int exp { get; set; }
+            public bool race { get; set; }
         }
 
         public List<WelfareTabSeed> welfareTabs { get; set; } = new List<WelfareTabSeed>();
@@ -96,6 +97,7 @@ namespace GameServer
         // Check-in: days signed in this round of 7, and the last day signed.
         public int CheckInDays;
         public int CheckInTotal;
+        public int GlobalQuestRaceWins;                 // levels won, for the global "race" quests
         public DateTime LastCheckIn = DateTime.MinValue;
         // Daily stamina meals taken (1..3) on VitDay.
         public DateTime VitDay = DateTime.MinValue;

@@ -174,10 +174,30 @@ public class ActivityTests : GameSession
         string screen = Show();
         Assert.Contains(Quest + "main/lvText: 等级:2", screen);
         Assert.Contains(Quest + "main/item1/mainLayout/iconText: 小有名气", screen);
-        Assert.DoesNotContain(Quest + "main/item2", screen);
+        Assert.Contains(Quest + "main/item2/mainLayout/iconText: 初出茅庐", screen);     // won levels: none yet
         Assert.Equal(1, ServerPlayer().CheckInTotal);
         Run("click back");
         Assert.True(RunUntil(() => !Shows(Quest + "main/lvText") || Shows("Cav_Quest  (off-screen)"), 30), "the quests did not close");
+    }
+
+    // A won level advances the "race" quest: the server's 1552 push after the result (3002), shown in the result's
+    // second page (RaceResultPanel's quest view, GlobalQuestViewInRace) with the progress before and after the race.
+    [Fact]
+    public void WonLevelShowsTheRaceQuestProgressInTheResult()
+    {
+        EnterHomeland("racer");
+        Message_Level.SendLevelEnterMessage(1001, RaceType.PVE);
+        Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().raceInfo.raceState == RaceState.Racing, 1800), "no race");
+        Run("click btnStart");
+        const string Page = "Cav_RaceResultBuffer/winSecond/result/quest/main/";
+        Assert.True(RunUntil(() => Shows("winFirst/FirstBlackBg"), 1500), "no result");
+        Run("click winFirst/FirstBlackBg", "frames 5", "click winFirst/FirstBlackBg");
+        Assert.True(RunUntil(() => Shows(Page + "item3/slider/valueText: 1/3"), 300), "no race quest in the result");
+        string screen = Show();
+        Assert.Contains(Page + "item3/mainLayout/iconText: 初出茅庐", screen);
+        Assert.Contains(Page + "item3/mainLayout/normalBg/normalTitle: 通过3个关卡", screen);
+        Assert.Contains(Page + "item1/slider/valueText: 0/1", screen);              // the check-in quest: not advanced
+        Assert.Equal(1, ServerPlayer("racer").GlobalQuestRaceWins);
     }
 
     // A chapter gift (QuestChapterPackageGain, the chapter-gift item's gain) is given once, and only for an open chapter.

@@ -47,7 +47,7 @@ namespace GameServer
         }
 
         // LevelEnter for the endless race: it costs the endless stamina and a key if the player has one. The reply as
-        // the race's (FillRaceData: the player alone), then RaceInfo.InitEndlessRace: s16 track (-1), i32 best score,
+        // the race's (FillRaceData: the player alone), then RaceInfo.InitEndlessRace: s16 track (-4: Waypoints_D1), i32 best score,
         // friends' runs (none kept), the difficulty, damage and item-distance lists, respawn diamonds, checkpoints and
         // times, the free respawn distance, the speed-up and the reward boxes; the rabbit's props. The assets follow (2000).
         private List<Packet> EndlessEnter(Request r)
@@ -65,7 +65,7 @@ namespace GameServer
             p.RaceId = nextRaceId++;
             PacketWriter w = new PacketWriter().Byte(1).Int(p.RaceId).Short(1);
             Racer(w, p.Name, p.PlayerId, p.Icon, p.VipLevel, 1, rs.Id, rs.NowAvatar, p.WornCore, "");
-            w.Bool(false).Short(-1).Int((int)world.RankScores(p)[0]).Short(0);
+            w.Bool(false).Short(-4).Int((int)world.RankScores(p)[0]).Short(0);
             w.Str("98_1_2_3").Str("1_1.2_1.5_2").Str("300,600,900").Int(10);
             w.Float(500).Float(500).Float(20).Float(30).Float(1000).Float(0.1f).Float(0.05f).Str("1,2,3");
             w.Short(1).Int(rs.Id).PropList(RabbitProps(rs.Level));

@@ -1,5 +1,5 @@
 // Stands in for the game's server: the endless run (AddPoint 3035, RaceItemPurchase 8003, LevelEnter 3001 for the
-// endless race, level 999) and the cake event (GetCakeInfo 3032).
+// endless race, level 999; its respawn 3004 and result 3002) and the cake event (GetCakeInfo 3032).
 using System;
 using System.Collections.Generic;
 
@@ -15,6 +15,7 @@ namespace GameServer
             handlers[3035] = AddPoint;
             handlers[8003] = RaceItemPurchase;
             handlers[3032] = CakeInfo;
+            handlers[3004] = EndlessRespawn;
         }
 
         // Message_AddPoint.OnAddPoint: ok, f32 the score bonus (a tenth a VIP level).
@@ -62,16 +63,51 @@ namespace GameServer
                 p.Assets[ASSET_ENDLESS_KEY]--;
             RabbitState rs = p.Rabbits[p.OnRaceRabbit];
             p.RaceLevel = ENDLESS_LEVEL;
+            p.EndlessRespawnDiamond = 10;
             p.RaceId = nextRaceId++;
             PacketWriter w = new PacketWriter().Byte(1).Int(p.RaceId).Short(1);
             Racer(w, p.Name, p.PlayerId, p.Icon, p.VipLevel, 1, rs.Id, rs.NowAvatar, p.WornCore, "");
             w.Bool(false).Short(-4).Int((int)world.RankScores(p)[0]).Short(0);
-            w.Str("98_1_2_3").Str("1_1.2_1.5_2").Str("300,600,900").Int(10);
-            w.Float(500).Float(500).Float(20).Float(30).Float(1000).Float(0.1f).Float(0.05f).Str("1,2,3");
+            w.Str("98_1_2_3").Str("1_1.2_1.5_2").Str("300,600,900").Int(p.EndlessRespawnDiamond);
+            w.Float(500).Float(500).Float(20).Float(30).Float(50).Float(0.1f).Float(0.05f).Str("1,2,3");
             w.Short(1).Int(rs.Id).PropList(RabbitProps(rs.Level));
             return WithAssets(new Packet(3001, w), p);
         }
-    
+
+        // LevelRespawn (3004) of the endless race run out of time or hit points: free within the first 50 m, else for
+        // the respawn's diamonds (the next one costs twice as much); ok, i32 seconds added, i32 the next price; too few
+        // diamonds: 0, i32 10032.
+        private List<Packet> EndlessRespawn(Request r)
+        {
+            Player p = NeedPlayer(r);
+            if (p.RaceLevel != ENDLESS_LEVEL || p.RaceId == 0)
+                throw new BadRequest();
+            if (float.Parse(r.Str("dist"), System.Globalization.CultureInfo.InvariantCulture) > 50)
+            {
+                if (world.Asset(p, 1002) < p.EndlessRespawnDiamond)
+                    return One(3004, new PacketWriter().Byte(0).Int(10032));
+                p.Assets[1002] -= p.EndlessRespawnDiamond;
+                p.EndlessRespawnDiamond *= 2;
+            }
+            return WithAssets(new Packet(3004, new PacketWriter().Byte(1).Int(20).Int(p.EndlessRespawnDiamond)), p);
+        }
+
+        // LevelResult (3002) of the endless race, as Message_Level.OnLevelResultRcv reads it: the checkpoints passed
+        // (the first at 500 m, then every 500 m), the distance, the fruits, the combo, the best score kept (2: a new
+        // record), the score and the gold picked up (the gold is the player's), no reward boxes, no friend passed.
+        private List<Packet> EndlessResult(Player p, int score, int gold, float dist, int watermelon, int pineapple, int apple, int maxCombo, int perfect)
+        {
+            bool best = score > p.EndlessScore;
+            if (best)
+                p.EndlessScore = score;
+            p.Assets[1001] = world.Asset(p, 1001) + gold;
+            PacketWriter w = new PacketWriter().Byte(1).Int(dist < 500 ? 0 : 1 + (int)((dist - 500) / 500)).Byte(0).Float(dist);
+            w.Int(watermelon).Int(pineapple).Int(apple).Int(0).Int(maxCombo).Int(0);
+            w.Byte(best ? 2 : 0).Int((int)p.EndlessScore).Bool(false).Int(maxCombo).Bool(false).Int(perfect).Byte(0);
+            w.Int(score).Int(0).Str("").Int(gold).Int(0).Str("").Short(0).Bool(false);
+            return WithAssets(new Packet(3002, w), p);
+        }
+
         // Message_Cake.RcvGetCakeInfo: the cake contest is the endless score's contest, among every player (League, 1)
         // or the player and friends (Friend, 2): ok, no alert, b match type, i32 group, i64 ms left, str country,
         // s16 own rank (0: none), i32 score, b up, i32 best; arr<CakeRankInfo>; for the league (the handler reads it

@@ -32,11 +32,12 @@ namespace GameServer
             float runTime = b.Float(); b.Float();               // pause time
             for (int i = 0; i < 4; i++) b.Int();                // fire circles, jumps, slides, nitros
             b.Float(); b.Int(); b.Int(); b.Int(); b.Float();    // nitro time, cools, shoe jumps, big marios, top speed
-            float hp = b.Float(); b.Float();                    // distance
+            float hp = b.Float(), dist = b.Float();
             int score = b.Int(), gold = b.Int();
             b.Int();                                            // energy
             int watermelon = b.Int(), pineapple = b.Int(), apple = b.Int();
-            for (int i = 0; i < 9; i++) b.Int();                // perfect/good/bad/miss, curves, shields
+            int perfect = b.Int();
+            for (int i = 0; i < 8; i++) b.Int();                // good/bad/miss, curves, shields
             b.Byte(); b.Float(); b.Int(); b.Float(); b.Int(); b.Int(); b.Int();
             int eaten = b.Int();
             for (int i = 0; i < eaten; i++) { b.Str(); b.Int(); }
@@ -45,6 +46,8 @@ namespace GameServer
             if (Decrypt(b.Str(), p) != score)
                 return One(3002, new PacketWriter().Byte(4));    // CMD_RESULT_ERROR
             p.RaceId = 0;
+            if (levelId == ENDLESS_LEVEL)
+                return EndlessResult(p, score, gold, dist, watermelon, pineapple, apple, maxCombo, perfect);
 
             List<string> targets;
             world.Seed.raceTargets.TryGetValue(levelId.ToString(), out targets);

@@ -8,4 +8,10 @@ namespace GameServer
         // Start item id -> [asset code, price] (startItemData's item_price: 1 gold, 2 diamonds).
         public Dictionary<string, List<int>> raceItemPrices { get; set; } = new Dictionary<string, List<int>>();
     }
+
+    public partial class Player
+    {
+        // The diamonds the endless race's next respawn costs.
+        public int EndlessRespawnDiamond;
+    }
 }

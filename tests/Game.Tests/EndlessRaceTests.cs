@@ -28,4 +28,26 @@ public class EndlessRaceTests : GameSession
         Assert.True(RaceScene.getInstance().GetYourPlayerController().transform.position.z > 5f, "the rabbit did not run");
         Assert.Equal(1, ServerPlayer().RaceStarts);
     }
+
+    // Out of time past the free respawn's 50 m: the respawn page (10 diamonds) or give up; given up, the result
+    // (3002) comes from the run: its score and gold, the best score kept by the server.
+    [Fact]
+    public void GivingUpEndsTheRunWithItsResult()
+    {
+        GoEndless();
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        Run("click btnStart");
+        RacePlayerInfo you = RaceScene.getInstance().GetYourPlayerController().racePlayerInfo;
+        Assert.True(RunUntil(() => you.distance.GetValue() > 60, 900), "the rabbit did not run 60 m");
+        race.endlessTime = 0.5f;
+        Assert.True(RunUntil(() => Show().Contains("resultEndless/detail1/btnGiveup"), 300), "no respawn page: " + race.raceState + " " + race.endlessTime + " " + you.distance.GetValue() );
+        Assert.Contains("resultEndless/detail1/lbDiamond: 10", Show());
+        Run("click resultEndless/detail1/btnGiveup");
+        Assert.True(RunUntil(() => race.isGotRaceResult, 300), "no result");
+        GameServer.Player p = ServerPlayer();
+        Assert.Equal(0, p.RaceId);
+        Assert.Equal(1200, p.EndlessScore);              // the seeded best stays: no score this run
+        Assert.Equal(0, you.scoreRecordType);
+        Assert.Equal(100, p.Assets[1002]);               // no respawn bought
+    }
 }

@@ -530,6 +530,8 @@ public class RaceScene : MonoBehaviour
                     UpdateRemainTime();
                 }else if(raceInfo.raceType == RaceType.GVG){
                     UpdateRemainTime();
+                }else if(raceInfo.raceType == RaceType.Endless){
+                    UpdateEndlessTime();
                 }
             }else if(raceInfo.raceState == RaceState.RaceEnd){
                 if(raceInfo.raceType == RaceType.GVG){

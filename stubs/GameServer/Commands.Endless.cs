@@ -94,16 +94,16 @@ namespace GameServer
 
         // LevelResult (3002) of the endless race, as Message_Level.OnLevelResultRcv reads it: the checkpoints passed
         // (the first at 500 m, then every 500 m), the distance, the fruits, the combo, the best score kept (2: a new
-        // record), the score and the gold picked up (the gold is the player's), no reward boxes, no friend passed.
+        // record; 1: the week's best, the first run of the week), the score and the gold picked up (the gold is the player's), no reward boxes, no friend passed.
         private List<Packet> EndlessResult(Player p, int score, int gold, float dist, int watermelon, int pineapple, int apple, int maxCombo, int perfect)
         {
-            bool best = score > p.EndlessScore;
-            if (best)
-                p.EndlessScore = score;
+            int record = score > p.EndlessScore ? 2 : score > p.EndlessWeekScore ? 1 : 0;
+            p.EndlessScore = System.Math.Max(p.EndlessScore, score);
+            p.EndlessWeekScore = System.Math.Max(p.EndlessWeekScore, score);
             p.Assets[1001] = world.Asset(p, 1001) + gold;
             PacketWriter w = new PacketWriter().Byte(1).Int(dist < 500 ? 0 : 1 + (int)((dist - 500) / 500)).Byte(0).Float(dist);
             w.Int(watermelon).Int(pineapple).Int(apple).Int(0).Int(maxCombo).Int(0);
-            w.Byte(best ? 2 : 0).Int((int)p.EndlessScore).Bool(false).Int(maxCombo).Bool(false).Int(perfect).Byte(0);
+            w.Byte(record).Int((int)p.EndlessScore).Bool(false).Int(maxCombo).Bool(false).Int(perfect).Byte(0);
             w.Int(score).Int(0).Str("").Int(gold).Int(0).Str("").Short(0).Bool(false);
             return WithAssets(new Packet(3002, w), p);
         }
@@ -115,9 +115,10 @@ namespace GameServer
         private List<Packet> CakeInfo(Request r)
         {
             Player p = NeedPlayer(r);
-            int type = r.Int("applyMatchType");
-            if (type != 1 && type != 2)
+            int asked = r.Int("applyMatchType");
+            if (asked < 0 || asked > 2)
                 throw new BadRequest();
+            int type = asked == 0 ? 1 : asked;                  // none chosen yet (the endless result's way home): the league
             List<Player> ranked = world.Ranking(p, 0, type == 2);
             long score = world.RankScores(p)[0];
             PacketWriter w = new PacketWriter().Byte(1).Byte(0).Byte(type).Int(1).Long(world.Seed.rankMinutesLeft * 60000)
@@ -129,7 +130,7 @@ namespace GameServer
                 w.Short(i + 1).Str(x.PlayerId).Str(x.Name).Str(x.Icon).Int(x.VipLevel).Byte(0).Str(world.Seed.nation)
                  .Int((int)world.RankScores(x)[0]).Byte(0);
             }
-            if (type == 1)
+            if (asked == 1)
                 w.Byte(0).Byte(0);
             return One(3032, w);
         }

@@ -13,5 +13,7 @@ namespace GameServer
     {
         // The diamonds the endless race's next respawn costs.
         public int EndlessRespawnDiamond;
+        // The best endless score of this week (-1: no run yet).
+        public long EndlessWeekScore = -1;
     }
 }

@@ -29,10 +29,8 @@ public class EndlessRaceTests : GameSession
         Assert.Equal(1, ServerPlayer().RaceStarts);
     }
 
-    // Out of time past the free respawn's 50 m: the respawn page (10 diamonds) or give up; given up, the result
-    // (3002) comes from the run: its score and gold, the best score kept by the server.
-    [Fact]
-    public void GivingUpEndsTheRunWithItsResult()
+    // Past the free respawn's 50 m, the clock runs out: the respawn page.
+    RacePlayerInfo RunOutOfTime()
     {
         GoEndless();
         Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
@@ -40,14 +38,44 @@ public class EndlessRaceTests : GameSession
         RacePlayerInfo you = RaceScene.getInstance().GetYourPlayerController().racePlayerInfo;
         Assert.True(RunUntil(() => you.distance.GetValue() > 60, 900), "the rabbit did not run 60 m");
         race.endlessTime = 0.5f;
-        Assert.True(RunUntil(() => Show().Contains("resultEndless/detail1/btnGiveup"), 300), "no respawn page: " + race.raceState + " " + race.endlessTime + " " + you.distance.GetValue() );
+        Assert.True(RunUntil(() => Show().Contains("resultEndless/detail1/btnGiveup"), 300), "no respawn page");
+        return you;
+    }
+
+    // Out of time past the free respawn's 50 m: the respawn page (10 diamonds) or give up; given up, the result
+    // (3002) comes from the run: its score and gold, the best score kept by the server.
+    [Fact]
+    public void GivingUpEndsTheRunWithItsResult()
+    {
+        RacePlayerInfo you = RunOutOfTime();
         Assert.Contains("resultEndless/detail1/lbDiamond: 10", Show());
         Run("click resultEndless/detail1/btnGiveup");
         Assert.True(RunUntil(() => race.isGotRaceResult, 300), "no result");
         GameServer.Player p = ServerPlayer();
         Assert.Equal(0, p.RaceId);
         Assert.Equal(1200, p.EndlessScore);              // the seeded best stays: no score this run
-        Assert.Equal(0, you.scoreRecordType);
+        Assert.Equal(1, you.scoreRecordType);            // the week's first run: its best
         Assert.Equal(100, p.Assets[1002]);               // no respawn bought
+    }
+
+    // The result pages: the first (records), then the endless page (score, distance, best), back through the cake
+    // contest's info (3032) to the homeland.
+    [Fact]
+    public void EndlessResultPageLeadsBackToTheHomeland()
+    {
+        RunOutOfTime();
+        Run("click resultEndless/detail1/btnGiveup");
+        Assert.True(RunUntil(() => race.isGotRaceResult, 300), "no result");
+        const string Page = "Cav_RaceResultBuffer/endless/";
+        Assert.True(RunUntil(() => Show().Contains("Cav_RaceResultBuffer/winFirst/FirstBlackBg"), 300), "no result screen");
+        Run("click winFirst/FirstBlackBg", "frames 5", "click winFirst/FirstBlackBg", "frames 60");
+        Assert.True(RunUntil(() => Show().Contains(Page + "BackBtn"), 300), "no endless page");
+        string screen = Show();
+        Assert.Contains(Page + "HistoryBesText: 历史最佳：1200米", screen);
+        Assert.Contains(Page + "ScoreText: 0", screen);
+        Assert.Contains(Page + "DisValueText: ", screen);
+        Run("click " + Page + "BackBtn");
+        Assert.True(RunUntil(InHomeland, 900), "not back in the homeland");
+        Assert.True(RunUntil(() => Show().Contains("HomelandWin/hang/Cav_Cake/tabs"), 300), "no cake contest");
     }
 }

@@ -78,4 +78,30 @@ public class EndlessRaceTests : GameSession
         Assert.True(RunUntil(InHomeland, 900), "not back in the homeland");
         Assert.True(RunUntil(() => Show().Contains("HomelandWin/hang/Cav_Cake/tabs"), 300), "no cake contest");
     }
+
+    // Respawn on the respawn page: past the free 50 m it costs its 10 diamonds (3004), the clock gets 20 s more and the
+    // run goes on; the next respawn costs 20.
+    [Fact]
+    public void RespawnBuysMoreTimeAndTheRunGoesOn()
+    {
+        RunOutOfTime();
+        Run("click resultEndless/detail1/btnRespawn");
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the run did not go on: " + race.raceState);
+        Assert.True(race.endlessTime > 10, "no time added");
+        Assert.Equal(20, race.respawnDiamond);
+        Assert.Equal(90, ServerPlayer().Assets[1002]);
+        Assert.False(race.isGotRaceResult);
+    }
+
+    // Too few diamonds for the respawn: the code's own message; nothing is sent, the page stays.
+    [Fact]
+    public void TooFewDiamondsToRespawnShowsTheCodesOwnMessage()
+    {
+        ServerPlayer().Assets[1002] = 5;
+        RunOutOfTime();
+        Run("click resultEndless/detail1/btnRespawn", "frames 30");
+        Assert.Contains("Cav_TipMessage/mainTxt: 钻石不足", Show());
+        Assert.Equal(5, ServerPlayer().Assets[1002]);
+        Assert.Contains("resultEndless/detail1/btnGiveup", Show());
+    }
 }

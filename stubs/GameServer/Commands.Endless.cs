@@ -9,6 +9,8 @@ namespace GameServer
     {
         public const int ENDLESS_LEVEL = 999;
         const int ASSET_ENDLESS_KEY = 1016;
+        static readonly int[] ENDLESS_BOXES = { 1, 2, 3 };     // the checkpoints that give a reward box (3001's list)
+        const int ENDLESS_BOX_GOLD = 100;
 
         partial void RegisterEndless()
         {
@@ -69,7 +71,7 @@ namespace GameServer
             Racer(w, p.Name, p.PlayerId, p.Icon, p.VipLevel, 1, rs.Id, rs.NowAvatar, p.WornCore, "");
             w.Bool(false).Short(-4).Int((int)world.RankScores(p)[0]).Short(0);
             w.Str("98_1_2_3").Str("1_1.2_1.5_2").Str("300,600,900").Int(p.EndlessRespawnDiamond);
-            w.Float(500).Float(500).Float(20).Float(30).Float(50).Float(0.1f).Float(0.05f).Str("1,2,3");
+            w.Float(100).Float(100).Float(20).Float(30).Float(50).Float(0.1f).Float(0.05f).Str(string.Join(",", ENDLESS_BOXES));
             w.Short(1).Int(rs.Id).PropList(RabbitProps(rs.Level));
             return WithAssets(new Packet(3001, w), p);
         }
@@ -93,18 +95,28 @@ namespace GameServer
         }
 
         // LevelResult (3002) of the endless race, as Message_Level.OnLevelResultRcv reads it: the checkpoints passed
-        // (the first at 500 m, then every 500 m), the distance, the fruits, the combo, the best score kept (2: a new
-        // record; 1: the week's best, the first run of the week), the score and the gold picked up (the gold is the player's), no reward boxes, no friend passed.
-        private List<Packet> EndlessResult(Player p, int score, int gold, float dist, int watermelon, int pineapple, int apple, int maxCombo, int perfect)
+        // (the run's count of them; the first at 100 m, then every 100 m), the distance, the fruits, the combo, the best score kept (2: a new
+        // record; 1: the week's best, the first run of the week), the score and the gold picked up (the gold is the player's), a reward box (100 gold) for each box checkpoint passed, no friend passed.
+        private List<Packet> EndlessResult(Player p, int score, int gold, float dist, int watermelon, int pineapple, int apple, int maxCombo, int perfect, int checkpoints)
         {
             int record = score > p.EndlessScore ? 2 : score > p.EndlessWeekScore ? 1 : 0;
             p.EndlessScore = System.Math.Max(p.EndlessScore, score);
             p.EndlessWeekScore = System.Math.Max(p.EndlessWeekScore, score);
             p.Assets[1001] = world.Asset(p, 1001) + gold;
-            PacketWriter w = new PacketWriter().Byte(1).Int(dist < 500 ? 0 : 1 + (int)((dist - 500) / 500)).Byte(0).Float(dist);
+            PacketWriter w = new PacketWriter().Byte(1).Int(checkpoints).Byte(0).Float(dist);
             w.Int(watermelon).Int(pineapple).Int(apple).Int(0).Int(maxCombo).Int(0);
             w.Byte(record).Int((int)p.EndlessScore).Bool(false).Int(maxCombo).Bool(false).Int(perfect).Byte(0);
-            w.Int(score).Int(0).Str("").Int(gold).Int(0).Str("").Short(0).Bool(false);
+            w.Int(score).Int(0).Str("").Int(gold).Int(0).Str("");
+            int boxes = 0;                                      // a box at each of the reward boxes' checkpoints (1, 2, 3)
+            foreach (int at in ENDLESS_BOXES)
+                if (checkpoints >= at) boxes++;
+            w.Short(boxes);
+            for (int i = 0; i < boxes; i++)
+            {
+                w.Int(3).Short(1).Byte(1).Int(1001).Int(ENDLESS_BOX_GOLD);
+                p.Assets[1001] += ENDLESS_BOX_GOLD;
+            }
+            w.Bool(false);
             return WithAssets(new Packet(3002, w), p);
         }
 

@@ -39,15 +39,15 @@ namespace GameServer
             int perfect = b.Int();
             for (int i = 0; i < 8; i++) b.Int();                // good/bad/miss, curves, shields
             b.Byte(); b.Float(); b.Int(); b.Float(); b.Int(); b.Int(); b.Int();
-            int eaten = b.Int();
-            for (int i = 0; i < eaten; i++) { b.Str(); b.Int(); }
+            int eaten = b.Int(), checkpoints = 0;
+            for (int i = 0; i < eaten; i++) { string k = b.Str(); int n = b.Int(); if (k == "99_1") checkpoints = n; }
             if (raceId != p.RaceId || levelId != p.RaceLevel)
                 return One(3002, new PacketWriter().Byte(3));    // CMD_RESULT_ALREADY_DONE: no such race running
             if (Decrypt(b.Str(), p) != score)
                 return One(3002, new PacketWriter().Byte(4));    // CMD_RESULT_ERROR
             p.RaceId = 0;
             if (levelId == ENDLESS_LEVEL)
-                return EndlessResult(p, score, gold, dist, watermelon, pineapple, apple, maxCombo, perfect);
+                return EndlessResult(p, score, gold, dist, watermelon, pineapple, apple, maxCombo, perfect, checkpoints);
 
             List<string> targets;
             world.Seed.raceTargets.TryGetValue(levelId.ToString(), out targets);

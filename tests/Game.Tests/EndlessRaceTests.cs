@@ -104,4 +104,25 @@ public class EndlessRaceTests : GameSession
         Assert.Equal(5, ServerPlayer().Assets[1002]);
         Assert.Contains("resultEndless/detail1/btnGiveup", Show());
     }
+
+    // Past the first checkpoint (100 m, more time): a reward box; the box page opens it, the gain page shows its gold,
+    // then the result pages.
+    [Fact]
+    public void ACheckpointGivesARewardBox()
+    {
+        GoEndless();
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        Run("click btnStart");
+        RacePlayerInfo you = RaceScene.getInstance().GetYourPlayerController().racePlayerInfo;
+        Assert.True(RunUntil(() => you.distance.GetValue() > 110, 900), "the rabbit did not run 110 m");
+        Assert.True(race.endlessTime > 30, "no time added at the checkpoint: " + race.endlessTime);
+        race.endlessTime = 0.5f;
+        Assert.True(RunUntil(() => Show().Contains("resultEndless/detail1/btnGiveup"), 300), "no respawn page");
+        Run("click resultEndless/detail1/btnGiveup");
+        Assert.True(RunUntil(() => Show().Contains("resultEndless/detail5/btnGain"), 600), "no gain page");
+        Assert.Contains("resultEndless/detail5/container/rwd(Clone)/_rewardTxt: x100", Show());
+        Assert.Equal(5100, ServerPlayer().Assets[1001]);
+        Run("click resultEndless/detail5/btnGain");
+        Assert.True(RunUntil(() => Show().Contains("Cav_RaceResultBuffer/winFirst/FirstBlackBg"), 300), "no result screen");
+    }
 }

@@ -1,7 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// The endless race as a user plays it (GameSession): Go on the endless screen, the race scene loads and runs.
+// The endless race as a user plays it (GameSession): Go on the endless screen, the race loads and runs; out of time,
+// respawn (3004) or give up; the result (3002), its reward boxes and pages, and back home through the cake contest.
 public class EndlessRaceTests : GameSession
 {
     RaceInfo race;

@@ -32,14 +32,15 @@ namespace GameServer
             float runTime = b.Float(); b.Float();               // pause time
             for (int i = 0; i < 4; i++) b.Int();                // fire circles, jumps, slides, nitros
             b.Float(); b.Int(); b.Int(); b.Int(); b.Float();    // nitro time, cools, shoe jumps, big marios, top speed
-            float hp = b.Float(); b.Float();                    // distance
+            float hp = b.Float(), dist = b.Float();
             int score = b.Int(), gold = b.Int();
             b.Int();                                            // energy
             int watermelon = b.Int(), pineapple = b.Int(), apple = b.Int();
-            for (int i = 0; i < 9; i++) b.Int();                // perfect/good/bad/miss, curves, shields
+            int perfect = b.Int();
+            for (int i = 0; i < 8; i++) b.Int();                // good/bad/miss, curves, shields
             b.Byte(); b.Float(); b.Int(); b.Float(); b.Int(); b.Int(); b.Int();
-            int eaten = b.Int();
-            for (int i = 0; i < eaten; i++) { b.Str(); b.Int(); }
+            int eaten = b.Int(), checkpoints = 0;
+            for (int i = 0; i < eaten; i++) { string k = b.Str(); int n = b.Int(); if (k == "99_1") checkpoints = n; }
             if (raceId != p.RaceId || levelId != p.RaceLevel)
                 return One(3002, new PacketWriter().Byte(3));    // CMD_RESULT_ALREADY_DONE: no such race running
             if (Decrypt(b.Str(), p) != score)
@@ -47,6 +48,8 @@ namespace GameServer
             p.RaceId = 0;
             if (world.Seed.treasures.Exists(t => t.type == levelId))
                 return TreasureResult(p, levelId, score, gold);         // Commands.Treasure.cs
+            if (levelId == ENDLESS_LEVEL)
+                return EndlessResult(p, score, gold, dist, watermelon, pineapple, apple, maxCombo, perfect, checkpoints);
 
             List<string> targets;
             world.Seed.raceTargets.TryGetValue(levelId.ToString(), out targets);

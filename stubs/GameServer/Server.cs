@@ -290,7 +290,7 @@ namespace GameServer
         {
             if (r.CmdId == 7012)
                 return new List<Packet> { new Packet(7012, new PacketWriter().Long(World.NowMs())) };
-            if (r.CmdId == 9997 || r.CmdId == 7014 || r.CmdId == 7011)
+            if (r.CmdId == 9997 || r.CmdId == 7014)
                 return new List<Packet>();
             if (Commands.Knows(r.CmdId))
                 return Commands.Handle(r);

@@ -16,5 +16,6 @@ namespace GameServer
     {
         public string PvpRoom;
         public int PvpMatches;
+        public int PvpCode;
     }
 }

@@ -46,6 +46,25 @@ public class PvpTests : GameSession
     }
 
     [Fact]
+    public void TheRaceRunsAgainstTheRivalToTheResultAndBack()
+    {
+        OpenArena("demo");
+        Match();
+        RaceInfo race = RaceManager.getInstance().raceInfo;
+        // 7002 then the server's start (7004): the countdown runs; the rival replays the player's moves (7005, 7011).
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start: " + race.raceState);
+        Run("click btnStart");
+        RacePlayerInfo rival = RaceScene.getInstance().GetPlayerControllerByTrackId(2).racePlayerInfo;
+        Assert.True(RunUntil(() => rival.distance.GetValue() > 10, 300), "the rival does not run");
+        Assert.True(RunUntil(() => race.isGotRaceResult, 1500), "no PVP result (7008)");
+        Assert.True(race.isWin);
+        Assert.True(RunUntil(() => Show().Contains("ScoreRwdParent/RewardItem(Clone)/_rewardTxt: x200\n"), 300), "no result screen");
+        Assert.Equal(5100, ServerPlayer().Assets[1001]);
+        Run("click winSecond/BackBtn");
+        Assert.True(RunUntil(() => Show().Contains("btnGold/lbGold: 5100\n"), 600), "not back home");
+    }
+
+    [Fact]
     public void LeavingTheArenaClosesTheSocketAndTheUdpClient()
     {
         OpenArena("demo");

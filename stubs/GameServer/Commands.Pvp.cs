@@ -1,5 +1,6 @@
 // Stands in for the game's server: the ladder (PVP) arena's match (7000 over HTTP, 7001 over TCP), answered from the
-// player's assets with the seeded rival as the opponent.
+// player's assets with the seeded rival as the opponent; the race over TCP and UDP (7002, 7005, 7011) where the rival
+// replays the player's moves, and its result (7008).
 using System.Collections.Generic;
 
 namespace GameServer

@@ -1,7 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// The track's obstacles (level 1003 on track_1, ObstacleXml/track_1.xml: a speed bottle at 15 m, a bomb at 72 m), placed
+// The track's obstacles (level 1003 on track_1, ObstacleXml/track_1.xml: a speed bottle at 15 m, a bomb at 72 m, a wall beside
+// the lane at 40 m), placed
 // from the data through the obstacle pool, each acting as its model says when a rabbit runs into it or jumps over it.
 public class ObstacleTests : GameSession
 {
@@ -85,5 +86,22 @@ public class ObstacleTests : GameSession
         Assert.Equal(perfect + 1, You.racePlayerInfo.perfectCount.GetValue());
         Assert.True(RunUntil(() => race.isGotRaceResult, 600), "the race gave no result");
         Assert.True(race.isWin);
+    }
+
+    // Running into the wall (moved into the lane): its solid box stops the rabbit (OnControllerColliderHit from the
+    // motor's CharacterController.Move), the rabbit stays at it, fails it, and every 3 s of staying costs buff 10002.
+    [Fact]
+    public void WallStopsTheRabbitAndHurtsWhileItStays()
+    {
+        StartLevel();
+        GameObject wall = ObstacleManager.getInstance().GetObsGoByGenerateId("1_1_3");
+        wall.transform.position = new Vector3(0, 0.01f, 40);
+        Run("click btnStart");
+        Assert.True(RunUntil(() => You.playerState == PlayerState.ObstacleStay, 600), "the rabbit never met the wall");
+        Assert.InRange(You.transform.position.z, 39f, 39.8f);
+        Assert.Equal(1, You.racePlayerInfo.failObsCount);
+        Assert.True(RunUntil(() => You.racePlayerInfo.curHp.GetValue() < 100, 300), "staying at the wall did not hurt");
+        Assert.Equal(80, You.racePlayerInfo.curHp.GetValue());
+        Assert.True(You.transform.position.z < 39.8f);
     }
 }

@@ -111,13 +111,46 @@ namespace UnityEngine
         }
     }
 
-    // A vertical capsule. Nothing in the stand-in moves it, so collisionFlags stays None.
+    // A vertical capsule. Move goes up/down, then across; a solid collider (not another racer's) that the move
+    // across runs into (above the step offset) stops that part and gets OnControllerColliderHit sent to this object, as Unity does.
     public class CharacterController : Collider
     {
         public Vector3 center { get; set; }
         public float height { get; set; } = 2f;
         public float radius { get; set; } = 0.5f;
+        public float stepOffset { get; set; } = 0.3f;
         public CollisionFlags collisionFlags { get; internal set; }
+
+        public CollisionFlags Move(Vector3 motion)
+        {
+            Transform t = transform;
+            t.position += new Vector3(0, motion.y, 0);
+            var before = new HashSet<Collider>(Solids());
+            t.position += new Vector3(motion.x, 0, motion.z);
+            collisionFlags = CollisionFlags.None;
+            foreach (Collider c in Solids())
+            {
+                c.WorldBox(out float[] min, out float[] max);
+                WorldBox(out float[] own, out _);
+                if (before.Contains(c) || max[1] <= own[1] + stepOffset) continue;
+                t.position -= new Vector3(motion.x, 0, motion.z);
+                collisionFlags = CollisionFlags.Sides;
+                Vector3 p = t.TransformPoint(center);
+                var hit = new ControllerColliderHit { controller = this, collider = c, point = new Vector3(
+                    Math.Clamp(p.x, min[0], max[0]), Math.Clamp(p.y, min[1], max[1]), Math.Clamp(p.z, min[2], max[2])) };
+                Messages.Send(gameObject, "OnControllerColliderHit", hit, true, SendMessageOptions.DontRequireReceiver);
+                break;
+            }
+            return collisionFlags;
+        }
+
+        IEnumerable<Collider> Solids()
+        {
+            foreach (Collider c in s_All.ToArray())
+                if (!c.isTrigger && c.enabled && !c.m_Destroyed && c.gameObject.activeInHierarchy && c.GetComponentInParent<CharacterController>() == null
+                    && !Physics.Ignored(gameObject.layer, c.gameObject.layer) && Overlaps(c))
+                    yield return c;
+        }
 
         internal override void LocalBox(out Vector3 c, out Vector3 s)
         {
@@ -169,6 +202,8 @@ namespace UnityEngine
             foreach (var p in before)
                 if (!now.Contains(p) && !p.Item1.m_Destroyed && !p.Item2.m_Destroyed) Touch(p, "OnTriggerExit");
         }
+
+        internal static bool Ignored(int a, int b) => ignored[a * 32 + b];
 
         static bool Live(Collider c) => c.enabled && c.gameObject.activeInHierarchy;
 

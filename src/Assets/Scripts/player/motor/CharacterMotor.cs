@@ -65,12 +65,14 @@ public class CharacterMotor : MonoBehaviour
 	private const float RAY_LENGTH = 50f;
 
 	private int _groundMask;
+	private CharacterController _controller;
 	private bool _lastInputJump = false;
 	private bool _isAirSliding = false;
 
 	void Awake()
 	{
 		_groundMask = LayerBit("Ground") | LayerBit("Platform") | LayerBit("Board");
+		_controller = GetComponent<CharacterController>();
 	}
 
 	static int LayerBit(string layerName)
@@ -106,7 +108,10 @@ public class CharacterMotor : MonoBehaviour
 				movement.velocity.z = desired.z;
 				ApplyGravityAndJumping(dt);
 			}
-			transform.position += movement.velocity * dt;
+			if (_controller != null)
+				_controller.Move(movement.velocity * dt);
+			else
+				transform.position += movement.velocity * dt;
 		}
 
 		UpdateGround();

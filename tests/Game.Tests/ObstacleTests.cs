@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 // The track's obstacles (level 1003 on track_1, ObstacleXml/track_1.xml: a speed bottle at 15 m, a bomb at 72 m, a wall beside
-// the lane at 40 m), placed
+// the lane at 40 m, a board at 25-29 m), placed
 // from the data through the obstacle pool, each acting as its model says when a rabbit runs into it or jumps over it.
 public class ObstacleTests : GameSession
 {
@@ -103,5 +103,18 @@ public class ObstacleTests : GameSession
         Assert.True(RunUntil(() => You.racePlayerInfo.curHp.GetValue() < 100, 300), "staying at the wall did not hurt");
         Assert.Equal(80, You.racePlayerInfo.curHp.GetValue());
         Assert.True(You.transform.position.z < 39.8f);
+    }
+
+    // The low board in the lane: the motor takes it for ground, so the rabbit runs up onto it and drops off its end.
+    [Fact]
+    public void RabbitRunsOverTheBoard()
+    {
+        StartLevel();
+        Run("click btnStart");
+        Assert.True(RunUntil(() => Reached(26), 300), "the rabbit did not get there");
+        Assert.Equal(0.21f, You.transform.position.y, 2);
+        Assert.True(RunUntil(() => Reached(32), 300), "the rabbit did not get past the board");
+        Assert.Equal(0f, You.transform.position.y, 2);
+        Assert.Equal(0, You.racePlayerInfo.failObsCount);
     }
 }

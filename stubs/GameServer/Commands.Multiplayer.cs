@@ -21,6 +21,8 @@ namespace GameServer
             handlers[11009] = GvgAgreeFriend;
             handlers[11002] = GvgSingleMatch;
             handlers[11011] = GvgStartGame;
+            handlers[11012] = GvgSync;
+            handlers[11013] = GvgFinish;
             foreach (KeyValuePair<string, List<string>> f in world.Seed.gvgFriends)
                 foreach (string login in f.Value)
                     world.MakeFriends(world.FindByLogin(0, f.Key), world.FindByLogin(0, login));
@@ -189,6 +191,9 @@ namespace GameServer
             List<Player> racers = GvgRacers(p);
             p.RaceId = nextRaceId++;
             p.RaceLevel = first.levels[0];
+            gvgRacing[r.Conn ?? p] = p;
+            p.GvgRaceStart = World.NowMs();
+            p.GvgScore = 0;
             PacketWriter w = new PacketWriter().Byte(1).Int(p.RaceId).Int(1).Int(first.levels[0]);
             Racer(w, p, 0);
             w.Byte(1).Short(racers.Count - 1);
@@ -196,6 +201,74 @@ namespace GameServer
                 w.Str(racers[i].PlayerId).Byte(i + 1).Str(racers[i].Icon).Str(racers[i].Name).Bool(false).Bool(false).Bool(false);
             w.Bool(false).Int(20);
             return One(11011, w);
+        }
+    
+        // The player racing 3v3 on each socket connection (11012 names no player).
+        readonly Dictionary<object, Player> gvgRacing = new Dictionary<object, Player>();
+        const int GVG_PACE = 5;                                 // points a second the stand-in's racers score
+
+        // The score of seat i (0: the player, as last sent) now: the stand-in runs the others at a steady pace.
+        private int GvgSeatScore(Player p, int i)
+        {
+            return i == 0 ? p.GvgScore : (int)((World.NowMs() - p.GvgRaceStart) / 1000 * GVG_PACE);
+        }
+
+        // Over TCP, i32 score, f32 distance, i32 best combo, i32 perfects: arr<(s id, i32 score, b finished, b lost)>.
+        private List<Packet> GvgSync(Request r)
+        {
+            Player p;
+            if (r.Conn == null || !gvgRacing.TryGetValue(r.Conn, out p))
+                throw new BadRequest();
+            p.GvgScore = r.Body.Int();
+            List<Player> racers = GvgRacers(p);
+            PacketWriter w = new PacketWriter().Short(racers.Count);
+            for (int i = 0; i < racers.Count; i++)
+                w.Str(racers[i].PlayerId).Int(GvgSeatScore(p, i)).Bool(false).Bool(false);
+            return One(11012, w);
+        }
+
+        // Over TCP, the player's race (Message_Multiplayer.SendFinishGame): ok, b win, f32 distance, i32 fruits x3,
+        // cakes, best combo, perfects, score, gold, arr<Reward>; then every racer's line (11015) and the match's end
+        // (11014): b team won, i32 winners' and losers' totals, the MVP (top score), the new division, badges, points,
+        // s record id ("0": none), races, track. The blue team (seats 1-3) wins on the higher total: win_add_score,
+        // else fail_lost_score; the points set the division (gvgDanMin).
+        private List<Packet> GvgFinish(Request r)
+        {
+            Player p = world.FindById(r.Body.Str());
+            if (p == null || p.GvgRaceStart == 0)
+                throw new BadRequest();
+            r.Body.Str();
+            float dist = r.Body.Float();
+            int[] fruits = { r.Body.Int(), r.Body.Int(), r.Body.Int() };
+            for (int n = r.Body.Short(); n > 0; n--) { r.Body.Str(); r.Body.Int(); }
+            int maxCombo = r.Body.Int(), totalCombo = r.Body.Int(), perfect = r.Body.Int();
+            p.GvgScore = r.Body.Int();
+            int gold = r.Body.Int();
+            List<Player> racers = GvgRacers(p);
+            int[] scores = new int[racers.Count];
+            int blue = 0, red = 0, top = 0;
+            for (int i = 0; i < racers.Count; i++)
+            {
+                scores[i] = GvgSeatScore(p, i);
+                if (i < 3) blue += scores[i]; else red += scores[i];
+                if (scores[i] > scores[top]) top = i;
+            }
+            bool win = blue > red;
+            p.GvgIntegral = Math.Max(0, p.GvgIntegral + (win ? 20 : -10));
+            p.GvgDivision = world.Seed.gvgDanMin.FindLastIndex(m => p.GvgIntegral >= m) + 1;
+            p.Assets[1001] = (p.Assets.TryGetValue(1001, out int g) ? g : 0) + gold;
+            p.GvgRaceStart = 0;
+            gvgRacing.Remove(r.Conn ?? p);
+            List<Packet> list = One(11013, new PacketWriter().Byte(1).Bool(win).Float(dist).Int(fruits[0]).Int(fruits[1]).Int(fruits[2])
+                .Int(0).Int(maxCombo).Int(perfect).Int(p.GvgScore).Int(gold).Short(0));
+            PacketWriter lines = new PacketWriter().Short(racers.Count);
+            for (int i = 0; i < racers.Count; i++)
+                lines.Str(racers[i].PlayerId).Byte(1).Byte(1).Int(scores[i]).Int(i == 0 ? maxCombo : 0).Int(i == 0 ? perfect : 0);
+            list.Add(new Packet(11015, lines));
+            list.Add(new Packet(11014, new PacketWriter().Bool(win).Int(Math.Max(blue, red)).Int(Math.Min(blue, red))
+                .Byte(1).Str(racers[top].PlayerId).Byte(0).Byte(0).Byte(0)
+                .Int(p.GvgDivision).Int(0).Int(p.GvgIntegral).Str("0").Int(world.Seed.gvgRaceTimes).Int(world.Seed.gvgTrack)));
+            return list;
         }
     }
 }

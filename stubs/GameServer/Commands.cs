@@ -18,6 +18,8 @@ namespace GameServer
         public string SocketHost = "127.0.0.1";
         public int TcpPort;
         public int UdpPort;
+        // The socket connection a TCP request came on (null otherwise), for commands that name no player.
+        public object Conn;
 
         public string Str(string key)
         {

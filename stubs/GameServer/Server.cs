@@ -239,7 +239,9 @@ namespace GameServer
                     byte[] frame = new byte[n];
                     if (!ReadFully(stream, frame, n))
                         break;
-                    foreach (Packet p in SocketCommand(BinaryRequest(frame, 0, n)))
+                    Request req = BinaryRequest(frame, 0, n);
+                    req.Conn = client;
+                    foreach (Packet p in SocketCommand(req))
                     {
                         byte[] b = p.ToSocket();
                         stream.Write(b, 0, b.Length);

@@ -26,6 +26,7 @@ namespace GameServer
         public int gvgTrack { get; set; }
         public int gvgRaceTimes { get; set; }
         public List<int> gvgWeekMax { get; set; } = new List<int>();
+        public List<int> gvgDanMin { get; set; } = new List<int>();     // the points each division starts at
         public List<GvgRecordSeed> gvgRecords { get; set; } = new List<GvgRecordSeed>();
         public List<string> gvgOnline { get; set; } = new List<string>();
         public Dictionary<string, List<string>> gvgFriends { get; set; } = new Dictionary<string, List<string>>();
@@ -37,5 +38,8 @@ namespace GameServer
         public int GvgIntegral;
         public int GvgWeekDiamonds;
         public HashSet<string> GvgRewardsTaken = new HashSet<string>();
+        // The 3v3 race under way: when it started (ms) and the score the player last sent (11012).
+        public long GvgRaceStart;
+        public int GvgScore;
     }
 }

@@ -99,4 +99,35 @@ public class MultiplayerTests : GameSession
         Assert.Equal(GameStateType.GameFight, GameManager.CurrState);
         Assert.Equal(RaceType.GVG, RaceManager.getInstance().raceInfo.raceType);
     }
+
+    // The match raced: the stand-in's racers score 5 a second (11012); out of time the player gives up, 11013 ends the
+    // race (the result page), 11015/11014 end the match: the blue team's total is lower, 10 points are lost and the
+    // division drops; the quest panel's background leads back to the homeland's 3v3 stage with the match's result.
+    [Fact]
+    public void A3v3RaceEndsWithTheResultThenTheStageAtHome()
+    {
+        EnterHomeland("gvg");
+        lock (server.World) { ServerPlayer("gvg").GvgIntegral = 105; ServerPlayer("gvg").GvgDivision = 2; }
+        Assert.True(RunUntil(() => UnityEngine.EventSystems.EventSystem.current != null, 300), "the homeland takes no input");
+        Run("click btn_home_3v3", "frames 30", "click startBtn");
+        for (int i = 0; i < 200 && !(RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone); i++) { Run("frames 5"); System.Threading.Thread.Sleep(10); }
+        RaceInfo race = RaceScene.getInstance().raceInfo;
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        Run("click btnStart");
+        race.remainTime = 1f;
+        SeeOverSocket("Cav_RaceResultBuffer/winSecond/ScoreValueText: 0\n");
+        Assert.True(race.isGotRaceResult);
+        Assert.True(RunUntil(() => UIMultiplayerManager.getInstance().isFinish, 60), "the match did not end");
+        Assert.False(UIMultiplayerManager.getInstance().isWin);
+        lock (server.World) { Assert.Equal(95, ServerPlayer("gvg").GvgIntegral); Assert.Equal(1, ServerPlayer("gvg").GvgDivision); }
+
+        Run("frames 120", "click result/quest/blackBg");
+        Assert.True(RunUntil(() => InHomeland() && Show().Contains("Cav_MultiplayerStage/stage/item0/resultName"), 900), "not back at the 3v3 stage");
+        Run("frames 30", "click rankUpClose", "frames 30");
+        Assert.Equal(UIRootType.MultiplayerStage, LuaCavManager.CurrType);
+        string screen = Show();
+        Assert.Contains("Cav_MultiplayerStage/stage/item0/resultName: Team Tuft\n", screen);
+        Assert.Contains("Cav_MultiplayerStage/stage/item0/score: 0\n", screen);
+        Assert.Contains("Cav_MultiplayerStage/redScore: ", screen);
+    }
 }

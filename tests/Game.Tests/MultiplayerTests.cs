@@ -102,7 +102,8 @@ public class MultiplayerTests : GameSession
 
     // The match raced: the stand-in's racers score 5 a second (11012); out of time the player gives up, 11013 ends the
     // race (the result page), 11015/11014 end the match: the blue team's total is lower, 10 points are lost and the
-    // division drops; the quest panel's background leads back to the homeland's 3v3 stage with the match's result.
+    // division drops; the quest panel's background leads back to the homeland's 3v3 stage with the match's result and,
+    // over it, the division change (Cav_MultiplayerRankUp).
     [Fact]
     public void A3v3RaceEndsWithTheResultThenTheStageAtHome()
     {
@@ -123,8 +124,14 @@ public class MultiplayerTests : GameSession
 
         Run("frames 120", "click result/quest/blackBg");
         Assert.True(RunUntil(() => InHomeland() && Show().Contains("Cav_MultiplayerStage/stage/item0/resultName"), 900), "not back at the 3v3 stage");
-        Run("frames 30", "click rankUpClose", "frames 30");
-        Assert.Equal(UIRootType.MultiplayerStage, LuaCavManager.CurrType);
+        // Over the stage, the division change: silver down to bronze, 95 points now; closed, the stage stays.
+        const string Up = "Pop_upWin/hang/Cav_MultiplayerRankUp/";
+        See(Up + "rankUpNewDivision/m_name: 青铜\n");
+        Assert.Contains(Up + "rankUpOldDivision/m_name: 白银\n", Show());
+        Assert.Contains(Up + "rankUpIntegral: 95\n", Show());
+        Assert.True(RunUntil(() => UnityEngine.EventSystems.EventSystem.current != null, 600), "the homeland takes no input");
+        Run("click rankUpClose");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.MultiplayerStage, 120), "the division change stays");
         string screen = Show();
         Assert.Contains("Cav_MultiplayerStage/stage/item0/resultName: Team Tuft\n", screen);
         Assert.Contains("Cav_MultiplayerStage/stage/item0/score: 0\n", screen);

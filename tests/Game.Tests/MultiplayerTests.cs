@@ -136,5 +136,11 @@ public class MultiplayerTests : GameSession
         Assert.Contains("Cav_MultiplayerStage/stage/item0/resultName: Team Tuft\n", screen);
         Assert.Contains("Cav_MultiplayerStage/stage/item0/score: 0\n", screen);
         Assert.Contains("Cav_MultiplayerStage/redScore: ", screen);
+        // Back from the stage to the 3v3 main screen (the new division), back again to the homeland.
+        Run("click Cav_TopBar/btnBack");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.MultiplayerMain, 120), "not back at the 3v3 main screen: " + LuaCavManager.CurrType);
+        See(Main + "division/m_name: 青铜\n");
+        Run("click Cav_TopBar/btnBack");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.None, 120), "not back at the homeland: " + LuaCavManager.CurrType);
     }
 }

@@ -99,4 +99,48 @@ public class MultiplayerTests : GameSession
         Assert.Equal(GameStateType.GameFight, GameManager.CurrState);
         Assert.Equal(RaceType.GVG, RaceManager.getInstance().raceInfo.raceType);
     }
+
+    // The match raced: the stand-in's racers score 5 a second (11012); out of time the player gives up, 11013 ends the
+    // race (the result page), 11015/11014 end the match: the blue team's total is lower, 10 points are lost and the
+    // division drops; the quest panel's background leads back to the homeland's 3v3 stage with the match's result and,
+    // over it, the division change (Cav_MultiplayerRankUp).
+    [Fact]
+    public void A3v3RaceEndsWithTheResultThenTheStageAtHome()
+    {
+        EnterHomeland("gvg");
+        lock (server.World) { ServerPlayer("gvg").GvgIntegral = 105; ServerPlayer("gvg").GvgDivision = 2; }
+        Assert.True(RunUntil(() => UnityEngine.EventSystems.EventSystem.current != null, 300), "the homeland takes no input");
+        Run("click btn_home_3v3", "frames 30", "click startBtn");
+        for (int i = 0; i < 200 && !(RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone); i++) { Run("frames 5"); System.Threading.Thread.Sleep(10); }
+        RaceInfo race = RaceScene.getInstance().raceInfo;
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        Run("click btnStart");
+        race.remainTime = 1f;
+        SeeOverSocket("Cav_RaceResultBuffer/winSecond/ScoreValueText: 0\n");
+        Assert.True(race.isGotRaceResult);
+        Assert.True(RunUntil(() => UIMultiplayerManager.getInstance().isFinish, 60), "the match did not end");
+        Assert.False(UIMultiplayerManager.getInstance().isWin);
+        lock (server.World) { Assert.Equal(95, ServerPlayer("gvg").GvgIntegral); Assert.Equal(1, ServerPlayer("gvg").GvgDivision); }
+
+        Run("frames 120", "click result/quest/blackBg");
+        Assert.True(RunUntil(() => InHomeland() && Show().Contains("Cav_MultiplayerStage/stage/item0/resultName"), 900), "not back at the 3v3 stage");
+        // Over the stage, the division change: silver down to bronze, 95 points now; closed, the stage stays.
+        const string Up = "Pop_upWin/hang/Cav_MultiplayerRankUp/";
+        See(Up + "rankUpNewDivision/m_name: 青铜\n");
+        Assert.Contains(Up + "rankUpOldDivision/m_name: 白银\n", Show());
+        Assert.Contains(Up + "rankUpIntegral: 95\n", Show());
+        Assert.True(RunUntil(() => UnityEngine.EventSystems.EventSystem.current != null, 600), "the homeland takes no input");
+        Run("click rankUpClose");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.MultiplayerStage, 120), "the division change stays");
+        string screen = Show();
+        Assert.Contains("Cav_MultiplayerStage/stage/item0/resultName: Team Tuft\n", screen);
+        Assert.Contains("Cav_MultiplayerStage/stage/item0/score: 0\n", screen);
+        Assert.Contains("Cav_MultiplayerStage/redScore: ", screen);
+        // Back from the stage to the 3v3 main screen (the new division), back again to the homeland.
+        Run("click Cav_TopBar/btnBack");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.MultiplayerMain, 120), "not back at the 3v3 main screen: " + LuaCavManager.CurrType);
+        See(Main + "division/m_name: 青铜\n");
+        Run("click Cav_TopBar/btnBack");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.None, 120), "not back at the homeland: " + LuaCavManager.CurrType);
+    }
 }

@@ -16,12 +16,6 @@ namespace GameServer
             handlers[1008] = PlayerInfo;
             handlers[1009] = PlayerIcon;
             handlers[8104] = CoreEnergyPurchase;
-            foreach (KeyValuePair<string, int> d in world.Seed.homelandDiamonds)
-            {
-                Player p = world.FindByLogin(0, d.Key);
-                if (p != null)
-                    p.Assets[1002] = d.Value;
-            }
         }
 
         // Message_Player.OnPlayerInfoRcv: the type, then PlayerOtherRaceInfo.UnpackBaseInfo of the player looked at; for a

@@ -18,12 +18,6 @@ namespace GameServer
             handlers[7005] = PvpSyncAct;
             handlers[7011] = PvpSyncUpdate;
             handlers[7008] = PvpMatchResult;
-            foreach (KeyValuePair<string, int> g in world.Seed.pvpGold)
-            {
-                Player p = world.FindByLogin(0, g.Key);
-                if (p != null)
-                    p.Assets[1001] = g.Value;
-            }
         }
 
         // Message_Pvp.OnPVPMatchInit: ok.

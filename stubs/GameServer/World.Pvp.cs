@@ -8,8 +8,6 @@ namespace GameServer
         // The seeded player the stand-in matches against, and the level whose track the ladder race runs on.
         public string pvpRival { get; set; }
         public int pvpLevel { get; set; }
-        // Gold of seeded players (login id -> amount) that do not start with startAssets' gold.
-        public Dictionary<string, int> pvpGold { get; set; } = new Dictionary<string, int>();
     }
 
     public partial class Player

@@ -35,6 +35,8 @@ namespace GameServer
         {
             public string loginId { get; set; }
             public string name { get; set; }
+            // What this player holds instead of startAssets' amounts (asset code -> amount).
+            public Dictionary<string, int> assets { get; set; } = new Dictionary<string, int>();
         }
 
         public int serverId { get; set; }
@@ -159,7 +161,11 @@ namespace GameServer
         {
             Seed = seed;
             foreach (Seed.PlayerSeed p in seed.players)
-                CreatePlayer(0, p.loginId, p.name);
+            {
+                Player player = CreatePlayer(0, p.loginId, p.name);
+                foreach (KeyValuePair<string, int> a in p.assets)
+                    player.Assets[int.Parse(a.Key)] = a.Value;
+            }
         }
 
         public static long NowMs()

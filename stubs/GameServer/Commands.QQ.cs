@@ -112,15 +112,7 @@ namespace GameServer
             else
                 allowed = vip.level > 0 && !p.QQVipTaken.Contains(row.id)
                     && (row.type == QQ_ONCE || (row.type == QQ_ANNUAL && vip.year) || (row.type == QQ_LUXE && vip.luxe));
-            if (!allowed)
-                return One(1016, new PacketWriter().Byte(0));
-            if (row.type == QQ_DAILY)
-                p.QQVipDailyDay = DateTime.UtcNow.Date;
-            else
-                p.QQVipTaken.Add(row.id);
-            List<Packet> list = One(1016, new PacketWriter().Byte(1).Int(row.id));
-            list.AddRange(GiveRewards(p, row.reward));
-            return list;
+            return QQTake(p, 1016, row, allowed, row.type == QQ_DAILY, ref p.QQVipDailyDay, p.QQVipTaken);
         }
 
         // Message_QQGift.RcvSendGetGift: the register gift once, the daily gift once a day, a grow-up gift once the
@@ -131,13 +123,19 @@ namespace GameServer
             Seed.QQRewardSeed row = QQRow(world.Seed.qqPrivileges, r.Int("id"));
             bool allowed = row.type == QQ_GIFT_DAILY ? p.QQGiftDailyDay != DateTime.UtcNow.Date
                 : !p.QQGiftTaken.Contains(row.id) && (row.type == QQ_GIFT_REGIS || p.Level >= row.level);
+            return QQTake(p, 1018, row, allowed, row.type == QQ_GIFT_DAILY, ref p.QQGiftDailyDay, p.QQGiftTaken);
+        }
+
+        // A QQ reward row taken: a daily one marks today, another is kept as taken; ok, its id, then its rewards.
+        private List<Packet> QQTake(Player p, short cmd, Seed.QQRewardSeed row, bool allowed, bool daily, ref DateTime day, HashSet<int> taken)
+        {
             if (!allowed)
-                return One(1018, new PacketWriter().Byte(0));
-            if (row.type == QQ_GIFT_DAILY)
-                p.QQGiftDailyDay = DateTime.UtcNow.Date;
+                return One(cmd, new PacketWriter().Byte(0));
+            if (daily)
+                day = DateTime.UtcNow.Date;
             else
-                p.QQGiftTaken.Add(row.id);
-            List<Packet> list = One(1018, new PacketWriter().Byte(1).Int(row.id));
+                taken.Add(row.id);
+            List<Packet> list = One(cmd, new PacketWriter().Byte(1).Int(row.id));
             list.AddRange(GiveRewards(p, row.reward));
             return list;
         }

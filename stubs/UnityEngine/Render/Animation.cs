@@ -85,17 +85,18 @@ namespace UnityEngine
         string pendingEvent;
         float eventAt, stateTime;
 
-        public void SetTrigger(string name) => Set(name, true);
+        // A trigger enters its state again even from that state (Any State's transition to itself).
+        public void SetTrigger(string name) => Set(name, true, true);
         public void SetBool(string name, bool value) => Set(name, value);
         public void SetInteger(string name, int value) => Set(name, value);
 
-        void Set(string name, object value)
+        void Set(string name, object value, bool trigger = false)
         {
             parameters[name] = value;
             if (rules == null) rules = ReadChart();
             string v = value is bool b ? (b ? "true" : "false") : value.ToString();
             foreach (string[] r in rules)
-                if (r[0] == name && r[1] == v && !GetCurrentAnimatorStateInfo(0).IsName(r[2]))
+                if (r[0] == name && r[1] == v && (trigger || !GetCurrentAnimatorStateInfo(0).IsName(r[2])))
                 {
                     states[0] = r[2];
                     stateTime = 0f;

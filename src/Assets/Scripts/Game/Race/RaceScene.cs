@@ -530,6 +530,12 @@ public class RaceScene : MonoBehaviour
                     UpdateRemainTime();
                 }else if(raceInfo.raceType == RaceType.GVG){
                     UpdateRemainTime();
+                    // 3v3：队伍分数、名次，每2秒刷新分数条
+                    int playerSideScore, oppSideScore;
+                    SingletonBase<RaceManager>.getInstance().ProcessGvGScore(Time.deltaTime, out playerSideScore, out oppSideScore);
+                    if(Time.frameCount % (2 * GameManager.graphicSetting.FPS) == 0){
+                        UIRacePlayerController.Instance.UpdateGVGBar(playerSideScore, oppSideScore);
+                    }
                 }else if(raceInfo.raceType == RaceType.Endless){
                     UpdateEndlessTime();
                 }

@@ -1,0 +1,66 @@
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+// The race HUD in a 3v3 (GVG) race (GameSession): the rank bar with the two teams' scores and the racers' heads, and
+// the hit points' hearts.
+public class GvgHudTests : GameSession
+{
+    const string Bar = "Canvas/gvgRankBar/";
+    RaceInfo race;
+
+    // The single match of "gvg" up to the racing (the stand-in plays the other five racers, 11012).
+    void Racing3v3()
+    {
+        EnterHomeland("gvg");
+        Assert.True(RunUntil(() => UnityEngine.EventSystems.EventSystem.current != null, 300), "the homeland takes no input");
+        Run("click btn_home_3v3", "frames 30", "click startBtn");
+        for (int i = 0; i < 200 && !(RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone); i++) { Run("frames 5"); System.Threading.Thread.Sleep(10); }
+        race = RaceScene.getInstance().raceInfo;
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+    }
+
+    int BarScore(string side) => int.Parse(Regex.Match(Show(), Bar + side + @"Score: (\d+)\n").Groups[1].Value);
+
+    // The stand-in's five have raced 10 s (50 each, then 5 a second): the player (no score yet) is last, its side has two
+    // of them, the other side three. Then the player scores 1000 and its head shows first.
+    [Fact]
+    public void TheRankBarFollowsTheTeamsScoresAndTheRacersRanks()
+    {
+        Racing3v3();
+        lock (server.World) ServerPlayer("gvg").GvgRaceStart -= 10000;
+        Assert.True(RunUntil(() => BarScore("right") >= 150 && 3 * BarScore("left") == 2 * BarScore("right"), 300), "the bar stays: " + Show());
+        Assert.Contains(Bar + "gvg_head_1/txtRank: 6\n", Show());
+        Assert.Contains(Bar + "gvg_head_1/imgArrow\n", Show());
+        Assert.DoesNotContain(Bar + "gvg_head_2/txtRank", Show());
+
+        RaceManager.getInstance().yourRacePlayerInfo.AddScore(1000);
+        Assert.True(RunUntil(() => 3 * (BarScore("left") - 1000) == 2 * BarScore("right"), 300), "the bar stays: " + Show());
+        Assert.Contains(Bar + "gvg_head_1/txtRank: 1\n", Show());
+    }
+
+    // A fall into a pit takes 50 of the 100 hit points: two and a half hearts drop and hide, the rest stay.
+    [Fact]
+    public void AFallDropsTheHearts()
+    {
+        Racing3v3();
+        Run("click btnStart", "frames 10");
+        Assert.Contains("Canvas/hpHeartBar/heart_4/full\n", Show());
+        var pit = new GameObject("pit");
+        pit.transform.position = new Vector3(0, 1, 25);
+        BoxCollider box = pit.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(20, 4, 1);
+        pit.AddComponent<RespawnTrigger>();
+        PlayerController you = RaceScene.getInstance().GetYourPlayerController();
+        Assert.True(RunUntil(() => you.racePlayerInfo.curHp.GetValue() < 100, 900), "no fall");
+        Object.Destroy(pit);
+        Run("frames 20");
+        string screen = Show();
+        Assert.Equal(50, you.racePlayerInfo.curHp.GetValue());
+        Assert.Contains("Canvas/hpHeartBar/heart_1/full\n", screen);
+        Assert.Contains("Canvas/hpHeartBar/heart_2/half\n", screen);
+        foreach (string gone in new[] { "heart_2/full", "heart_2/right", "heart_3/full", "heart_4/full" })
+            Assert.DoesNotContain("Canvas/hpHeartBar/" + gone, screen);
+    }
+}

@@ -40,7 +40,8 @@ namespace GameServer
             for (int i = 0; i < 8; i++) b.Int();                // good/bad/miss, curves, shields
             b.Byte(); b.Float(); b.Int(); b.Float(); b.Int(); b.Int(); b.Int();
             int eaten = b.Int(), checkpoints = 0;
-            for (int i = 0; i < eaten; i++) { string k = b.Str(); int n = b.Int(); if (k == "99_1") checkpoints = n; }
+            Dictionary<string, int> ate = new Dictionary<string, int>();     // "type_id": how many eaten
+            for (int i = 0; i < eaten; i++) { string k = b.Str(); int n = b.Int(); ate[k] = n; if (k == "99_1") checkpoints = n; }
             if (raceId != p.RaceId || levelId != p.RaceLevel)
                 return One(3002, new PacketWriter().Byte(3));    // CMD_RESULT_ALREADY_DONE: no such race running
             if (Decrypt(b.Str(), p) != score)
@@ -57,7 +58,7 @@ namespace GameServer
             int star = 0;
             for (int i = 0; i < 3; i++)
             {
-                bool met = complete && targets != null && i < targets.Count && TargetMet(targets[i], runTime, score, hp, rank);
+                bool met = complete && targets != null && i < targets.Count && TargetMet(targets[i], runTime, score, hp, rank, ate);
                 w.Byte(met ? 1 : 0);
                 if (met) star++;
             }
@@ -78,8 +79,9 @@ namespace GameServer
             return replies;
         }
 
-        // "id_value": 1 run time at most, 5 score at least, 6 rank at most, 10 hit points (%) at least.
-        private bool TargetMet(string target, float runTime, int score, float hp, int rank)
+        // "id_value": 1 run time at most, 5 score at least, 6 rank at most, 10 hit points (%) at least, 200 + an obstacle
+        // type that many of the type eaten (RaceToTypeValueTarget).
+        private bool TargetMet(string target, float runTime, int score, float hp, int rank, Dictionary<string, int> ate)
         {
             string[] t = target.Split('_');
             float v = float.Parse(t[1], System.Globalization.CultureInfo.InvariantCulture);
@@ -92,7 +94,10 @@ namespace GameServer
                 case "6": return rank <= v;
                 case "10": return total > 0 && hp / total * 100 >= v;
             }
-            return false;
+            int n = 0, type = int.Parse(t[0]) - 200;
+            foreach (KeyValuePair<string, int> e in ate)
+                if (e.Key.StartsWith(type + "_")) n += e.Value;
+            return type > 0 && type < 100 && n >= v;
         }
 
         private void OpenNextLevel(Player p, int levelId)

@@ -180,15 +180,16 @@ namespace UnityEngine
         static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
 
         // After each fixed step: a CharacterController (the only thing here that moves by itself), or a solid collider
-        // carried under one (the racer's model), whose box comes to overlap a trigger's box outside its own racer gets
-        // OnTriggerEnter, and so does the trigger's object; OnTriggerExit when they part.
+        // carried under one (the racer's model), or a trigger with a Rigidbody carried under one (the racer's head),
+        // whose box comes to overlap a trigger's box outside its own racer gets OnTriggerEnter, and so does the
+        // trigger's object; OnTriggerExit when they part.
         internal static void ProcessTriggers()
         {
             Collider.s_All.RemoveAll(c => c.m_Destroyed);
             var now = new HashSet<(Collider, Collider)>();
             foreach (Collider mover in Collider.s_All)
             {
-                CharacterController cc = mover as CharacterController ?? (mover.isTrigger ? null : mover.GetComponentInParent<CharacterController>());
+                CharacterController cc = mover as CharacterController ?? (mover.isTrigger && mover.GetComponent<Rigidbody>() == null ? null : mover.GetComponentInParent<CharacterController>());
                 if (cc == null || !Live(mover)) continue;
                 foreach (Collider t in Collider.s_All)
                     if (t.isTrigger && t != mover && Live(t) && !Under(t.transform, cc.transform)

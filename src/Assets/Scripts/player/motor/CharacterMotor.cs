@@ -197,6 +197,7 @@ public class CharacterMotor : MonoBehaviour
 
 	void UpdateGround()
 	{
+		if (isClimb) return; // on the wall: neither on the ground nor falling
 		bool wasGrounded = grounded;
 		RaycastHit hit;
 		bool found = Physics.Raycast(transform.position + Vector3.up * RAY_START_UP, -Vector3.up, out hit, RAY_LENGTH, _groundMask);

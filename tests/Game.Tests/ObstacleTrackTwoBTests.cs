@@ -129,6 +129,21 @@ public class ObstacleTrackTwoBTests : GameSession
         Assert.Equal(100, You.racePlayerInfo.curHp.GetValue());
     }
 
+    // A jump from 4.5 m before the high wall clears it: its perfect trigger above counts a perfect, no climb, no fail.
+    [Fact]
+    public void JumpOverTheHighWallIsPerfect()
+    {
+        StartLevel();
+        Aside("14_1_1", "20_1_2", "23_1_3");
+        Run("click btnStart");
+        Assert.True(RunUntil(() => Reached(120.5f), 900), "the rabbit did not get there");
+        int perfect = You.racePlayerInfo.perfectCount.GetValue();
+        Run("press btnJump", "release btnJump", "frames 40");
+        Assert.True(Reached(128), "the rabbit did not get past the wall");
+        Assert.Equal(0, You.racePlayerInfo.failObsCount);
+        Assert.Equal(perfect + 1, You.racePlayerInfo.perfectCount.GetValue());
+    }
+
     // The set's bird: the player running past scares it up (it flies off ahead and up), a second later it is back.
     [Fact]
     public void BirdFliesUpAsThePlayerRunsPast()

@@ -108,6 +108,25 @@ public abstract class GameSession : IDisposable
         Run("frames 30");
     }
 
+    // A level race entered from the level detail's sender (Message_Level.SendLevelEnterMessage) by a seeded player, the
+    // level opened on the server if it is not yet, waited to its start line (RaceState.Racing).
+    protected RaceInfo EnterLevelRace(int levelId, string account = "racer")
+    {
+        EnterHomeland(account);
+        lock (server.World)
+            if (!ServerPlayer(account).Levels.ContainsKey(levelId))
+                ServerPlayer(account).Levels[levelId] = new GameServer.LevelState { Unlocked = true };
+        Message_Level.SendLevelEnterMessage(levelId, RaceType.PVE);
+        Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone, 900), "the race scene did not load");
+        RaceInfo race = RaceScene.getInstance().raceInfo;
+        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        return race;
+    }
+
+    protected static PlayerController You => RaceScene.getInstance().GetYourPlayerController();
+
+    protected static bool Reached(float z) => You.transform.position.z >= z;
+
     protected GameServer.Player ServerPlayer(string account = "demo")
     {
         lock (server.World)

@@ -17,15 +17,9 @@ public class HudTests : GameSession
             p.Levels[levelId] = new GameServer.LevelState { Unlocked = true };
             p.Assets[1002] = diamonds;
         }
-        EnterHomeland("racer");
-        Message_Level.SendLevelEnterMessage(levelId, RaceType.PVE);
-        Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone, 900), "the race scene did not load");
-        race = RaceScene.getInstance().raceInfo;
-        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        race = EnterLevelRace(levelId);
         Run(start, "frames 10");
     }
-
-    PlayerController You => RaceScene.getInstance().GetYourPlayerController();
 
     // The time runs, the level's target, the five hearts of hit points, the racers on the progress bar, the score; the
     // keys of the key settings (start W, jump Space) do what the buttons do.

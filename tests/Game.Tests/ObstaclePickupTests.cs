@@ -9,20 +9,11 @@ public class ObstaclePickupTests : GameSession
     const string Hud = "Canvas/raceTarget/", Res = "RaceScene/resultUITrans/Cav_RaceResultBuffer/winSecond/ScoreTargetParent/TargetItem(Clone)/";
     RaceInfo race;
 
-    PlayerController You => RaceScene.getInstance().GetYourPlayerController();
-
     // The level entry of level 1010, opened for the seeded racer, then the start (as ObstacleTests.StartLevel).
     void StartLevel()
     {
-        EnterHomeland("racer");
-        ServerPlayer("racer").Levels[1010] = new GameServer.LevelState { Unlocked = true };
-        Message_Level.SendLevelEnterMessage(1010, RaceType.PVE);
-        Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone, 900), "the race scene did not load");
-        race = RaceScene.getInstance().raceInfo;
-        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        race = EnterLevelRace(1010);
     }
-
-    bool Reached(float z) => You.transform.position.z >= z;
 
     // Each cake eaten posts race_target_212: the HUD's target panel counts it, ticks the target at 3 and shows the next
     // one; the result (LevelResult 3002, from the eaten counts the client reports) meets it: its tick and star, 2 stars.

@@ -8,20 +8,11 @@ public class ObstacleTests : GameSession
 {
     RaceInfo race;
 
-    PlayerController You => RaceScene.getInstance().GetYourPlayerController();
-
     // The level entry (Message_Level.SendLevelEnterMessage) of level 1003, opened for the seeded racer, then the start.
     void StartLevel()
     {
-        EnterHomeland("racer");
-        ServerPlayer("racer").Levels[1003] = new GameServer.LevelState { Unlocked = true };
-        Message_Level.SendLevelEnterMessage(1003, RaceType.PVE);
-        Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone, 900), "the race scene did not load");
-        race = RaceScene.getInstance().raceInfo;
-        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        race = EnterLevelRace(1003);
     }
-
-    bool Reached(float z) => You.transform.position.z >= z;
 
     // The group comes from the obstacle pool; each obstacle stands where the data puts it; only those of the first key
     // waypoints show at the start, the later ones as the rabbit nears them.

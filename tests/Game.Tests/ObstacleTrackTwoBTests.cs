@@ -10,16 +10,10 @@ public class ObstacleTrackTwoBTests : GameSession
 {
     RaceInfo race;
 
-    PlayerController You => RaceScene.getInstance().GetYourPlayerController();
-
     // The level entry of level 1012 for the seeded iceracer (chapter 2 open), then the start.
     void StartLevel()
     {
-        EnterHomeland("iceracer");
-        Message_Level.SendLevelEnterMessage(1012, RaceType.PVE);
-        Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone, 900), "the race scene did not load");
-        race = RaceScene.getInstance().raceInfo;
-        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        race = EnterLevelRace(1012, "iceracer");
     }
 
     static GameObject Obs(string genId) => ObstacleManager.getInstance().GetObsGoByGenerateId(genId);
@@ -33,8 +27,6 @@ public class ObstacleTrackTwoBTests : GameSession
             Obs(id).transform.position += new Vector3(20, 0, 0);
         }
     }
-
-    bool Reached(float z) => You.transform.position.z >= z;
 
     // Running into the fire at the circle's foot: buff 10002 takes 20 hit points, buff 12001 knocks the rabbit down
     // (Hit02, half speed), the obstacle is failed and the fire effect burns on the rabbit.

@@ -9,22 +9,13 @@ public class ObstacleTrackTwoTests : GameSession
 {
     RaceInfo race;
 
-    PlayerController You => RaceScene.getInstance().GetYourPlayerController();
-
     RacePlayerInfo Info => You.racePlayerInfo;
 
     void StartLevel()
     {
-        EnterHomeland("racer");
-        ServerPlayer("racer").Levels[1011] = new GameServer.LevelState { Unlocked = true };
-        Message_Level.SendLevelEnterMessage(1011, RaceType.PVE);
-        Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone, 900), "the race scene did not load");
-        race = RaceScene.getInstance().raceInfo;
-        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        race = EnterLevelRace(1011);
         Run("click btnStart");
     }
-
-    bool Reached(float z) => You.transform.position.z >= z;
 
     void JumpAt(float z)
     {

@@ -96,8 +96,6 @@ public class RaceTests : GameSession
         Assert.True(RunUntil(InHomeland, 600), "not back in the homeland");
     }
 
-    PlayerController You => RaceScene.getInstance().GetYourPlayerController();
-
     // Input while racing: the start (the rabbit's skill 1 gives a speed buff), a jump, the curve QTE held and let go in
     // time (perfect: a dash), the nitro held while the bar has enough (the rabbit's start nitro) and not once it is used up.
     [Fact]

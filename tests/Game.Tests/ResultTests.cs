@@ -10,11 +10,7 @@ public class ResultTests : GameSession
     // Level 1001 entered from its detail's sender and raced to its end; lost: out of time (LoseType.RemainTime).
     void FinishLevel(bool win)
     {
-        EnterHomeland("racer");
-        Message_Level.SendLevelEnterMessage(1001, RaceType.PVE);
-        Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone, 900), "the race scene did not load");
-        race = RaceScene.getInstance().raceInfo;
-        Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
+        race = EnterLevelRace(1001);
         Run("click btnStart");
         if (!win)
             race.remainTime = 1f;

@@ -123,6 +123,18 @@ public abstract class GameSession : IDisposable
         return race;
     }
 
+    // A pit across the track at z: the respawn trigger (RespawnTrigger) that a fall off the track meets.
+    protected static GameObject Pit(float z)
+    {
+        var pit = new GameObject("pit");
+        pit.transform.position = new Vector3(0, 1, z);
+        BoxCollider box = pit.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(20, 4, 1);
+        pit.AddComponent<RespawnTrigger>();
+        return pit;
+    }
+
     protected static PlayerController You => RaceScene.getInstance().GetYourPlayerController();
 
     protected static bool Reached(float z) => You.transform.position.z >= z;

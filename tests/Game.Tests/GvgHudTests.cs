@@ -46,12 +46,7 @@ public class GvgHudTests : GameSession
         Racing3v3();
         Run("click btnStart", "frames 10");
         Assert.Contains("Canvas/hpHeartBar/heart_4/full\n", Show());
-        var pit = new GameObject("pit");
-        pit.transform.position = new Vector3(0, 1, 25);
-        BoxCollider box = pit.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(20, 4, 1);
-        pit.AddComponent<RespawnTrigger>();
+        var pit = Pit(25);
         PlayerController you = RaceScene.getInstance().GetYourPlayerController();
         Assert.True(RunUntil(() => you.racePlayerInfo.curHp.GetValue() < 100, 900), "no fall");
         Object.Destroy(pit);

@@ -109,12 +109,7 @@ public class HudTests : GameSession
     public void FallsEmptyTheHeartsAndRespawnRefillsThem()
     {
         Racing(1002);
-        var pit = new GameObject("pit");
-        pit.transform.position = new Vector3(0, 1, 25);
-        BoxCollider box = pit.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(20, 4, 1);
-        pit.AddComponent<RespawnTrigger>();
+        var pit = Pit(25);
         Assert.True(RunUntil(() => Show().Contains("Canvas/pveRespawn/lbLoseType"), 900), "no respawn offer");
         Assert.True(You.racePlayerInfo.curHp.GetValue() <= 0);
         Object.Destroy(pit);

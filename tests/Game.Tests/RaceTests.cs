@@ -66,12 +66,7 @@ public class RaceTests : GameSession
     {
         EnterLevel(1001);
         Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
-        var pit = new GameObject("pit");
-        pit.transform.position = new Vector3(0, 1, 25);
-        BoxCollider box = pit.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(20, 4, 1);
-        pit.AddComponent<RespawnTrigger>();
+        Pit(25);
         Run("click btnStart");
         Assert.True(RunUntil(() => race.isGotRaceResult, 900), "the race gave no result");
         Assert.False(race.isWin);

@@ -187,14 +187,13 @@ namespace GameServer
             Player p = world.FindById(r.Body.Str());
             if (p == null)
                 throw new BadRequest();
-            Seed.ChapterSeed first = world.Seed.chapters[0];
             List<Player> racers = GvgRacers(p);
             p.RaceId = nextRaceId++;
-            p.RaceLevel = first.levels[0];
+            p.RaceLevel = world.Seed.gvgLevel;
             gvgRacing[r.Conn ?? p] = p;
             p.GvgRaceStart = World.NowMs();
             p.GvgScore = 0;
-            PacketWriter w = new PacketWriter().Byte(1).Int(p.RaceId).Int(1).Int(first.levels[0]);
+            PacketWriter w = new PacketWriter().Byte(1).Int(p.RaceId).Int(1).Int(world.Seed.gvgLevel);
             Racer(w, p, 0);
             w.Byte(1).Short(racers.Count - 1);
             for (int i = 1; i < racers.Count; i++)

@@ -24,6 +24,7 @@ namespace GameServer
         public int gvgUnlockLevel { get; set; }
         public int gvgSeason { get; set; }
         public int gvgTrack { get; set; }
+        public int gvgLevel { get; set; }         // the level of the gvg track (gvgTrackData track_level_id)
         public int gvgRaceTimes { get; set; }
         public List<int> gvgWeekMax { get; set; } = new List<int>();
         public List<int> gvgDanMin { get; set; } = new List<int>();     // the points each division starts at

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 // The rookie guide as a new player meets it (GameSession): the name dialog, the guide's talk, its arrow and the event
-// that ends the stage (rookieGuideData group 1).
+// that ends the stage (rookieGuideData group 1); the in-race guide of the first race.
 public class GuideTests : GameSession
 {
     void See(string text) => Assert.True(RunUntil(() => Show().Contains(text), 120), "not shown: " + text);
@@ -69,5 +69,29 @@ public class GuideTests : GameSession
             Assert.Contains("Cav_Background/bgMainPanel/btnCore\n", Show());
         }
         finally { GameManager.isSkipGuide = false; }
+    }
+
+    // The in-race guide of the first race (level 1001's waypoints, track_1_1: guide 100101 at the start waypoint): the
+    // race stands still with the start button lifted into the guide, its finger and its words; a tap on start resumes
+    // the race and the rabbit runs.
+    [Fact]
+    public void FirstRaceStopsAtTheGuideUntilStartIsTapped()
+    {
+        RaceInfo race = EnterLevelRace(1001);
+        Run("frames 30");
+        string screen = Show();
+        Assert.Contains("Guide/cavGuideTrans/btnStart\n", screen);
+        Assert.Contains("Guide/cavGuideTrans/rightGuideFinger/imgFinger", screen);
+        Assert.Contains("Guide/cavGuideTrans/screenTxt: 点击屏幕开始", screen);
+        Assert.Equal(0f, Time.timeScale);
+        float remain = race.remainTime;
+        Run("frames 30");
+        Assert.Equal(remain, race.remainTime);
+        Run("click btnStart", "frames 30");
+        Assert.False(GuideManager.getInstance().isInGuide);
+        Assert.Contains("Canvas/btnStart\n", Show());
+        Assert.DoesNotContain("Guide/cavGuideTrans", Show());
+        Assert.True(You.racePlayerInfo.isStart);
+        Assert.True(race.remainTime < remain);
     }
 }

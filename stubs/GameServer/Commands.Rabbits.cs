@@ -64,12 +64,7 @@ namespace GameServer
             if (!Spend(p, 1001, cost))
                 return Error(1003, ALERT_BAD_REQUEST);
             own.Level++;
-            PacketWriter w = new PacketWriter().Byte(1).Int(rs.id).Int(cost);
-            WriteRabbitBase(w, own.Level, own.NowAvatar);
-            WriteRabbitLv(w, own.Level);
-            WriteBless(w, p);
-            WriteGlobalInfo(w, p);
-            return WithAssets(new Packet(1003, w), p);
+            return RabbitReply(1003, new PacketWriter().Byte(1).Int(rs.id).Int(cost), p, own);
         }
 
         // 1004: ok, RabbitBase, RabbitLv, Bless, GlobalInfo; the price in gold is spent.
@@ -84,12 +79,7 @@ namespace GameServer
             RabbitState own = new RabbitState { Id = rs.id, NowAvatar = rs.avatars[0] };
             own.Avatars.Add(own.NowAvatar);
             p.Rabbits[rs.id] = own;
-            PacketWriter w = new PacketWriter().Byte(1);
-            WriteRabbitBase(w, own.Level, own.NowAvatar);
-            WriteRabbitLv(w, own.Level);
-            WriteBless(w, p);
-            WriteGlobalInfo(w, p);
-            return WithAssets(new Packet(1004, w), p);
+            return RabbitReply(1004, new PacketWriter().Byte(1), p, own);
         }
 
         // 1005: ok; an owned rabbit runs the next races.
@@ -133,6 +123,17 @@ namespace GameServer
             PacketWriter w = new PacketWriter().Byte(1).Byte(0);
             WriteGlobalInfo(w, p);
             return WithAssets(new Packet(1007, w), p);
+        }
+
+        // The rest of an upgrade's or a purchase's reply: the rabbit's RabbitBase and RabbitLv, Bless, GlobalInfo; then the
+        // player's assets.
+        private List<Packet> RabbitReply(short cmdId, PacketWriter w, Player p, RabbitState own)
+        {
+            WriteRabbitBase(w, own.Level, own.NowAvatar);
+            WriteRabbitLv(w, own.Level);
+            WriteBless(w, p);
+            WriteGlobalInfo(w, p);
+            return WithAssets(new Packet(cmdId, w), p);
         }
 
         // RabbitBase (MessagePackFactory.SyncRabbitBase): i32 level, i32 avatar, PropList at the top level.

@@ -39,9 +39,9 @@ namespace GameServer
             int perfect = b.Int();
             for (int i = 0; i < 8; i++) b.Int();                // good/bad/miss, curves, shields
             b.Byte(); b.Float(); b.Int(); b.Float(); b.Int(); b.Int(); b.Int();
-            int eaten = b.Int(), checkpoints = 0;
-            Dictionary<string, int> ate = new Dictionary<string, int>();     // "type_id": how many eaten
-            for (int i = 0; i < eaten; i++) { string k = b.Str(); int n = b.Int(); ate[k] = n; if (k == "99_1") checkpoints = n; }
+            int eaten = b.Int();
+            Dictionary<string, int> ate = new Dictionary<string, int>();     // "type_id": how many eaten ("99_1": checkpoints)
+            for (int i = 0; i < eaten; i++) { string k = b.Str(); ate[k] = b.Int(); }
             if (raceId != p.RaceId || levelId != p.RaceLevel)
                 return One(3002, new PacketWriter().Byte(3));    // CMD_RESULT_ALREADY_DONE: no such race running
             if (Decrypt(b.Str(), p) != score)
@@ -50,7 +50,8 @@ namespace GameServer
             if (world.Seed.treasures.Exists(t => t.type == levelId))
                 return TreasureResult(p, levelId, score, gold);         // Commands.Treasure.cs
             if (levelId == ENDLESS_LEVEL)
-                return EndlessResult(p, score, gold, dist, watermelon, pineapple, apple, maxCombo, perfect, checkpoints);
+                return EndlessResult(p, score, gold, dist, watermelon, pineapple, apple, maxCombo, perfect,
+                    ate.TryGetValue("99_1", out int checkpoints) ? checkpoints : 0);
 
             List<string> targets;
             world.Seed.raceTargets.TryGetValue(levelId.ToString(), out targets);

@@ -47,12 +47,11 @@ public class GvgHudTests : GameSession
         Run("click btnStart", "frames 10");
         Assert.Contains("Canvas/hpHeartBar/heart_4/full\n", Show());
         var pit = Pit(25);
-        PlayerController you = RaceScene.getInstance().GetYourPlayerController();
-        Assert.True(RunUntil(() => you.racePlayerInfo.curHp.GetValue() < 100, 900), "no fall");
+        Assert.True(RunUntil(() => You.racePlayerInfo.curHp.GetValue() < 100, 900), "no fall");
         Object.Destroy(pit);
         Run("frames 20");
         string screen = Show();
-        Assert.Equal(50, you.racePlayerInfo.curHp.GetValue());
+        Assert.Equal(50, You.racePlayerInfo.curHp.GetValue());
         Assert.Contains("Canvas/hpHeartBar/heart_1/full\n", screen);
         Assert.Contains("Canvas/hpHeartBar/heart_2/half\n", screen);
         foreach (string gone in new[] { "heart_2/full", "heart_2/right", "heart_3/full", "heart_4/full" })

@@ -17,7 +17,7 @@ public class BgMainPanel : UIScriptModule
 
     // The home buttons (their click events in Unity's prefab): each opens its area through GameHomeland.
     public SingleUIResponse btnRabbit, btnCore, btnTreasure, btnRank, btnPvp, btnFriend, activityBtn, welfareBtn, btnMall,
-        btnVip, btnFirstRecharge, weekCardBtn, btnInvite, btnInvtCode, btnTraval, btnQQCheckIn, btnQQGift, btnSetKey,
+        btnFirstRecharge, weekCardBtn, btnInvite, btnInvtCode, btnQQCheckIn, btnQQGift, btnSetKey,
         btnAddPoint, btnSurvey, btnForum, btnConfig, btnEnergy, btnCustomerService, btnChangeName;
     public SingleUIResponse btnCake;            // the cake contest (Message_Cake: GetCakeInfo, then CakeView)
 
@@ -34,12 +34,10 @@ public class BgMainPanel : UIScriptModule
         On(activityBtn, () => GameHomeland.Ghl.OnActivityEnter());
         On(welfareBtn, () => GameHomeland.Ghl.OnWelfareEnter());
         On(btnMall, () => GameHomeland.Ghl.OnMallEnter());
-        On(btnVip, () => GameHomeland.Ghl.OnVipEnter());
         On(btnFirstRecharge, () => GameHomeland.Ghl.OnFirstRecharge());
         On(weekCardBtn, () => GameHomeland.Ghl.OnHomeWeekCard());
         On(btnInvite, () => GameHomeland.Ghl.OnInviteEnter());
         On(btnInvtCode, () => GameHomeland.Ghl.OnInvtCodeEnter());
-        On(btnTraval, () => GameHomeland.Ghl.OnTravalEnter());
         On(btnQQCheckIn, () => GameHomeland.Ghl.OnQQCheckInEnter());
         On(btnQQGift, () => GameHomeland.Ghl.OnQQGiftEnter());
         On(btnSetKey, () => GameHomeland.Ghl.OnSetKeyEnter());

@@ -35,6 +35,17 @@ public class GuideTests : GameSession
         Assert.Equal(2, ServerPlayer("guide-new").CoreLevels[1]);
     }
 
+    // A pop-up opened and closed while the guide runs (the settings, closed by a tap beside it) keeps the top bar that
+    // the name brought back: the home's redraw on the close would hide it again as at the guide's start.
+    [Fact]
+    public void NewPlayersTopBarStaysAfterAPopUp()
+    {
+        NewPlayerNamed("guide-bar");
+        See("Cav_TopBar/topBarGo/btnGold/lbGold: 5000");
+        Run("click btnConfig", "frames 30", "click BgClick", "frames 30");
+        Assert.Contains("Cav_TopBar/topBarGo/btnGold/lbGold: 5000", Show());
+    }
+
     [Fact]
     public void RefusedNameKeepsTheDialogAndTheGuideWaits()
     {

@@ -435,9 +435,11 @@ public class LuaCavManager
         {
 			if(GameManager.CurrState != GameStateType.GameFight && GameManager.CurrState != GameStateType.Null)
 			{
+                bool topBarShown = topBarView.topBarGo.activeSelf;
 			    if ( !backgroundCav.csharpScript.RenderView )
                     uiRootPrefabDict[(int) UIRootType.Backgroud].ToggleCanvas(true);
                 CallLuaCanvNode(PushOrPop.Pop);
+                topBarView.topBarGo.SetActive(topBarShown);
                 Message_SystemActivity.SendRedPointList();
                 OnBGRefresh();
 			}

@@ -19,7 +19,8 @@ public class ResultTests : GameSession
     }
 
     // The first page (fruits and combo against the level's best, time, score), a click skips its animation, the next
-    // goes to the second page (the finish title by stars, the targets met, the rank); back goes to the level map.
+    // goes to the second page (the finish title by stars, the targets met, the rank, the score, total combo, combo and
+    // perfects); back goes to the level map.
     [Fact]
     public void WonLevelShowsBothPagesThenTheLevelMap()
     {
@@ -35,6 +36,11 @@ public class ResultTests : GameSession
         Assert.Contains("TargetItem(Clone)/lbTargetInfo: 限时到达终点", screen);
         Assert.Contains(Res + "winSecond/RankUI/rival/NameText: Swift Hare", screen);
         Assert.Contains(Res + "winSecond/ReplayVitCost: 5", screen);
+        RacePlayerInfo you = RaceManager.getInstance().yourRacePlayerInfo;        // its result panel: the race's numbers
+        Assert.Contains(Res + "winSecond/result/lbScore: " + you.curScore.GetValue() + "\n", screen);
+        Assert.Contains(Res + "winSecond/result/lbTotalCombo: " + you.totalCombo.GetValue() + "\n", screen);
+        Assert.Contains(Res + "winSecond/result/lbCombo: " + you.maxCombo.GetValue() + "\n", screen);
+        Assert.Contains(Res + "winSecond/result/lbPerfect: " + you.perfectCount.GetValue() + "\n", screen);
         Run("click winSecond/BackBtn");
         Assert.True(RunUntil(() => InHomeland() && LuaCavManager.CurrType == UIRootType.Level, 900), "not back at the level map");
         Assert.Contains("Cav_Level/chapterPanel/lbChapterName: 第一章", Show());

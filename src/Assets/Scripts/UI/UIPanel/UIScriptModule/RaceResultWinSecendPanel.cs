@@ -79,6 +79,7 @@ public class RaceResultWinSecendPanel : UIScriptModule
         uGUIPlayTool.LoadFestivalSprite("RaceResult/title_bg_star", Star);
 
         SingletonBase<AudioManager>.GetInstance().Play2DEffect(SoundConstant.EFFECT_WIN);
+        GetComponentInChildren<RaceResultPanel>(true).OnImplent(script);
 
         base.OnImplent(script);
     }

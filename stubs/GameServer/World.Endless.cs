@@ -15,5 +15,7 @@ namespace GameServer
         public int EndlessRespawnDiamond;
         // The best endless score of this week (-1: no run yet).
         public long EndlessWeekScore = -1;
+        // The best combo and perfects of the endless runs.
+        public int EndlessBestCombo, EndlessBestPerfect;
     }
 }

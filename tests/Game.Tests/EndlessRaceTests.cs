@@ -80,6 +80,23 @@ public class EndlessRaceTests : GameSession
         Assert.True(RunUntil(() => Show().Contains("HomelandWin/hang/Cav_Cake/tabs"), 300), "no cake contest");
     }
 
+    // A second run that does not beat the first (the week's best is the first's): its result too goes through the
+    // records page to the endless page and home.
+    [Fact]
+    public void ASecondRunBelowTheBestReachesTheEndlessPageAndHome()
+    {
+        RunOutOfTime();
+        Run("click resultEndless/detail1/btnGiveup");
+        Assert.True(RunUntil(() => race.isGotRaceResult, 300), "no first result");
+        RunOutOfTime();
+        Run("click resultEndless/detail1/btnGiveup");
+        Assert.True(RunUntil(() => Show().Contains("Cav_RaceResultBuffer/winFirst/FirstBlackBg"), 300), "no result screen");
+        Run("click winFirst/FirstBlackBg", "frames 5", "click winFirst/FirstBlackBg", "frames 60");
+        Assert.True(RunUntil(() => Show().Contains("Cav_RaceResultBuffer/endless/BackBtn"), 300), "no endless page");
+        Run("click Cav_RaceResultBuffer/endless/BackBtn");
+        Assert.True(RunUntil(InHomeland, 900), "not back in the homeland");
+    }
+
     // Respawn on the respawn page: past the free 50 m it costs its 10 diamonds (3004), the clock gets 20 s more and the
     // run goes on; the next respawn costs 20.
     [Fact]

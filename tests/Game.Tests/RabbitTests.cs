@@ -93,6 +93,7 @@ public class RabbitTests : GameSession
         See("btnDiamond/lbDiamond: 0");
         Assert.Contains(102, ServerPlayer().Rabbits[1].Avatars);
         See("Cav_PopReward/items/item1/name: 骑士小白兔");
+        See("Cav_PopReward/title: 购买成功\n");                // the pop-up's icon has no skill text: an avatar has no des
         Run("click Cav_PopReward/black", "frames 5");
 
         Run("click AvlistItem(Clone)/AVdetailResponse#2", "frames 5", "click DressBtnItem", "frames 10");

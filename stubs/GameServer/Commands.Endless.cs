@@ -97,12 +97,12 @@ namespace GameServer
         // LevelResult (3002) of the endless race, as Message_Level.OnLevelResultRcv reads it: the checkpoints passed
         // (the run's count of them; the first at 100 m, then every 100 m), the distance, the fruits, the combo, the best score kept (2: a new
         // record; 1: the week's best, the first run of the week), the best combo and perfects kept, each with whether the run
-        // holds it (reaches the kept best: RaceResultView shows the records page, then the endless page, when one is held),
+        // beat it,
         // the score and the gold picked up (the gold is the player's), a reward box (100 gold) for each box checkpoint passed, no friend passed.
         private List<Packet> EndlessResult(Player p, int score, int gold, float dist, int watermelon, int pineapple, int apple, int maxCombo, int perfect, int checkpoints)
         {
             int record = score > p.EndlessScore ? 2 : score > p.EndlessWeekScore ? 1 : 0;
-            bool bestCombo = maxCombo >= p.EndlessBestCombo, bestPerfect = perfect >= p.EndlessBestPerfect;
+            bool bestCombo = maxCombo > p.EndlessBestCombo, bestPerfect = perfect > p.EndlessBestPerfect;
             p.EndlessScore = System.Math.Max(p.EndlessScore, score);
             p.EndlessWeekScore = System.Math.Max(p.EndlessWeekScore, score);
             p.EndlessBestCombo = System.Math.Max(p.EndlessBestCombo, maxCombo);

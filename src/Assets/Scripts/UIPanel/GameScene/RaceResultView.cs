@@ -29,7 +29,7 @@ public class RaceResultView : UIScriptBase
                 scriptModuleGrp[2].OnImplent(this);
                 scriptModuleGrp[2].Visible = true;
             }
-            else if (info.scoreRecordType > 0 || info.isBestCombo || info.isBestPerfect || info.winEndlessFriend != null || data.raceType == RaceType.PVE)
+            else if (info.scoreRecordType > 0 || info.isBestCombo || info.isBestPerfect || info.winEndlessFriend != null || data.raceType == RaceType.PVE || data.raceType == RaceType.Endless)
             {
                 scriptModuleGrp[0].OnImplent(this);
                 scriptModuleGrp[0].Visible = true;

@@ -139,7 +139,7 @@ namespace GameServer
         }
 
         // Unlocks the region's last level when the player's stars (or the friends who gave theirs) reach the region's
-        // need: ok, i32 regionId; then 8000 GameUnlock with the level.
+        // need: 8000 GameUnlock with the level (flagged just unlocked), then ok, i32 regionId (the map plays the unlock).
         private List<Packet> LevelUnlockRegion(Request r)
         {
             Player p = NeedPlayer(r);
@@ -153,8 +153,8 @@ namespace GameServer
             int ap = world.Seed.levelStamina;
             return new List<Packet>
             {
-                new Packet(3012, new PacketWriter().Byte(1).Int(c.id)),
                 new Packet(8000, new PacketWriter().Short(1).Byte(LEVEL_UNLOCK_TYPE).Short(1).Int(last).Int(ap).Int(ap)),
+                new Packet(3012, new PacketWriter().Byte(1).Int(c.id)),
             };
         }
 

@@ -126,6 +126,7 @@ public class LevelTests : GameSession
         }
     }
 
+    // Enough stars: the lock opens the region's last level, whose point takes a tap at once.
     [Fact]
     public void EnoughStarsUnlockTheRegionsLastLevel()
     {
@@ -135,6 +136,9 @@ public class LevelTests : GameSession
         Assert.DoesNotContain("Cav_Level/lockPoint", Show());
         Assert.True(LevelInfoController.Instance.GetLevelInfo(1003).IsUnLocked);
         lock (server.World) Assert.True(ServerPlayer(Player).Levels[1003].Unlocked);
+        // The new level's point opens at once (MainScene's unlock of the just unlocked point).
+        Run("click LT_UI_Point_3");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.LevelDetail, 150), "the unlocked level's point took no tap");
     }
 
     // Too few stars for the lock: the pop-up with the stars still needed, then the friends to ask for theirs.

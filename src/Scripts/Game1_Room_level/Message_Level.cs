@@ -1181,6 +1181,8 @@ public class Message_Level {
             LevelInfoController ctr = LevelInfoController.Instance;
             ctr.UpdateFriendHelpedList();
             int regionId = bmRcv.readInt();
+            MainScene.getInstance().SetJustUnlockLevel(ctr.curChapter.levelInfoDict.Count - 1);
+            MainScene.getInstance().DoUnlockLevelPointCoroutine(true);
         }
     }
     public static void SendLevelStarFriendRequestMessage(int regionId, List<string> playerList)

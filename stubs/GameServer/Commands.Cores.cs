@@ -82,7 +82,8 @@ namespace GameServer
             return WithAssets(new Packet(8109, w), p);
         }
 
-        // CoreLv (MessagePackFactory.SyncCoreLv): i32 level, PropList, b not at max, then the next level and its gold.
+        // CoreLv (MessagePackFactory.SyncCoreLv): i32 level, PropList, b not at max, then the next level and its gold;
+        // the one-key upgrade is the rabbit's package of the seed.
         private void WriteCoreLv(PacketWriter w, int level)
         {
             w.Int(level).PropList(CoreProps(level));
@@ -92,7 +93,7 @@ namespace GameServer
             {
                 List<KeyValuePair<int, int>> mats = new List<KeyValuePair<int, int>> { new KeyValuePair<int, int>(1001, CoreUpgradeCost(level)) };
                 w.Int(level + 1).PropList(CoreProps(level + 1)).Pairs(mats).Int(level + 1).Pairs(mats);
-                MoneyPackage(w, 0);
+                w.Int(world.Seed.oneKeyMoney).Int(world.Seed.oneKeyPackage).Short(0);   // the one-key upgrade, for real money, as the rabbit's
             }
         }
 

@@ -55,6 +55,18 @@ public class RankTests : GameSession
         Assert.Contains("tabTop/active1/txt: 好友榜", Show());
     }
 
+    // Race points (the 3v3 points): each row with its name, points and division (MultiplayerDivisionItem's stars).
+    [Fact]
+    public void TheRacePointTabShowsEachRowsDivision()
+    {
+        OpenRank();
+        Click("tabRight/tab3");
+        Assert.Equal(new[] { "Bolt Bunny", "Hop Star", "Demo", "Dash Ears" }, RowNames().GetRange(0, 4));
+        Assert.Contains("nameSelfGo/nameTxt: Demo\n", Show());
+        Assert.Contains("racePoint/point#3: 150\n", Show());
+        Assert.Contains("racePoint/division/m_name#3: 白银\n", Show());
+    }
+
     [Fact]
     public void MeScrollsToTheOwnRow()
     {

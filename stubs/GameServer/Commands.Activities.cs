@@ -2,6 +2,7 @@
 // daily stamina, VIP cards, notices, targets, quests and global quests, computed from what the player holds.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GameServer
 {
@@ -311,10 +312,23 @@ namespace GameServer
             return q[0] != 2 || day == Today;           // daily quests (type 2) come back the next day
         }
 
-        // The progress the server counts: the daily check-in quest is done by today's check-in.
+        // The progress the server counts, by what the quest counts (seed questCounts, from its type and condition in
+        // taskData): levels passed, rabbits owned, the best rabbit's level, levels won today; the daily check-in quest
+        // is done by today's check-in.
         int QuestProgress(Player p, int id)
         {
-            return id == world.Seed.checkInQuest && CheckedInToday(p) ? 1 : 0;
+            if (id == world.Seed.checkInQuest)
+                return CheckedInToday(p) ? 1 : 0;
+            string count;
+            world.Seed.questCounts.TryGetValue(id.ToString(), out count);
+            switch (count)
+            {
+                case "levelsPassed": return p.Levels.Values.Count(l => l.Star > 0);
+                case "rabbits": return p.Rabbits.Count;
+                case "rabbitLevel": return p.Rabbits.Values.Select(x => x.Level).DefaultIfEmpty(0).Max();
+                case "levelsWonToday": return p.LevelWinDay == Today ? p.LevelWinsToday : 0;
+            }
+            return 0;
         }
 
         // A quest of the login's quest list: id, status (1 not finished, 2 finished, 3 reward taken [+ i64 when]), progress.
@@ -390,7 +404,11 @@ namespace GameServer
             int lastExp, lastLv = GlobalQuestLv(p, out lastExp);
             int before = p.GlobalQuestRaceWins;
             if (won)
+            {
                 p.GlobalQuestRaceWins++;
+                p.LevelWinsToday = p.LevelWinDay == Today ? p.LevelWinsToday + 1 : 1;
+                p.LevelWinDay = Today;
+            }
             int exp, lv = GlobalQuestLv(p, out exp);
             List<Seed.GlobalQuestSeed> open = world.Seed.globalQuests.FindAll(g => (g.race ? before : p.CheckInTotal) < g.max);
             PacketWriter w = new PacketWriter().Byte(1).Int(lv).Int(lv - lastLv).Int(exp).Int(exp - lastExp).Short(open.Count);

@@ -85,6 +85,8 @@ namespace GameServer
         public List<TargetTabSeed> targetTabs { get; set; } = new List<TargetTabSeed>();
         // Quest id -> [task type (1 achievement, 2 daily), max value, reward type, id, count] (taskData).
         public Dictionary<string, List<int>> questData { get; set; } = new Dictionary<string, List<int>>();
+        // Quest id -> what its progress counts: levelsPassed, rabbits, rabbitLevel, levelsWonToday (taskData's conditions).
+        public Dictionary<string, string> questCounts { get; set; } = new Dictionary<string, string>();
         public List<GlobalQuestSeed> globalQuests { get; set; } = new List<GlobalQuestSeed>();
         // Packages bought with in-game currency (BuyResPacket): package id -> [price asset, amount, reward type, id, count].
         // Chapter id -> [reward type, id, count] of its chapter gift.
@@ -98,6 +100,8 @@ namespace GameServer
         public int CheckInDays;
         public int CheckInTotal;
         public int GlobalQuestRaceWins;                 // levels won, for the global "race" quests
+        public DateTime LevelWinDay = DateTime.MinValue;  // levels won on that day, for the daily quests
+        public int LevelWinsToday;
         public DateTime LastCheckIn = DateTime.MinValue;
         // Daily stamina meals taken (1..3) on VitDay.
         public DateTime VitDay = DateTime.MinValue;

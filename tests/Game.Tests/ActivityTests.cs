@@ -10,15 +10,15 @@ public class ActivityTests : GameSession
     bool Shows(string text) => Show().Contains(text);
 
     // The homeland, once it takes input (after the guide's check on entering).
-    void Home()
+    void Home(string account = "demo")
     {
-        EnterHomeland();
+        EnterHomeland(account);
         Assert.True(RunUntil(() => UnityEngine.EventSystems.EventSystem.current != null, 120), "the homeland took no input");
     }
 
-    void OpenWelfare()
+    void OpenWelfare(string account = "demo")
     {
-        Home();
+        Home(account);
         Run("click welfareBtn");
         Assert.True(RunUntil(() => Shows(Act + "checkInPanel/content"), 120), "the welfare screen showed no check-in");
     }
@@ -68,6 +68,18 @@ public class ActivityTests : GameSession
         // Logged in again, the quest list keeps the reward taken.
         EnterHomeland();
         Assert.Equal(QuestInfo.QuestStatus.Received, QuestManager.Instance.GetDaylyQuest().Find(q => q.questId == 5).Status);
+    }
+
+    // An achievement's progress is the server's count (iceracer passed 1001-1003): 通过3个关卡 is done and pays out.
+    [Fact]
+    public void PassedLevelsFinishTheirQuest()
+    {
+        OpenWelfare("iceracer");
+        Run("click tab(Clone)#4");
+        Assert.True(RunUntil(() => Shows("quest(Clone)/slider/sliderValueText: 3/3\n"), 60), "the passed levels' quest is not done");
+        Run("click questItems/ItmeParent/quest(Clone)/gain/gainBtn");
+        Assert.True(RunUntil(() => Shows("btnDiamond/lbDiamond: 120\n"), 60), "the quest's 20 diamonds were not given");
+        Assert.Equal(120, ServerPlayer("iceracer").Assets[1002]);
     }
 
     // The meal whose end hour is the first still ahead (seed dailyVitEndHours 14, 20, 24).

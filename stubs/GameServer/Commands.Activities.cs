@@ -422,13 +422,16 @@ namespace GameServer
 
         #endregion
 
-        // A package bought with in-game currency: its price is spent, its reward given.
+        // A package bought with in-game currency: its price is spent, its reward given; too little of the price's
+        // currency is refused with the client's own words for it (GameAlert).
         List<Packet> BuyResPacket(Request r)
         {
             Player p = NeedPlayer(r);
             List<int> pk;
-            if (!world.Seed.resPackets.TryGetValue(r.Int("packageId").ToString(), out pk) || world.Asset(p, pk[0]) < pk[1])
+            if (!world.Seed.resPackets.TryGetValue(r.Int("packageId").ToString(), out pk))
                 return One(2005, new PacketWriter().Byte(0));
+            if (world.Asset(p, pk[0]) < pk[1])
+                return Error(2005, pk[0] == 1001 ? "tip_need_gold" : "tip_need_diamond");
             p.Assets[pk[0]] -= pk[1];
             List<Packet> list = One(2005, new PacketWriter().Byte(1));
             list.Add(GiveRewards(p, new[] { pk.GetRange(2, 3) }));

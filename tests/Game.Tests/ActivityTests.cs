@@ -133,7 +133,7 @@ public class ActivityTests : GameSession
         Assert.Contains(101, ServerPlayer().TargetsGained);
     }
 
-    // A gold package costs 50 diamonds: bought twice, the third buy is refused and nothing changes.
+    // A gold package costs 50 diamonds: bought twice, the third buy is refused with the reason and nothing changes.
     [Fact]
     public void GoldPackageIsBoughtWithDiamondsWhileTheyLast()
     {
@@ -147,6 +147,7 @@ public class ActivityTests : GameSession
         Assert.Equal(0, ServerPlayer().Assets[1002]);
         Assert.Equal(15000, ServerPlayer().Assets[1001]);
         Assert.Contains("lbGold: 15000", Show());
+        Assert.Contains("DynamicWin/serverModule/text: 钻石不足\n", Show());
     }
 
     const string Vip = "Pop_upWin/hang/Cav_VipFirstView";

@@ -139,6 +139,13 @@ public abstract class GameSession : IDisposable
 
     protected static bool Reached(float z) => You.transform.position.z >= z;
 
+    // A jump as the rabbit reaches z (the jump button pressed and let go), then its flight.
+    protected void JumpAt(float z)
+    {
+        Assert.True(RunUntil(() => Reached(z), 900), "the rabbit did not get to " + z);
+        Run("press btnJump", "release btnJump", "frames 20");
+    }
+
     protected GameServer.Player ServerPlayer(string account = "demo")
     {
         lock (server.World)

@@ -16,7 +16,8 @@ public class ObstaclePickupTests : GameSession
     }
 
     // Each cake eaten posts race_target_212: the HUD's target panel counts it, ticks the target at 3 and shows the next
-    // one; the result (LevelResult 3002, from the eaten counts the client reports) meets it: its tick and star, 2 stars.
+    // one; the result (LevelResult 3002, from the eaten counts the client reports) meets it: its tick and star; the cakes
+    // score 100 each (buff 6), the score target too: 3 stars.
     [Fact]
     public void CakesCountTowardsTheLevelsCakeTarget()
     {
@@ -32,8 +33,8 @@ public class ObstaclePickupTests : GameSession
         Run("frames 60", "click winFirst/FirstBlackBg", "frames 5", "click winFirst/FirstBlackBg", "frames 150");
         string screen = Show();
         Assert.Contains(Res + "lbTargetInfo: 蛋糕目标\n" + Res + "lbTargetValue: <color=#FDA720>3</color> / 3\n" + Res + "imgTick", screen);
-        Assert.Contains(Res + "lbTargetValue#3: <color=#FDA720>0</color> / 1000分", screen);
-        Assert.Equal(2, ServerPlayer("racer").Levels[1010].Star);
+        Assert.Contains(Res + "lbTargetValue#3: <color=#FDA720>300</color> / 300分", screen);
+        Assert.Equal(3, ServerPlayer("racer").Levels[1010].Star);
     }
 
     // A cake that the rabbit misses (moved out of its lane): 2 of 3, the target stays unmet and the result has one star.

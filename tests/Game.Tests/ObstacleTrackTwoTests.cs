@@ -17,12 +17,6 @@ public class ObstacleTrackTwoTests : GameSession
         Run("click btnStart");
     }
 
-    void JumpAt(float z)
-    {
-        Assert.True(RunUntil(() => Reached(z), 900), "the rabbit did not get to " + z);
-        Run("press btnJump", "release btnJump", "frames 20");
-    }
-
     // The mole waits under the ground and rises as the rabbit nears: it knocks the rabbit (Hit02, slowed), takes its
     // hit points (buff 10029), fails the obstacle and is gone.
     [Fact]

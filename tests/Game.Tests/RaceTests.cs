@@ -37,8 +37,22 @@ public class RaceTests : GameSession
         GameServer.Player p = ServerPlayer("racer");
         Assert.Equal(1, p.RaceStarts);
         Assert.Equal(1, p.RaceRuns);
-        Assert.Equal(1, p.Levels[1001].Star);
+        Assert.Equal(3, p.Levels[1001].Star);
         Assert.True(p.Levels[1002].Unlocked);
+    }
+
+    // Level 1002 scores: its three cakes 100 each (buff 6), a jump over its mole a perfect watermelon (2 x 30); the
+    // score meets the level's score target: three stars.
+    [Fact]
+    public void CakesAndAPerfectJumpScoreTheLevel()
+    {
+        race = EnterLevelRace(1002);
+        Run("click btnStart");
+        JumpAt(65);
+        Assert.True(RunUntil(() => race.isGotRaceResult, 900), "the race gave no result");
+        Assert.Equal(360, You.racePlayerInfo.curScore.GetValue());
+        Assert.Equal(2, You.racePlayerInfo.watermelonCount.GetValue());
+        Assert.Equal(3, ServerPlayer("racer").Levels[1002].Star);
     }
 
     // Out of time before the finish: the code's lose path (LoseType.RemainTime); with no respawn offered the result goes

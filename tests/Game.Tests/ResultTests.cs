@@ -31,7 +31,7 @@ public class ResultTests : GameSession
         Run("click winFirst/FirstBlackBg", "frames 5", "click winFirst/FirstBlackBg", "frames 150");
         screen = Show();
         Assert.DoesNotContain(Res + "winFirst", screen);
-        Assert.Contains(Res + "winSecond/TitleImgs/buzzer", screen);          // one star
+        Assert.Contains(Res + "winSecond/TitleImgs/perfect", screen);         // three stars
         Assert.Contains("TargetItem(Clone)/lbTargetInfo: 限时到达终点", screen);
         Assert.Contains(Res + "winSecond/RankUI/rival/NameText: Swift Hare", screen);
         Assert.Contains(Res + "winSecond/ReplayVitCost: 5", screen);

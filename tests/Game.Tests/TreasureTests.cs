@@ -100,7 +100,7 @@ public class TreasureTests : GameSession
         Run("click btnStart");
         Assert.True(RunUntil(() => race.isGotRaceResult, 1200), "the race gave no result");
         const string Res = "RaceScene/resultUITrans/Cav_RaceResultBuffer/";
-        See(Res + "winSecond/ScoreValueText: 0");
+        See(Res + "winSecond/ScoreValueText: 300");                             // the track's three cakes
         Assert.Equal(0, p.RaceId);
         Run("click winSecond/BackBtn");
         Assert.True(RunUntil(() => InHomeland(), 900), "not back in the homeland");

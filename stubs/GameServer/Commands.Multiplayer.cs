@@ -43,7 +43,16 @@ namespace GameServer
 
         private bool GvgHasReward(Player p)
         {
-            return world.Seed.gvgRecords.Exists(x => !string.IsNullOrEmpty(x.reward) && !p.GvgRewardsTaken.Contains(x.logId));
+            return GvgRecords(p).Exists(x => !string.IsNullOrEmpty(x.reward) && !p.GvgRewardsTaken.Contains(x.logId));
+        }
+
+        // The player's records: the matches it played (the last first), then the seed's.
+        private List<Seed.GvgRecordSeed> GvgRecords(Player p)
+        {
+            List<Seed.GvgRecordSeed> list = new List<Seed.GvgRecordSeed>(p.GvgPlayed);
+            list.Reverse();
+            list.AddRange(world.Seed.gvgRecords);
+            return list;
         }
 
         // 11000 (ok, s ip, i32 port: the 3v3 socket), then 11001: ok, division, star, points, b reward waiting,
@@ -62,16 +71,17 @@ namespace GameServer
         private List<Packet> GvgRecordList(Request r)
         {
             Player p = NeedPlayer(r);
-            PacketWriter w = new PacketWriter().Byte(1).Short(world.Seed.gvgRecords.Count);
-            foreach (Seed.GvgRecordSeed g in world.Seed.gvgRecords)
+            List<Seed.GvgRecordSeed> records = GvgRecords(p);
+            PacketWriter w = new PacketWriter().Byte(1).Short(records.Count);
+            foreach (Seed.GvgRecordSeed g in records)
                 w.Str(g.logId).Int(g.score).Int(g.combo).Int(g.perfect).Int(g.integral).Bool(g.win).Int(g.mvp).Int(0).Int(0)
                  .Bool(!string.IsNullOrEmpty(g.reward) && !p.GvgRewardsTaken.Contains(g.logId));
             return One(11017, w);
         }
 
-        private Seed.GvgRecordSeed GvgRecord(Request r)
+        private Seed.GvgRecordSeed GvgRecord(Request r, Player p)
         {
-            Seed.GvgRecordSeed g = world.Seed.gvgRecords.Find(x => x.logId == r.Str("logId"));
+            Seed.GvgRecordSeed g = GvgRecords(p).Find(x => x.logId == r.Str("logId"));
             if (g == null)
                 throw new BadRequest();
             return g;
@@ -82,14 +92,14 @@ namespace GameServer
         private List<Packet> GvgRecordDetail(Request r)
         {
             Player p = NeedPlayer(r);
-            Seed.GvgRecordSeed g = GvgRecord(r);
+            Seed.GvgRecordSeed g = GvgRecord(r, p);
             List<Player> racers = GvgRacers(p);
             PacketWriter w = new PacketWriter().Byte(1).Short(racers.Count);
             for (int i = 0; i < racers.Count; i++)
             {
                 Player x = racers[i];
                 bool blue = i < 3;
-                int score = x == p ? g.score : g.score - 300 * i;
+                int score = g.scores != null ? g.scores[i] : x == p ? g.score : g.score - 300 * i;
                 w.Str(x.PlayerId).Str(x.Name).Int(x.Rabbits[x.OnRaceRabbit].NowAvatar).Int(score).Int(x == p ? g.combo : 10).Int(x == p ? g.perfect : 5)
                  .Byte(i + 1).Bool(x == p && g.mvp > 0).Byte(0).Byte(0).Byte(0).Bool(blue == g.win);
             }
@@ -100,7 +110,7 @@ namespace GameServer
         private List<Packet> GvgGainReward(Request r)
         {
             Player p = NeedPlayer(r);
-            Seed.GvgRecordSeed g = GvgRecord(r);
+            Seed.GvgRecordSeed g = GvgRecord(r, p);
             if (string.IsNullOrEmpty(g.reward) || !p.GvgRewardsTaken.Add(g.logId))
                 return One(11019, new PacketWriter().Byte(0));
             List<Packet> pushes = GiveRewards(p, g.reward);
@@ -191,25 +201,27 @@ namespace GameServer
             p.RaceId = nextRaceId++;
             p.RaceLevel = world.Seed.gvgLevel;
             gvgRacing[r.Conn ?? p] = p;
-            p.GvgRaceStart = World.NowMs();
+            p.GvgInRace = true;
             p.GvgScore = 0;
+            p.GvgDistance = 0;
             PacketWriter w = new PacketWriter().Byte(1).Int(p.RaceId).Int(1).Int(world.Seed.gvgLevel);
             Racer(w, p, 0);
             w.Byte(1).Short(racers.Count - 1);
             for (int i = 1; i < racers.Count; i++)
                 w.Str(racers[i].PlayerId).Byte(i + 1).Str(racers[i].Icon).Str(racers[i].Name).Bool(false).Bool(false).Bool(false);
-            w.Bool(false).Int(20);
+            w.Bool(false).Int(-1);             // no paid respawn (-1): at the finish line the race sends its result (11013)
             return One(11011, w);
         }
     
         // The player racing 3v3 on each socket connection (11012 names no player).
         readonly Dictionary<object, Player> gvgRacing = new Dictionary<object, Player>();
-        const int GVG_PACE = 5;                                 // points a second the stand-in's racers score
+        const int GVG_PACE = 4;                                 // points a metre the stand-in's racers score
 
-        // The score of seat i (0: the player, as last sent) now: the stand-in runs the others at a steady pace.
+        // The score of seat i (0: the player, as last sent) now: the stand-in runs the others beside the player, as far
+        // as the player's race reports it has run, at a steady pace.
         private int GvgSeatScore(Player p, int i)
         {
-            return i == 0 ? p.GvgScore : (int)((World.NowMs() - p.GvgRaceStart) / 1000 * GVG_PACE);
+            return i == 0 ? p.GvgScore : (int)(p.GvgDistance * GVG_PACE);
         }
 
         // Over TCP, i32 score, f32 distance, i32 best combo, i32 perfects: arr<(s id, i32 score, b finished, b lost)>.
@@ -219,6 +231,7 @@ namespace GameServer
             if (r.Conn == null || !gvgRacing.TryGetValue(r.Conn, out p))
                 throw new BadRequest();
             p.GvgScore = r.Body.Int();
+            p.GvgDistance = r.Body.Float();
             List<Player> racers = GvgRacers(p);
             PacketWriter w = new PacketWriter().Short(racers.Count);
             for (int i = 0; i < racers.Count; i++)
@@ -229,15 +242,15 @@ namespace GameServer
         // Over TCP, the player's race (Message_Multiplayer.SendFinishGame): ok, b win, f32 distance, i32 fruits x3,
         // cakes, best combo, perfects, score, gold, arr<Reward>; then every racer's line (11015) and the match's end
         // (11014): b team won, i32 winners' and losers' totals, the MVP (top score), the new division, badges, points,
-        // s record id ("0": none), races, track. The blue team (seats 1-3) wins on the higher total: win_add_score,
+        // s record id (the match joins the player's records), races, track. The blue team (seats 1-3) wins on the higher total: win_add_score,
         // else fail_lost_score; the points set the division (gvgDanMin).
         private List<Packet> GvgFinish(Request r)
         {
             Player p = world.FindById(r.Body.Str());
-            if (p == null || p.GvgRaceStart == 0)
+            if (p == null || !p.GvgInRace)
                 throw new BadRequest();
             r.Body.Str();
-            float dist = r.Body.Float();
+            float dist = p.GvgDistance = r.Body.Float();
             int[] fruits = { r.Body.Int(), r.Body.Int(), r.Body.Int() };
             for (int n = r.Body.Short(); n > 0; n--) { r.Body.Str(); r.Body.Int(); }
             int maxCombo = r.Body.Int(), totalCombo = r.Body.Int(), perfect = r.Body.Int();
@@ -256,8 +269,11 @@ namespace GameServer
             p.GvgIntegral = Math.Max(0, p.GvgIntegral + (win ? 20 : -10));
             p.GvgDivision = world.Seed.gvgDanMin.FindLastIndex(m => p.GvgIntegral >= m) + 1;
             p.Assets[1001] = (p.Assets.TryGetValue(1001, out int g) ? g : 0) + gold;
-            p.GvgRaceStart = 0;
+            p.GvgInRace = false;
             gvgRacing.Remove(r.Conn ?? p);
+            string logId = "m" + p.RaceId;
+            p.GvgPlayed.Add(new Seed.GvgRecordSeed { logId = logId, score = p.GvgScore, combo = maxCombo, perfect = perfect,
+                integral = win ? 20 : -10, win = win, mvp = top == 0 ? 1 : 0, reward = "", scores = new List<int>(scores) });
             List<Packet> list = One(11013, new PacketWriter().Byte(1).Bool(win).Float(dist).Int(fruits[0]).Int(fruits[1]).Int(fruits[2])
                 .Int(0).Int(maxCombo).Int(perfect).Int(p.GvgScore).Int(gold).Short(0));
             PacketWriter lines = new PacketWriter().Short(racers.Count);
@@ -266,7 +282,7 @@ namespace GameServer
             list.Add(new Packet(11015, lines));
             list.Add(new Packet(11014, new PacketWriter().Bool(win).Int(Math.Max(blue, red)).Int(Math.Min(blue, red))
                 .Byte(1).Str(racers[top].PlayerId).Byte(0).Byte(0).Byte(0)
-                .Int(p.GvgDivision).Int(0).Int(p.GvgIntegral).Str("0").Int(world.Seed.gvgRaceTimes).Int(world.Seed.gvgTrack)));
+                .Int(p.GvgDivision).Int(0).Int(p.GvgIntegral).Str(logId).Int(world.Seed.gvgRaceTimes).Int(world.Seed.gvgTrack)));
             return list;
         }
     }

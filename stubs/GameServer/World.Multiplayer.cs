@@ -16,6 +16,7 @@ namespace GameServer
             public bool win { get; set; }
             public int mvp { get; set; }
             public string reward { get; set; }
+            public List<int> scores { get; set; }     // a played match's six racers' scores (seats 1-6)
         }
 
         // The global quest level that opens 3v3 (SystemOpenEventType.GVG = 9), its season and track, the races a
@@ -39,8 +40,10 @@ namespace GameServer
         public int GvgIntegral;
         public int GvgWeekDiamonds;
         public HashSet<string> GvgRewardsTaken = new HashSet<string>();
-        // The 3v3 race under way: when it started (ms) and the score the player last sent (11012).
-        public long GvgRaceStart;
+        // The 3v3 race under way and the score and distance the player last sent (11012); the matches it played.
+        public bool GvgInRace;
         public int GvgScore;
+        public float GvgDistance;
+        public List<Seed.GvgRecordSeed> GvgPlayed = new List<Seed.GvgRecordSeed>();
     }
 }

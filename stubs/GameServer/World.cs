@@ -37,6 +37,7 @@ namespace GameServer
             public string name { get; set; }
             // What this player holds instead of startAssets' amounts (asset code -> amount).
             public Dictionary<string, int> assets { get; set; } = new Dictionary<string, int>();
+            public int gvgIntegral { get; set; }        // its 3v3 points (gvgDanMin sets the division)
         }
 
         public int serverId { get; set; }
@@ -165,6 +166,7 @@ namespace GameServer
                 Player player = CreatePlayer(0, p.loginId, p.name);
                 foreach (KeyValuePair<string, int> a in p.assets)
                     player.Assets[int.Parse(a.Key)] = a.Value;
+                player.GvgIntegral = p.gvgIntegral;
             }
         }
 

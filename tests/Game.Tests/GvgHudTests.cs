@@ -20,23 +20,27 @@ public class GvgHudTests : GameSession
         Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
     }
 
-    int BarScore(string side) => int.Parse(Regex.Match(Show(), Bar + side + @"Score: (\d+)\n").Groups[1].Value);
+    int BarScore(string side)
+    {
+        Match m = Regex.Match(Show(), Bar + side + @"Score: (\d+)\n");
+        return m.Success ? int.Parse(m.Groups[1].Value) : -1;
+    }
 
-    // The stand-in's five have raced 10 s (50 each, then 5 a second): the player (no score yet) is last, its side has two
-    // of them, the other side three. Then the player scores 1000 and its head shows first.
+    // The stand-in's five run as far as the player's race reports (11012: 4 points a metre), whatever the machine's
+    // speed, all alike; with the three cakes' 300 the player's side (it and two of them) leads the other three and the
+    // player's head shows first.
     [Fact]
     public void TheRankBarFollowsTheTeamsScoresAndTheRacersRanks()
     {
         Racing3v3();
-        lock (server.World) ServerPlayer("gvg").GvgRaceStart -= 10000;
-        Assert.True(RunUntil(() => BarScore("right") >= 150 && 3 * BarScore("left") == 2 * BarScore("right"), 300), "the bar stays: " + Show());
-        Assert.Contains(Bar + "gvg_head_1/txtRank: 6\n", Show());
+        Assert.True(RunUntil(() => BarScore("right") > 0 && BarScore("left") > BarScore("right"), 300), "the bar stays: " + Show());
+        var others = RaceManager.getInstance().racePlayerGvGList.FindAll(x => !x.isPlayer);
+        Assert.Equal(5, others.Count);
+        Assert.All(others, x => Assert.Equal(others[0].score.GetValue(), x.score.GetValue()));
+        Assert.Contains(Bar + "gvg_head_1/txtRank: 1\n", Show());
         Assert.Contains(Bar + "gvg_head_1/imgArrow\n", Show());
         Assert.DoesNotContain(Bar + "gvg_head_2/txtRank", Show());
 
-        RaceManager.getInstance().yourRacePlayerInfo.AddScore(1000);
-        Assert.True(RunUntil(() => 3 * (BarScore("left") - 1000) == 2 * BarScore("right"), 300), "the bar stays: " + Show());
-        Assert.Contains(Bar + "gvg_head_1/txtRank: 1\n", Show());
     }
 
     // A fall into a pit takes 50 of the 100 hit points: two and a half hearts drop and hide, the rest stay.

@@ -100,21 +100,28 @@ public class MultiplayerTests : GameSession
         Assert.Equal(RaceType.GVG, RaceManager.getInstance().raceInfo.raceType);
     }
 
-    // The match raced: the stand-in's racers score 5 a second (11012); out of time the player gives up, 11013 ends the
-    // race (the result page), 11015/11014 end the match: the blue team's total is lower, 10 points are lost and the
-    // division drops; the quest panel's background leads back to the homeland's 3v3 stage with the match's result and,
-    // over it, the division change (Cav_MultiplayerRankUp).
-    [Fact]
-    public void A3v3RaceEndsWithTheResultThenTheStageAtHome()
+    // A single match of "gvg" (its points and division set) up to the racing, started.
+    RaceInfo Racing3v3(int points, int division)
     {
         EnterHomeland("gvg");
-        lock (server.World) { ServerPlayer("gvg").GvgIntegral = 105; ServerPlayer("gvg").GvgDivision = 2; }
+        lock (server.World) { ServerPlayer("gvg").GvgIntegral = points; ServerPlayer("gvg").GvgDivision = division; }
         Assert.True(RunUntil(() => UnityEngine.EventSystems.EventSystem.current != null, 300), "the homeland takes no input");
         Run("click btn_home_3v3", "frames 30", "click startBtn");
         for (int i = 0; i < 200 && !(RaceScene.getInstance() != null && RaceScene.getInstance().isInitDone); i++) { Run("frames 5"); System.Threading.Thread.Sleep(10); }
         RaceInfo race = RaceScene.getInstance().raceInfo;
         Assert.True(RunUntil(() => race.raceState == RaceState.Racing, 900), "the race did not start");
         Run("click btnStart");
+        return race;
+    }
+
+    // The match raced: the stand-in's racers score 4 a metre the player runs (11012); out of time the race ends, 11013
+    // ends the race (the result page), 11015/11014 end the match: the blue team's total is lower, 10 points are lost and
+    // the division drops; the quest panel's background leads back to the homeland's 3v3 stage with the match's result
+    // and, over it, the division change (Cav_MultiplayerRankUp).
+    [Fact]
+    public void A3v3RaceEndsWithTheResultThenTheStageAtHome()
+    {
+        RaceInfo race = Racing3v3(105, 2);
         race.remainTime = 1f;
         SeeOverSocket("Cav_RaceResultBuffer/winSecond/ScoreValueText: 0\n");
         Assert.True(race.isGotRaceResult);
@@ -142,5 +149,28 @@ public class MultiplayerTests : GameSession
         See(Main + "division/m_name: 青铜\n");
         Run("click Cav_TopBar/btnBack");
         Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.None, 120), "not back at the homeland: " + LuaCavManager.CurrType);
+    }
+
+    // A good run wins: the cakes and a perfect jump over the mole (360) beat the stand-in's racers, who run as far as the
+    // player (320 at the finish); at the finish line the race sends its result (11013), the blue team wins, 20 points
+    // take the player up to silver (Cav_MultiplayerRankUp) and the match joins the records.
+    [Fact]
+    public void AGoodRunWinsTheMatchAndJoinsTheRecords()
+    {
+        Racing3v3(90, 1);
+        JumpAt(65);
+        SeeOverSocket("Cav_RaceResultBuffer/winSecond/ScoreValueText: 360\n");
+        Assert.True(RunUntil(() => UIMultiplayerManager.getInstance().isFinish, 60), "the match did not end");
+        Assert.True(UIMultiplayerManager.getInstance().isWin);
+        Run("frames 120", "click result/quest/blackBg");
+        Assert.True(RunUntil(() => InHomeland(), 900), "not back home");
+        const string Up = "Pop_upWin/hang/Cav_MultiplayerRankUp/";
+        See(Up + "rankUpNewDivision/m_name: 白银\n");
+        Assert.Contains(Up + "rankUpIntegral: 110\n", Show());
+        Assert.True(RunUntil(() => UnityEngine.EventSystems.EventSystem.current != null, 600), "the homeland takes no input");
+        Run("click rankUpClose", "frames 30", "click Cav_TopBar/btnBack");
+        Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.MultiplayerMain, 120), "not back at the 3v3 main screen");
+        Run("frames 5", "click recordBtn");
+        See("content/MultiplayerRecordItem(Clone)/score: 360\n");
     }
 }

@@ -74,6 +74,8 @@ public class PvpTests : GameSession
         Assert.Contains("HomelandWin/hang/Cav_Pvp  (off-screen)", Show());
         Assert.False(SocketClient.GetInstance().IsConnected());
         Assert.False(BpUdpClient.GetInstance().IsConnected());
+        Run("frames 120");                      // past the 3 s after which a match found loads its race
+        Assert.True(InHomeland(), "the race of the match given up loaded: " + GameManager.CurrState);
     }
 
     [Fact]

@@ -51,4 +51,13 @@ public class UIPvpExcute : UIScriptBase
     {
         rivalTxt.text = GameManager._Player.MatchRivalInfo.playerName;
     }
+
+    // Left for the homeland (LuaCavManager.PopCavNode closes the PVP socket and UDP client): a match found gives up its
+    // race, which Message_Pvp.OnPVPMatchSuccess set off (RaceManager.ChangeToPVPRace) and could no longer start.
+    protected override void CloseOnRender()
+    {
+        base.CloseOnRender();
+        if (GameManager.CurrState == GameStateType.Game_Homeland)
+            RaceManager.getInstance().StopAllCoroutines();
+    }
 }

@@ -40,7 +40,6 @@ public class GvgHudTests : GameSession
         Assert.Contains(Bar + "gvg_head_1/txtRank: 1\n", Show());
         Assert.Contains(Bar + "gvg_head_1/imgArrow\n", Show());
         Assert.DoesNotContain(Bar + "gvg_head_2/txtRank", Show());
-
     }
 
     // A fall into a pit takes 50 of the 100 hit points: two and a half hearts drop and hide, the rest stay.

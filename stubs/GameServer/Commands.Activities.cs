@@ -420,6 +420,17 @@ namespace GameServer
             return new Packet(1552, w.Float(1f));
         }
 
+        // QuestProcessPush 4001 after a level's result (Commands.Race.cs): the quests whose progress the server counts and
+        // are not taken yet, each as the login's list writes it.
+        Packet QuestRacePush(Player p)
+        {
+            List<int> ids = world.Seed.questCounts.Keys.Select(int.Parse).Where(id => !QuestTaken(p, id)).ToList();
+            PacketWriter w = new PacketWriter().Short(ids.Count);
+            foreach (int id in ids)
+                QuestEntry(w, p, id);
+            return new Packet(4001, w);
+        }
+
         #endregion
 
         // A package bought with in-game currency: its price is spent, its reward given; too little of the price's

@@ -77,6 +77,7 @@ namespace GameServer
             w.Short(0);                                         // first-clear rewards
             List<Packet> replies = One(3002, w);
             replies.Add(GlobalQuestRacePush(p, star > 0));      // Commands.Activities.cs
+            replies.Add(QuestRacePush(p));
             return replies;
         }
 

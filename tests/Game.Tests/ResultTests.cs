@@ -41,6 +41,7 @@ public class ResultTests : GameSession
         Assert.Contains(Res + "winSecond/result/lbTotalCombo: " + you.totalCombo.GetValue() + "\n", screen);
         Assert.Contains(Res + "winSecond/result/lbCombo: " + you.maxCombo.GetValue() + "\n", screen);
         Assert.Contains(Res + "winSecond/result/lbPerfect: " + you.perfectCount.GetValue() + "\n", screen);
+        Assert.Equal("1/3", QuestManager.Instance.GetQuest(1).GetProcessTxt());     // the level passed counts for its quest (4001)
         Run("click winSecond/BackBtn");
         Assert.True(RunUntil(() => InHomeland() && LuaCavManager.CurrType == UIRootType.Level, 900), "not back at the level map");
         Assert.Contains("Cav_Level/chapterPanel/lbChapterName: 第一章", Show());

@@ -140,6 +140,7 @@ public class MultiplayerTests : GameSession
         Run("click rankUpClose");
         Assert.True(RunUntil(() => LuaCavManager.CurrType == UIRootType.MultiplayerStage, 120), "the division change stays");
         string screen = Show();
+        Assert.Contains("Pop_upWin/hang/Cav_MultiplayerRankUp  (off-screen)\n", screen);
         Assert.Contains("Cav_MultiplayerStage/stage/item0/resultName: Team Tuft\n", screen);
         Assert.Contains("Cav_MultiplayerStage/stage/item0/score: 0\n", screen);
         Assert.Contains("Cav_MultiplayerStage/redScore: ", screen);

@@ -24,9 +24,10 @@ public class ItemsCreater : SingletonBase<ItemsCreater> {
 
     public Coroutine Create( List<GameObject> origin, int realLth, GameObject temp, Transform parent, ItemCretaterDel onItemCreater, Action onComplete)
     {
-        StopCoroutine( this.name );
+        string key = this.name + "_" + origin.GetHashCode();
+        StopCoroutine( key );
         Coroutine co = StartCoroutine( SyncDynamicScrList (origin, realLth, temp, parent, onItemCreater, onComplete) );
-        AddToDict( this.name,co );
+        AddToDict( key,co );
         return co;
     }
 

@@ -122,6 +122,7 @@ public class MailItemNew : UIItemsBase
     private void SetBtnEvent(MailInfoBase _info)
     {
         MailInfoBase cache = _info;
+        bgButton.ResetEvent(() => { });
         switch (cache.MailType)
         {
             case MailListType.Apply:

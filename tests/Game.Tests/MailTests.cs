@@ -110,6 +110,15 @@ public class MailTests : GameSession
         Assert.True(RunUntil(() => Server("demo").Mails.Single(m => m.Title == "gm_notice").Read, 30));
     }
 
+    // The rows are reused from tab to tab: a friend request's row that showed a notice before opens no mail on a tap.
+    [Fact]
+    public void ARowReusedFromTheSystemTabOpensNoSystemMail()
+    {
+        OpenMail("tabSystem");
+        Run("click tabApply", "frames 10", "click " + Cell + "bgButton#1", "frames 10");
+        Assert.DoesNotContain("Cav_MailDetail/TitleText", Screen());
+    }
+
     [Fact]
     public void TakeAllRewardsLeavesTheNotices()
     {

@@ -73,7 +73,7 @@ public class MailRewardPanel : UIScriptBase {
             items.CreateRwds(info.GetRewardList());
            
             BtnText.text = ExtensionFunction.GetLanguage("mission_tip_17");
-            RwdContentText.text = string.Empty;
+            RwdContentText.text = eventText;
 
             acceptBtn.ResetEvent(() =>
             {

@@ -99,6 +99,7 @@ public class MailTests : GameSession
         s = Screen();
         Assert.Contains("Cav_MailDetail/items/rewardIcon(Clone)/_rewardTxt: x500", s);
         Assert.Contains("Cav_MailDetail/items/rewardIcon(Clone)/name#2: 钻石", s);
+        Assert.Contains("Cav_MailDetail/RwdContentText: 领取奖励", s);
         Run("click acceptBtn", "frames 10");
         s = Screen();
         Assert.Contains(TopBar + "btnGold/lbGold: 5500", s);

@@ -120,6 +120,11 @@ public class DataPackage
 			price		= srcData.price,
 			payProductCode = srcData.payProductCode,
 			uiDisplayIcon = srcData.uiDisplayIcon,
+			bg_image_url = srcData.bg_image_url,
+			bg_av_action = srcData.bg_av_action,
+			uiType		= srcData.uiType,
+			avAction	= srcData.avAction,
+			ItemNeedNum = srcData.ItemNeedNum,
 		};
 		return dp;
 	}

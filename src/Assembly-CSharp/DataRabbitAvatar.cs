@@ -99,6 +99,10 @@ public class DataRabbitAvatar
 			avatShowName = srcData.avatShowName,
 		};
 
+		ra.avPriceItem.id = srcData.avPriceItem.id;
+		ra.avPriceItem.para = srcData.avPriceItem.para;
+		ra.attributeList = new List<AttributeReveal>(srcData.attributeList);
+
 		return ra;
 	}
 }

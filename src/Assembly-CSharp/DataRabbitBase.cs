@@ -235,7 +235,22 @@ public class DataRabbitBase
 			capsuleAdjust1 = srcData.capsuleAdjust1,
 			capsuleAdjust2 = srcData.capsuleAdjust2,
 			capsuleAdjust3 = srcData.capsuleAdjust3,
+			rabbitChipId = srcData.rabbitChipId,
+			rabbitOrder = srcData.rabbitOrder,
+			rabbitTypeStr = srcData.rabbitTypeStr,
+			lockType = srcData.lockType,
+			conditionStr = srcData.conditionStr,
+			beforePrice = new SpawnBase { id = srcData.beforePrice.id, para = srcData.beforePrice.para },
+			afterPrice = new SpawnBase { id = srcData.afterPrice.id, para = srcData.afterPrice.para },
 		};
+		rb.skillClassify = new LinkedList<Int32>[srcData.skillClassify.Length];
+		for (var i = 0; i < srcData.skillClassify.Length; i++)
+		{
+			if (srcData.skillClassify[i] != null)
+			{
+				rb.skillClassify[i] = new LinkedList<Int32>(srcData.skillClassify[i]);
+			}
+		}
 		return rb;
 	}
 }

@@ -41,6 +41,7 @@ public class DataRandomItem
 			itemDesc = srcData.itemDesc,
 			itemProbability	= srcData.itemProbability,
 			itemBuff	= srcData.itemBuff,
+			buffIdList	= new List<Int32>(srcData.buffIdList),
 		};
 		return ri;
 	}

@@ -58,6 +58,8 @@ public class DataRookieGuide
 			guideUiRoot = srcData.guideUiRoot,
 			guideFinishCondition = srcData.guideFinishCondition,
 			guideUiModule = srcData.guideUiModule,
+			buttonDelay = srcData.buttonDelay,
+			classifyItem = new GuideClassifyItem( srcData.guideGroup ),
 		};
 		return rg;
 	}

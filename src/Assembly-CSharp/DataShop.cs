@@ -224,7 +224,10 @@ public class DataShop
       shopTab = srcData.shopTab,
       shopWeight = srcData.shopWeight,
       shopItemIsSpecial = srcData.shopItemIsSpecial,
-      shopName = srcData.shopName
+      shopName = srcData.shopName,
+      rewardItem = srcData.rewardItem,
+      itemBase = srcData.itemBase,
+      priceItem = srcData.priceItem
     };
   }
 }

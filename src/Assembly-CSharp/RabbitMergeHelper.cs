@@ -125,7 +125,7 @@ public static class RabbitMergeHelper
                 DataRabbitSkill skill = SingletonBase<ConfigDataModel>.getInstance().GetRabbitSkill(firstSkillId);
                 RabbitInfo info = GameManager._Player.GetRabbit(rabbitId);
 
-                ret[j].isUnlocked = true;
+                ret[j].isUnlocked = false;
             }
         }
 

@@ -123,7 +123,7 @@ public class ItemsCreater : SingletonBase<ItemsCreater> {
 					if(sc)
 					{
 						sc.Init(infos[i], i, obj);
-						items.Add(sc);
+						if (i < items.Count) items[i] = sc; else items.Add(sc);
 					}
 				}
 

@@ -230,7 +230,7 @@ public class uGUIPlayTool : MonoBehaviour
                     go.SetActive(true);
                     var item = go.GetComponent<TItem>();
                     item.Init(infos[i], i, obj);
-                    items.Add(item);
+                    if (i < items.Count) items[i] = item; else items.Add(item);
                 }
             }
         }

@@ -107,7 +107,7 @@ public class RabbitUpgradeView : UIScriptBase
         object obj = GetPara ();
         RabbitOrCoreType type = (RabbitOrCoreType)(int)obj;
         object objUi = GetUIPara ();
-        int id = (int)objUi;
+        int id = objUi is int ? (int)objUi : 0;
         if(objUi is int && id == 0)
         {
             curTreasureSpaceType = TreasureSpaceType.Gold;

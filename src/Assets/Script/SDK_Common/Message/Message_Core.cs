@@ -63,6 +63,11 @@ public static class Message_Core
 
             LuaCavManager.RefreshCurrCanvas(0);
             LuaCavManager.RefreshCanvas(UIRootType.Core, 0);
+            UnityAction func = (args != null && args.Length > 1) ? args[1] as UnityAction : null;
+            if (func != null)
+            {
+                func();
+            }
             #region
             if (GameManager.publisher == Publisher.QuaveLor)
             {

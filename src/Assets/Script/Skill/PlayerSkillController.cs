@@ -83,7 +83,7 @@ public class PlayerSkillController : MonoBehaviour {
                 } else if (triggerType == SkillTriggerType.Nitro) {
                     if (value == -1) {
                         if (_nitroCoroutine != null) {
-                            StopCoroutine(_nitroCoroutine);
+                            StopAllCoroutines();
                             _nitroCoroutine = null;
                         }
                         DoEndSkillEffect(rpSkillInfo);
@@ -179,6 +179,7 @@ public class PlayerSkillController : MonoBehaviour {
                 break;
             case SkillEffectType.NitroSpeed:
                 _racePlayerInfo.nitroMgr.nitroSpeed = skillInfo.oldValue;
+                _playerController.RefreshNitroSpeed();
                 break;
             case SkillEffectType.NitroHp:
                 _racePlayerInfo.nitroMgr.nitroHpConsumeSpeed = skillInfo.oldValue;

@@ -222,9 +222,9 @@ public class MultiplayerView : UIScriptBase
             ++cnt;
         }
 
-        for (int i = cnt; i < playerContents.Length; i++)
+        for (int i = 0; i < playerContents.Length; i++)
         {
-            playerContents[i].Visible(false);
+            playerContents[i].Visible(i < cnt);
         }
     }
 

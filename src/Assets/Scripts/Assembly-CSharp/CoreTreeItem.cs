@@ -52,6 +52,7 @@ public class CoreTreeItem : MonoBehaviour, IItems<NitroCoreInfo>
         BuyBtn.AddEvent(Buy, EventTriggerType.PointerDown);
         UpgradeBtn.AddEvent(GotoUpgrade, EventTriggerType.PointerDown);
         UpStarBtn.AddEvent(GotoUpstar, EventTriggerType.PointerDown);
+        SourceBtn.AddEvent(OnSourceBtn, EventTriggerType.PointerDown);
         ImgBtn.SetLongResponseEvt(0.1f, OnImgBtn, () =>
         {
             GameManager.DynamicWin.CloseInfoPopModule();

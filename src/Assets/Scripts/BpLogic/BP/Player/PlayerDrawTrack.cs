@@ -31,6 +31,7 @@ public class PlayerDrawTrack : MonoBehaviour {
 	void Update () {
 		if(Vector3.Distance(lastPos, this.transform.position) >= cubeDistance){
 			lastPos = this.transform.position;
+			DrawTrackCube(lastPos);
 		}
 	}
 }

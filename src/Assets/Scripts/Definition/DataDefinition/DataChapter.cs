@@ -105,6 +105,10 @@ public class DataChapter
             bossWaypoint = srcData.bossWaypoint,
             activeChapterReward = srcData.activeChapterReward,
             activeChapterUiReward = srcData.activeChapterUiReward,
+            collection = srcData.collection == null ? null : new RewardLocalCollection(ResourceManager.GetRewardFormatItems(srcData.chapterUiReward)),
+            bossWpList = new List<int>(srcData.bossWpList),
+            bossFixDirectionList = new List<int>(srcData.bossFixDirectionList),
+            bossRotateList = new List<int>(srcData.bossRotateList),
         };
     }
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Security;
+using System.Globalization;
 using System.Collections.Generic;
 
 
@@ -95,13 +96,13 @@ public class DataCoreBase
         posAdjust = child.Attribute("pos_adjust");
 
         coreAttr = child.Attribute("core_attr");
-        coreUiScale = float.Parse(child.Attribute("core_ui_scale"));
+        coreUiScale = float.Parse(child.Attribute("core_ui_scale"), CultureInfo.InvariantCulture);
 		string rotation = child.Attribute("effect3_rotation");
 		string scale = child.Attribute("effect3_scale");
 		string[] tExtraArr = scale.Split(',');
-		coreEvoScale = new Vector3(float.Parse(tExtraArr[0]), float.Parse(tExtraArr[1]), float.Parse(tExtraArr[2]));
+		coreEvoScale = new Vector3(float.Parse(tExtraArr[0], CultureInfo.InvariantCulture), float.Parse(tExtraArr[1], CultureInfo.InvariantCulture), float.Parse(tExtraArr[2], CultureInfo.InvariantCulture));
 		tExtraArr = rotation.Split(',');
-		coreEvoRocate = new Vector3(float.Parse(tExtraArr[0]), float.Parse(tExtraArr[1]), float.Parse(tExtraArr[2]));
+		coreEvoRocate = new Vector3(float.Parse(tExtraArr[0], CultureInfo.InvariantCulture), float.Parse(tExtraArr[1], CultureInfo.InvariantCulture), float.Parse(tExtraArr[2], CultureInfo.InvariantCulture));
 
 		defaultPropertyl.ConstructProperty(coreAttr);
 
@@ -155,6 +156,20 @@ public class DataCoreBase
             rabbitActType = srcData.rabbitActType,
             animationType = srcData.animationType,
             posAdjust = srcData.posAdjust,
+            goldCost = srcData.goldCost,
+            diamonCost = srcData.diamonCost,
+            previousId = srcData.previousId,
+            CoreType = srcData.CoreType,
+            unlock_condition = srcData.unlock_condition,
+            coreConditions = srcData.coreConditions == null ? null : srcData.coreConditions.ConvertAll(c => (int[])c.Clone()),
+            coreEvoRocate = srcData.coreEvoRocate,
+            coreEvoScale = srcData.coreEvoScale,
+            defaultPropertyl = srcData.defaultPropertyl,
+            posAdjustDict = new Dictionary<int, Vector3>(srcData.posAdjustDict),
+            rotateAdjustDict = new Dictionary<int, Quaternion>(srcData.rotateAdjustDict),
+            effect1PosAdjustDict = new Dictionary<int, Vector3>(srcData.effect1PosAdjustDict),
+            coreAttr = srcData.coreAttr,
+            coreUiScale = srcData.coreUiScale,
         };
     }
 

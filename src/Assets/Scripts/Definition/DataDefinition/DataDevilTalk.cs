@@ -34,6 +34,7 @@ public class DataDevilTalk {
             talkType = srcData.talkType,
             levelId = srcData.levelId,
             talkContent = srcData.talkContent,
+            talkList = new List<string>(srcData.talkList),
         };
     }
 }

@@ -63,6 +63,9 @@ public class DataDialog
             avatarAnchorY = srcData.avatarAnchorY,
             languageKey = srcData.languageKey,
             talkAvAct = srcData.talkAvAct,
+            dlgAvId = srcData.dlgAvId,
+            talkActName = srcData.talkActName,
+            dlgAvEmotionId = srcData.dlgAvEmotionId,
         };
     }
 }

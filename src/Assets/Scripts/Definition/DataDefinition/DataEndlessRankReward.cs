@@ -62,6 +62,9 @@ public class DataEndlessRankReward
             rankRange = srcData.rankRange,
             rankReward = srcData.rankReward,
             rankUiReward = srcData.rankUiReward,
+            rankUIName = srcData.rankUIName,
+            rankRangeVec = srcData.rankRangeVec,
+            collection = srcData.collection != null ? new RewardLocalCollection(srcData.rankUiReward) : null,
         };
     }
 }

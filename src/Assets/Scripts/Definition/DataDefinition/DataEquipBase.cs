@@ -111,10 +111,12 @@ public class DataEquipBase
             equipInitialExtraSkill = srcData.equipInitialExtraSkill,
             equipPurchasePrice = srcData.equipPurchasePrice,
             equipFromDes = srcData.equipFromDes,
+            skillLv = srcData.skillLv,
             equipChipId = srcData.equipChipId,
             equipChipCount = srcData.equipChipCount,
             equipUniversalChipCount = srcData.equipUniversalChipCount,
             resolveEquipReward = srcData.resolveEquipReward,
+            attributeList = new List<AttributeReveal>(srcData.attributeList),
         };
     }
 }

@@ -66,6 +66,9 @@ public static class Message_Rabbit
 
             SingletonBase<AudioManager>.GetInstance().Play2DEffect(AudioOriginType.sound_ui_role_electricity_02);
 
+            onLuaCallback = _paras[3] as System.Action;
+            OnLuaFunc();
+
             if (GameManager.publisher == Publisher.QuaveLor)
             {
                 if (_isQualityRise)

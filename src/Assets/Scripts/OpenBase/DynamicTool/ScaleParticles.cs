@@ -43,12 +43,12 @@ public class ScaleParticles : MonoBehaviour
         int i = 0;
         foreach (ParticleSystem emitter in gameObject.GetComponentsInChildren<ParticleSystem>())
         { 
-            emitter.startSize = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+            emitter.startSize = initialSizes[i++] * ScaleSize;
             ParticleSystemRenderer renderer = emitter.GetComponent<ParticleSystemRenderer>();
             if (renderer)
             {
-                renderer.lengthScale = initialSizes[i++] * gameObject.transform.localScale.magnitude;
-                renderer.velocityScale = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+                renderer.lengthScale = initialSizes[i++] * ScaleSize;
+                renderer.velocityScale = initialSizes[i++] * ScaleSize;
             }
         }
     }

@@ -7,6 +7,18 @@ public class AddNitroBuff : BuffTask
     public AddNitroBuff(PlayerBuffController playerBuff, DataBuff obBuff, int obstacleType,GameObject go)
         : base(playerBuff, obBuff, obstacleType,go)
     {
+        if (mContinueType == BuffContinueType.Duration)
+        {
+            mbuffProcessMach = new TimeMachine(0, mDurationTime);
+            if (mBuffCount != 0)
+            {
+                deltaValue = mBuffCount;
+            }
+            else
+            {
+                deltaValue = mBuffValue / mDurationTime;
+            }
+        }
     }
 
     public AddNitroBuff(PlayerBuffController playerBuffController, DataBuff obBuff, RacePlayerSkillInfo skillInfo)

@@ -29,7 +29,7 @@ public class MultiplayerFriendInfo : FriendInfoBase, IComparable<MultiplayerFrie
 		{
 			return -1;
 		}
-		if (this.online && !other.online)
+		if (this.canAsk == other.canAsk && this.online && !other.online)
 		{
 			return -1;
 		}

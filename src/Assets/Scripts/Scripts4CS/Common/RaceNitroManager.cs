@@ -114,12 +114,12 @@ public class RaceNitroManager {
 
 	public void AddNitroConsumeFactor(float value) {
 		nitroConsumeFactor *= (1 + value);
-		nitroConsumeSpeed *= nitroConsumeFactor;
+		nitroConsumeSpeed *= (1 + value);
 	}
 
 	public void RemoveNitroConsumeFactor(float value) {
 		nitroConsumeFactor = nitroConsumeFactor / (1 + value);
-		nitroConsumeSpeed *= nitroConsumeFactor;
+		nitroConsumeSpeed /= (1 + value);
 	}
 
 	public void ResetNitroConsumeSpeed() {

@@ -116,6 +116,7 @@ public class ShareImgScene : MonoBehaviour {
 		GameObject.Destroy(_render);  
 		//生成图片  
 		byte[] _bytes = _texture.EncodeToJPG();  
+		GameObject.Destroy(_texture);
 		System.IO.File.WriteAllBytes(mFileName, _bytes);
 		mCamera.enabled = false;
 		isCaptureDone = true;

@@ -46,6 +46,7 @@ public class CaptureCam : MonoBehaviour
         RenderTexture.active = null;
         Destroy(mRender);
         byte[] bytes = mTexture.EncodeToPNG();
+        Destroy(mTexture);
         File.WriteAllBytes(mFileName, bytes);
         mCamera.enabled = false;
         cavRectTransform.Visible(false);

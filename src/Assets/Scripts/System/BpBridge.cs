@@ -724,6 +724,7 @@ public class BpBridge : MonoBehaviour
 			return;
 		}
 		_bindTime = UnityEngine.Time.time;
+		_bridge.Call("BindDS", loginSubtype);
 	}
 	
 	public void LogoutDS()

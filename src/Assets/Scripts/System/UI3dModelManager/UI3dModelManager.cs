@@ -77,7 +77,10 @@ public class UI3dModelManager : MonoBehaviour
             return dict[avId];
         }
 
-        return dict[avId] = LoadModel(avId);
+        PlayerControllerSimple model = LoadModel(avId);
+        if (model != null) dict[avId] = model;
+        else dict.Remove(avId);
+        return model;
     }
 
     /// <summary>
@@ -148,7 +151,7 @@ public class UI3dModelManager : MonoBehaviour
     public PlayerControllerSimple GetPopUpAvatarOnly(int avId)
     {
         PlayerControllerSimple rbt = GetAvatar(popUpRabbitModelDict, avId);
-        rbt.name = avId + "_pop";
+        if (rbt != null) rbt.name = avId + "_pop";
         return rbt;
     }
 
@@ -159,7 +162,7 @@ public class UI3dModelManager : MonoBehaviour
     {
         InactiveGuideModel();
         PlayerControllerSimple rbt = GetAvatar(guideRabbitModelDict, avId);
-        rbt.name = avId + "_guide";
+        if (rbt != null) rbt.name = avId + "_guide";
         return rbt;
     }
 

@@ -46,6 +46,7 @@ public class StoreItem : UIScriptItem
 
     this._buyCountTxt.text = dataStore.price.para.ToString ();
     uGUIPlayTool.ToggleVisible ( _buyFreeTxt ,false);
+    uGUIPlayTool.ToggleVisible ( _buyCountTxt ,true );
     uGUIPlayTool.ToggleVisible ( _bonus ,false);
     uGUIPlayTool.ToggleVisible ( _double ,false);
   }
@@ -84,6 +85,7 @@ public class StoreItem : UIScriptItem
 
     this._buyCountTxt.text = dataRMBStore.rmb.ToString ("F2");
     uGUIPlayTool.ToggleVisible ( _buyFreeTxt ,false);
+    uGUIPlayTool.ToggleVisible ( _buyCountTxt ,true );
     if ( dataRMBStore.payMoneyCode =="ad" ){
       uGUIPlayTool.ToggleVisible ( _buyFreeTxt ,true);
       uGUIPlayTool.ToggleVisible ( _buyTypeTxt ,false);
@@ -131,6 +133,7 @@ public class StoreItem : UIScriptItem
 
     this._buyCountTxt.text = dataRMBStore.rmb.ToString ("F2");
     uGUIPlayTool.ToggleVisible ( _buyFreeTxt ,false);
+    uGUIPlayTool.ToggleVisible ( _buyCountTxt ,true );
 
     this._bonusCountTxt.text = dataRMBStore.badgeFreeNum.ToString ();
     uGUIPlayTool.ToggleVisible ( _bonus , dataRMBStore.badgeFreeNum >0 );

@@ -42,6 +42,7 @@ public class UILevelRankItem : UIScriptItem
         else
         {
             uGUIPlayTool.LoadTextruePrefab("Rank/rank_icon_default",imgRank,true);
+            txtRank.gameObject.SetActive(true);
             txtRank.text = srvInfo.rankNo.ToString();
         }
         txtSelfName.text = srvInfo.playerName;

@@ -76,7 +76,7 @@ public class UIMallExcute : UIScriptBase
         {
             object[] paramArr = param as object[];
             MallGoodType openType = (MallGoodType)((int)paramArr[0]);
-            if (firstOpen)
+            if (firstOpen || openType == currMallType)
             {
                 currMallType = openType;
                 ShowMallPage(openType);

@@ -81,7 +81,7 @@ public class UIToggleSelect : MonoBehaviour
     public void HandClick(bool open = true, bool doAct = true)
     {
         Debug.Log("HandClick : " + name);
-        isHandle = open;
+        isHandle = defultEvent && toggle.isOn != open;
         fg.Visible(open);
         bg.Visible(!open);
 

@@ -28,8 +28,10 @@ public static class DalsarexEventHandler {
 
     public static void FireEvent( DalsarexEvent evt) {
 		LinkedListNode<ProcessEventLister> temp = gameEventList.First;
-		if (temp != null) {
+		while (temp != null) {
+			LinkedListNode<ProcessEventLister> next = temp.Next;
 			temp.Value.ProcessEvent( evt );
+			temp = next;
 		}
 	}
 

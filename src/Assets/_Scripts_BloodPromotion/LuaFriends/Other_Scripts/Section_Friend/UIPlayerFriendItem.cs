@@ -29,7 +29,7 @@ public class UIPlayerFriendItem : UIScriptItem
             }
             else
             {
-                WWWImageManager.getInstance().ShowHeadPic(this.icon, arr[1], playerId);
+                WWWImageManager.getInstance().ShowHeadPic(this.icon, arr[1], friendInfo.playerId);
             }
         }
 

@@ -1,5 +1,6 @@
 using System.Security;
 using System;
+using System.Globalization;
 
 public class DataGuide
 {
@@ -36,8 +37,8 @@ public class DataGuide
 		showFinger = int.Parse(child.Attribute("show_finger"));
 		fingerType = int.Parse(child.Attribute("finger_type"));
 		fingerPosType = int.Parse(child.Attribute("finger_pos_type"));
-		fingerPosX = float.Parse(child.Attribute("finger_pos_x"));
-		fingerPosY = float.Parse(child.Attribute("finger_pos_y"));
+		fingerPosX = float.Parse(child.Attribute("finger_pos_x"), CultureInfo.InvariantCulture);
+		fingerPosY = float.Parse(child.Attribute("finger_pos_y"), CultureInfo.InvariantCulture);
         if (string.IsNullOrEmpty(this.guideDesc))
         {
             this.realGuideDesc = string.Empty;
@@ -76,6 +77,7 @@ public class DataGuide
 			fingerPosType = srcData.fingerPosType,
 			fingerPosX = srcData.fingerPosX,
 			fingerPosY = srcData.fingerPosY,
+			realGuideDesc = srcData.realGuideDesc,
         };
         
         return copyedData;

@@ -51,6 +51,7 @@ public class DataLeagueReward
 			rewardId = srcData.rewardId,
 			leagueAdvantage = srcData.leagueAdvantage,
         };
+        copyedData.rewardList.AddRange(srcData.rewardList);
         
         return copyedData;
     }

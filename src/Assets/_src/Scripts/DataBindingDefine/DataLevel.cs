@@ -197,6 +197,12 @@ public class DataLevel
 			levelStory = srcData.levelStory,
 			camFixPos = srcData.camFixPos,
 			bubbleTalk = srcData.bubbleTalk,
+			resType = srcData.resType,
+			targetType = srcData.targetType,
+			isNight = srcData.isNight,
+			talkList = new List<string>(srcData.talkList),
+			rewardList = new List<RewardLocalBase>(srcData.rewardList),
+			condition = srcData.condition == null ? null : (SpawnBase[])srcData.condition.Clone(),
         };
         
         return copyedData;

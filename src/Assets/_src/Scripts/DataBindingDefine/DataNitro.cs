@@ -49,6 +49,7 @@ public class DataNitro
 			effectBuffIds = srcData.effectBuffIds,
 			actionDuration = srcData.actionDuration,
 			effectActionPrefab = srcData.effectActionPrefab,
+			buffList = new List<int>(srcData.buffList),
         };
         
         return copyedData;

@@ -139,6 +139,10 @@ public class DataObstaclePrefab
 			randomObs = srcData.randomObs,
         };
         
+        copyedData.buffList.AddRange(srcData.buffList);
+        copyedData._randomObsType.AddRange(srcData._randomObsType);
+        copyedData._randomObsId.AddRange(srcData._randomObsId);
+        copyedData._randomObsProb.AddRange(srcData._randomObsProb);
         return copyedData;
     }
 }

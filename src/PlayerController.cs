@@ -5,6 +5,7 @@ using DG.Tweening;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using Random = UnityEngine.Random;
+using System.Globalization;
 
 public class PlayerController : MonoBehaviour
 {
@@ -2705,9 +2706,9 @@ public class PlayerController : MonoBehaviour
         if (!string.IsNullOrEmpty(adjust))
         {
             var adjusts = adjust.Split(',');
-            _nitroCapsuleCenter = new Vector3(float.Parse(adjusts[0]), float.Parse(adjusts[1]), float.Parse(adjusts[2]));
-            _nitroCapsuleRadius = float.Parse(adjusts[3]);
-            _nitroCapsuleHeight = float.Parse(adjusts[4]);
+            _nitroCapsuleCenter = new Vector3(float.Parse(adjusts[0], CultureInfo.InvariantCulture), float.Parse(adjusts[1], CultureInfo.InvariantCulture), float.Parse(adjusts[2], CultureInfo.InvariantCulture));
+            _nitroCapsuleRadius = float.Parse(adjusts[3], CultureInfo.InvariantCulture);
+            _nitroCapsuleHeight = float.Parse(adjusts[4], CultureInfo.InvariantCulture);
             _nitroCapsuleDirction = int.Parse(adjusts[5]);
         }
         else

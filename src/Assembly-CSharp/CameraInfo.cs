@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Globalization;
 
 [Serializable]
 public class CameraInfo
@@ -58,14 +59,14 @@ public class CameraInfo
             return;
         }
         string[] ss = s.Split(',');
-        distance = Single.Parse(ss[0]);
-        height = Single.Parse(ss[1]);
-        rotateAngle = Single.Parse(ss[2]);
-        leaderHeight = Single.Parse(ss[3]);
-        minDTP = Single.Parse(ss[4]);
-        moveDamping = Single.Parse(ss[5]);
-        rotationDamping = Single.Parse(ss[6]);
-        duration = Single.Parse(ss[7]);
+        distance = Single.Parse(ss[0], CultureInfo.InvariantCulture);
+        height = Single.Parse(ss[1], CultureInfo.InvariantCulture);
+        rotateAngle = Single.Parse(ss[2], CultureInfo.InvariantCulture);
+        leaderHeight = Single.Parse(ss[3], CultureInfo.InvariantCulture);
+        minDTP = Single.Parse(ss[4], CultureInfo.InvariantCulture);
+        moveDamping = Single.Parse(ss[5], CultureInfo.InvariantCulture);
+        rotationDamping = Single.Parse(ss[6], CultureInfo.InvariantCulture);
+        duration = Single.Parse(ss[7], CultureInfo.InvariantCulture);
       
     }
 

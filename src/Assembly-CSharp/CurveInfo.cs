@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Globalization;
 
 [Serializable]
 public class CurveInfo
@@ -62,7 +63,7 @@ public class CurveInfo
         perfectPoint = Int32.Parse(ss[4]);
         perfectDiff = Int32.Parse(ss[5]);
         goodDiff = Int32.Parse(ss[6]);
-        slideDamp = Single.Parse(ss[7]);
+        slideDamp = Single.Parse(ss[7], CultureInfo.InvariantCulture);
         curveDirection = (CurveDirection)(Int32.Parse(ss[8]));
     }
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Security;
+using System.Globalization;
 
 public class DataObstacleTemplate
 {
@@ -20,8 +21,8 @@ public class DataObstacleTemplate
 		obstacleType = Int32.Parse( child.Attribute( "obstacle_type" ) );
 		obstacleId = Int32.Parse( child.Attribute( "obstacle_id" ) );
 
-		position = new Vector3( Single.Parse( child.Attribute( "pos_x" ) ), Single.Parse( child.Attribute( "pos_y" ) ), Single.Parse( child.Attribute( "pos_z" ) ) );
-		rotation = new Vector3( Single.Parse( child.Attribute( "rocation_x" ) ), Single.Parse( child.Attribute( "rocation_y" ) ), Single.Parse( child.Attribute( "rocation_z" ) ) );
+		position = new Vector3( Single.Parse( child.Attribute( "pos_x" ), CultureInfo.InvariantCulture ), Single.Parse( child.Attribute( "pos_y" ), CultureInfo.InvariantCulture ), Single.Parse( child.Attribute( "pos_z" ), CultureInfo.InvariantCulture ) );
+		rotation = new Vector3( Single.Parse( child.Attribute( "rocation_x" ), CultureInfo.InvariantCulture ), Single.Parse( child.Attribute( "rocation_y" ), CultureInfo.InvariantCulture ), Single.Parse( child.Attribute( "rocation_z" ), CultureInfo.InvariantCulture ) );
 		Int32 kwi = 0;
 		Int32.TryParse( child.Attribute( "key_wp_index" ), out kwi);
 		keyWpIndex = kwi;
@@ -41,13 +42,13 @@ public class DataObstacleTemplate
 		data = child.Attribute( "g_trigger_y" );
 		if( null != data )
 		{
-			Single.TryParse( data, out goodTriggerY );
+			Single.TryParse( data, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out goodTriggerY );
 		}
 		goodTriggerScaleY = Single.MaxValue; // 默认是Single最大值
 		data = child.Attribute( "g_trigger_sy" );
 		if( null != data )
 		{
-			Single.TryParse( data, out goodTriggerScaleY );
+			Single.TryParse( data, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out goodTriggerScaleY );
 		}
 	}
 }

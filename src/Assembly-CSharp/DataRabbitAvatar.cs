@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Security;
+using System.Globalization;
 
 public class DataRabbitAvatar
 {
@@ -70,7 +71,7 @@ public class DataRabbitAvatar
 		foreach (var attr in attributeDatas)
 		{
 			var attrData = attr.Split(new[] { '_' });
-			var attributeReveal = new AttributeReveal(int.Parse(attrData[0]), Single.Parse(attrData[1]));
+			var attributeReveal = new AttributeReveal(int.Parse(attrData[0]), Single.Parse(attrData[1], CultureInfo.InvariantCulture));
 
 			this.attributeList.Add(attributeReveal);
 		}

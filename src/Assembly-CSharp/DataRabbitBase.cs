@@ -2,6 +2,7 @@ using System;
 using com.dalsarex.c2c;
 using System.Collections.Generic;
 using System.Security;
+using System.Globalization;
 
 public class DataRabbitBase
 {
@@ -141,7 +142,7 @@ public class DataRabbitBase
 		rabbitName = child.Attribute( "rabbit_name" );
 		rabbitType = Int32.Parse( child.Attribute( "rabbit_type" ));
 		rabbitDesc = child.Attribute( "rabbit_desc" );
-		scaleFactor = Single.Parse( child.Attribute( "scale_factor" ));
+		scaleFactor = Single.Parse( child.Attribute( "scale_factor" ), CultureInfo.InvariantCulture);
 		defaultAvId = Int32.Parse( child.Attribute( "default_av_id" ));
 		unlockCondition = child.Attribute( "unlock_condition" );
 		unlockDesc = child.Attribute( "unlock_desc" );
@@ -157,13 +158,13 @@ public class DataRabbitBase
 		resultCoinAdditionPer = Int32.Parse( child.Attribute( "result_coin_addition_per" ));
 		resultPointAdditionPer = Int32.Parse( child.Attribute( "result_point_addition_per" ));
 		resultExpAdditionPer = Int32.Parse( child.Attribute( "result_exp_addition_per" ));
-		jumpHeight = Single.Parse( child.Attribute( "jump_height" ));
+		jumpHeight = Single.Parse( child.Attribute( "jump_height" ), CultureInfo.InvariantCulture);
 		gravity = Int32.Parse( child.Attribute( "gravity" ));
 		airSlideGravity = Int32.Parse( child.Attribute( "air_slide_gravity" ));
 		startSpeed = Int32.Parse( child.Attribute( "start_speed" ));
 		initLvl = Int32.Parse( child.Attribute( "init_lvl" ));
 		maxLvl = Int32.Parse( child.Attribute( "max_lvl" ));
-		nitroSpeedAddition = Single.Parse( child.Attribute( "nitro_speed_addition" ));
+		nitroSpeedAddition = Single.Parse( child.Attribute( "nitro_speed_addition" ), CultureInfo.InvariantCulture);
 		startNitro = Int32.Parse( child.Attribute( "start_nitro" ));
 		tough = Int32.Parse( child.Attribute( "tough" ));
 		soundNitro = child.Attribute( "sound_nitro" );
@@ -172,11 +173,11 @@ public class DataRabbitBase
 		soundIdle1 = child.Attribute( "sound_idle1" );
 		soundIdle2 = child.Attribute( "sound_idle2" );
 		rabbitSkillId = child.Attribute( "rabbit_skill_id" );
-		readySpeed = Single.Parse( child.Attribute( "ready_speed" ));
-		climbZAdjust = Single.Parse( child.Attribute( "climb_z_adjust" ));
-		headYAdjust = Single.Parse( child.Attribute( "head_y_adjust" ));
-		flyCamUp = Single.Parse( child.Attribute( "fly_cam_up" ));
-		flyCamForward = Single.Parse( child.Attribute( "fly_cam_forward" ));
+		readySpeed = Single.Parse( child.Attribute( "ready_speed" ), CultureInfo.InvariantCulture);
+		climbZAdjust = Single.Parse( child.Attribute( "climb_z_adjust" ), CultureInfo.InvariantCulture);
+		headYAdjust = Single.Parse( child.Attribute( "head_y_adjust" ), CultureInfo.InvariantCulture);
+		flyCamUp = Single.Parse( child.Attribute( "fly_cam_up" ), CultureInfo.InvariantCulture);
+		flyCamForward = Single.Parse( child.Attribute( "fly_cam_forward" ), CultureInfo.InvariantCulture);
 		capsuleAdjust1 = child.Attribute( "capsule_adjust1" );
 		capsuleAdjust2 = child.Attribute( "capsule_adjust2" );
 		capsuleAdjust3 = child.Attribute( "capsule_adjust3" );

@@ -1,6 +1,7 @@
 using System;
 using System.Security;
 using com.dalsarex.c2c;
+using System.Globalization;
 
 public class DataRookieGuide
 {
@@ -35,12 +36,12 @@ public class DataRookieGuide
 		guideShowtype = Int32.Parse(child.Attribute("guide_showtype"));
 		guideDlgId = Int32.Parse(child.Attribute("guide_dlg_id"));
 		guideUiWidget = child.Attribute("guide_ui_widget");
-		fingerPosX = Single.Parse(child.Attribute("finger_pos_x"));
-		fingerPosY = Single.Parse(child.Attribute("finger_pos_y"));
+		fingerPosX = Single.Parse(child.Attribute("finger_pos_x"), CultureInfo.InvariantCulture);
+		fingerPosY = Single.Parse(child.Attribute("finger_pos_y"), CultureInfo.InvariantCulture);
 		guideUiRoot = Int32.Parse(child.Attribute("guide_ui_root"));
 		guideFinishCondition = child.Attribute("guide_finish_condition");
 		guideUiModule = child.Attribute("guide_ui_module");
-		buttonDelay = Single.Parse(child.Attribute("guide_btn_delay"));
+		buttonDelay = Single.Parse(child.Attribute("guide_btn_delay"), CultureInfo.InvariantCulture);
 		
 		classifyItem = new GuideClassifyItem( guideGroup );
 	}

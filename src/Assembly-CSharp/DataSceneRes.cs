@@ -1,5 +1,6 @@
 using System;
 using System.Security;
+using System.Globalization;
 
 public class DataSceneRes
 {
@@ -31,7 +32,7 @@ public class DataSceneRes
 		skyBoxName = child.Attribute("sky_box_name");
 		fogColor = child.Attribute("fog_color");
 		fogType = Int32.Parse(child.Attribute("fog_type"));
-		fogDensity = Single.Parse(child.Attribute("fog_density"));
+		fogDensity = Single.Parse(child.Attribute("fog_density"), CultureInfo.InvariantCulture);
 		ambientLight = child.Attribute("ambient_light");
 		lightmapCount = Int32.Parse(child.Attribute("lightmap_count"));
 		lightmapCountLow = Int32.Parse(child.Attribute("lightmap_count_low"));

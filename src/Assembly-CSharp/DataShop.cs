@@ -1,4 +1,5 @@
 using System.Security;
+using System.Globalization;
 
 public class DataShop
 {
@@ -190,7 +191,7 @@ public class DataShop
     this.shopId = int.Parse(child.Attribute("shop_id"));
     this.shopItem = child.Attribute("shop_item");
     this.shopItemPrice = child.Attribute("shop_item_price");
-    this.shopItemSale = float.Parse(child.Attribute("shop_item_sale"));
+    this.shopItemSale = float.Parse(child.Attribute("shop_item_sale"), CultureInfo.InvariantCulture);
     this.shopSaleStartTime = child.Attribute("shop_sale_start_time");
     this.shopSaleEndTime = child.Attribute("shop_sale_end_time");
     this.shopItemStartTime = child.Attribute("shop_item_start_time");

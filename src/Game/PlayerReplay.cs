@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using System.Globalization;
 
 public class PlayerReplay : MonoBehaviour
 {
@@ -40,7 +41,7 @@ public class PlayerReplay : MonoBehaviour
 		}
 		else
 		{
-			distance2ndKeyWp = float.Parse(array[0]);
+			distance2ndKeyWp = float.Parse(array[0], CultureInfo.InvariantCulture);
 			InitReplay(array[1]);
 		}
 	}

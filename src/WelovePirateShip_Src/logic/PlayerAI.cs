@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 public class PlayerAI : MonoBehaviour {
 	private PlayerBuffController _playerBuffController;
@@ -272,7 +273,7 @@ public class PlayerAI : MonoBehaviour {
 			case PlayerActType.JumpShoesStart:
 			    string[] array = actionInfo.extInfo.Split('_');
 
-				float height = float.Parse(array[0]);
+				float height = float.Parse(array[0], CultureInfo.InvariantCulture);
 				int extendJumpCount = Int32.Parse(array[1]);
 
 				var buffArg = new JumpHeightBuff(height,extendJumpCount);

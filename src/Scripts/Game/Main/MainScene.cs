@@ -9,6 +9,7 @@ using DG.Tweening;
 using BpNetInterface;
 using PathologicalGames;
 using dalsarex;
+using System.Globalization;
 
 //游戏主场景
 public class MainScene : MonoBehaviour
@@ -641,8 +642,8 @@ public class MainScene : MonoBehaviour
         if (!string.IsNullOrEmpty(levelInfo.levelBase.camFixPos))
         {
             string[] camFixPos = levelInfo.levelBase.camFixPos.Split(',');
-            movePos = curLevelPoint.position + Vector3.forward * float.Parse(camFixPos[0]) + Vector3.up * float.Parse(camFixPos[1]) + Vector3.right * float.Parse(camFixPos[2]);
-            camRotY = float.Parse(camFixPos[3]);
+            movePos = curLevelPoint.position + Vector3.forward * float.Parse(camFixPos[0], CultureInfo.InvariantCulture) + Vector3.up * float.Parse(camFixPos[1], CultureInfo.InvariantCulture) + Vector3.right * float.Parse(camFixPos[2], CultureInfo.InvariantCulture);
+            camRotY = float.Parse(camFixPos[3], CultureInfo.InvariantCulture);
         }
         else
         {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Security;
+using System.Globalization;
 
 public class DataBuff
 {
@@ -46,10 +47,10 @@ public class DataBuff
         buffType = int.Parse(child.Attribute("buff_type"));
         buffCalType = int.Parse(child.Attribute("buff_cal_type"));
         buffContinueType = int.Parse(child.Attribute("buff_continue_type"));
-        buffValue = float.Parse(child.Attribute("buff_value"));
-        buffDurationTime = float.Parse(child.Attribute("buff_duration_time"));
+        buffValue = float.Parse(child.Attribute("buff_value"), CultureInfo.InvariantCulture);
+        buffDurationTime = float.Parse(child.Attribute("buff_duration_time"), CultureInfo.InvariantCulture);
         buffGapTime = int.Parse(child.Attribute("buff_gap_time"));
-        buffMaxValue = float.Parse(child.Attribute("buff_max_value"));
+        buffMaxValue = float.Parse(child.Attribute("buff_max_value"), CultureInfo.InvariantCulture);
         buffCount = int.Parse(child.Attribute("buff_count"));
         buffTriggerState = int.Parse(child.Attribute("buff_trigger_state"));
         buffOriginPath = child.Attribute("buff_origin_path");

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Security;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class DataChapter
 {
@@ -62,7 +63,7 @@ public class DataChapter
         chapterScene = child.Attribute("chapter_scene");
         fogColor = child.Attribute("fog_color");
         fogType = int.Parse(child.Attribute("fog_type"));
-        fogDensity = float.Parse(child.Attribute("fog_density"));
+        fogDensity = float.Parse(child.Attribute("fog_density"), CultureInfo.InvariantCulture);
         ambientLight = child.Attribute("ambient_light");
         lightmapCount = int.Parse(child.Attribute("lightmap_count"));
         lightmapName = child.Attribute("lightmap_name");

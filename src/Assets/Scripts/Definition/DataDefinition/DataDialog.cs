@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Security;
+using System.Globalization;
 
 public class DataDialog
 {
@@ -29,8 +30,8 @@ public class DataDialog
     public void initWithXml(SecurityElement child)
     {
         dialogID = int.Parse(child.Attribute("dialogID"));
-        avatarPosX = float.Parse(child.Attribute("avatar_pos_x"));
-        avatarPosY = float.Parse(child.Attribute("avatar_pos_y"));
+        avatarPosX = float.Parse(child.Attribute("avatar_pos_x"), CultureInfo.InvariantCulture);
+        avatarPosY = float.Parse(child.Attribute("avatar_pos_y"), CultureInfo.InvariantCulture);
         avatarAnchorX = int.Parse(child.Attribute("avatar_anchor_x"));
         avatarAnchorY = int.Parse(child.Attribute("avatar_anchor_y"));
         languageKey = child.Attribute("language_key");

@@ -7,6 +7,7 @@ using DG.Tweening;
 using System;
 using System.Linq;
 using CavEngine.UI;
+using System.Globalization;
 
 public class RaceScene : MonoBehaviour
 {
@@ -701,7 +702,7 @@ public class RaceScene : MonoBehaviour
 				float.Parse (wpXml.Attribute("pos_y")),
 				float.Parse (wpXml.Attribute("pos_z")));
 
-            wp.speed = float.Parse(wpXml.Attribute("speed"));
+            wp.speed = float.Parse(wpXml.Attribute("speed"), CultureInfo.InvariantCulture);
 			wp.useTrigger = bool.Parse(wpXml.Attribute("use_trigger"));
 			wp.step = int.Parse (wpXml.Attribute("step"));
             wp.fixedFollowWP = bool.Parse(wpXml.Attribute("fixed_follow_wp"));
@@ -725,7 +726,7 @@ public class RaceScene : MonoBehaviour
             bool.TryParse(wpXml.Attribute("is_kill_trigger"), out isCloseLoop);
             wp.isKillTrigger = isCloseLoop;
             float tmpSpeedFollow;
-            float.TryParse(wpXml.Attribute("speed_follow_wp"), out tmpSpeedFollow);
+            float.TryParse(wpXml.Attribute("speed_follow_wp"), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tmpSpeedFollow);
             if (tmpSpeedFollow != 0)
             {
                 wp.speedFollowWP = tmpSpeedFollow;

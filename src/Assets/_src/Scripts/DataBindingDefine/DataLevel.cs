@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Security;
 using System;
+using System.Globalization;
 
 public class DataLevel
 {
@@ -125,8 +126,8 @@ public class DataLevel
 		levelClean = child.Attribute("level_clean");
 		levelSceneResId = int.Parse(child.Attribute("level_scene_res_id"));
 		levelIsRookie = int.Parse(child.Attribute("level_is_rookie"));
-		levelTime = float.Parse(child.Attribute("level_time"));
-		levelDamageFactor = float.Parse(child.Attribute("level_damage_factor"));
+		levelTime = float.Parse(child.Attribute("level_time"), CultureInfo.InvariantCulture);
+		levelDamageFactor = float.Parse(child.Attribute("level_damage_factor"), CultureInfo.InvariantCulture);
 		levelPointX = int.Parse(child.Attribute("level_point_X"));
 		levelPointY = int.Parse(child.Attribute("level_point_Y"));
 		levelStory = child.Attribute("level_story");

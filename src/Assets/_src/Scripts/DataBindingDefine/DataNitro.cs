@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Security;
 using System;
+using System.Globalization;
 
 public class DataNitro
 {
@@ -20,7 +21,7 @@ public class DataNitro
 		nitroStage = int.Parse(child.Attribute("nitro_stage"));
 		nitroName = child.Attribute("nitro_name");
 		effectBuffIds = child.Attribute("effect_buff_ids");
-		actionDuration = float.Parse(child.Attribute("action_duration"));
+		actionDuration = float.Parse(child.Attribute("action_duration"), CultureInfo.InvariantCulture);
 		effectActionPrefab = child.Attribute("effect_action_prefab");
 
         if (effectBuffIds != null && effectBuffIds.Length > 0)

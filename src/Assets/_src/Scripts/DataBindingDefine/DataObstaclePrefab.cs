@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Security;
 using System;
+using System.Globalization;
 
 public class DataObstaclePrefab
 {
@@ -42,20 +43,20 @@ public class DataObstaclePrefab
 		prefabName = child.Attribute("prefab_name");
 		buffId = child.Attribute("buff_id");
 		fruitType = int.Parse(child.Attribute("fruit_type"));
-		bornHeight = float.Parse(child.Attribute("born_height"));
-		bornDelayTime = float.Parse(child.Attribute("born_delay_time"));
+		bornHeight = float.Parse(child.Attribute("born_height"), CultureInfo.InvariantCulture);
+		bornDelayTime = float.Parse(child.Attribute("born_delay_time"), CultureInfo.InvariantCulture);
 		bornKeyWpDiff = int.Parse(child.Attribute("born_key_wp_diff"));
-		duration = float.Parse(child.Attribute("duration"));
+		duration = float.Parse(child.Attribute("duration"), CultureInfo.InvariantCulture);
 		moveType = int.Parse(child.Attribute("move_type"));
 		moveDirection = int.Parse(child.Attribute("move_direction"));
 		moveLoop = int.Parse(child.Attribute("move_loop"));
-		moveDist = float.Parse(child.Attribute("move_dist"));
-		moveSpeed = float.Parse(child.Attribute("move_speed"));
-		moveTriggerDist = float.Parse(child.Attribute("move_trigger_dist"));
+		moveDist = float.Parse(child.Attribute("move_dist"), CultureInfo.InvariantCulture);
+		moveSpeed = float.Parse(child.Attribute("move_speed"), CultureInfo.InvariantCulture);
+		moveTriggerDist = float.Parse(child.Attribute("move_trigger_dist"), CultureInfo.InvariantCulture);
 		coolType = int.Parse(child.Attribute("cool_type"));
 		canMagnet = int.Parse(child.Attribute("can_magnet"));
 		canDestory = int.Parse(child.Attribute("can_destory"));
-		refreshTime = float.Parse(child.Attribute("refresh_time"));
+		refreshTime = float.Parse(child.Attribute("refresh_time"), CultureInfo.InvariantCulture);
 		randomObs = child.Attribute("random_obs");
 
         if (buffId != null && buffId.Length > 0)

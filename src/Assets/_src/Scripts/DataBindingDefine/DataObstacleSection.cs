@@ -16,7 +16,7 @@ public class DataObstacleSection
     {
 		sectionId = child.Attribute("section_id");
 		xzPosIndex = int.Parse(child.Attribute("xz_pos_index"));
-		yPos = double.Parse(child.Attribute("y_pos"));
+		yPos = double.Parse(child.Attribute("y_pos"), System.Globalization.CultureInfo.InvariantCulture);
 		obstacleType = int.Parse(child.Attribute("obstacle_type"));
 		obstacleId = int.Parse(child.Attribute("obstacle_id"));
     }

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Globalization;
 
 public class LevelInfo
 {
@@ -149,7 +150,7 @@ public class LevelInfo
 		text = BpUtil.ReplaceRichText(text);
 		if (num == 1)
 		{
-			string arg = BpUtil.TimeToUIString(float.Parse(array[1]));
+			string arg = BpUtil.TimeToUIString(float.Parse(array[1], CultureInfo.InvariantCulture));
 			return string.Format(text, arg);
 		}
 		return string.Format(text, array[1]);

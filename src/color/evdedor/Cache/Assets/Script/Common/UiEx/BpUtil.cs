@@ -7,6 +7,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using System.Collections;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Globalization;
 
 public	class BpUtil
 {
@@ -316,9 +317,9 @@ public	class BpUtil
     public static Vector3 GetVectorWithStr(string s)
     {
         string[] strs = s.Split(',');
-        float x = float.Parse(strs[0]);
-        float y = float.Parse(strs[1]);
-        float z = float.Parse(strs[2]);
+        float x = float.Parse(strs[0], CultureInfo.InvariantCulture);
+        float y = float.Parse(strs[1], CultureInfo.InvariantCulture);
+        float z = float.Parse(strs[2], CultureInfo.InvariantCulture);
         return new Vector3(x, y, z);
     }
     #endregion

@@ -260,6 +260,9 @@ public class AudioManager : SingletonBase<AudioManager>
             this._bgmPreload.Play();
             this._bgmPreload.DOFade(0.5f, 0.6f);
 
+            this._bgm = this._bgmPreload;
+            this._curBgmName = this._bgmPreload.clip.name;
+            this._bgmPreload = null;
         }
     }
 
@@ -290,6 +293,7 @@ public class AudioManager : SingletonBase<AudioManager>
         }
         else
         {
+            this._bgm.DOKill();
             this._bgm.DOFade(0f, 0.5f).OnComplete(DoPlayBGM);
         }
     }
@@ -312,12 +316,14 @@ public class AudioManager : SingletonBase<AudioManager>
 
     public void TurnDownBgm(float v)
     {
-        if (isBGMOn == false) return;
+        if (isBGMOn == false || this._bgm == null) return;
         this._bgm.DOFade(v, 2.0f);
     }
 
     public void StopBgm(bool isImmediately = false)
     {
+        if (this._bgm == null) return;
+
         if (isImmediately)
         {
             this._bgm.DOFade(0f, 0.1f).OnComplete(RealStopBgm);
@@ -340,6 +346,7 @@ public class AudioManager : SingletonBase<AudioManager>
 
     public void DoPitchBgm(float v = 1)
     {
+        if (this._bgm == null) return;
         this._bgm.DOPitch(v, 1.0f);
     }
 
@@ -459,7 +466,7 @@ public class AudioManager : SingletonBase<AudioManager>
             if (!isLoop)
             {
                 sa.loop = false;
-                this.StartCoroutine(DespawnAudioSource(t, clip.length));
+                this.StartCoroutine(DespawnAudioSource(t, clip.length + delay));
             }
             else
             {

@@ -137,7 +137,7 @@ public static class ExtensionFunction
 
     public static void SetParent(this Component go ,Component parent)
     {
-        go.transform.parent = parent.transform.parent;
+        go.transform.parent = parent.transform;
     }
 
 	/// <summary>

@@ -279,9 +279,9 @@ public class EndlessView : UIScriptBase
             showCount++;
         }
 
-        for (int i = showCount; i < playerContents.Length; i++)
+        for (int i = 0; i < playerContents.Length; i++)
         {
-            playerContents[i].Visible(false);
+            playerContents[i].Visible(i < showCount);
         }
     }
     #endregion

@@ -153,7 +153,7 @@ public class UIRaceTargetModule : MonoBehaviour
             uiTargetInfoArr[_curTargetIndex].gameObject.SetActive(true);
             uiTargetInfoArr[_curTargetIndex].ShowAct(0.5f);
         }
-        if (_curTargetIndex >= uiTargetInfoArr.Length)
+        if (_curTargetIndex >= uiTargetInfoArr.Length || _curTargetIndex < 0)
         {
             lastTarget.gameObject.SetActive(true);
             lastTarget.ShowAct(0.5f);

@@ -115,7 +115,16 @@ public class SingleUIResponse : MonoBehaviour, IInitializePotentialDragHandler,I
 		if (haveFound)
 		{
 		    GameArgEvent gArg = eol as GameArgEvent;
-		    gArg._AddListener(action, type);
+		    if (gArg != null)
+		    {
+		        gArg._AddListener(action, type);
+		    }
+		    else
+		    {
+		        GameArgEvent gae = new GameArgEvent();
+		        gae._AddListener(action, type);
+		        eventList[eventList.IndexOf(eol)] = gae;
+		    }
 		}
 		else
 		{

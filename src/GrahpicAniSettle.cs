@@ -28,7 +28,7 @@ public class GrahpicAniSettle : MonoBehaviour
 
     public void DoTweenerScaleAni(Vector3 target, float duration, TweenCallback oncomplate)
     {
-		DoTweenerScaleAni(target, duration, 0f, 1, 0, oncomplate);
+		DoTweenerScaleAni(target, 0f, duration, 1, 0, oncomplate);
 
 	}
 	public void DoTweenerScaleAni(Vector3 target, float delay, float duration, int loopNum, int loopType, TweenCallback oncomplate)

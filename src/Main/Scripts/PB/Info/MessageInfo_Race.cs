@@ -306,6 +306,7 @@ public class PlayerActionInfo
 	{
 		playerStateList.Clear ();
 		animatorSpeedList.Clear ();
+		stepCount = 0;
 		for (int i = 0; i < animatorParamArr.Length; ++i) {
 			animatorParamArr[i].ResetData();
 		}

@@ -669,8 +669,8 @@ public class PlayerManager
 
     public float CaclVipRaceItemSale(ref SpawnBase price)
     {
-        price.para = Mathf.CeilToInt(price.para * vipModel.MyVipInfo.RaceItemSaleFloat);
-        return vipModel.MyVipInfo.RaceItemSaleFloat;
+        price.para = Mathf.CeilToInt(price.para * GetVip.MyVipInfo.RaceItemSaleFloat);
+        return GetVip.MyVipInfo.RaceItemSaleFloat;
     }
 
     public bool LadderPosStatus

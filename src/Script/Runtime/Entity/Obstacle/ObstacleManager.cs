@@ -139,7 +139,9 @@ public class ObstacleManager : SingletonBase<ObstacleManager> {
 			PoolManager.Pools [DalsarexConstant.BP_OBS_POOL].Despawn (obsGroup.transform);
 			
 			obsGroup = obsGroup1;
-			obsGroup.ActiveObs ();
+			if (obsGroup != null) {
+				obsGroup.ActiveObs ();
+			}
 			
 			obsGroup1 = obsGroup2;
 			obsGroup2 = null;

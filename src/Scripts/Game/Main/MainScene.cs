@@ -804,6 +804,10 @@ public class MainScene : MonoBehaviour
         {
             LevelInfo levelInfo = LevelInfoController.Instance.GetLevelInfo(levelId);
             LevelPoint levelPoint = _curSceneChapter.GetLevelPoint(levelInfo.levelIndex - 1);
+            if (levelInfo.levelIndex - 1 == _curPointIndex)
+            {
+                _rabbitController.Fall2TargetPos(curLevelPoint.position + new Vector3(0, _fixedHeight, 0));
+            }
             OnLevelPointClick(levelPoint.gameObject.name, true);
         }
 

@@ -1114,7 +1114,8 @@ public class Message_Level {
         {
             int arg = 0;
             object objPara = SingletonBase<ServerLoadingManager>.getInstance().GetParas(CmdConstant.LevelListOpen);
-            if (objPara != null)
+            System.Action treasureAct = objPara as System.Action;
+            if (objPara != null && treasureAct == null)
             {
                 object[] objArr = objPara as object[];
                 arg = (int)objArr[0];
@@ -1123,6 +1124,10 @@ public class Message_Level {
             }
 
             LuaCavManager.PushCavNode(UIRootType.Level, arg);
+            if (treasureAct != null)
+            {
+                treasureAct();
+            }
         }
     }
     public static void SendLevelTreasureMessage(int chapterId, System.Action onComplete)

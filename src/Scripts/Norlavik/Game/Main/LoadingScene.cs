@@ -228,8 +228,8 @@ public class LoadingScene : MonoBehaviour
         op.allowSceneActivation = false;
         while (op.progress < 0.9f)
         {
-            toProgress = (int)op.progress * 100;
-            if (toProgress == 0)
+            toProgress = (int)(op.progress * 100);
+            if (displayProgress >= toProgress)
             {
                 yield return new WaitForEndOfFrame();
             }

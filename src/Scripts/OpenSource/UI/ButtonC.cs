@@ -107,9 +107,9 @@ public class ButtonC : Selectable, IPointerClickHandler ,ISubmitHandler
 	{
 		if (eventData.button != PointerEventData.InputButton.Left)
 			return;
-		if (scroll == null || (eventData.dragging && (Math.Abs(eventData.delta.x) > 5 |  Math.Abs(eventData.delta.y) > 5)))
+		base.OnPointerUp(eventData);
+		if (scroll == null || !(eventData.dragging && (Math.Abs(eventData.delta.x) > 5 |  Math.Abs(eventData.delta.y) > 5)))
 		{
-			base.OnPointerUp(eventData);
 			m_PointUp.Invoke ();
 		}
 	}

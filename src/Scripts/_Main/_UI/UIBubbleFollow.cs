@@ -128,6 +128,7 @@ public class UIBubbleFollow : MonoBehaviour
         }
         else
         {
+            _isFollow = true;
             ShowAct();
         }
     }

@@ -92,7 +92,7 @@ public class UIScriptBase : UGUIBase {
             if (!Visible)
             {
                 mInit = false;
-                Visible = true;
+                Visible = value;
             }
             else
             {
@@ -112,7 +112,7 @@ public class UIScriptBase : UGUIBase {
             if (!Visible)
             {
                 mInit = false;
-                Visible = true;
+                Visible = value;
             }
             else
             {

@@ -20,6 +20,7 @@ public class UIScriptModule : UGUIBase
     protected virtual void Initialize(UIScriptBase script)
     {
         widgetWithTagDict = new Dictionary<string, Transform>();
+        effectBtnList.Clear();
         CollectTagDictInChilden(transform, false, RookieGuideManager.Instance.IsInGuideState, true);
 
         //对收集的需要渲染的button数组按sortingOrder排序

@@ -28,6 +28,8 @@ public class LevelBgMove : UIScriptBase
         rawBgSize = rawNormal.GetComponent<RectTransform>().sizeDelta;
 
         rainRect = rainTemplates[0].GetComponent<RectTransform>();
+
+        rainDesignMach = new TimeMachine(0, Random.Range(0f, 2f));
     }
 
     public void SetRawBgType(bool isElite)

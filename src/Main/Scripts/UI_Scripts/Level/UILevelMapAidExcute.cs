@@ -25,6 +25,7 @@ public class UILevelMapAidExcute : UIScriptBase {
     private void Awake() {
         rawBgSize = rawNormal.GetComponent<RectTransform>().sizeDelta;
         rainRect = rainTemplates[0].GetComponent<RectTransform>();
+        rainDesignMach = new TimeMachine(0, UnityEngine.Random.Range(0f, 2f));
     }
     public void SetRawBgType(bool isElite) {
         this.isElite = isElite;

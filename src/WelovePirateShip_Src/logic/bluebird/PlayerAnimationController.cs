@@ -60,6 +60,7 @@ public class PlayerAnimationController : MonoBehaviour
     public void StopWalk()
     {
         StopTmpCoroutine();
+        transform.DOKill();
         walkTrigger = false;
         SetAniState(1);
     }

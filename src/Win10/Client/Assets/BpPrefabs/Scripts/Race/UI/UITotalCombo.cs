@@ -23,6 +23,7 @@ public class UITotalCombo : MonoBehaviour {
             comboBg1.DOKill();
             comboBg1.DOFillAmount(fill1, 0.5f);
         } else {
+            comboBg1.DOKill();
             comboBg1.fillAmount = fill1;
         }
 

@@ -71,8 +71,7 @@ public class UGUITools : MonoBehaviour
     //offset 从右往左飞，-offset 从左往右飞
 	public void ReadyX(float offset)
 	{
-		if (Init())
-			return;
+		Init();
         RectTrans.localPosition = new Vector2(originPos.x + offset, originPos.y);
 	}
 

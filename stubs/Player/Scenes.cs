@@ -45,7 +45,7 @@ namespace Player
                 Debug.LogError("Player: scene file Resources/" + path + ".prefab not found");
                 return;
             }
-            GameObject holder = (GameObject)UnityEngine.Object.Instantiate(template);
+            GameObject holder = UnityEngine.Object.Instantiate(template);
             var roots = new List<Transform>();
             foreach (Transform child in holder.transform)
                 roots.Add(child);

@@ -180,7 +180,7 @@ namespace UnityEngine.UI
             {
                 if (_prefab == null) _prefab = Resources.Load(prefabPoolName) as GameObject;
                 if (_prefab == null) throw new System.ArgumentException("LoopScrollRect " + name + ": item prefab '" + prefabPoolName + "' not found");
-                var go = (GameObject)Object.Instantiate(_prefab);
+                var go = Object.Instantiate(_prefab);
                 item = go.transform as RectTransform ?? go.AddComponent<RectTransform>();
             }
             item.SetParent(content, false);

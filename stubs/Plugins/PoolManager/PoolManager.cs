@@ -247,7 +247,7 @@ namespace PathologicalGames
         {
             if (pos == Vector3.zero) pos = spawnPool.group.position;
             if (rot == Quaternion.identity) rot = spawnPool.group.rotation;
-            var go = (GameObject)Object.Instantiate(prefab.gameObject);
+            var go = Object.Instantiate(prefab.gameObject);
             Transform inst = go.transform;
             inst.position = pos;
             inst.rotation = rot;

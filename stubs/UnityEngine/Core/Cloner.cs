@@ -96,10 +96,7 @@ namespace UnityEngine
             if (src is Behaviour sb && dst is Behaviour db) db.m_Enabled = sb.m_Enabled;
             dst.hideFlags = src.hideFlags;
             foreach (FieldInfo f in CopyFields(src.GetType()))
-            {
-                object v = f.GetValue(src);
-                f.SetValue(dst, Copy(v, f.FieldType, map, 0));
-            }
+                f.SetValue(dst, Copy(f.GetValue(src), f.FieldType, map, 0));
         }
 
         static Object CloneAsset(Object original)

@@ -233,8 +233,7 @@ namespace UnityEngine
 
         internal static void RegisterComponent(Component c)
         {
-            MessageTable t = Messages.Table(c.GetType());
-            if (t.HasFrameMessage) s_Updatable.Add(c);
+            if (Messages.Table(c.GetType()).HasFrameMessage) s_Updatable.Add(c);
         }
 
         internal static IEnumerable<GameObject> EnumerateSceneGameObjects(bool includeInactive)

@@ -406,14 +406,12 @@ namespace UnityEngine
                 else if (typeof(Component).IsAssignableFrom(ft))
                 {
                     GameObject child = NewChild(c.m_GameObject, f.Name);
-                    Component added;
-                    try { added = child.AddComponent(ft); }
+                    try { value = child.AddComponent(ft); }
                     catch (Exception e)
                     {
                         Debug.LogError(ctx.File + ": cannot add " + ft.Name + " for " + c.GetType().Name + "." + f.Name + ": " + e.Message);
                         continue;
                     }
-                    value = added;
                     if (depth < WireDepth)
                         foreach (Component cc in child.m_Components.ToArray())
                             Wire(ctx, cc, depth + 1);

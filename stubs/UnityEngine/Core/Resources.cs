@@ -59,10 +59,9 @@ namespace UnityEngine
                 if (text != null && textAsset != null)
                 {
                     if (s_ByFile.TryGetValue(text, out Object known) && Object.IsAlive(known)) return known;
-                    object ta = Ext(text) == ".bytes"
+                    var o = (Object)(Ext(text) == ".bytes"
                         ? Activator.CreateInstance(textAsset, new object[] { File.ReadAllBytes(text) })
-                        : Activator.CreateInstance(textAsset, new object[] { File.ReadAllText(text) });
-                    var o = (Object)ta;
+                        : Activator.CreateInstance(textAsset, new object[] { File.ReadAllText(text) }));
                     o.name = Path.GetFileNameWithoutExtension(text);
                     s_ByFile[text] = o;
                     return o;
@@ -83,9 +82,9 @@ namespace UnityEngine
 
         static Object Placeholder(Type type, string path)
         {
-            var size = type.GetConstructor(new[] { typeof(int), typeof(int) });
+            var sizeCtor = type.GetConstructor(new[] { typeof(int), typeof(int) });
             bool plain = type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
-            var o = !plain && size != null ? (Object)size.Invoke(new object[] { 2, 2 }) : (Object)Cloner.CreateInstance(type);
+            var o = !plain && sizeCtor != null ? (Object)sizeCtor.Invoke(new object[] { 2, 2 }) : (Object)Cloner.CreateInstance(type);
             int slash = path.LastIndexOf('/');
             o.name = slash >= 0 ? path.Substring(slash + 1) : path;
             return o;

@@ -202,8 +202,7 @@ namespace UnityEngine
 
         public bool Play(string animation)
         {
-            AnimationState s = this[animation];
-            playing = s.clip.name;
+            playing = this[animation].clip.name;
             return true;
         }
     }

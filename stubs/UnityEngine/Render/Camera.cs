@@ -22,11 +22,8 @@ namespace UnityEngine
         {
             get
             {
-                foreach (Object o in FindObjectsOfType(typeof(Camera)))
-                {
-                    var c = (Camera)o;
+                foreach (Camera c in FindObjectsOfType(typeof(Camera)))
                     if (c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
-                }
                 return null;
             }
         }

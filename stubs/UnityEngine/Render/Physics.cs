@@ -244,9 +244,8 @@ namespace UnityEngine
             if (dir == Vector3.zero) return false;
             bool any = false;
             float best = maxDistance;
-            foreach (Object o in Object.FindObjectsOfType(typeof(Collider)))
+            foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
             {
-                var c = (Collider)o;
                 if (!c.enabled || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 if (c.RayHit(origin, dir, best, out float d))
                 {

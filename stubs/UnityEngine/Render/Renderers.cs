@@ -53,11 +53,8 @@ namespace UnityEngine
             {
                 if (!enabled || !gameObject.activeInHierarchy) return false;
                 Vector3 p = transform.position;
-                foreach (Object o in FindObjectsOfType(typeof(Camera)))
-                {
-                    var c = (Camera)o;
+                foreach (Camera c in FindObjectsOfType(typeof(Camera)))
                     if (c.isActiveAndEnabled && c.Sees(p)) return true;
-                }
                 return false;
             }
         }

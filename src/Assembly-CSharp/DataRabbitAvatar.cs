@@ -100,8 +100,7 @@ public class DataRabbitAvatar
 			avatShowName = srcData.avatShowName,
 		};
 
-		ra.avPriceItem.id = srcData.avPriceItem.id;
-		ra.avPriceItem.para = srcData.avPriceItem.para;
+		ra.avPriceItem = srcData.avPriceItem;
 		ra.attributeList = new List<AttributeReveal>(srcData.attributeList);
 
 		return ra;

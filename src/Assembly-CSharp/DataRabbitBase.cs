@@ -241,8 +241,8 @@ public class DataRabbitBase
 			rabbitTypeStr = srcData.rabbitTypeStr,
 			lockType = srcData.lockType,
 			conditionStr = srcData.conditionStr,
-			beforePrice = new SpawnBase { id = srcData.beforePrice.id, para = srcData.beforePrice.para },
-			afterPrice = new SpawnBase { id = srcData.afterPrice.id, para = srcData.afterPrice.para },
+			beforePrice = srcData.beforePrice,
+			afterPrice = srcData.afterPrice,
 		};
 		rb.skillClassify = new LinkedList<Int32>[srcData.skillClassify.Length];
 		for (var i = 0; i < srcData.skillClassify.Length; i++)

@@ -9,8 +9,7 @@ public partial class UIPlayerInfoExcute
         this.iconSelectGo.SetActive(true);
         if (!mIconExchangeInit)
         {
-            Transform trans = playerTmp.transform.parent;
-            uGUIPlayTool.SyncDynamicScrList(playerIconList, playerTmp, trans, GlobalConstant.PlayerLocalIconPath.Length);
+            uGUIPlayTool.SyncDynamicScrList(playerIconList, playerTmp, playerTmp.transform.parent, GlobalConstant.PlayerLocalIconPath.Length);
             uGUIPlayTool.SyncComponentList<UIPlayerIconItem>(playerIconList, iconCmpList);
             for (int i = 0; i < iconCmpList.Count; i++)
             {

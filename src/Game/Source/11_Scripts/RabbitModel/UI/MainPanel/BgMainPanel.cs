@@ -7,8 +7,8 @@ using UnityEngine.Events;
 public class BgMainPanel : UIScriptModule
 {
     public UIPlayerIconItem playerIcon;
-    public GameObject bigDiamond;               // GameHomeland.OnHomeFreeDiamondEnter, ad type 1
-    public GameObject freeAp;                   // GameHomeland.OnHomeFreeApEnter, ad type 4
+    public GameObject bigDiamond;               // GameHomeland.OnHomeFreeDiamondEnter, ADType.HomeDiamond
+    public GameObject freeAp;                   // GameHomeland.OnHomeFreeApEnter, ADType.HomeAp
     public GameObject newForum;
     public GameObject homeBossAni;
     public SystemOpenEventType[] redPointSystems;
@@ -91,12 +91,12 @@ public class BgMainPanel : UIScriptModule
 
     public void CheckFreeDiamond()
     {
-        bigDiamond.Visible(BpBridge.getInstance().isAdReady(1));
+        bigDiamond.Visible(BpBridge.getInstance().isAdReady((int)ADType.HomeDiamond));
     }
 
     public void CheckFreeAp()
     {
-        freeAp.Visible(BpBridge.getInstance().isAdReady(4));
+        freeAp.Visible(BpBridge.getInstance().isAdReady((int)ADType.HomeAp));
     }
 
     public void HideBigDiamond()

@@ -47,8 +47,7 @@ public class GlobalQuestInfo : IComparable<GlobalQuestInfo>
 
     public GlobalQuestInfo Copy()
     {
-        GlobalQuestInfo c = (GlobalQuestInfo)MemberwiseClone();
-        return c;
+        return (GlobalQuestInfo)MemberwiseClone();
     }
 
     public bool isFinish()

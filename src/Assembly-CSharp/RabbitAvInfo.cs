@@ -1,4 +1,4 @@
-// Game struct missing from the first commit: one avatar (outfit) of a rabbit and the player's hold on it (Message_Login.AnalyzeRabits reads it).
+// One avatar (outfit) of a rabbit and the player's hold on it (Message_Login.AnalyzeRabits reads it).
 public struct RabbitAvInfo
 {
     public int avId;

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: a player's QQ Blue VIP badge, carried in player records on the wire.
+// A player's QQ Blue VIP badge, carried in player records on the wire.
 // Wire layout: b isBlueVip, then if 1: b isYear, b isSuper, i32 lv.
 public class QQBlueVipInfo
 {

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: binds each command id to its one Message_* handler (Message_Login.cs says
+// Binds each command id to its one Message_* handler (Message_Login.cs says
 // "MessageDispatcher associates a protocol id with only one handler"). CmdMessage.init() calls Init() after building
 // the id -> name table; replies then reach their handlers over HTTP (by id) and over TCP/UDP (by name, which
 // NotificationDelegateCenter maps back to the id). The PVP race sync (7002/7004/7005/7011) registers itself.

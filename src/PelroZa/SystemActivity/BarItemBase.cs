@@ -1,4 +1,4 @@
-// Game class missing from the first commit: a bar of an activity list, with its text and one panel per BarItemState
+// A bar of an activity list, with its text and one panel per BarItemState
 // (in progress, can gain, already gained).
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the uGUI vertical gradient effect (CoreTypeIcon), top and bottom colours.
+// The uGUI vertical gradient effect (CoreTypeIcon), top and bottom colours.
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the game's text outline, Unity's Outline under the game's name.
+// The game's text outline, Unity's Outline under the game's name.
 using UnityEngine.UI;
 
 public class OutlineBP : Outline

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the game's text shadow, Unity's Shadow under the game's name.
+// The game's text shadow, Unity's Shadow under the game's name.
 using UnityEngine.UI;
 
 public class ShadowBP : Shadow

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: a cake contest pop-up waiting to be shown (invitation, award, congratulation).
+// A cake contest pop-up waiting to be shown (invitation, award, congratulation).
 public class CakeAlertInfo
 {
     public CakeAlertType alertType;

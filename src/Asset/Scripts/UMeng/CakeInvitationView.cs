@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the cake contest's pop-up for the alerts the server queued (invitation,
+// The cake contest's pop-up for the alerts the server queued (invitation,
 // award, congratulation); CheckPop shows the next one, if any.
 using UnityEngine;
 using UnityEngine.UI;

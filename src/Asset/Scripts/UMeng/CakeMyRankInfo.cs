@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the player's own place in the cake contest (filled by Message_Cake).
+// The player's own place in the cake contest (filled by Message_Cake).
 public class CakeMyRankInfo
 {
     public int matchGroup;

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: one row of the cake contest ranking (3032 reply).
+// One row of the cake contest ranking (3032 reply).
 // Wire layout: s16 rank, str userId, str name, str icon, i32 vip, QQBlueVipInfo, str countryCode, i32 score, b isUp.
 public class CakeRankInfo
 {

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: a row of the cake contest ranking (CakeView.RankGrid's cells): the rank
+// A row of the cake contest ranking (CakeView.RankGrid's cells): the rank
 // (its sprite for the top three), the player, the score and the rising mark of CakeReadyManager's row at its index.
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the cake contest's "you passed a friend" pop-up.
+// The cake contest's "you passed a friend" pop-up.
 using UnityEngine;
 using UnityEngine.UI;
 

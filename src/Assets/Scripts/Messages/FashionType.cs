@@ -1,4 +1,4 @@
-// Game enum missing from the first commit: what a bought look is; the values are the reward types (BpRewardType) of a RewardItem.
+// What a bought look is; the values are the reward types (BpRewardType) of a RewardItem.
 public enum FashionType : byte
 {
     Avatar = (byte)BpRewardType.Avatar,

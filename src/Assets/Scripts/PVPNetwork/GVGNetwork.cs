@@ -1,4 +1,4 @@
-// Game class missing from the first commit: 3v3 (GVG) race sync. While the race runs it sends the player's state
+// 3v3 (GVG) race sync. While the race runs it sends the player's state
 // (11012 T_MultiplayerSync, over the multiplayer socket) at a fixed interval; the replies go to Message_Multiplayer.RcvSyncInfo.
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: a slider with its value text (MultilayerNewSlider adds a second layer).
+// A slider with its value text (MultilayerNewSlider adds a second layer).
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: a friend in the friend list (5001) with today's stamina gifts between us.
+// A friend in the friend list (5001) with today's stamina gifts between us.
 // Wire layout: FriendInfoBase, then b isAskHe, b isAskMe, b isFirstGiveHe, b isGiveHeByAsk.
 public class FriendInfo : FriendInfoBase
 {

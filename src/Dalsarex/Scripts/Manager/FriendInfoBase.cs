@@ -1,4 +1,4 @@
-// Game class missing from the first commit: a player as the friend lists show him (5002 applications; base of FriendInfo
+// A player as the friend lists show him (5002 applications; base of FriendInfo
 // and MultiplayerFriendInfo). Wire layout: str userId, str shortId, str name, str icon, i32 vip, QQBlueVipInfo, i32 rabbitCode, i32 rabbitLv.
 public class FriendInfoBase
 {

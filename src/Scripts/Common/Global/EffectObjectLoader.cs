@@ -1,4 +1,4 @@
-// Game class missing from the first commit: plays an effect (prefab iArts/Effect/<EffectLoaderType name>) at a point on the 3D model.
+// Plays an effect (prefab iArts/Effect/<EffectLoaderType name>) at a point on the 3D model.
 using UnityEngine;
 
 public static class EffectObjectLoader

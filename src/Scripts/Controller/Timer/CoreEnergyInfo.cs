@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the player's core energy, with a daily amount that can be bought at once.
+// The player's core energy, with a daily amount that can be bought at once.
 // Wire layout (tail of PlayerAsset 2000): i32 energy, i32 todayGot, i32 todayMax, i32 diamondPerPoint.
 public class CoreEnergyInfo
 {

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: a system entry of the 3D home that is grey until its system unlocks,
+// A system entry of the 3D home that is grey until its system unlocks,
 // then plays its unlock effect (MainScene.SetSystemUnlockState / ShowUnlockEfx).
 using UnityEngine;
 

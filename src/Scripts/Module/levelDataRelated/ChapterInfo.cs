@@ -1,4 +1,4 @@
-// Game class missing from the first commit: one chapter of the level map, its levels (from the config tables) and the
+// One chapter of the level map, its levels (from the config tables) and the
 // player's progress in it (from the server's LevelList push, see FillWithBm).
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,2 +1,2 @@
-// Game class missing from the first commit: Message_Core names it by the alias ColorTool and calls nothing on it.
+// Message_Core names it by the alias ColorTool and calls nothing on it.
 public static class BpColorTool { }

@@ -1,4 +1,4 @@
-// The half of MessageInfoArgBase missing from the first commit: the texts an info pop-up shows, which the
+// The part of MessageInfoArgBase with the texts an info pop-up shows, which the
 // argument kinds override; by default those of the reward the argument was made with.
 public partial class MessageInfoArgBase
 {

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the item tooltip's event kinds, which CoreTreeItem and CoreTreeView
+// The item tooltip's event kinds, which CoreTreeItem and CoreTreeView
 // name in a using alias.
 public class MessageInfoPopManager
 {

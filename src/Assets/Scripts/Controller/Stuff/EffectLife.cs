@@ -1,4 +1,4 @@
-// Game class missing from the first commit: an effect object that plays, delays or pauses its particle systems.
+// An effect object that plays, delays or pauses its particle systems.
 using System.Collections;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: turns its object about its own axes every frame while enabled.
+// Turns its object about its own axes every frame while enabled.
 using UnityEngine;
 
 public class RotateSelf : MonoBehaviour

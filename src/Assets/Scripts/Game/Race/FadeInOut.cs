@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the race scene's screen fader, a full-screen image whose alpha goes
+// The race scene's screen fader, a full-screen image whose alpha goes
 // between clear (0) and black (1).
 using System.Collections;
 using UnityEngine;

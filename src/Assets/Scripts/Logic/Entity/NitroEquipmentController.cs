@@ -1,4 +1,4 @@
-// Game class missing from the first commit: a nitro core model worn on a rabbit's back bone (Bip001), placed by the
+// A nitro core model worn on a rabbit's back bone (Bip001), placed by the
 // core table's per-rabbit adjustments, with its jet tail effect (iArts/Effect/<effect2><grade>[_B]).
 using UnityEngine;
 

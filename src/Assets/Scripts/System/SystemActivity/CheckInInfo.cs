@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the daily check-in of the activity screen (1507 red points, 1520 check-in list).
+// The daily check-in of the activity screen (1507 red points, 1520 check-in list).
 using System.Collections.Generic;
 
 // The state byte the server sends for today's check-in reward.

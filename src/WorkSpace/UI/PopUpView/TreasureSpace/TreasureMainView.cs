@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the treasure spaces' hall (UIRootType.TreasureMain, "Cav_TreasureMain"),
+// The treasure spaces' hall (UIRootType.TreasureMain, "Cav_TreasureMain"),
 // opened by Message_Level.OnTreasureMainRcv: the gold, energy and box spaces of TreasureSpaceManager, each with its runs
 // left and best score, or its lock; an open one leads to its prepare screen (TreasureView).
 using UnityEngine;

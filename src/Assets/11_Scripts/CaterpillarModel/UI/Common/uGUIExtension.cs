@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the extension forms of uGUIPlayTool's and BpUtil's UI helpers that the
+// The extension forms of uGUIPlayTool's and BpUtil's UI helpers that the
 // base windows, LoginScene and UICreatePlayer call (uGUIPlayTool is a MonoBehaviour, so it cannot hold them).
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: a nitro core's durability (fatigue), recovered over time and repaired with gold.
+// A nitro core's durability (fatigue), recovered over time and repaired with gold.
 // Wire layout (PlayerAsset 2000 per core, and 3016): i32 now, i32 max.
 public class CoreFatigueInfo
 {

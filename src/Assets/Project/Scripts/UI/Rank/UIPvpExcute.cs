@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the ladder (PVP) arena, UIRootType.Pvp -> "Cav_Pvp". Shows the entry price
+// The ladder (PVP) arena, UIRootType.Pvp -> "Cav_Pvp". Shows the entry price
 // and the win reward of the 7009 reply, opens the ladder rules, and matches through Message_Pvp's own senders.
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: a level's detail over the level map (UIRootType.LevelDetail,
+// A level's detail over the level map (UIRootType.LevelDetail,
 // "Cav_LevelDetail"), opened from the level's point with { chapterId, levelId } (or with the level id): the level, its
 // stars, stamina cost and challenges left, its friends' rank (LevelFriendRank 3007); start it (DisposeLevelEnterRequest
 // -> LevelEnter 3001), sweep it when passed (LevelSweep 3008), reset its challenges (LevelChanllageReset 3013).

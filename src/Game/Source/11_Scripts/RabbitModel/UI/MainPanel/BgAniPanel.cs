@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the home screen's panel during the rookie guide (BackgroundView's
+// The home screen's panel during the rookie guide (BackgroundView's
 // first module); the guide shows its button when it points at the endless entry.
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the home screen's main panel (BackgroundView's module for a player past
+// The home screen's main panel (BackgroundView's module for a player past
 // the rookie guide): the player's icon and name, the free diamond and free stamina ad buttons, the forum mark, the
 // flying home boss and the home buttons with their red points.
 using UnityEngine;

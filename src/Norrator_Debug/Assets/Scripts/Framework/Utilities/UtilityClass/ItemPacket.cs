@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the player's bag, item id -> count (filled by the 2020 ItemList push).
+// The player's bag, item id -> count (filled by the 2020 ItemList push).
 using System.Collections.Generic;
 
 public class ItemPacket

@@ -1,4 +1,4 @@
-// Game struct missing from the first commit: what a ladder (PVP) match costs and pays (7009 reply, PlayerManager.SetPvpPrice).
+// What a ladder (PVP) match costs and pays (7009 reply, PlayerManager.SetPvpPrice).
 public struct PVPPriceInfo
 {
     public int priceType;

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: the player's currencies (PlayerAsset 2000 sets them).
+// The player's currencies (PlayerAsset 2000 sets them).
 public class PlayerCurrencyInfo
 {
     public int gold;

@@ -1,4 +1,4 @@
-// Game class missing from the first commit: one global (levelling) quest as the server sends it in 1550/1552.
+// One global (levelling) quest as the server sends it in 1550/1552.
 // Wire layout: i32 id, b state (0 new, 1 doing, 2 finish), i64 value, i64 lastValue, i32 maxValue,
 // str icon, str nameKey, str descKey, str uiReward ("type_id_num").
 using System;

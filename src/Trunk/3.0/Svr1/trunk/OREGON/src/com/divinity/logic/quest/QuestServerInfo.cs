@@ -1,2 +1,2 @@
-// Game class missing from the first commit: one quest's state as the server sends it.
+// One quest's state as the server sends it.
 public class QuestServerInfo { public int id; public byte status; public int param; public long dataLong; }

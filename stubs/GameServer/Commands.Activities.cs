@@ -50,13 +50,13 @@ namespace GameServer
             List<List<int>> list = new List<List<int>>(rewards);
             foreach (List<int> r in list)
             {
-                if (r[0] == 4)                      // stamina
+                if (r[0] == RWD_ACTION_POINT)
                 {
                     long now = World.NowMs(), remain;
                     p.StaminaAt = world.Stamina(p, now, out remain) + r[2];
                     p.StaminaStampMs = now;
                 }
-                else if (r[0] == 5)
+                else if (r[0] == RWD_ITEM)
                     p.Items[r[1]] = (p.Items.TryGetValue(r[1], out int n) ? n : 0) + r[2];
                 else
                     p.Assets[r[1]] = world.Asset(p, r[1]) + r[2];
@@ -156,7 +156,7 @@ namespace GameServer
             p.VitDay = Today;
             p.VitTaken.Add(id);
             List<Packet> list = One(1535, new PacketWriter().Byte(1));
-            list.Add(GiveRewards(p, new[] { new List<int> { 4, 1003, world.Seed.dailyVitStamina } }));
+            list.Add(GiveRewards(p, new[] { new List<int> { RWD_ACTION_POINT, World.STAMINA, world.Seed.dailyVitStamina } }));
             return list;
         }
 

@@ -136,7 +136,7 @@ namespace GameServer
             if (asked < 0 || asked > 2)
                 throw new BadRequest();
             int type = asked == 0 ? 1 : asked;                  // none chosen yet (the endless result's way home): the league
-            List<Player> ranked = world.Ranking(p, 0, type == 2);
+            List<Player> ranked = world.Ranking(p, RANK_CLASSIC_POINT, type == 2);
             long score = world.RankScores(p)[0];
             PacketWriter w = new PacketWriter().Byte(1).Byte(0).Byte(type).Int(1).Long(world.Seed.rankMinutesLeft * 60000)
                 .Str(world.Seed.nation).Short(ranked.IndexOf(p) + 1).Int((int)score).Byte(0).Int((int)p.EndlessScore);

@@ -8,7 +8,6 @@ namespace GameServer
     {
         // MailOpType, as the client posts operateType.
         private const int MAIL_AGREE = 0, MAIL_IGNORE = 1, MAIL_ALL_AGREE = 2, MAIL_ALL_IGNORE = 3;
-        // Rewards: stamina and items (RWD_*); other rewards are currencies (asset codes).
         // Word id (languageData) of the status-4 reply when today's gifts are all taken.
         public const int ALERT_MAIL_GIFTS_USED = 10501;
 

@@ -112,9 +112,9 @@ namespace GameServer
             bool win = b.Float() > 0;
             Player rival = PvpRival(p);
             PacketWriter w = new PacketWriter().Byte(1).Short(2);
-            w.Str(p.PlayerId).Byte((byte)(win ? 1 : 2)).Float(time);
-            w.Str(rival.PlayerId).Byte((byte)(win ? 2 : 1)).Float(time + 1);
-            w.Byte((byte)(win ? 1 : 0));
+            w.Str(p.PlayerId).Byte(win ? 1 : 2).Float(time);
+            w.Str(rival.PlayerId).Byte(win ? 2 : 1).Float(time + 1);
+            w.Byte(win ? 1 : 0);
             KeyValuePair<int, int> reward = world.Seed.PvpRewards().Find(x => x.Key == p.PvpCode);
             if (win && reward.Value > 0)
             {

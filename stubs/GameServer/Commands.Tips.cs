@@ -7,8 +7,6 @@ namespace GameServer
 {
     public partial class Commands
     {
-        // BpRewardType numbers of the rewards the server gives here.
-
         partial void RegisterTips()
         {
             handlers[2004] = ResPacketGet;

@@ -263,7 +263,7 @@ namespace GameServer
             WriteMailCounts(w, p);                  // unread mail counts by type
             w.Byte(0);                              // blue VIP reward
             WriteInviteShare(w, p);                 // invite box, shared, shared today
-            w.Int(world.Asset(p, 1016)).Byte(0);    // endless key, endless double-score event
+            w.Int(world.Asset(p, ASSET_ENDLESS_KEY)).Byte(0);    // endless key, endless double-score event
             // System constants, then the final property list.
             w.Float(s.staminaSecPerPoint).Int(s.staminaMax).Int(s.endlessStaminaCost).Int(s.wipeOutMax)
              .Float(s.coreFatigueSecPerPoint).Int(s.levelResetCost)
@@ -344,8 +344,7 @@ namespace GameServer
         // Message_Item.OnItemListRcv.
         private static PacketWriter ItemList(Player p)
         {
-            List<KeyValuePair<int, int>> items = new List<KeyValuePair<int, int>>(p.Items);
-            return new PacketWriter().Pairs(items);
+            return new PacketWriter().Pairs(new List<KeyValuePair<int, int>>(p.Items));
         }
 
         private static List<KeyValuePair<int, float>> CoreProps(int level)

@@ -88,9 +88,9 @@ namespace GameServer
         // Quest id -> what its progress counts: levelsPassed, rabbits, rabbitLevel, levelsWonToday (taskData's conditions).
         public Dictionary<string, string> questCounts { get; set; } = new Dictionary<string, string>();
         public List<GlobalQuestSeed> globalQuests { get; set; } = new List<GlobalQuestSeed>();
-        // Packages bought with in-game currency (BuyResPacket): package id -> [price asset, amount, reward type, id, count].
         // Chapter id -> [reward type, id, count] of its chapter gift.
         public Dictionary<string, List<int>> chapterGifts { get; set; } = new Dictionary<string, List<int>>();
+        // Packages bought with in-game currency (BuyResPacket): package id -> [price asset, amount, reward type, id, count].
         public Dictionary<string, List<int>> resPackets { get; set; } = new Dictionary<string, List<int>>();
     }
 

@@ -91,12 +91,12 @@ namespace GameServer
         {
             foreach (List<int> rw in rewards)
             {
-                if (rw[0] == 4)                     // BpRewardType.ActionPoint
+                if (rw[0] == Commands.RWD_ACTION_POINT)
                 {
                     AddStamina(p, rw[2]);
                     continue;
                 }
-                Dictionary<int, int> bag = rw[0] == 5 ? p.Items : p.Assets;
+                Dictionary<int, int> bag = rw[0] == Commands.RWD_ITEM ? p.Items : p.Assets;
                 int have;
                 bag.TryGetValue(rw[1], out have);
                 bag[rw[1]] = have + rw[2];

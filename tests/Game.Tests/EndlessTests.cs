@@ -46,7 +46,7 @@ public class EndlessTests : GameSession
         GameServer.Player p = ServerPlayer();
         Assert.Equal(100 - 10 - 30, p.Assets[1002]);
         Assert.Equal(0, p.Assets[1016]);                 // the endless key
-        Assert.Equal(999, p.RaceLevel);
+        Assert.Equal(GameServer.Commands.ENDLESS_LEVEL, p.RaceLevel);
     }
 
     [Fact]

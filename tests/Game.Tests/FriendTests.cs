@@ -27,10 +27,8 @@ public class FriendTests : GameSession
 
     string Screen() => string.Join("\n", Show().Split('\n').Where(l => !l.Contains("(off-screen)")));
 
-    GameServer.Player Server(string account) { lock (server.World) return ServerPlayer(account); }
-
     // Stamina mails that reached a player from demo: 0 a gift, 1 an ask.
-    int[] VitMails(string account) => Server(account).Mails.Where(m => m.Type == GameServer.MailState.GIFT && m.From == Server("demo").PlayerId).Select(m => m.Give).ToArray();
+    int[] VitMails(string account) => ServerPlayer(account).Mails.Where(m => m.Type == GameServer.MailState.GIFT && m.From == ServerPlayer("demo").PlayerId).Select(m => m.Give).ToArray();
 
     [Fact]
     public void FriendsGetStaminaGivenAndAskedOneAndAll()
@@ -57,10 +55,10 @@ public class FriendTests : GameSession
         Assert.Contains(AddCell + "playerName: Racer", Screen());       // the seed's first player who is not a friend
         Run("click " + AddCell + "addBtn#1", "frames 10");
         Assert.Contains(Tip + "申请成功", Screen());
-        Assert.Contains(Server("racer").Mails, m => m.Type == GameServer.MailState.APPLY && m.From == Server("demo").PlayerId);
+        Assert.Contains(ServerPlayer("racer").Mails, m => m.Type == GameServer.MailState.APPLY && m.From == ServerPlayer("demo").PlayerId);
 
-        Run("type nameInput " + Server("hopper").ShortId, "click addPanel/addBtn", "frames 10");
-        Assert.Contains(Server("hopper").Mails, m => m.Type == GameServer.MailState.APPLY);
+        Run("type nameInput " + ServerPlayer("hopper").ShortId, "click addPanel/addBtn", "frames 10");
+        Assert.Contains(ServerPlayer("hopper").Mails, m => m.Type == GameServer.MailState.APPLY);
 
         // The harmless mistake: an id nobody has; the server's word for it shows.
         Run("type nameInput 99999", "click addPanel/addBtn", "frames 10");
@@ -77,8 +75,8 @@ public class FriendTests : GameSession
         string s = Screen();
         Assert.Contains(Cell + "playerName: Maple", s);
         Assert.Contains(Win + "friendCount: 1/50", s);
-        Assert.DoesNotContain(Server("clover").PlayerId, Server("demo").Friends);
-        Assert.DoesNotContain(Server("demo").PlayerId, Server("clover").Friends);
+        Assert.DoesNotContain(ServerPlayer("clover").PlayerId, ServerPlayer("demo").Friends);
+        Assert.DoesNotContain(ServerPlayer("demo").PlayerId, ServerPlayer("clover").Friends);
     }
 
     const string Invite = "Pop_upWin/hang/Cav_InviteFrd/";
@@ -93,9 +91,9 @@ public class FriendTests : GameSession
         // Maple has 12 stars: the first box (10 stars) is earned.
         Run("click box1/BoxBtn", "frames 10");
         Assert.Contains(TopBar + "btnDiamond/lbDiamond: 120", Screen());
-        Assert.Contains(Server("maple").PlayerId + ":1", Server("demo").InviteBoxesTaken);
+        Assert.Contains(ServerPlayer("maple").PlayerId + ":1", ServerPlayer("demo").InviteBoxesTaken);
         Run("click box1/BoxBtn", "frames 10");
-        Assert.Equal(120, Server("demo").Assets[1002]);
+        Assert.Equal(120, ServerPlayer("demo").Assets[1002]);
     }
 
     [Fact]
@@ -109,17 +107,17 @@ public class FriendTests : GameSession
         // A code is digits: letters get the code's own message and are not sent.
         Run("type InputCode abc", "click OkBtn", "frames 5");
         Assert.Contains(Tip + "请输入好友的名字或ID", Screen());
-        Run("type InputCode " + Server("bunny").ShortId, "click OkBtn", "frames 10");
+        Run("type InputCode " + ServerPlayer("bunny").ShortId, "click OkBtn", "frames 10");
         s = Screen();
         Assert.DoesNotContain(Invite + "RepayBtn", s);
         Assert.Contains(TopBar + "btnGold/lbGold: 5500", s);
-        Assert.Equal(Server("bunny").PlayerId, Server("demo").InvitedBy);
+        Assert.Equal(ServerPlayer("bunny").PlayerId, ServerPlayer("demo").InvitedBy);
 
         // The invite button shares the code through ShareSDK; the first share's reward follows.
         Run("click InviteBtn", "frames 30");
         Assert.Contains(Tip + "分享成功", Screen());
-        Assert.True(Server("demo").Shared);
-        Assert.Equal(150, Server("demo").Assets[1002]);
+        Assert.True(ServerPlayer("demo").Shared);
+        Assert.Equal(150, ServerPlayer("demo").Assets[1002]);
     }
 
     [Fact]
@@ -131,7 +129,7 @@ public class FriendTests : GameSession
         Run("type codeInput RABBIT2026", "click confirm", "frames 10");
         Assert.Contains(TopBar + "btnGold/lbGold: 5300", Screen());
         Run("click Cav_PopReward/black", "frames 5", "click confirm", "frames 10");
-        Assert.Equal(5300, Server("demo").Assets[1001]);
+        Assert.Equal(5300, ServerPlayer("demo").Assets[1001]);
         Run("click closeBtn", "frames 5");
         Assert.DoesNotContain("Cav_PopInvt/codeInput", Screen());
     }

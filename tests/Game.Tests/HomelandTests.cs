@@ -39,7 +39,7 @@ public class HomelandTests : GameSession
         EnterHome();
         Assert.True(host.Click("Home3D/btn_home_quest"));
         // The quest list request (1550) is out; the screen it opens waits for the reply (the activities area).
-        Assert.NotNull(ServerLoadingManager.getInstance().GetParas(1550));
+        Assert.NotNull(ServerLoadingManager.getInstance().GetParas(CmdConstant.GlobalTargetQuestList));
         Run("frames 10");
     }
 

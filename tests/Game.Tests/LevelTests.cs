@@ -157,7 +157,7 @@ public class LevelTests : GameSession
         Assert.DoesNotContain("friend/list/child1000", Show());
         lock (server.World)
         {
-            GameServer.Player friend = server.World.FindByLogin(0, "level-friend");
+            GameServer.Player friend = server.World.FindByLogin((int)Publisher.NoSDK, "level-friend");
             Assert.Contains(friend.PlayerId, ServerPlayer(Player).StarAsked);
             // The friend's star request mail, for the region's last level.
             Assert.Contains(friend.Mails, m => m.Type == GameServer.MailState.UNLOCK && m.Ask && m.LevelId == 1003 && m.From == ServerPlayer(Player).PlayerId);

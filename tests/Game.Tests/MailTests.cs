@@ -21,8 +21,6 @@ public class MailTests : GameSession
 
     string Screen() => string.Join("\n", Show().Split('\n').Where(l => !l.Contains("(off-screen)")));
 
-    GameServer.Player Server(string account) { lock (server.World) return ServerPlayer(account); }
-
     [Fact]
     public void MailOpensOnTheFullestTabAndTheTabsFollowTheData()
     {
@@ -45,7 +43,7 @@ public class MailTests : GameSession
         Run("click tabUnlock", "frames 10", "click allIgnoreBtn", "frames 10");
         s = Screen();
         Assert.Contains(Box + "noMailText: 没有收到任何消息", s);
-        Assert.DoesNotContain(Server("demo").Mails, m => m.Type == GameServer.MailState.UNLOCK);
+        Assert.DoesNotContain(ServerPlayer("demo").Mails, m => m.Type == GameServer.MailState.UNLOCK);
     }
 
     [Fact]
@@ -57,11 +55,11 @@ public class MailTests : GameSession
         Run("click " + Cell + "ignoreBtn#1", "frames 10");
         Assert.DoesNotContain(Cell + "title", Screen());
 
-        GameServer.Player demo = Server("demo");
-        Assert.Contains(Server("bunny").PlayerId, demo.Friends);
-        Assert.DoesNotContain(Server("hopper").PlayerId, demo.Friends);
-        Assert.Contains(demo.PlayerId, Server("bunny").Friends);
-        Assert.Empty(Server("hopper").Friends);
+        GameServer.Player demo = ServerPlayer("demo");
+        Assert.Contains(ServerPlayer("bunny").PlayerId, demo.Friends);
+        Assert.DoesNotContain(ServerPlayer("hopper").PlayerId, demo.Friends);
+        Assert.Contains(demo.PlayerId, ServerPlayer("bunny").Friends);
+        Assert.Empty(ServerPlayer("hopper").Friends);
     }
 
     [Fact]
@@ -76,13 +74,13 @@ public class MailTests : GameSession
         Run("click allAgreeBtn", "frames 10");
         Assert.Contains(Cell + "title: Clover", Screen());
         Assert.DoesNotContain(Cell + "title#2", Screen());
-        Assert.Single(Server("demo").Mails, m => m.Type == GameServer.MailState.GIFT);
-        Assert.Equal(34, Server("demo").StaminaAt);
+        Assert.Single(ServerPlayer("demo").Mails, m => m.Type == GameServer.MailState.GIFT);
+        Assert.Equal(34, ServerPlayer("demo").StaminaAt);
 
         // The harmless mistake: no takes left today; the server says so and the gift stays.
         Run("click " + Cell + "agreeBtn#1", "frames 5");
         Assert.Contains("DynamicWin/tipsModule/_FadeTips/Tips: 今日领取次数已用完", Screen());
-        Assert.Single(Server("demo").Mails, m => m.Type == GameServer.MailState.GIFT);
+        Assert.Single(ServerPlayer("demo").Mails, m => m.Type == GameServer.MailState.GIFT);
     }
 
     [Fact]
@@ -104,11 +102,11 @@ public class MailTests : GameSession
         s = Screen();
         Assert.Contains(TopBar + "btnGold/lbGold: 5500", s);
         Assert.Contains(TopBar + "btnDiamond/lbDiamond: 120", s);
-        Assert.Equal(5500, Server("demo").Assets[1001]);
+        Assert.Equal(5500, ServerPlayer("demo").Assets[1001]);
 
         // The reward pop-up closes; closing the mailbox reports the read notice.
         Run("click Cav_PopReward/black", "frames 5", "click Cav_MailNew/black", "frames 10");
-        Assert.True(RunUntil(() => Server("demo").Mails.Single(m => m.Title == "gm_notice").Read, 30));
+        Assert.True(RunUntil(() => ServerPlayer("demo").Mails.Single(m => m.Title == "gm_notice").Read, 30));
     }
 
     // The rows are reused from tab to tab: a friend request's row that showed a notice before opens no mail on a tap.
@@ -128,7 +126,7 @@ public class MailTests : GameSession
         string s = Screen();
         Assert.Contains(TopBar + "btnGold/lbGold: 5600", s);
         Assert.Contains(Box + "mailCountNum: x1", s);
-        Assert.Equal(120, Server("demo").Assets[1002]);
+        Assert.Equal(120, ServerPlayer("demo").Assets[1002]);
     }
 
     [Fact]
@@ -137,7 +135,7 @@ public class MailTests : GameSession
         OpenMail("tabUnlock");
         Assert.Contains(Cell + "title: Clover", Screen());
         Run("click " + Cell + "agreeBtn#1", "frames 10");
-        Assert.Contains(Server("demo").PlayerId, Server("clover").LevelHelpers[1002]);
+        Assert.Contains(ServerPlayer("demo").PlayerId, ServerPlayer("clover").LevelHelpers[1002]);
         Assert.DoesNotContain(Cell + "title", Screen());
     }
 }

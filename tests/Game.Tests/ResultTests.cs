@@ -64,7 +64,6 @@ public class ResultTests : GameSession
         Run("click stronger/backBtn", "frames 5");
         Assert.Contains(Res + "lose/ReplayBtn", Show());
         GameServer.Player p = ServerPlayer("racer");
-        int raceId = p.RaceId;
         Run("click lose/ReplayBtn");
         Assert.True(RunUntil(() => RaceScene.getInstance() != null && RaceScene.getInstance().raceInfo.raceId > 0
             && RaceScene.getInstance().raceInfo != race && RaceScene.getInstance().isInitDone, 900), "no new race");

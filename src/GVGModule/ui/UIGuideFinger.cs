@@ -116,19 +116,17 @@ public class UIGuideFinger : MonoBehaviour
             return;
         }
 
+        imgGuideBtn1.rectTransform.localScale = Vector3.one;
+        imgGuideBtn2.rectTransform.localScale = Vector3.one;
         if (fingerPosType == FingerPosType.Start)
         {
             uGUIPlayTool.LoadTextruePrefab("guide_start_1", imgGuideBtn1, true);
             uGUIPlayTool.LoadTextruePrefab("guide_start_2", imgGuideBtn2, true);
-            imgGuideBtn1.rectTransform.localScale = Vector3.one;
-            imgGuideBtn2.rectTransform.localScale = Vector3.one;
         }
         else if (fingerPosType == FingerPosType.Jump)
         {
             uGUIPlayTool.LoadTextruePrefab("guide_jump_1", imgGuideBtn1, true);
             uGUIPlayTool.LoadTextruePrefab("guide_jump_2", imgGuideBtn2, true);
-            imgGuideBtn1.rectTransform.localScale = Vector3.one;
-            imgGuideBtn2.rectTransform.localScale = Vector3.one;
         }
         else if (fingerPosType == FingerPosType.Nitro)
         {
@@ -148,8 +146,6 @@ public class UIGuideFinger : MonoBehaviour
         {
             uGUIPlayTool.LoadTextruePrefab("guide_drift_1", imgGuideBtn1, true);
             uGUIPlayTool.LoadTextruePrefab("guide_drift_2", imgGuideBtn2, true);
-            imgGuideBtn1.rectTransform.localScale = Vector3.one;
-            imgGuideBtn2.rectTransform.localScale = Vector3.one;
         }
 
         _fingerPosType = fingerPosType;

@@ -60,7 +60,7 @@ public class DataRookieGuide
 			guideFinishCondition = srcData.guideFinishCondition,
 			guideUiModule = srcData.guideUiModule,
 			buttonDelay = srcData.buttonDelay,
-			classifyItem = new GuideClassifyItem( srcData.guideGroup ),
+			classifyItem = srcData.classifyItem,
 		};
 		return rg;
 	}

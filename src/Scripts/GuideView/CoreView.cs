@@ -492,6 +492,7 @@ public class CoreView : UIScriptBase
         if (ResourceManager.HaveEnoughRes(ResType.CoreEnergy, info.UpgradeCost))
         {
             //强化 
+            Message_Core.SendNitroUpgradeMessage(currentInfo.Id);
             UpgrateAni.TextImasgeFade(0.4f);
             UpgrateAni.NumberUpAni(1.2f, 0.2f, 1.1f, 0.8f, 30, 0.7f, 0.4f, 1.0f);
             UpgrateAni.ImageTurnBig(1.2f, 0.2f, 1.1f, 0.8f, 0.6f);

@@ -86,6 +86,7 @@ public class CakeView : UIScriptBase
         else if (ruleView && ruleView.gameObject.activeSelf)
         {
             ruleView.Visible(false);
+            ruleView.CloseGo(false);
         }
         else
         {

@@ -150,6 +150,7 @@ public class UIRankExcute : UIScriptBase
         {
             modelGrp[i].RankModel = null;
         }
+        ModelObjectController.Instance.EnableCurrent();
     }
 
     private void FollowRankSlot(UIRank_Model item)

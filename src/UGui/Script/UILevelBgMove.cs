@@ -30,6 +30,7 @@ public class LevelBgMove : UIScriptBase
         rainRect = rainTemplates[0].GetComponent<RectTransform>();
 
         rainDesignMach = new TimeMachine(0, Random.Range(0f, 2f));
+        base.Awake();
     }
 
     public void SetRawBgType(bool isElite)

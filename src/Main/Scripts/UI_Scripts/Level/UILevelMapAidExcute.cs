@@ -26,6 +26,7 @@ public class UILevelMapAidExcute : UIScriptBase {
         rawBgSize = rawNormal.GetComponent<RectTransform>().sizeDelta;
         rainRect = rainTemplates[0].GetComponent<RectTransform>();
         rainDesignMach = new TimeMachine(0, UnityEngine.Random.Range(0f, 2f));
+        base.Awake();
     }
     public void SetRawBgType(bool isElite) {
         this.isElite = isElite;
